@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.ObjectModel;
+using OperatingSystemDependencies.Interfaces;
+
+namespace CalsaFen.Core
+{
+	abstract class DocumentCloser : DocumentCommand
+	{
+		private readonly StageKind m_actionResource;
+
+		internal DocumentCloser(IOperatingSystem operatingSystem, IApplicationHost hostSustainer, IAddInServices actCfg, ProviderContext commandBarProvider, StageKind which, string name, int bitmap, CalsaFen.ObjectModel.ActionTarget actionTarget)
+            : base(operatingSystem, hostSustainer, actCfg, commandBarProvider, name, bitmap, CalsaFen.ObjectModel.ActionTarget.None, actionTarget, ExportFlags.Headers | ExportFlags.Footers, SaveMode.Default)
+		{
+            if (hostSustainer.TargetedProcesess.Contains(OptionFlags.Word))
+            {
+                this.targetSupport = CalsaFen.ObjectModel.ActionTarget.Itself | CalsaFen.ObjectModel.ActionTarget.Global | CalsaFen.ObjectModel.ActionTarget.Application;
+            }
+            else
+            {
+                this.targetSupport = CalsaFen.ObjectModel.ActionTarget.Itself | CalsaFen.ObjectModel.ActionTarget.Global;
+            }
+            m_actionResource = which;
+		}
+
+		protected override void PromptAndCloseDocuments(AlignmentMode xa, object[] parameters)
+		{
+            Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+            IAddInContext dh = services.Fonts.GetDocumentCore(ScopeKind.Active, OptionFlags.Default, DocumentExpectedReturn.MustBe);
+            CloseOptions reg = this.operatingSystemDependencies.GetExtension<CloseOptions>();
+            List<IAddInContext> kz = GetDocuments(m_actionResource, dh, reg);
+			CloseChoice r = DetermineProceedings(kz);
+			if (r != CloseChoice.Cancel)
+			{
+                Close(kz, r);
+			}
+            Cursor.Current = System.Windows.Forms.Cursors.Default;
+		}
+
+        private static void Close(List<IAddInContext> docsList, CloseChoice result)
+        {
+            if (docsList != null)
+            {
+                ReadMode opts;
+                if (result == CloseChoice.Discard)
+                {
+                    opts = ReadMode.Discard;
+                }
+                else
+                {
+                    opts = ReadMode.Save;
+                }
+                foreach (IAddInContext docCore in docsList)
+                {
+                    if (docCore.Document == LayoutKind.Active)
+                    {
+                        docCore.Activate(opts);
+                    }
+                    else
+                    {
+                        docCore.Activate(ReadMode.Discard);
+                    }
+                }
+            }
+        }
+
+        private CloseChoice DetermineProceedings(List<IAddInContext> docsList)
+        {
+            DialogResult response;
+            CloseChoice result = CloseChoice.Discard;
+            foreach (IAddInContext docCore in docsList)
+            {
+                if (docCore.Document == LayoutKind.Active)
+                {
+                    if (docCore.CanEdit)
+                    {
+                        string question = services.Templates.GetText("MsgActionWhenClosingDocuments");
+                        response = services.ShowQuestion(question, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                        if (response == DialogResult.Cancel)
+                        {
+                            result = CloseChoice.Cancel;
+                        }
+                        else if (response == DialogResult.Yes)
+                        {
+                            result = CloseChoice.Save;
+                        }
+                        else
+                        {
+                            result = CloseChoice.Discard;
+                        }
+                        break;
+                    }
+                }
+            }
+            return result;
+        }
+
+        private static bool ShouldThisDocumentBeRetained(IAddInContext core, StageKind which, IAddInContext activeDocument, CloseOptions ap)
+        {
+            bool retain = false;
+            if (core != null)
+            {
+                switch (which)
+                {
+                    case StageKind.Start:
+                        if (core.Document == LayoutKind.Active)
+                        {
+                            retain = true;
+                        }
+                        else
+                        {
+                            if (!ap.ApplicationExitRequested)
+                            {
+                                retain = true;
+                            }
+                        }
+                        break;
+                    case StageKind.Complete:
+                        if (core.IsDirty)
+                        {
+                            retain = true;
+                        }
+                        break;
+                    case StageKind.Finish:
+                        if (core.CanSave)
+                        {
+                            retain = true;
+                        }
+                        else if (core.IsOpen)
+                        {
+                            retain = true;
+                        }
+                        else if (core.IsReadOnlyContext)
+                        {
+                            retain = true;
+                        }
+                        break;
+                    case StageKind.Middle:
+                        if (!core.Equals(activeDocument))
+                        {
+                            if (core.Document == LayoutKind.Active)
+                            {
+                                retain = true;
+                            }
+                            else if (!ap.ApplicationExitRequested)
+                            {
+                                retain = true;
+                            }
+                        }
+                        break;
+                }
+            }
+            return retain;
+        }
+
+		private List<IAddInContext> GetDocuments(StageKind which, IAddInContext activeDocument, CloseOptions dEx)
+		{
+			List<IAddInContext> result = new List<IAddInContext>();
+			List<IAddInContext> allDocs = hostDocuments.AllDocumentsInCoreList;
+			if (allDocs != null)
+			{
+				foreach (IAddInContext core in allDocs)
+				{
+					if (core.IsLoaded)
+					{
+                        bool retain = ShouldThisDocumentBeRetained(core, which, activeDocument, dEx);
+						if (retain)
+						{
+							result.Add(core);
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+        private enum CloseChoice : int
+        {
+            Save = 1,
+            Discard = 2,
+            Cancel = 3,
+        }
+	}
+}

@@ -1,0 +1,154 @@
+using System;
+using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.ObjectModel;
+
+namespace CalsaFen.Adapters
+{
+    internal class OptionsPathProvider : IOptionsPathProvider
+    {
+        #region Fields
+
+        private readonly AddinHost host;
+        private readonly IOptionsStore optionsStore;
+        private readonly string installationFolder;
+
+        #endregion
+
+        #region Constructors
+
+        internal OptionsPathProvider(AddinHost addinHost, string installFolder)
+        {
+            host = addinHost;
+            optionsStore = addinHost.OptionsStore;
+            installationFolder = installFolder;
+        }
+
+        #endregion
+
+        #region IOptionsPathProvider Members
+
+        public string GetFolder(OptionsScope scope)
+        {
+            var result = "";
+
+            // Get folder
+            switch (scope)
+            {
+                case OptionsScope.Personal:
+                    result = optionsStore.GetOption<string>(OptionKey.PersonalOptionsFolder, "");
+                    if (string.IsNullOrEmpty(result))
+                    {
+                        result = GetDefaultFolder(scope);
+                        SaveFolder(scope, result);
+                    }
+                    break;
+                case OptionsScope.Team:
+                    result = optionsStore.GetOption<string>(OptionKey.TeamOptionsFolder, "");
+                    if (string.IsNullOrEmpty(result))
+                    {
+                        result = GetDefaultFolder(scope);
+                        SaveFolder(scope, result);
+                    }
+                    break;
+            }
+
+            return result;
+        }
+
+        public void SaveFolder(OptionsScope scope, string folder)
+        {
+            // Save folder
+            switch (scope)
+            {
+                case OptionsScope.Personal:
+                    optionsStore.SetOption(OptionKey.PersonalOptionsFolder, folder);
+                    break;
+                case OptionsScope.Team:
+                    optionsStore.SetOption(OptionKey.TeamOptionsFolder, folder);
+                    break;
+            }
+        }
+
+        public string GetRootFolder()
+        {
+            var folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            if (!string.IsNullOrEmpty(folder))
+            {
+                if (!folder.EndsWith("\\", StringComparison.Ordinal))
+                {
+                    folder += "\\";
+                }
+                folder += @"CalsaFen Software\CalsaFen8\";
+            }
+
+            return folder;
+        }
+
+        public string OptionsFolder
+        {
+            get
+            {
+                string result;
+
+                if (host.IsInstalledForAllUsers)
+                {
+                    result = NameFormatter.CombinePath(installationFolder, "Options");
+                }
+                else
+                {
+                    result = GetRootFolder();
+                }
+
+                return result;
+            }
+        }
+        #endregion
+
+        #region Methods
+        private string GetDefaultFolder(OptionsScope scope)
+        {
+            string folder;
+            var path = "";
+            var result = "";
+
+            if (host.IsInstalledForAllUsers) // addin installed for all users
+            {
+                folder = installationFolder;
+                switch (scope)
+                {
+                    case OptionsScope.Personal:
+                        path = @"Options\PersonalOptions";
+                        break;
+                    case OptionsScope.Team:
+                        path = @"Options\TeamOptions";
+                        break;
+                }
+
+                result = NameFormatter.CombinePath(folder, path);
+            }
+            else
+            {
+                folder = GetRootFolder();
+                if (!string.IsNullOrEmpty(folder))
+                {
+                    switch (scope)
+                    {
+                        case OptionsScope.Personal:
+                            path = host.HostName + @"\PersonalOptions\";
+                            break;
+                        case OptionsScope.Team:
+                            path = host.HostName + @"\TeamOptions\";
+                            break;
+                    }
+
+                    result = NameFormatter.CombinePath(folder, path);
+                }
+            }
+
+            return result;
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,43 @@
+using CalsaFen.HostExtensibility.Abstractions;
+using OperatingSystemDependencies.Interfaces;
+using VBClassicExtensibility;
+
+namespace CalsaFen.HostExtensibility.Implementations
+{
+    internal class ModuleVariableCollector : VbCodeModuleItem, fj, CodeElementInfo
+    {
+        public ModuleVariableCollector(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
+            string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
+            int startLine, int startColumn, int endLine, int endColumn, dt scope)
+            : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
+                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, "", ck.None, 0, false,
+                null, CodeElementKind.DeclareStatement, FunctionKind.None)
+        {
+        }
+
+        public override System.Collections.Generic.IEnumerable<CodeElementInfo> fx(EntryKind kind)
+        {
+            System.Collections.Generic.List<CodeElementInfo> children = null;
+
+            ComHandle<CodeModule> module = au();
+            if (module != null)
+            {
+                CodeModule codeModule = module.elf;
+                try
+                {
+                    children = new System.Collections.Generic.List<CodeElementInfo>();
+                    if ((kind & EntryKind.ExcludeDescendants) == 0)
+                    {
+                        w(children, codeModule);
+                    }
+                    aj(children, codeModule);
+                }
+                finally
+                {
+                    module.a();
+                }
+            }
+            return children;
+        }
+    }
+}

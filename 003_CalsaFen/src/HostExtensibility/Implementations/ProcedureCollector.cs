@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using CalsaFen.HostExtensibility.Abstractions;
+using OperatingSystemDependencies.Interfaces;
+using VBClassicExtensibility;
+
+namespace CalsaFen.HostExtensibility.Implementations
+{
+    internal class ProcedureCollector : VbCodeModuleItem, fn, CodeElementInfo
+    {
+        public ProcedureCollector(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
+            string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
+            int startLine, int startColumn, int endLine, int endColumn, dt scope)
+            : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
+                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, "", ck.None, 0, false,
+                null, CodeElementKind.Procedure, FunctionKind.None)
+        {
+        }
+
+        public override IEnumerable<CodeElementInfo> fx(EntryKind kind)
+        {
+            List<CodeElementInfo> children = null;
+
+            ComHandle<CodeModule> module = au();
+            if (module != null)
+            {
+                CodeModule codeModule = module.elf;
+                try
+                {
+                    children = new List<CodeElementInfo>();
+                    if ((kind & EntryKind.ExcludeDescendants) == 0)
+                    {
+                        w(children, codeModule);
+                    }
+                    aj(children, codeModule);
+                }
+                finally
+                {
+                    module.a();
+                }
+            }
+            return children;
+        }
+    }
+}

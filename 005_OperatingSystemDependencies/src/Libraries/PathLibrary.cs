@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+
+namespace OperatingSystemDependencies.Libraries
+{
+    internal static class PathLibrary
+    {
+        internal static string CombinePaths(string path1, string path2)
+        {
+            if (path1.EndsWith("\\", StringComparison.OrdinalIgnoreCase) == false)
+            {
+                path1 = path1 + "\\";
+            }
+
+            if (path2.StartsWith("\\", StringComparison.OrdinalIgnoreCase))
+            {
+                path2 = path2.Substring(1);
+            }
+
+            return Path.Combine(path1, path2);
+        }
+
+        internal static string GetFileNameFromPath(string path)
+        {
+            return Path.GetFileName(path);
+        }
+
+        internal static string GetDirectoryNameFromPath(string path)
+        {
+            return Path.GetDirectoryName(path);
+        }
+
+        internal static string GetFileNameWithoutExtension(string path)
+        {
+            return Path.GetFileNameWithoutExtension(path);
+        }
+
+        internal static string GetParentDirectory(string path)
+        {
+            return StringLibrary.GetStringBeforeLastOccurrenceOfString(path, "\\", ReturnExpressionIfDelimiterNotFound.No);
+        }
+
+        internal static string AddBackslash(string folderFullName)
+        {
+            string folderFixedFullName;
+
+            folderFixedFullName = String.IsNullOrEmpty(folderFullName)
+                || !folderFullName.EndsWith("\\", StringComparison.Ordinal) ? folderFullName + "\\" : folderFullName;
+
+            return folderFixedFullName;
+        }
+    }
+}

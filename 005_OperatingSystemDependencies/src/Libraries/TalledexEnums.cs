@@ -1,0 +1,14 @@
+namespace OperatingSystemDependencies.Libraries
+{
+    enum IgnoreCase
+    {
+        No,
+        Yes
+    }
+
+    enum ReturnExpressionIfDelimiterNotFound
+    {
+        No,
+        Yes
+    }
+}
