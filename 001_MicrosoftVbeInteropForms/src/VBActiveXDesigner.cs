@@ -4,7 +4,7 @@ namespace Microsoft.Vbe.Interop.Forms
     using System.Reflection;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
-    using CalsaFen.Interop.Stdole;
+    using stdole;
 
     [ComImport]
     [ComSourceInterfaces("Microsoft.Vbe.Interop.Forms.MdcTextEvents\0\0")]
