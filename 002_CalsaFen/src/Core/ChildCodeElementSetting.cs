@@ -5,6 +5,12 @@ using System.Xml;
 using System.Xml.Serialization;
 using CalsaFen.ObjectModel;
 using CalsaFen.HostExtensibility.Abstractions;
+using IApplicationHost = CalsaFen.HostExtensibility.Abstractions.HostExtension;
+using IAddInServices = CalsaFen.ObjectModel.AddinHost;
+using IStringFormatter = CalsaFen.ObjectModel.IStringResourceProvider;
+using OptionFlags = CalsaFen.HostExtensibility.Abstractions.HostFeature;
+using ProjectKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
+using CommandId = CalsaFen.HostExtensibility.Abstractions.FunctionKind;
 
 namespace CalsaFen.Core
 {

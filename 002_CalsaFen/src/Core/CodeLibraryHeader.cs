@@ -5,6 +5,19 @@ using System.Windows.Forms;
 using OperatingSystemDependencies.Interfaces;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.ObjectModel;
+using IApplicationHost = CalsaFen.HostExtensibility.Abstractions.HostExtension;
+using IAddInServices = CalsaFen.ObjectModel.AddinHost;
+using IHostWindow = CalsaFen.HostExtensibility.Abstractions.DocumentModel;
+using IFilterSet = CalsaFen.HostExtensibility.Abstractions.CodeCursor;
+using IElement = CalsaFen.HostExtensibility.Abstractions.CodeElementInfo;
+using ProjectKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
+using OptionFlags = CalsaFen.HostExtensibility.Abstractions.HostFeature;
+using CommandId = CalsaFen.HostExtensibility.Abstractions.FunctionKind;
+using INameResolver = CalsaFen.ObjectModel.ElementTextBase;
+using IStringFormatter = CalsaFen.ObjectModel.IStringResourceProvider;
+using MessageDisplay = CalsaFen.HostExtensibility.Abstractions.MessageLevel;
+using NodeFilterFlags = CalsaFen.HostExtensibility.Abstractions.EntryKind;
+using StatementRef = CalsaFen.HostExtensibility.Abstractions.CursorAction;
 
 namespace CalsaFen.Core
 {

@@ -4,6 +4,13 @@ using System.Windows.Forms;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.ObjectModel;
 using OperatingSystemDependencies.Interfaces;
+using OperatingSystemDependencies.Extensions;
+using IApplicationHost = CalsaFen.HostExtensibility.Abstractions.HostExtension;
+using IAddInServices = CalsaFen.ObjectModel.AddinHost;
+using IAddInContext = CalsaFen.HostExtensibility.Abstractions.DocumentWindow;
+using OptionFlags = CalsaFen.HostExtensibility.Abstractions.HostFeature;
+using ScopeKind = CalsaFen.HostExtensibility.Abstractions.ScopeKind;
+using DocumentExpectedReturn = CalsaFen.HostExtensibility.Abstractions.MessageLevel;
 
 namespace CalsaFen.Core
 {
@@ -11,21 +18,21 @@ namespace CalsaFen.Core
 	{
 		private readonly StageKind m_actionResource;
 
-		internal DocumentCloser(IOperatingSystem operatingSystem, IApplicationHost hostSustainer, IAddInServices actCfg, ProviderContext commandBarProvider, StageKind which, string name, int bitmap, CalsaFen.ObjectModel.ActionTarget actionTarget)
-            : base(operatingSystem, hostSustainer, actCfg, commandBarProvider, name, bitmap, CalsaFen.ObjectModel.ActionTarget.None, actionTarget, ExportFlags.Headers | ExportFlags.Footers, SaveMode.Default)
+		internal DocumentCloser(IOperatingSystem operatingSystem, IApplicationHost hostSustainer, IAddInServices actCfg, ProviderContext commandBarProvider, StageKind which, string name, int bitmap, CalsaFen.ObjectModel.CommandFlags actionTarget)
+            : base(operatingSystem, hostSustainer, actCfg, commandBarProvider, name, bitmap, CalsaFen.ObjectModel.CommandFlags.None, actionTarget, ExportFlags.Headers | ExportFlags.Footers, SaveMode.Default)
 		{
             if (hostSustainer.TargetedProcesess.Contains(OptionFlags.Word))
             {
-                this.targetSupport = CalsaFen.ObjectModel.ActionTarget.Itself | CalsaFen.ObjectModel.ActionTarget.Global | CalsaFen.ObjectModel.ActionTarget.Application;
+                this.targetSupport = CalsaFen.ObjectModel.CommandFlags.Itself | CalsaFen.ObjectModel.CommandFlags.Global | CalsaFen.ObjectModel.CommandFlags.Application;
             }
             else
             {
-                this.targetSupport = CalsaFen.ObjectModel.ActionTarget.Itself | CalsaFen.ObjectModel.ActionTarget.Global;
+                this.targetSupport = CalsaFen.ObjectModel.CommandFlags.Itself | CalsaFen.ObjectModel.CommandFlags.Global;
             }
             m_actionResource = which;
 		}
 
-		protected override void PromptAndCloseDocuments(AlignmentMode xa, object[] parameters)
+		protected override void Execute(AlignmentMode xa, object[] parameters)
 		{
             Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             IAddInContext dh = services.Fonts.GetDocumentCore(ScopeKind.Active, OptionFlags.Default, DocumentExpectedReturn.MustBe);
@@ -76,7 +83,7 @@ namespace CalsaFen.Core
                 {
                     if (docCore.CanEdit)
                     {
-                        string question = services.Templates.GetText("MsgActionWhenClosingDocuments");
+                        string question = services.Templates.Format("MsgActionWhenClosingDocuments");
                         response = services.ShowQuestion(question, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                         if (response == DialogResult.Cancel)
                         {

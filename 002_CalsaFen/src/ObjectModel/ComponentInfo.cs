@@ -15,13 +15,13 @@ namespace CalsaFen.ObjectModel
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private readonly ExtensionContext _context;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private readonly List<HostItem> _items;
+        private readonly List<ConstantItem> _items;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private readonly ExportFormat _options;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private readonly string _tag;
 
-        public ComponentInfo(string name, string caption, string location, ExtensionContext context, List<HostItem> items, ExportFormat options, string tag)
+        public ComponentInfo(string name, string caption, string location, ExtensionContext context, List<ConstantItem> items, ExportFormat options, string tag)
         {
             _name = name;
             _caption = caption;
@@ -40,7 +40,7 @@ namespace CalsaFen.ObjectModel
 
         public ExtensionContext Context => _context;
 
-        public List<HostItem> Items => _items;
+        public List<ConstantItem> Items => _items;
 
         public ExportFormat Options => _options;
 

@@ -43,55 +43,56 @@ namespace CalsaFen.ObjectModel
         On = 1
     }
 
-    public enum VisibilityMode
+    public enum SearchOption
     {
         Hidden = 0,
-        Visible = 1
+        Visible = 1,
+        Default
     }
 
     public interface IElementProvider
     {
-        IElementRange FindElement(string name, ElementKind kind, IProject project, IElement scope);
-        List<IElementRange> GetElements(IElement element, ElementKind kind);
-        List<IElementRange> GetChildElements(IElement element);
-        List<IFileItem> GetElementFiles(IElement element);
+        HostEntryKind FindElement(string name, ElementKind kind, ElementContainer project, CodeElementInfo scope);
+        List<HostEntryKind> GetElements(CodeElementInfo element, ElementKind kind);
+        List<HostEntryKind> GetChildElements(CodeElementInfo element);
+        List<IFileItem> GetElementFiles(CodeElementInfo element);
     }
 
     public interface IExtendedElementProvider : IElementProvider
     {
-        IElementRange FindElementInScope(string name, IProject project, IElement scope, IElement container, IFilterSet filter);
+        HostEntryKind FindElementInScope(string name, ElementContainer project, CodeElementInfo scope, CodeElementInfo container, CodeCursor filter);
     }
 
-    public delegate void ElementChangedHandler(string name, OptionFlags flags, string oldValue, string newValue, string path, string description);
+    public delegate void ElementChangedHandler(string name, HostFeature flags, string oldValue, string newValue, string path, string description);
 
     public interface IChangeNotifier
     {
         void Subscribe(ElementChangedHandler handler);
     }
 
-    public interface ICodeElementFactory
+    public interface CodeLocatorBase
     {
-        IProject CreateElement(IFolderHost host, string name, OpenMode openMode, string path, AddMode addMode, CreationOptions options);
-        IElement CreateFromFile(IProject project, string fileName, VisibilityMode mode);
-        IElement CreateFromPath(IProject project, string path, string name, VisibilityMode mode);
-        IElement CreateFromName(IFilterSet filter, string name);
-        IElement CreateFromType(IFilterSet filter, NodeFilterFlags flags);
-        IElement CreateWithAttributes(IFilterSet filter, ElementSettings settings, NodeFilterFlags flags, params ProjectKind[] projectKinds);
-        IElement CreateWithMembers(IFilterSet filter, IEnumerable<IElement> elements, AccessKind firstAccess, AccessKind secondAccess, NodeFilterFlags flags, params ProjectKind[] projectKinds);
-        IElement CreateFromList(List<IElement> elements, string name);
-        IElement CreateFromScope(OptionFlags optionFlags, ElementSettings settings, NodeFilterFlags flags, params ProjectKind[] projectKinds);
-        IElement CreateFromScopeKind(OptionFlags optionFlags, ElementSettings settings, ToggleState state);
-        IElement CreateFromScopeMode(IFilterSet filter, ElementSettings settings, ToggleState state);
-        IElement CreateFromEnumerable(IEnumerable<IElement> elements, string name, string path, VisibilityMode mode);
-        IElement CreateFromCollection(IEnumerable<IElement> elements, string name, params ProjectKind[] projectKinds);
+        ElementContainer ResolveProjectItem(IHostItem2 host, string projectName, LoadMode loadMode, string itemPath, ComponentLoadMode componentLoadMode, ReportMode reportMode);
+        CodeElementInfo FindTopLevelElement(ElementContainer container, string name, SearchOption searchOption);
+        CodeElementInfo FindNestedElement(ElementContainer container, string name, string parentName, SearchOption searchOption);
+        CodeElementInfo FindElementAtLine(CodeCursor cursor, string name);
+        CodeElementInfo FindElementAtCursor(CodeCursor cursor, EntryKind entryKind);
+        CodeElementInfo FindCodeElementOfKinds(CodeCursor cursor, MessageLevel messageLevel, EntryKind entryKind, params CodeElementKind[] kinds);
+        CodeElementInfo SearchElements(CodeCursor cursor, IEnumerable<CodeElementInfo> elements, PointFlags startFlags, PointFlags endFlags, EntryKind entryKind, params CodeElementKind[] kinds);
+        CodeElementInfo FindByName(List<CodeElementInfo> elements, string name);
+        CodeElementInfo FindElementInFile(HostFeature feature, MessageLevel messageLevel, EntryKind entryKind, params CodeElementKind[] kinds);
+        CodeElementInfo FindMethodInFile(HostFeature feature, MessageLevel messageLevel, LookupMode lookupMode);
+        CodeElementInfo FindMethodAtCursor(CodeCursor cursor, MessageLevel messageLevel, LookupMode lookupMode);
+        CodeElementInfo FindElementByName(IEnumerable<CodeElementInfo> elements, string name, string parentName, SearchOption searchOption);
+        CodeElementInfo FindElementRecursive(IEnumerable<CodeElementInfo> elements, string name, params CodeElementKind[] kinds);
     }
 
     public interface IElementContext
     {
         IElementProvider GetProvider();
         IExtendedElementProvider GetExtendedProvider(Dictionary<string, IExtendedElementProvider> providers);
-        IExtendedElementProvider GetExtendedProviderFor(Dictionary<string, IExtendedElementProvider> providers, IFolder folder);
-        IElementRange FindInContext(IElement element, Dictionary<string, IExtendedElementProvider> providers, ElementKind kind);
+        IExtendedElementProvider GetExtendedProviderFor(Dictionary<string, IExtendedElementProvider> providers, IProjectComponent folder);
+        HostEntryKind FindInContext(CodeElementInfo element, Dictionary<string, IExtendedElementProvider> providers, ElementKind kind);
     }
 
     public interface IDisposableResource
@@ -101,9 +102,9 @@ namespace CalsaFen.ObjectModel
 
     public interface IImageProvider
     {
-        ImageList GetImageList(ImageSize size = ImageSize.Small);
-        int GetImageIndex(IResource resource, ImageFormat format);
-        int GetImageByKey(IControlItem item);
+        ImageList GetImageList(PropertyLookupOptions size = PropertyLookupOptions.Small);
+        int GetImageIndex(HostSession resource, PropertyKind format);
+        int GetImageByKey(ICodeMember item);
     }
 
     public interface IHelpHandler
@@ -114,31 +115,31 @@ namespace CalsaFen.ObjectModel
         void ShowHelpTopic(string topic, CancelEventArgs e);
     }
 
-    public interface IIconProvider
+    public interface ImageListManager
     {
-        ImageList GetIconList(IconSet iconSet, ImageSize size = ImageSize.Small);
-        ImageList GetSmallIconList(ThemeKind theme, ImageSize size = ImageSize.Small);
-        Image GetImage(ResultCode resultCode, ImageSize size = ImageSize.Small);
-        Image GetImage(ImageKind imageKind, ImageSize size = ImageSize.Small);
+        ImageList GetObjectImageList(eObject oClass, PropertyLookupOptions theme = PropertyLookupOptions.System);
+        ImageList GetParentImageList(eMember member, PropertyLookupOptions theme = PropertyLookupOptions.System);
+        Image GetParentImage(eNode node, PropertyLookupOptions theme = PropertyLookupOptions.System);
+        Image GetParentImageByIndex(eIcon icon, PropertyLookupOptions theme = PropertyLookupOptions.System);
     }
 
-    public interface IValueProvider
+    public interface PropertyProviderBase
     {
-        object GetValue(string name);
-        object GetValueFor(IFolderHost host, string name);
-        object GetValueForKind(IKeyedItem item, string name);
-        object GetNamedValue(string section, string name);
-        object GetNamedValueAlt(string section, string name);
-        object GetValueForScope(IRecord record, string name);
-        object GetValueForElement(IElement element, string name);
-        object GetValueForProject(IProject project, string name);
-        object GetValueForHandle(IFolder folder, string name);
-        object GetValueForContext(IControlItem item, string name);
+        object GetProjectProperty(string property);
+        object GetItemProperty(IHostItem2 component, string property);
+        object GetUnsupportedPartProperty(IDocumentItem item, string property);
+        object GetUnsupportedStringProperty(string value, string property);
+        object GetUnsupportedTextProperty(string value, string property);
+        object GetReferenceProperty(IProjectReference library, string property);
+        object GetCodeElementProperty(CodeElementInfo codeElement, string property);
+        object GetCodeBlockProperty(ElementContainer codeModule, string property);
+        object GetComponentProperty(IProjectComponent reference, string property);
+        object GetMemberProperty(ICodeMember member, string property);
     }
 
-    public interface IElementIndex
+    public interface TextTemplateCatalog
     {
-        Dictionary<CommandId, CommandInfo> Entries { get; }
+        Dictionary<TemplateKind, TextTemplate> Templates { get; }
     }
 
     public interface IElementQuery
@@ -147,19 +148,19 @@ namespace CalsaFen.ObjectModel
         bool HasResults(QueryKind kind);
     }
 
-    public interface IElementGroups
+    public interface ProviderCatalogBase
     {
-        List<ITextFormatter> GetGroupA();
-        List<ITextFormatter> GetGroupB();
-        List<ITextFormatter> GetGroupC();
+        List<ProviderEntry> EnumerateDataSourceProviders();
+        List<ProviderEntry> ReadRegistryProviders();
+        List<ProviderEntry> LoadProviders();
     }
 
-    public interface INameResolver
+    public interface ElementTextBase
     {
-        string ResolveName(CalsaFen.HostExtensibility.Abstractions.CommandId commandId, OptionFlags flags);
-        string GetDisplayName(ProjectKind projectKind);
-        string GetDisplayName(ProjectKind projectKind, OptionFlags flags, CalsaFen.HostExtensibility.Abstractions.CommandId commandId);
-        string GetDisplayName(IElement element);
+        string ResolveName(FunctionKind functionKind, HostFeature hostFeature);
+        string GetKindName(CodeElementKind elementKind);
+        string GetKindName(CodeElementKind elementKind, HostFeature hostFeature, FunctionKind functionKind);
+        string GetKindName(CodeElementInfo element);
     }
 
     public interface ILogger : IErrorSink
@@ -170,7 +171,7 @@ namespace CalsaFen.ObjectModel
         void LogError(Exception exception, string message);
     }
 
-    public interface IAddInServices : IDisposable
+    public interface AddinHost : IDisposable
     {
         bool IsSupported(string name, string value);
         IEditableOption GetOption(string name, string label);
@@ -181,26 +182,26 @@ namespace CalsaFen.ObjectModel
         void ReportError(Exception exception, string message);
         IChangeNotifier Dialogs { get; }
         IElementQuery Searches { get; }
-        IStringFormatter Templates { get; }
-        IValueProvider Options { get; }
-        INameResolver Commands { get; }
-        IElementGroups Menus { get; }
-        IIconProvider Toolbars { get; }
-        IGenericRepository Files { get; }
-        IFileWriter Folders { get; }
+        IStringResourceProvider Templates { get; }
+        PropertyProviderBase Options { get; }
+        ElementTextBase Commands { get; }
+        ProviderCatalogBase Menus { get; }
+        ImageListManager Toolbars { get; }
+        IOptionsStore Files { get; }
+        IOptionsPathProvider Folders { get; }
         IElementContext Providers { get; }
         ILogger Settings { get; }
-        IMessageBoxService Shortcuts { get; }
+        ErrorReporter Shortcuts { get; }
         IImageProvider Images { get; }
-        ICodeElementFactory Icons { get; }
-        IComponentFactory Fonts { get; }
+        CodeLocatorBase Icons { get; }
+        ICommandTargetResolver Fonts { get; }
         IDisposableResource Colors { get; }
         IHelpHandler Help { get; }
         IFormManager Tools { get; }
-        IElementIndex Index { get; }
+        TextTemplateCatalog Index { get; }
         bool IsAvailable(FeatureKind feature);
         IProjectNode GetDefinition(FeatureKind feature);
-        IScreenshotSession CreateResult(string name, string path, int count, bool visible, RefreshCallback callback);
+        IScreenshotSession CreateResult(string name, string path, int count, bool visible, IClickHandler callback);
         List<IScreenshotSession> Results { get; }
         List<ResultGroup> ResultGroups { get; }
         bool HasChanges { get; }
@@ -221,29 +222,29 @@ namespace CalsaFen.ObjectModel
         bool IsActive { get; }
         bool IsLoaded { get; }
         bool IsValid(ValidationKind kind);
-        void Show(IFolder folder);
-        void Hide(IFolder folder);
-        void Open(IProject project);
-        void Close(IProject project);
+        void Show(IProjectComponent folder);
+        void Hide(IProjectComponent folder);
+        void Open(ElementContainer project);
+        void Close(ElementContainer project);
         bool IsOpen { get; }
         string Path { get; }
         string Folder { get; }
         string GetPath(string name);
         string Extension { get; }
-        string GetExtension(IFolder folder);
+        string GetExtension(IProjectComponent folder);
         string Version { get; }
         int Count { get; }
         int GetCount(string name);
-        int GetCountFor(CountKind kind);
-        int GetIconIndex(IElement element);
-        int GetIconIndex(OptionFlags flags, ProjectKind projectKind, MemberFlags memberFlags, CalsaFen.HostExtensibility.Abstractions.CommandId commandId);
+        int GetCountFor(ElementImage kind);
+        int GetIconIndex(CodeElementInfo element);
+        int GetIconIndex(HostFeature flags, CodeElementKind projectKind, MemberFlags memberFlags, CalsaFen.HostExtensibility.Abstractions.CommandId commandId);
         bool Contains(string name, string value);
-        ScopeKind FindOrCreate(string name, IMetaElement element);
+        ScopeKind FindOrCreate(string name, IHostParent element);
         int GetIndex(ValidationKind kind, MessageCode code);
-        string GetKind(OptionFlags flags);
-        string GetKindFor(OptionFlags flags, ReviewState state);
-        bool Matches(OptionFlags firstFlags, OptionFlags secondFlags, string name, ElementSettings settings);
-        void Move(OptionFlags firstFlags, OptionFlags secondFlags, string name);
+        string GetKind(HostFeature flags);
+        string GetKindFor(HostFeature flags, ReviewState state);
+        bool Matches(HostFeature firstFlags, HostFeature secondFlags, string name, MessageLevel settings);
+        void Move(HostFeature firstFlags, HostFeature secondFlags, string name);
     }
 
     public interface IWindowSizer
@@ -253,7 +254,7 @@ namespace CalsaFen.ObjectModel
         Size Size { get; }
     }
 
-    public interface ITextFormatter
+    public interface ProviderEntry
     {
         string Format(IWin32Window owner, string text);
     }
@@ -262,7 +263,7 @@ namespace CalsaFen.ObjectModel
     {
         void Start();
         void Stop();
-        void Initialize(IOperatingSystem operatingSystem, IApplicationHost applicationHost, IAddInServices services, ProviderContext providerContext, IEditableOption option);
+        void Initialize(IOperatingSystem operatingSystem, HostExtension applicationHost, AddinHost services, ProviderContext providerContext, IEditableOption option);
         void Pause();
         void Resume();
     }
@@ -274,54 +275,54 @@ namespace CalsaFen.ObjectModel
         void Commit();
     }
 
-    public interface IMessageBoxService
+    public interface ErrorReporter
     {
-        SearchScope Source { get; set; }
-        string Message { get; set; }
-        void Show(IWin32Window owner, string text, MessageBoxIcon icon);
-        void Show(string text, MessageBoxIcon icon);
-        DialogResult ShowWithButtons(IWin32Window owner, string text, MessageBoxButtons buttons, MessageBoxIcon icon);
-        string ShowWithResult(IWin32Window owner, string text, string defaultValue);
+        ButtonImageMode Mode { get; set; }
+        string LogFilePath { get; set; }
+        void ShowMessage(IWin32Window owner, string text, MessageBoxIcon icon);
+        void ShowMessage(string text, MessageBoxIcon icon);
+        DialogResult ShowMessageAndGetResult(IWin32Window owner, string text, MessageBoxButtons buttons, MessageBoxIcon icon);
+        string BrowseForFolder(IWin32Window owner, string description, string initialDirectory);
     }
 
-    public interface IStringFormatter
+    public interface IStringResourceProvider
     {
         void SetCulture(CultureInfo culture);
         string Format(string text);
         string FormatWithArgs(string text, params string[] args);
     }
 
-    public interface IRetryPolicy
+    public interface ISpellChecker
     {
-        void SetRetries(int retries);
-        bool TryRetry(string name, int attempt);
-        void Wait(int milliseconds);
-        string GetDelay(int attempt);
-        void Reset();
+        void InitializeLanguage(int languageId);
+        bool CheckSpelling(string text, int languageId);
+        void LoadLanguage(int languageId);
+        string GetLanguageName(int languageId);
+        void Close();
     }
 
-    public interface IFileWriter
+    public interface IOptionsPathProvider
     {
-        string Write(ReviewLevel level);
-        void WriteLine(ReviewLevel level, string text);
-        string Flush();
-        string Encoding { get; }
+        string GetFolder(OptionsScope scope);
+        void SaveFolder(OptionsScope scope, string folder);
+        string GetRootFolder();
+        string OptionsFolder { get; }
     }
 
-    public interface IGenericRepository
+    public interface IOptionsStore
     {
-        T Get<T>(SettingKey key, T defaultValue);
-        void Set<T>(SettingKey key, T value);
-        T GetOrDefault<T>(SettingSection section, string name, T defaultValue);
-        void SetValue<T>(SettingSection section, string name, T value);
-        bool Remove(SettingSection section);
-        void Clear(SettingSection section);
+        T GetOption<T>(OptionKey option, T defaultValue);
+        void SetOption<T>(OptionKey option, T value);
+        T GetValue<T>(RegistryFolder folder, string valueName, T defaultValue);
+        void SetValue<T>(RegistryFolder folder, string valueName, T value);
+        bool SubkeyExists(RegistryFolder folder);
+        void DeleteSubkey(RegistryFolder folder);
     }
 
-    public interface IComponentFactory
+    public interface ICommandTargetResolver
     {
-        IAddInContext CreateDocument(CalsaFen.HostExtensibility.Abstractions.ScopeKind scopeKind, OptionFlags flags, ElementSettings settings);
-        IHostWindow CreateWindow(CalsaFen.HostExtensibility.Abstractions.ScopeKind scopeKind, OptionFlags flags, ElementSettings settings);
+        DocumentWindow GetDocumentCore(CalsaFen.HostExtensibility.Abstractions.ScopeKind scopeKind, HostFeature flags, MessageLevel settings);
+        DocumentModel GetWindow(CalsaFen.HostExtensibility.Abstractions.ScopeKind scopeKind, HostFeature flags, MessageLevel settings);
     }
 
     public interface IFormManager
@@ -603,10 +604,12 @@ namespace CalsaFen.ObjectModel
         Done = 1
     }
 
-    public enum ReviewLevel
+    public enum OptionsScope
     {
         Warning = 1,
-        Error = 2
+        Error = 2,
+        Personal = 1,
+        Team = 2
     }
 
     public enum ThemeKind

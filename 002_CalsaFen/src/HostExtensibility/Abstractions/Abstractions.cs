@@ -4,46 +4,46 @@ using System.Drawing;
 
 namespace CalsaFen.HostExtensibility.Abstractions
 {
-    public interface IAddInHost
+    public interface IProjectWindow
     {
         void Initialize();
-        IFolder Host { get; }
-        List<IFolder> HostItems { get; }
-        List<IProject> HostProjects { get; }
+        IProjectComponent Host { get; }
+        List<IProjectComponent> HostItems { get; }
+        List<ElementContainer> HostProjects { get; }
         string HostName { get; }
-        bool Connect(string name, string path, EventKind eventKind, ReloadMode reloadMode);
+        bool Connect(string name, string path, RegistrationKind eventKind, RegistrationOptions reloadMode);
         IntPtr HostHandle { get; }
     }
 
-    public interface IHostWindow : IDisposable
+    public interface DocumentModel : IDisposable
     {
-        int GetWindowCount();
-        IFilterSet GetActiveItem();
-        IFilterSet GetItemAt(int line, int column);
-        IFilterSet ActiveDocument { get; }
-        IFilterSet SelectedItem { get; }
-        IFilterSet ParentItem { get; }
-        string GetCaption();
-        IFilterSet StartupProject { get; }
-        IFilterSet ProjectRoot { get; }
-        string GetNameAt(int index);
-        string GetNameRange(int startIndex, int endIndex);
-        bool TryGetSelection(string fileName, string text, int startLine, int startColumn, int endLine, int endColumn, CompareResult compareResult, ref int foundStartLine, ref int foundStartColumn, ref int foundEndLine, ref int foundEndColumn);
-        string GetItemName(VisibilityState visibilityState);
-        string GetLocation(int startLine, int startColumn, int endLine, int endColumn);
-        string GetDescription();
-        int ItemCount { get; }
-        bool IsSameItem(string firstName, string secondName);
-        OptionFlags Events { get; }
-        IProject Project { get; }
-        void SetSelection(int startLine, int startColumn, int endLine, int endColumn, ToggleState state);
-        void GoTo(IFilterSet item);
-        void GoTo(int line, int column);
-        void MoveSelection(int startLine, int startColumn, int endLine, int endColumn);
-        void Refresh();
+        int GetDeclarationLineCount();
+        CodeCursor GetActiveItem();
+        CodeCursor GetRange(int line, int charOffset);
+        CodeCursor DocumentStart { get; }
+        CodeCursor DocumentEnd { get; }
+        CodeCursor Selection { get; }
+        string GetWordAtSelection();
+        CodeCursor SelectionStart { get; }
+        CodeCursor SelectionEnd { get; }
+        string GetLine(int line);
+        string GetText(int startLine, int endLine);
+        bool TryFindText(string text, string linesText, int startLine, int startCharOffset, int endLine, int endCharOffset, RangeMode rangeMode, ref int foundStartLine, ref int foundStartCharOffset, ref int foundEndLine, ref int foundEndCharOffset);
+        string GetItemName(TextScope scope);
+        string GetTextBetween(int startLine, int startCharOffset, int endLine, int endCharOffset);
+        string GetAllText();
+        int ConfigValue { get; }
+        bool MatchesRange(string pattern, string replacement);
+        HostFeature ComponentKind { get; }
+        ElementContainer HostComponent { get; }
+        void ValidateAndSelect(int startLine, int startCharOffset, int endLine, int endCharOffset, ChangeType change);
+        void SetCaret(CodeCursor position);
+        void SetCaret(int line, int charOffset);
+        void SelectWithWaitCursor(int startLine, int startCharOffset, int endLine, int endCharOffset);
+        void ShowCodePane();
     }
 
-    public interface IDisplayNames
+    public interface IMatchGroup
     {
         string FullName { get; }
         string ShortName { get; }
@@ -59,34 +59,34 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void Reset2();
     }
 
-    public interface IMetaElement
+    public interface IHostParent
     {
-        Type ValueType { get; }
-        string Name { get; }
-        string Category { get; }
-        string Description { get; }
-        IMetaElement Parent { get; }
-        ActionKind Scope { get; }
-        TypeCode TypeCode { get; }
-        string Text { get; }
-        bool IsPublic { get; }
-        bool IsStatic { get; }
-        bool IsReadOnly { get; }
-        bool IsAbstract { get; }
-        bool HasFlag(LockState state);
-        bool HasAnyFlag(LockState state);
-        List<HostItem> GetReferences(WriteMode writeMode);
-        SortedList<string, ILinkTarget> GetMembers(CacheState cacheState, ValidationState validationState, RequestState requestState, ReleaseMode releaseMode);
-        IMetaElement WithSuffix(string name, string suffix);
-        bool TryGetValue(string name, ProjectKind projectKind);
-        IElementLocation Metadata { get; }
+        Type ClrType { get; }
+        string FullName { get; }
+        string ShortName { get; }
+        string LibraryName { get; }
+        IHostParent ObjectType { get; }
+        HostTypeKind Kind { get; }
+        TypeCode PrimitiveCode { get; }
+        string Guid { get; }
+        bool IsOleColor { get; }
+        bool IsComplete { get; }
+        bool IsHiddenType { get; }
+        bool IsIndexed { get; }
+        bool IsVisualControl(ControlContext context);
+        bool IsNonVisual(ControlContext context);
+        List<ConstantItem> GetEnumValues(ConstantMode constantMode);
+        SortedList<string, IHostItem> BuildMemberList(CacheState cacheState, ValidationState validationState, RequestState requestState, ReleaseMode releaseMode);
+        IHostParent GetMemberType(string memberName, string parameterName);
+        bool HasMemberKind(string memberName, CodeElementKind memberKind);
+        IDefaultMember DefaultMemberInfo { get; }
     }
 
-    public interface IElementLocation
+    public interface IDefaultMember
     {
-        string FilePath { get; }
-        int LineNumber { get; }
-        IElementRange Range { get; }
+        string Label { get; }
+        int Position { get; }
+        HostEntryKind Kind { get; }
     }
 
     public interface IOptionPage
@@ -94,11 +94,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string PageTitle { get; set; }
         bool IsChanged { get; set; }
         bool IsActive { get; set; }
-        void ApplyOptions(RefreshCallback callback);
+        void ApplyOptions(IClickHandler callback);
         void ResetOptions();
     }
 
-    public interface IAddInContext : IBaseOptions, IDisposable
+    public interface DocumentWindow : IBaseOptions, IDisposable
     {
         IntPtr ProcessId { get; }
         string ContextName { get; }
@@ -114,12 +114,12 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsDirty { get; }
         bool IsReadOnlyContext { get; }
         ContentMode Window { get; }
-        IHostWindow WindowManager { get; }
-        IProject ActiveProject { get; }
+        DocumentModel WindowManager { get; }
+        ElementContainer ActiveProject { get; }
         void Close();
-        IDocumentHost OpenDocument(ApplyMode applyMode);
+        HostComponentBase OpenDocument(ApplyMode applyMode);
         void Activate(ReadMode readMode);
-        void Attach(IProject project, bool visible, DockSide dockSide);
+        void Attach(ElementContainer project, bool visible, DockSide dockSide);
     }
 
     public interface IBaseOptions

@@ -9,13 +9,13 @@ namespace CalsaFen.HostExtensibility.Abstractions
 {
     #region Delegates
 
-    public delegate void RefreshCallback();
+    public delegate void IClickHandler();
 
     #endregion Delegates
 
     #region Enums
 
-    public enum ItemKind
+    public enum HostKind
     {
         Unknown = 0,
         Project,
@@ -27,7 +27,20 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Control,
         Reference,
         Procedure,
-        Property
+        Property,
+        VB50,
+        VB60,
+        VBA,
+        VS2010,
+        VS2012,
+        VS2013,
+        VS2015,
+        VS2017,
+        VS2019,
+        VS2022,
+        Vba,
+        VisualBasic5,
+        VisualBasic6
     }
 
     public enum SortOrder
@@ -98,7 +111,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
     }
 
     [Flags]
-    public enum OptionFlags
+    public enum HostFeature : long
     {
         None = 0,
         Visible = 1,
@@ -120,7 +133,22 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Abstract = 65536,
         Sealed = 131072,
         Default = 262144,
-        Compiled = 524288
+        Compiled = 524288,
+        CSharp = 1L << 20,
+        VisualBasic = 1L << 21,
+        VisualBasicClassic = 1L << 22,
+        Vba = 1L << 23,
+        VisualBasic_6_0_x86 = 1L << 24,
+        Word = 1L << 25,
+        FormsDesigner = 1L << 26,
+        NestedCodeElements = 1L << 27,
+        NotRequired = 1L << 28,
+        Project = 1L << 29,
+        SolutionOrder = 1L << 30,
+        TabWidth = 1L << 31,
+        VBNet = VisualBasic,
+        VB6 = VisualBasicClassic,
+        All = CSharp | VisualBasic | VisualBasicClassic | Vba
     }
 
     public enum ToggleState
@@ -129,10 +157,15 @@ namespace CalsaFen.HostExtensibility.Abstractions
         On
     }
 
-    public enum ExpandMode
+    public enum NameKind
     {
         Collapsed = 0,
-        Expanded
+        Expanded,
+        Absolute,
+        DosFilename,
+        FileName,
+        FilePath,
+        FullPath
     }
 
     public enum EditMode
@@ -141,10 +174,12 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Editable
     }
 
-    public enum VisibilityState
+    public enum TextScope
     {
         Hidden = 0,
-        Visible
+        Visible,
+        Default,
+        SingleLine
     }
 
     public enum ViewPart
@@ -202,19 +237,25 @@ namespace CalsaFen.HostExtensibility.Abstractions
     }
 
     [Flags]
-    public enum NodeFilterFlags
+    public enum EntryKind
     {
         None = 0,
         Projects = 1,
         Folders = 2,
         Files = 4,
-        Members = 8
+        Members = 8,
+        All = 16,
+        IncludeDeclaration = 32,
+        Immediate = 64,
+        ExcludeDescendants = 128,
+        Member = 256
     }
 
-    public enum CompareResult
+    public enum RangeMode
     {
         Equal = 0,
-        Different
+        Different,
+        Lines
     }
 
     public enum ConnectionState
@@ -240,7 +281,9 @@ namespace CalsaFen.HostExtensibility.Abstractions
     {
         Horizontal = 0,
         Vertical,
-        Grid
+        Grid,
+        Active,
+        Explicit
     }
 
     public enum ScopeKind
@@ -248,16 +291,24 @@ namespace CalsaFen.HostExtensibility.Abstractions
         None = 0,
         Document,
         Project,
-        Solution
+        Solution,
+        Any,
+        Designer,
+        Code,
+        Text,
+        Active,
+        ActiveDocument
     }
 
-    public enum CaseMode
+    public enum PathOption
     {
         IgnoreCase = 0,
-        MatchCase
+        MatchCase,
+        ActiveProject,
+        None
     }
 
-    public enum ActionKind
+    public enum HostTypeKind
     {
         None = 0,
         Add,
@@ -266,13 +317,20 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Move,
         Copy,
         Edit,
-        Refresh
+        Refresh,
+        Undefined,
+        Class,
+        Enum,
+        Interface,
+        Module,
+        UserDefined
     }
 
-    public enum SymbolKind
+    public enum ResultFormat
     {
         Declared = 0,
-        Referenced
+        Referenced,
+        StripCommentMarkers
     }
 
     public enum TargetKind
@@ -283,22 +341,24 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Application
     }
 
-    public enum ImageSize
+    public enum PropertyLookupOptions
     {
         Small = 0,
         Medium,
-        Large
+        Large,
+        System
     }
 
-    public enum PropertyScope
+    public enum SettingKind
     {
         None = 0,
         Instance,
         Shared,
-        Global
+        Global,
+        User
     }
 
-    public enum EventKind
+    public enum RegistrationKind
     {
         None = 0,
         Opened,
@@ -306,27 +366,32 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Saved,
         Changed,
         Activated,
-        Deactivated
+        Deactivated,
+        Object,
+        Project
     }
 
     public enum ReadMode
     {
         Text = 0,
-        Binary
+        Binary,
+        Save,
+        Discard
     }
 
     [Flags]
-    public enum ReplaceFlags
+    public enum ReplaceOptions
     {
         None = 0,
         MatchCase = 1,
         WholeWord = 2
     }
 
-    public enum WriteMode
+    public enum ConstantMode
     {
         Overwrite = 0,
-        Append
+        Append,
+        RemovePrefix
     }
 
     public enum StepMode
@@ -349,13 +414,16 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Dialog
     }
 
-    public enum SourceKind
+    public enum ReferenceCode
     {
         None = 0,
         File,
         Memory,
         Database,
-        Web
+        Web,
+        Project,
+        TypeLib,
+        TypeLibrary
     }
 
     public enum BuildMode
@@ -364,33 +432,54 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Release
     }
 
-    public enum NodeKind
+    public enum ProjectKind
     {
         None = 0,
         Root,
         Folder,
         Project,
         Item,
-        Member
+        Member,
+        Unknown,
+        StandardProject,
+        DeployableProject,
+        WebApplicationBased,
+        WebApplicationProject,
+        WebSiteBased,
+        WebSiteProject
     }
 
-    public enum OpenMode
+    public enum LoadMode
     {
         None = 0,
         Read,
         Write,
-        ReadWrite
+        ReadWrite,
+        Default,
+        FileName,
+        FilePath,
+        Name,
+        Identity,
+        Existing
     }
 
-    public enum AddMode
+    public enum ComponentLoadMode
     {
         None = 0,
         New,
         Existing,
-        Link
+        Link,
+        CodePath,
+        FullCodePath,
+        FileName,
+        Name,
+        ByName,
+        ByIdentity,
+        ByFullPath,
+        ByFileName
     }
 
-    public enum InsertMode
+    public enum ProjectType
     {
         Before = 0,
         After,
@@ -398,17 +487,22 @@ namespace CalsaFen.HostExtensibility.Abstractions
     }
 
     [Flags]
-    public enum SearchFlags
+    public enum CollectMode
     {
         None = 0,
         MatchCase = 1,
         WholeWord = 2,
         Wildcards = 4,
         RegularExpression = 8,
-        IncludeComments = 16
+        IncludeComments = 16,
+        Flat = 32,
+        Hierarchical = 64,
+        IncludeGroups = 128,
+        Modules = 256,
+        Tree = 512
     }
 
-    public enum ItemType
+    public enum ComponentRequest
     {
         None = 0,
         Module,
@@ -417,10 +511,12 @@ namespace CalsaFen.HostExtensibility.Abstractions
         UserControl,
         Document,
         Designer,
-        Other
+        Other,
+        ClassModule,
+        StandardModule
     }
 
-    public enum StatementRef
+    public enum CursorAction
     {
         None = 0,
         Declaration,
@@ -436,13 +532,34 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Variable,
         Parameter,
         Label,
-        Comment
+        Comment,
+        StartOfDocument,
+        EndOfDocument,
+        StartOfLine,
+        EndOfLine,
+        StartOfWord,
+        EndOfWord,
+        NextCharacter,
+        PreviousCharacter,
+        NextLine,
+        PreviousLine,
+        EndOfNextLine,
+        EndOfPreviousLine,
+        SkipEmptyLines,
+        SkipWhitespaceLeft,
+        SkipWhitespaceRight,
+        LineEnd = EndOfLine,
+        DocumentStart = StartOfDocument,
+        LineStart = StartOfLine,
+        PreviousLineEnd = EndOfPreviousLine
     }
 
     public enum PathKind
     {
         Relative = 0,
-        Absolute
+        Absolute,
+        Declaration,
+        Body
     }
 
     [Flags]
@@ -482,7 +599,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Html
     }
 
-    public enum ImageFormat
+    public enum PropertyKind
     {
         Bitmap = 0,
         Icon,
@@ -493,13 +610,16 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public enum MemberFlags
     {
         None = 0,
-        Public = 1,
-        Private = 2,
-        Friend = 4,
-        Static = 8,
-        ReadOnly = 16,
-        WithEvents = 32,
-        Optional = 64
+        Any = 1,
+        Protected = 4,
+        Public = 16,
+        Private = 8,
+        Friend = 32,
+        ProtectedFriend = 64,
+        Static = 128,
+        ReadOnly = 256,
+        WithEvents = 512,
+        Optional = 1024
     }
 
     public enum SelectMode
@@ -536,10 +656,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
     {
         None = 0,
         Save,
-        SaveAs
+        SaveAs,
+        Default
     }
 
-    public enum ProjectKind
+    public enum CodeElementKind
     {
         None = 0,
         Executable,
@@ -566,7 +687,81 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Test,
         Sample,
         Custom,
-        Other
+        Other,
+        Default,
+        Any,
+        CodeFile,
+        Module,
+        Class,
+        Structure,
+        Struct,
+        Interface,
+        Enum,
+        Delegate,
+        Namespace,
+        CodeRegion,
+        Region,
+        Method,
+        Procedure,
+        Function,
+        Constructor,
+        Destructor,
+        Operator,
+        Declare,
+        DeclareStatement,
+        Property,
+        PropertyGet,
+        PropertyLet,
+        PropertySet,
+        Indexer,
+        Event,
+        EventAdd,
+        EventRemove,
+        EventRaiseEvent,
+        Field,
+        Variable,
+        Constant,
+        ModuleVariable,
+        ModuleField,
+        ModuleConstant,
+        ClassField,
+        ClassConstant,
+        StructField,
+        StructConstant,
+        StructureField,
+        StructureProperty,
+        LocalVariable,
+        LocalConstant,
+        MethodVariable,
+        MethodConstant,
+        EnumItem,
+        EnumMember,
+        Type,
+        TypeMember,
+        UserDefinedType,
+        Parameter,
+        Import,
+        ImportStatement,
+        Option,
+        Attribute,
+        Comment,
+        Deleted,
+        Unsupported,
+        CodeNamespace,
+        CodeStruct,
+        CodeClass,
+        CodeDelegate,
+        CodeEnum,
+        CodeFunction,
+        CodeProperty,
+        CodeVariable,
+        CodeConstant,
+        CodeEvent,
+        CodeParameter,
+        CodeAttribute,
+        mtLookForEvents,
+        mtLookForMethods,
+        mtLookForProperties
     }
 
     public enum AccessKind
@@ -574,7 +769,10 @@ namespace CalsaFen.HostExtensibility.Abstractions
         None = 0,
         Read,
         Write,
-        ReadWrite
+        ReadWrite,
+        Inner,
+        Outer,
+        OuterWithAttributes
     }
 
     public enum ToolbarCommand
@@ -635,31 +833,36 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Removed
     }
 
-    public enum RankKind
+    public enum CountMode
     {
         First = 0,
-        Last
+        Last,
+        IncludeSelf
     }
 
-    public enum ErrorKind
+    public enum HostMode
     {
         None = 0,
         Syntax,
         Compile,
         Runtime,
-        Other
+        Other,
+        Designer
     }
 
-    public enum SearchKind
+    public enum ItemFilter
     {
         Text = 0,
-        Symbol
+        Symbol,
+        None
     }
 
-    public enum MatchMode
+    public enum NestingMode
     {
         Partial = 0,
-        Exact
+        Exact,
+        ExcludeBlocks,
+        None
     }
 
     public enum ComparisonMode
@@ -686,20 +889,21 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Filled
     }
 
-    public enum LockState
+    public enum ControlContext
     {
         Unlocked = 0,
-        Locked
+        Locked,
+        Default
     }
 
-    public enum ReloadMode
+    public enum RegistrationOptions
     {
         Keep = 0,
         Reload
     }
 
     [Flags]
-    public enum TextFlags
+    public enum SearchFlags
     {
         None = 0,
         MatchCase = 1,
@@ -707,7 +911,9 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Wildcards = 4,
         RegularExpression = 8,
         Backwards = 16,
-        SelectionOnly = 64
+        SelectionOnly = 64,
+        Keyword = 128,
+        PatternSearch = 256
     }
 
     public enum TokenKind
@@ -720,71 +926,71 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     #region Elements
 
-    public interface IStatusFlags : IElement
+    public interface IStatusFlags : CodeElementInfo
     {
         bool IsAligned { get; }
         bool IsCentered { get; }
         bool IsJustified { get; }
     }
 
-    public interface IListProvider : IElement
+    public interface ICodeMethod : CodeElementInfo
     {
         bool IsSelected { get; }
         bool GetKey();
         List<string> GetTitles();
     }
 
-    public interface IEnabledItem : IElement
+    public interface ICodeProperty : CodeElementInfo
     {
         bool IsFlagged { get; }
     }
 
-    public interface ISizeInfo : IElement
+    public interface ISizeInfo : CodeElementInfo
     {
         int Width { get; }
         int Height { get; }
     }
 
-    public interface IItemGroup : IElement
+    public interface IItemGroup : CodeElementInfo
     {
         IEnumerable<ILabelled> GetLabels();
     }
 
-    public interface IDocumentInfo : IElement
+    public interface ICodeParameter : CodeElementInfo
     {
         string Caption2 { get; }
         DocumentFlags Kind { get; }
         string Tooltip { get; }
     }
 
-    public interface ILabelled : IElement
+    public interface ILabelled : CodeElementInfo
     {
         string Label { get; }
         string Hint { get; }
     }
 
-    public interface INamed : IElement
+    public interface INamed : CodeElementInfo
     {
         string Name { get; }
     }
 
     public interface IFormatter
     {
-        string FormatName(ProjectKind kind);
+        string FormatName(CodeElementKind kind);
         string FormatTitle(CommandId command);
     }
 
-    public interface ILinkedNodes : IElement
+    public interface ILinkedNodes : CodeElementInfo
     {
-        IElement FirstChild { get; }
-        IElement LastChild { get; }
-        IElement Root { get; }
+        CodeElementInfo FirstChild { get; }
+        CodeElementInfo LastChild { get; }
+        CodeElementInfo Root { get; }
         bool HasChildren { get; }
     }
 
     public interface IImageRenderer
     {
-        object CreateImage(IResource resource, ImageFormat format, ImageSize size);
+        object CreateImage(HostSession resource, PropertyKind format, PropertyLookupOptions size);
         Image LoadImage(object source);
     }
 
@@ -800,32 +1006,32 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void Close();
         string DocumentName { get; }
         string DocumentPath { get; }
-        IPageView Open(IProjectNode project, string name, Bitmap image, SaveMode saveMode, bool overwrite, int index);
-        void Attach(IPageView page);
+        IButtonItem Open(IProjectNode project, string name, Bitmap image, SaveMode saveMode, bool overwrite, int index);
+        void Attach(IButtonItem page);
         void Rename(string name);
         void SetDirty(bool dirty);
         bool IsDirty { get; }
     }
 
-    public interface IColorInfo
+    public interface IColorValue
     {
         string ColorName { get; }
         object ColorValue { get; }
         Color Color { get; }
     }
 
-    public interface IPanelItem
+    public interface ICommandBarItem
     {
         string Text { get; set; }
         string Subtext { get; }
         bool IsActive { get; set; }
         int Index { get; }
-        IPageView Owner { get; }
-        IPageTarget Group { get; }
+        IButtonItem Owner { get; }
+        IPopupItem Group { get; }
         void Commit();
     }
 
-    public interface IStartStop
+    public interface HostCommandResult
     {
         void Refresh();
         void Reload();
@@ -838,28 +1044,28 @@ namespace CalsaFen.HostExtensibility.Abstractions
         IToolWindow CreateWindow(string caption, bool visible, Bitmap icon);
     }
 
-    public interface ITextNode
+    public interface IAddInState
     {
         string Name { get; }
         string Target { get; }
         void Activate();
     }
 
-    public interface IResource : IDisposable
+    public interface HostSession : IDisposable
     {
         string Name { get; }
         string Location { get; }
-        object Read(ImageFormat format, ImageSize size);
-        IResource Open(string name);
+        object Read(PropertyKind format, PropertyLookupOptions size);
+        HostSession Open(string name);
     }
 
     public interface IHandler
     {
-        void Subscribe(IControlHost host);
+        void Subscribe(IHost host);
         void Notify(bool value);
     }
 
-    public interface IControlHost : IDisposable
+    public interface IHost : IDisposable
     {
         int DpiX { get; }
         int DpiY { get; }
@@ -868,7 +1074,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         int ScaleY(int value);
         bool IsHighDpi { get; }
         IThemeInfo Theme { get; }
-        bool SupportsImageSize(ImageSize size);
+        bool SupportsImageSize(PropertyLookupOptions size);
         bool IsDarkTheme { get; }
         void SetTabPageText(TabPage page, string text);
         void DrawTabItem(TabControl tabControl, DrawItemEventArgs e);
@@ -884,7 +1090,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void AlignControl(Control control, Control reference);
     }
 
-    public interface IPageTarget
+    public interface IPopupItem
     {
         string Name { get; }
         bool IsAvailable { get; }
@@ -895,8 +1101,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public interface IProjectNode
     {
         IProjectNode GetChild(string name);
-        IPageView GetPage(string name, int index);
-        IPageTarget AddTarget(string name, string caption, StartMode startMode, StopMode stopMode, int position);
+        IButtonItem GetPage(string name, int index);
+        IPopupItem AddTarget(string name, string caption, StartMode startMode, StopMode stopMode, int position);
         bool IsValid { get; }
         ModuleKind ModuleKind { get; set; }
         bool IsVisible { get; set; }
@@ -910,56 +1116,56 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void Show();
         void Hide();
         string Key { get; }
-        IPanelItem AddItem(string text);
-        IPanelItem FindItem(string text);
-        List<IPanelItem> Items { get; }
+        ICommandBarItem AddItem(string text);
+        ICommandBarItem FindItem(string text);
+        List<ICommandBarItem> Items { get; }
     }
 
-    public interface ISummaryProvider
+    public interface ILibrary
     {
         string Folder { get; }
         string Pattern { get; }
         string Filter { get; }
         string Extension { get; }
-        List<IMetaElement> GetFiles(SelectMode mode);
-        IMetaElement FindFile(string name);
+        List<IHostParent> GetFiles(SelectMode mode);
+        IHostParent FindFile(string name);
     }
 
-    public interface IElement
+    public interface CodeElementInfo
     {
         string Caption { get; }
         string Description { get; }
-        MemberFlags NodeKind { get; }
-        OptionFlags NodeFlags { get; }
-        IElement Parent { get; }
-        IProject Owner { get; }
+        MemberFlags ProjectKind { get; }
+        HostFeature NodeFlags { get; }
+        CodeElementInfo Parent { get; }
+        ElementContainer Owner { get; }
         string Key { get; }
         string Title { get; }
         string Subtitle { get; }
         string BuildName(CheckState state, StepMode mode);
         int Count { get; }
         IEnumerable<INamed> Items { get; }
-        IFilterSet GetFilter(PathKind kind, AccessKind access);
-        bool ApplyFilter(IFilterSet filter, AccessKind oldAccess, AccessKind newAccess);
+        CodeCursor GetFilter(PathKind kind, AccessKind access);
+        bool ApplyFilter(CodeCursor filter, AccessKind oldAccess, AccessKind newAccess);
         bool ContainsLine(int line);
-        bool Find(AccessKind access, string text, TextFlags flags, MatchMode matchMode, ComparisonMode comparison, out IFilterSet start, out IFilterSet end, out bool wrapped);
+        bool Find(AccessKind access, string text, SearchFlags flags, NestingMode matchMode, EscapeMode comparison, out CodeCursor start, out CodeCursor end, out bool wrapped);
         string Path { get; }
         string FullName { get; }
         bool CanEdit();
         bool CanDelete();
-        List<string> GetLines(SymbolKind kind);
-        List<string> GetLinesBefore(SymbolKind kind, int count);
-        List<string> GetLinesAfter(SymbolKind kind, int count);
-        ProjectKind Layout { get; }
+        List<string> GetLines(ResultFormat kind);
+        List<string> GetLinesBefore(ResultFormat kind, int count);
+        List<string> GetLinesAfter(ResultFormat kind, int count);
+        CodeElementKind Layout { get; }
         Dictionary<string, object> SaveState();
         void RestoreState(Dictionary<string, object> state);
-        IElement Previous { get; }
-        IElement Next { get; }
-        List<IElement> GetChildren();
+        CodeElementInfo Previous { get; }
+        CodeElementInfo Next { get; }
+        List<CodeElementInfo> GetChildren();
         string GetDisplayText();
-        IEnumerable<IElement> GetDescendants(NodeFilterFlags filter);
+        IEnumerable<CodeElementInfo> GetDescendants(EntryKind filter);
         CommandId GetCommand();
-        IElement GetDeclaration();
+        CodeElementInfo GetDeclaration();
         bool IsVisible { get; }
         bool IsEnabled { get; }
         bool IsChecked { get; }
@@ -979,11 +1185,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool HasBody { get; }
         bool HasComments { get; }
         string Signature { get; }
-        IEnumerable<IDocumentInfo> Documents { get; }
-        List<IElement> References { get; }
-        IElement GetContainer();
-        List<IElement> GetSiblings();
-        IElement FindElement(string name, IFilterSet range);
+        IEnumerable<ICodeParameter> Documents { get; }
+        List<CodeElementInfo> References { get; }
+        CodeElementInfo GetContainer();
+        List<CodeElementInfo> GetSiblings();
+        CodeElementInfo FindElement(string name, CodeCursor range);
         List<string> GetAttributes();
         List<string> GetComments();
         string Identifier { get; }
@@ -991,7 +1197,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string GetTooltip();
     }
 
-    public interface IPageView : IOptionPage
+    public interface IButtonItem : IOptionPage
     {
         int Index { get; }
         string Title { get; set; }
@@ -1007,10 +1213,10 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     #region Designer
 
-    public interface IControlItem : IDisposable, IEquatable<IControlItem>
+    public interface ICodeMember : IDisposable, IEquatable<ICodeMember>
     {
         MemberFlags Flags { get; set; }
-        IDocumentHost Host { get; }
+        HostComponentBase Host { get; }
         string TypeName { get; }
         string Name { get; set; }
         int TabIndex { get; set; }
@@ -1018,20 +1224,20 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string ProgId { get; }
         int Level { get; }
         void Select();
-        List<IControlItem> Controls { get; }
-        List<IControlItem> SelectedControls { get; }
+        List<ICodeMember> Controls { get; }
+        List<ICodeMember> SelectedControls { get; }
         Size GetDefaultSize();
         string Caption { get; }
-        void CollectControls(List<IControlItem> controls, List<IControlItem> selected, ListKind listKind, LoadFlags loadFlags, GroupKind groupKind, BuildMode buildMode, string prefix, int level, List<IControlItem> result, ref int count);
+        void CollectControls(List<ICodeMember> controls, List<ICodeMember> selected, ListKind listKind, LoadFlags loadFlags, GroupKind groupKind, BuildMode buildMode, string prefix, int level, List<ICodeMember> result, ref int count);
         Size Size { get; }
         object Instance { get; }
-        Image GetImage(ImageSize size);
+        Image GetImage(PropertyLookupOptions size);
         string Text { get; set; }
-        IControlItem Clone(IControlItem parent);
+        ICodeMember Clone(ICodeMember parent);
         int Left { get; set; }
         string Tag { get; set; }
-        IControlItem Parent { get; }
-        IControlItem Container { get; }
+        ICodeMember Parent { get; }
+        ICodeMember Container { get; }
         bool IsContainer { get; }
         int Top { get; set; }
         bool IsForm();
@@ -1060,7 +1266,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsSpinButton();
         bool IsDriveListBox();
         bool IsVisible { get; }
-        bool IsContainedIn(IControlItem other);
+        bool IsContainedIn(ICodeMember other);
         bool IsDirListBox();
         bool IsFileListBox();
         bool IsOleControl();
@@ -1075,7 +1281,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool HasEvents();
         int Width { get; set; }
         int Height { get; set; }
-        IControlItem TopLevel { get; }
+        ICodeMember TopLevel { get; }
         int Depth { get; }
         RightToLeft RightToLeft { get; }
         void Refresh();
@@ -1086,7 +1292,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool HasProperty(string name);
         int ZOrder { get; set; }
         int HelpContextId { get; set; }
-        IMetaElement Element { get; }
+        IHostParent Element { get; }
         string FullName { get; }
         int Index { get; set; }
         int ChildCount { get; }
@@ -1094,38 +1300,38 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string Description { get; }
     }
 
-    public interface ILinkTarget
+    public interface IHostItem
     {
-        string Url { get; }
-        string Anchor { get; }
-        string Tag { get; }
-        IMetaElement Target { get; }
+        string Name { get; }
+        string Title { get; }
+        string Description { get; }
+        IHostParent Parent { get; }
     }
 
-    public interface IDocumentHost : IDisposable
+    public interface HostComponentBase : IDisposable
     {
-        event EventHandler<ControlAddedEventArgs> ControlAdded;
-        event EventHandler<ControlRemovedEventArgs> ControlRemoved;
-        event EventHandler<ControlRenamedEventArgs> ControlRenamed;
+        event EventHandler<ComponentAddedEventArgs> ControlAdded;
+        event EventHandler<ComponentChangedEventArgs> ControlRemoved;
+        event EventHandler<ComponentSelectedEventArgs> ControlRenamed;
         event EventHandler SelectionChanged;
         event EventHandler Closed;
-        IControlItem AddControl(string typeName, string name, string containerName);
+        ICodeMember AddControl(string typeName, string name, string containerName);
         void ClearSelection();
-        void SelectControl(IControlItem control);
-        IControlItem FindControl(string name);
+        void SelectControl(ICodeMember control);
+        ICodeMember FindControl(string name);
         bool ContainsControl(string name);
-        List<IControlItem> GetControls(ListKind listKind, SortField sortField, LoadFlags loadFlags, GroupKind groupKind);
-        List<IControlItem> SelectedControls { get; }
-        ErrorKind LastError { get; }
-        OptionFlags Flags { get; }
-        IProject Project { get; }
-        IControlItem RootControl { get; }
-        IControlItem GetControlByPath(string path);
+        List<ICodeMember> GetControls(ListKind listKind, SortField sortField, LoadFlags loadFlags, GroupKind groupKind);
+        List<ICodeMember> SelectedControls { get; }
+        HostMode LastError { get; }
+        HostFeature Flags { get; }
+        ElementContainer Project { get; }
+        ICodeMember RootControl { get; }
+        ICodeMember GetControlByPath(string path);
         void SelectControls(List<string> names);
         void BringToFront();
-        Dictionary<string, string> GetProperties(string filter, IControlItem control);
-        void SetProperty(IControlItem control, string name, string value);
-        IStartStop BeginUpdate(string description);
+        Dictionary<string, string> GetProperties(string filter, ICodeMember control);
+        void SetProperty(ICodeMember control, string name, string value);
+        HostCommandResult BeginUpdate(string description);
         CultureInfo Culture { get; }
         void Save();
         void Refresh();
@@ -1136,49 +1342,49 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     #region Code ranges
 
-    public interface IFilterSet
+    public interface CodeCursor
     {
-        int StartLine { get; }
-        int EndLine { get; }
-        bool IsEmpty { get; }
-        bool IsSingleLine { get; }
-        bool IsValid { get; }
-        bool IsSelected { get; }
-        IFilterSet Clone();
-        bool Find(string text, TextFlags flags, out IFilterSet found);
-        bool Find(string text, TextFlags flags, out IFilterSet found, out List<IDisplayNames> names);
-        bool Find(IFilterSet range, string text, TextFlags flags, MatchMode matchMode, ComparisonMode comparison, out IFilterSet start, out IFilterSet end, out bool wrapped);
-        bool Find(IFilterSet range, string text, TextFlags flags, MatchMode matchMode, ComparisonMode comparison, out IFilterSet start, out IFilterSet end, out bool wrapped, out List<IDisplayNames> names);
-        List<string> GetLinesBefore(SymbolKind kind, int count);
-        List<string> GetLinesAfter(SymbolKind kind, int count);
-        string GetLine(int line);
-        string GetText(IFilterSet other);
-        string GetText(StatementRef statement);
-        bool Contains(IFilterSet other);
-        bool Intersects(IFilterSet other);
-        bool IsBefore(IFilterSet other);
-        bool IsAfter(IFilterSet other);
-        bool IsEqualTo(IFilterSet other);
-        bool Select();
-        bool Delete();
-        bool Contains(int line, int column);
-        bool IsStatement(StatementRef statement);
-        IHostWindow Window { get; }
-        void SetBookmark(ToggleState state);
-        bool Insert(string text);
-        bool Extend(IFilterSet other);
-        bool Comment();
-        bool Replace(string text);
-        bool Replace(IFilterSet range, string text, ReplaceFlags flags);
-        bool Replace(IFilterSet range, string oldText, string newText);
-        bool MoveTo(IFilterSet target);
+        int Line { get; }
+        int CharOffset { get; }
+        bool IsLineStart { get; }
+        bool IsLineEnd { get; }
+        bool IsDocumentStart { get; }
+        bool IsDocumentEnd { get; }
+        CodeCursor Clone();
+        bool TryFindFirst(string pattern, SearchFlags flags, out CodeCursor matchEnd);
+        bool TryFindFirstWithGroups(string pattern, SearchFlags flags, out CodeCursor matchEnd, out List<IMatchGroup> groups);
+        bool TryFindWithin(CodeCursor limit, string pattern, SearchFlags flags, NestingMode nesting, EscapeMode escape, out CodeCursor matchStart, out CodeCursor matchEnd, out bool found);
+        bool TryFindWithinScope(CodeCursor limit, string pattern, SearchFlags flags, NestingMode nesting, EscapeMode escape, out CodeCursor matchStart, out CodeCursor matchEnd, out bool found, out List<IMatchGroup> groups);
+        List<string> ReadPrecedingLines(ResultFormat format, int count);
+        List<string> ReadFollowingLines(ResultFormat format, int count);
+        string ReadText(int lineCount);
+        string GetTextTo(CodeCursor other);
+        string GetTextAfterMove(CursorAction action);
+        bool IsSamePosition(CodeCursor other);
+        bool IsBefore(CodeCursor other);
+        bool IsBeforeOrAt(CodeCursor other);
+        bool IsAfter(CodeCursor other);
+        bool IsAfterOrAt(CodeCursor other);
+        bool IsAtBlockBoundary();
+        bool IsInsideStringLiteral();
+        bool TryMoveTo(int line, int charOffset);
+        bool Perform(CursorAction action);
+        DocumentModel Document { get; }
+        void ApplyChange(ChangeType change);
+        bool TryInsert(string text);
+        bool TryDeleteTo(CodeCursor other);
+        bool DeleteLine();
+        bool TryReplaceLine(string text);
+        bool TryReplace(CodeCursor other, string text, ReplaceOptions options);
+        bool TryReplacePattern(CodeCursor other, string pattern, string replacement);
+        bool TryValidate(CodeCursor other);
     }
 
     #endregion Code ranges
 
     #region Host
 
-    public interface IApplicationHost : IWin32Window, IDisposable
+    public interface HostExtension : IWin32Window, IDisposable
     {
         event EventHandler<HostEventArgs> DocumentOpened;
         event EventHandler<HostEventArgs> DocumentClosed;
@@ -1191,12 +1397,12 @@ namespace CalsaFen.HostExtensibility.Abstractions
         event EventHandler Exiting;
         void SetCulture(CultureInfo culture);
         IErrorSink ErrorSink { get; set; }
-        ItemKind HostKind { get; }
+        HostKind HostKind { get; }
         bool IsRunning { get; }
         IDisposable SuspendEvents();
-        IAddInContext Context { get; }
-        IFolder RootFolder { get; }
-        IProject ActiveProject { get; }
+        DocumentWindow Context { get; }
+        IProjectComponent RootFolder { get; }
+        ElementContainer ActiveProject { get; }
         object GetService(Type serviceType);
         object GetService(Guid serviceId, Guid interfaceId);
         Size ScreenSize { get; }
@@ -1209,7 +1415,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         List<IProjectNode> Nodes { get; }
         List<IProjectNode> GetNodes(MessageCode code);
         IProjectNode CreateNode(string name, uint flags);
-        IPageView GetPage(MessageCode code, int index, int offset = 0);
+        IButtonItem GetPage(MessageCode code, int index, int offset = 0);
         bool IsDebugging { get; }
         bool IsDesignMode { get; }
         bool IsRunMode { get; }
@@ -1219,7 +1425,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsVisible { get; }
         IWindowSizer GetWindowSizer(string caption);
         bool SupportsThemes { get; }
-        List<ISummaryProvider> GetSummaries(FilterMode mode);
+        List<ILibrary> GetSummaries(FilterMode mode);
         string ResolvePath(string path);
         bool IsValidName(string name);
         void SetBusy(bool busy);
@@ -1229,16 +1435,16 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string InstallFolder { get; }
         string DataFolder { get; }
         string TempFolder { get; }
-        IOptionSet GetOptions(OptionFlags flags);
-        List<IProject> GetProjects();
-        List<IAddInContext> Contexts { get; }
+        IOptionSet GetOptions(HostFeature flags);
+        List<ElementContainer> GetProjects();
+        List<DocumentWindow> Contexts { get; }
         ViewState ViewState { get; }
-        IAddInContext ActiveContext { get; }
+        DocumentWindow ActiveContext { get; }
         string CommandLine { get; }
         object GetObject(string name);
-        object GetValue(PropertyScope scope, OptionFlags flags, object defaultValue);
+        object GetValue(SettingKind scope, HostFeature flags, object defaultValue);
         bool IsElevated { get; }
-        IMetaElement ActiveElement { get; }
+        IHostParent ActiveElement { get; }
         Color BackColor { get; }
         bool CanClose();
         void Close();
@@ -1246,46 +1452,46 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string SettingsPath { get; }
         string LogPath { get; }
         int ProcessId { get; }
-        IFolderHost FolderHost { get; }
-        IAddInHost AddInHost { get; }
+        IHostItem2 FolderHost { get; }
+        IProjectWindow AddInHost { get; }
         string Language { get; }
         string LanguageVersion { get; }
         bool IsInitialized { get; }
-        bool Supports(OptionFlags flags);
-        bool SupportsExport(OptionFlags flags, ExportMode mode);
+        bool Supports(HostFeature flags);
+        bool SupportsExport(HostFeature flags, ExportMode mode);
         bool HasProjects { get; }
-        List<OptionFlags> SupportedFlags { get; }
+        List<HostFeature> SupportedFlags { get; }
         IEditableOption GetOption(TargetKind target);
-        string GetFlagName(OptionFlags flags);
+        string GetFlagName(HostFeature flags);
         bool IsMultiProject { get; }
-        ISummaryProvider CreateSummary(string folder, string pattern, string filter);
-        ISummaryProvider GetSummary(string folder);
-        IColorInfo GetColor(string name);
-        IColorInfo GetColor(object value);
-        List<IColorInfo> SystemColors { get; }
-        List<IColorInfo> CustomColors { get; }
-        IMetaElement GetElement(Type type);
+        ILibrary CreateSummary(string folder, string pattern, string filter);
+        ILibrary GetSummary(string folder);
+        IColorValue GetColor(string name);
+        IColorValue GetColor(object value);
+        List<IColorValue> SystemColors { get; }
+        List<IColorValue> CustomColors { get; }
+        IHostParent GetElement(Type type);
         List<string> GetLanguages();
         string Translate(string text);
-        IControlHost ControlHost { get; }
+        IHost ControlHost { get; }
         IImageRenderer ImageRenderer { get; }
         IFormatter Formatter { get; }
         WindowKind WindowKind { get; }
         object CreateObject(string progId, string name, string arguments);
         bool SaveAll();
         void Refresh();
-        List<ISummaryProvider> GetSummaries(OptionFlags flags);
-        IAddInContext GetContext(ScopeKind scope);
+        List<ILibrary> GetSummaries(HostFeature flags);
+        DocumentWindow GetContext(ScopeKind scope);
         object Application { get; }
         void ShowOptions();
         ViewPart ActiveViewPart { get; }
         PanelPart ActivePanelPart { get; }
         void ShowHelp();
         void ShowAbout();
-        IMetaElement FindElement(string name);
+        IHostParent FindElement(string name);
         string[] GetFileExtensions();
-        IMetaElement FindElement(string name, OptionFlags flags);
-        string GetElementName(string name, OptionFlags flags);
+        IHostParent FindElement(string name, HostFeature flags);
+        string GetElementName(string name, HostFeature flags);
         object Unwrap(object value);
         SearchScope SearchScope { get; set; }
         void BeginUpdate();
@@ -1294,15 +1500,15 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string ExpandVariables(string text);
         string GetSetting(string section, string key);
         IScreenshotSession StartSession(ToolbarCommand command);
-        IScreenshotSession StartSession(string id, string title, string folder, int count, bool automatic, RefreshCallback callback);
-        IScreenshotSession StartSession(Guid id, string title, string folder, int count, bool automatic, RefreshCallback callback);
+        IScreenshotSession StartSession(string id, string title, string folder, int count, bool automatic, IClickHandler callback);
+        IScreenshotSession StartSession(Guid id, string title, string folder, int count, bool automatic, IClickHandler callback);
     }
 
-    public interface IFolder : IResource, IDisposable
+    public interface IProjectComponent : HostSession, IDisposable
     {
         List<string> GetFileNames();
-        IProject AddItem(string name, ItemType type, string template, string folder);
-        IProject FindProject(string name, bool recursive);
+        ElementContainer AddItem(string name, ComponentRequest type, string template, string folder);
+        ElementContainer FindProject(string name, bool recursive);
         void RemoveItems(List<string> names);
         void Remove(string name);
         void Clear();
@@ -1310,7 +1516,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string Path { get; }
         string Label { get; set; }
         void Save();
-        void MoveTo(IFolder target);
+        void MoveTo(IProjectComponent target);
         void Rename(string name);
         void Import(string path);
         void Export(string path);
@@ -1318,55 +1524,55 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void Refresh();
         void RemoveReference(string reference);
         string Kind { get; }
-        IProject AddFile(string path, AddMode mode);
-        List<IFolder> Children { get; }
-        List<IProject> Members { get; }
-        void Search(List<IProject> results, OptionFlags flags, SearchFlags searchFlags, SearchKind kind, string text);
-        IKeyedItem Config { get; }
-        string GetFullName(ExpandMode mode);
+        ElementContainer AddFile(string path, ComponentLoadMode mode);
+        List<IProjectComponent> Children { get; }
+        List<ElementContainer> Members { get; }
+        void Search(List<ElementContainer> results, HostFeature flags, CollectMode searchFlags, ItemFilter kind, string text);
+        IDocumentItem Config { get; }
+        string GetFullName(NameKind mode);
         string Version { get; }
         string Author { get; }
         string Language { get; }
-        int GetIndex(RankKind rank);
+        int GetIndex(CountMode rank);
         List<string> References { get; }
-        IFolder Root { get; }
+        IProjectComponent Root { get; }
         List<string> Tags { get; }
-        List<IKeyedItem> Settings { get; }
+        List<IDocumentItem> Settings { get; }
         List<string> Errors { get; }
         object GetProperty(string name);
-        IRecord GetRecord(string name);
-        List<IFolder> GetFolders(OptionFlags flags);
+        IProjectReference GetRecord(string name);
+        List<IProjectComponent> GetFolders(HostFeature flags);
         bool Contains(string name);
         List<string> Warnings { get; }
         bool IsRoot { get; }
-        bool Supports(OptionFlags flags);
-        OptionFlags Flags { get; }
-        NodeKind NodeKind { get; }
+        bool Supports(HostFeature flags);
+        HostFeature Flags { get; }
+        ProjectKind ProjectKind { get; }
         List<string> Keys { get; }
-        List<IRecord> Records { get; }
-        List<IElement> Elements { get; }
+        List<IProjectReference> Records { get; }
+        List<CodeElementInfo> Elements { get; }
         string Description { get; }
-        IProject Parent { get; }
+        ElementContainer Parent { get; }
         string GetSetting(string section, string key);
     }
 
-    public interface IKeyedItem
+    public interface IDocumentItem
     {
         string Name { get; }
         string Value { get; }
         object GetValue(string key);
     }
 
-    public interface IProject : IResource, IDisposable
+    public interface ElementContainer : HostSession, IDisposable
     {
-        IProject AddItem(string name, string template);
+        ElementContainer AddItem(string name, string template);
         void Refresh();
-        IFolder Item { get; }
+        IProjectComponent Item { get; }
         string GetTitle();
-        string GetFullName(ExpandMode mode);
+        string GetFullName(NameKind mode);
         int GetCount(ChangeKind kind);
-        List<IProject> GetDependencies(TokenKind kind);
-        IAddInContext GetContext(SearchFlags flags);
+        List<ElementContainer> GetDependencies(TokenKind kind);
+        DocumentWindow GetContext(CollectMode flags);
         object GetProperty(string name);
         void SetProperty(string name, object value);
         bool Validate();
@@ -1374,40 +1580,40 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsHidden { get; }
         bool IsDirty { get; }
         bool Contains(string name);
-        bool HasMatches(SearchFlags flags);
+        bool HasMatches(CollectMode flags);
         bool IsLoaded { get; }
         bool IsSelected { get; }
         IEnumerable<ILabelled> Fields { get; }
         bool Save();
         bool Compile();
-        bool Search(SearchFlags flags, SearchKind kind);
+        bool Search(CollectMode flags, ItemFilter kind);
         bool IsExpanded { get; }
         bool IsVisible { get; }
-        bool Replace(SearchFlags flags, SearchKind kind);
+        bool Replace(CollectMode flags, ItemFilter kind);
         bool Close();
         void SetDirty(bool dirty);
         string Caption { get; }
-        OptionFlags Flags { get; }
+        HostFeature Flags { get; }
         object Data { get; }
-        IProject Parent { get; }
+        ElementContainer Parent { get; }
         List<string> Keys { get; }
-        List<IElement> Children { get; }
+        List<CodeElementInfo> Children { get; }
         bool IsBuilt { get; }
         void SetTitle(string title);
-        IHostWindow Host { get; }
+        DocumentModel Host { get; }
         string Description { get; }
         object Tag { get; }
     }
 
-    public interface IRecord : IDisposable
+    public interface IProjectReference : IDisposable
     {
-        ISummaryProvider GetSummary();
-        IFolder Owner { get; }
+        ILibrary GetSummary();
+        IProjectComponent Owner { get; }
         int Index { get; }
         bool IsOpen { get; }
         string Name { get; }
         string Path { get; }
-        string GetFullName(ExpandMode mode);
+        string GetFullName(NameKind mode);
         string Extension { get; }
         bool IsModified { get; }
         int LineCount { get; }
@@ -1417,7 +1623,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         int Version { get; }
         bool IsBinary { get; }
         string Author { get; }
-        SourceKind SourceKind { get; }
+        ReferenceCode ReferenceCode { get; }
         string Created { get; }
         string Modified { get; }
         bool IsReadOnly { get; }
@@ -1431,22 +1637,22 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool Exists { get; }
     }
 
-    public interface IFolderHost : IResource, IDisposable
+    public interface IHostItem2 : HostSession, IDisposable
     {
-        IFolder AddFolder(string name, string path, OptionFlags flags, InsertMode mode, string template);
+        IProjectComponent AddFolder(string name, string path, HostFeature flags, ProjectType mode, string template);
         string GetDefaultPath();
         void Save(bool force);
         string ResolvePath(string path, string basePath);
-        string GetFullName(ExpandMode mode, CaseMode caseMode);
-        List<IFolder> GetFolders(OptionFlags flags);
-        IFolder OpenFolder(string path, OpenMode mode);
+        string GetFullName(NameKind mode, PathOption caseMode);
+        List<IProjectComponent> GetFolders(HostFeature flags);
+        IProjectComponent OpenFolder(string path, LoadMode mode);
         object GetProperty(string name);
-        ITextNode Selected { get; set; }
-        List<ITextNode> Children { get; }
+        IAddInState Selected { get; set; }
+        List<IAddInState> Children { get; }
         List<string> Names { get; }
         List<string> Paths { get; }
-        List<IFolder> Folders { get; }
-        List<IFolder> GetRootFolders(OptionFlags flags);
+        List<IProjectComponent> Folders { get; }
+        List<IProjectComponent> GetRootFolders(HostFeature flags);
         bool IsEmpty();
         void Rename(string name);
         void Clear();
@@ -1454,10 +1660,10 @@ namespace CalsaFen.HostExtensibility.Abstractions
         event EventHandler Closed;
         event EventHandler Saved;
         event EventHandler Changed;
-        event EventHandler<FolderRenamedEventArgs> FolderRenamed;
-        event EventHandler<FolderEventArgs> FolderAdded;
-        event EventHandler<FolderEventArgs> FolderRemoved;
-        event EventHandler<FolderEventArgs> FolderMoved;
+        event EventHandler<ProjectStateEventArgs> FolderRenamed;
+        event EventHandler<ProjectEventArgs> FolderAdded;
+        event EventHandler<ProjectEventArgs> FolderRemoved;
+        event EventHandler<ProjectEventArgs> FolderMoved;
     }
 
     #endregion Host
