@@ -113,9 +113,9 @@ namespace CalsaFen
 						XmlWriterSettings xms;
 						XmlDocument xmlDocument;
 						XmlDocument xsltDocument;
-						string xslText = Host.Environment.FileSystem.LoadTextFile(this.xslFilePath);
+						string xslText = Host.OperatingSystem.FileSystem.LoadTextFile(this.xslFilePath);
 						xsltDocument = XmlHelper.LoadXmlDocument(xslText);
-						string xmlText = Host.Environment.FileSystem.LoadTextFile(this.tempXmlFilePath);
+						string xmlText = Host.OperatingSystem.FileSystem.LoadTextFile(this.tempXmlFilePath);
 						xmlDocument = XmlHelper.LoadXmlDocument(xmlText);
 
 						// Execute the XSL file to produce an HTML file.
@@ -268,7 +268,7 @@ namespace CalsaFen
 			string filePath = "";
 			string folderPath = null;
 
-			folderPath = Host.Environment.FileSystem.TempPath;
+			folderPath = Host.OperatingSystem.FileSystem.TempPath;
 			filePath = PathHelper.Combine(folderPath, "MZTemp.xml");
 			return filePath;
 		}

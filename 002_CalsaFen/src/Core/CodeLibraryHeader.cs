@@ -17,6 +17,7 @@ using INameResolver = CalsaFen.ObjectModel.ElementTextBase;
 using IStringFormatter = CalsaFen.ObjectModel.IStringResourceProvider;
 using MessageDisplay = CalsaFen.HostExtensibility.Abstractions.MessageLevel;
 using NodeFilterFlags = CalsaFen.HostExtensibility.Abstractions.EntryKind;
+using VisibilityState = CalsaFen.HostExtensibility.Abstractions.TextScope;
 using StatementRef = CalsaFen.HostExtensibility.Abstractions.CursorAction;
 
 namespace CalsaFen.Core
@@ -72,13 +73,13 @@ namespace CalsaFen.Core
                 {
                     if (result.Range.Line != 1)
                     {
-                        string firstLineText = result.Range.GetLineText(1);
+                        string firstLineText = result.Range.ReadText(1);
                         // If the first line is empty, try to find the code element on the next line
                         if (string.IsNullOrEmpty(firstLineText))
                         {
                             IFilterSet nextLinePosition = cursorPosition.Clone();
-                            nextLinePosition.Move(StatementRef.DocumentStart);
-                            nextLinePosition.Move(StatementRef.NextLine);
+                            nextLinePosition.Perform(StatementRef.DocumentStart);
+                            nextLinePosition.Perform(StatementRef.NextLine);
                             CodeElementTarget result2 = CreateTarget(window, nextLinePosition);
                             if (result2 != null)
                             {
@@ -88,7 +89,7 @@ namespace CalsaFen.Core
                                     IFilterSet declaration = element.GetRange(PathKind.Declaration, AccessKind.Outer);
                                     if (declaration != null)
                                     {
-                                        if (declaration.IsAtSamePosition(nextLinePosition))
+                                        if (declaration.IsSamePosition(nextLinePosition))
                                         {
                                             result = result2;
                                         }
@@ -145,9 +146,9 @@ namespace CalsaFen.Core
                         }
                         else
                         {
-                            if (body.Column == 1)
+                            if (body.CharOffset == 1)
                             {
-                                body.Move(StatementRef.PreviousLineEnd);
+                                body.Perform(StatementRef.PreviousLineEnd);
                             }
                             cursor = target.Range;
                             if (declaration.IsAfter(cursor))
@@ -177,7 +178,7 @@ namespace CalsaFen.Core
                 }
                 else
                 {
-                    position = "(" + target.Range.Line.ToString(CultureInfo.InvariantCulture) + ", " + target.Range.Column.ToString(CultureInfo.InvariantCulture) + ")";
+                    position = "(" + target.Range.Line.ToString(CultureInfo.InvariantCulture) + ", " + target.Range.CharOffset.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 string message = Services.Templates.FormatWithArgs("MsgCursorPositionDoesNotBelongToCodeElementDeclaration", new string[] { position });
                 Services.ShowMessage(message, MessageBoxIcon.Exclamation);
@@ -232,7 +233,7 @@ namespace CalsaFen.Core
             List<CodeElementHeader> headers = null;
             if (target != null)
             {
-                if (Services.Matches(target.Options, OptionFlags.CSharp | OptionFlags.VisualBasic | OptionFlags.VisualBasicClassic, target.Window.Project.Name, MessageDisplay.Show))
+                if (Services.Matches(target.Options, OptionFlags.CSharp | OptionFlags.VisualBasic | OptionFlags.VisualBasicClassic, target.Window.HostComponent.Name, MessageDisplay.Show))
                 {
                     while (true)
                     {
@@ -311,7 +312,7 @@ namespace CalsaFen.Core
                             result = declaration.Clone();
                             if (((DocumentCommand)this).Host.InsertAtLineStart)
                             {
-                                result.Move(StatementRef.LineStart);
+                                result.Perform(StatementRef.LineStart);
                             }
                         }
                     }
@@ -820,8 +821,8 @@ namespace CalsaFen.Core
             {
                 string selectedText = window.GetItemName(VisibilityState.Default);
                 TemplateOptions templateOptions = new TemplateOptions(Context);
-                templateOptions.Events = window.Events;
-                if (Host.AutomationMode != 0)
+                templateOptions.Events = window.ComponentKind;
+                if (Host.ErrorMode != 0)
                 {
                     templateOptions.Description = "Code template for automated testing";
                 }

@@ -21,7 +21,7 @@ namespace CalsaFen.Core
 		internal DocumentCloser(IOperatingSystem operatingSystem, IApplicationHost hostSustainer, IAddInServices actCfg, ProviderContext commandBarProvider, StageKind which, string name, int bitmap, CalsaFen.ObjectModel.CommandFlags actionTarget)
             : base(operatingSystem, hostSustainer, actCfg, commandBarProvider, name, bitmap, CalsaFen.ObjectModel.CommandFlags.None, actionTarget, ExportFlags.Headers | ExportFlags.Footers, SaveMode.Default)
 		{
-            if (hostSustainer.TargetedProcesess.Contains(OptionFlags.Word))
+            if (hostSustainer.SupportedFlags.Contains(OptionFlags.Word))
             {
                 this.targetSupport = CalsaFen.ObjectModel.CommandFlags.Itself | CalsaFen.ObjectModel.CommandFlags.Global | CalsaFen.ObjectModel.CommandFlags.Application;
             }

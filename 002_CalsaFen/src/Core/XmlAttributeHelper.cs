@@ -5,18 +5,18 @@ using CalsaFen.ObjectModel;
 namespace CalsaFen.Core
 {
     /// <summary>
-    /// Reads and writes the attributes of option rows.
+    /// Reads and writes the values of option rows, each as a child element holding its text.
     /// </summary>
     internal static class XmlAttributeHelper
     {
         internal static string GetString(XmlNode node, string name, string defaultValue)
         {
             string value = defaultValue;
-            XmlAttribute attribute = node.Attributes == null ? null : node.Attributes[name];
+            XmlNode child = node.SelectSingleNode(name);
 
-            if (attribute != null)
+            if (child != null)
             {
-                value = attribute.Value;
+                value = child.InnerText;
             }
 
             return value;
@@ -53,17 +53,17 @@ namespace CalsaFen.Core
 
         internal static void WriteString(XmlElementWriter writer, string name, string value)
         {
-            writer.WriteAttribute(name, value);
+            writer.WriteElement(name, value);
         }
 
         internal static void WriteInt32(XmlElementWriter writer, string name, int value)
         {
-            writer.WriteAttribute(name, value.ToString(CultureInfo.InvariantCulture));
+            writer.WriteElement(name, value.ToString(CultureInfo.InvariantCulture));
         }
 
         internal static void WriteInt64(XmlElementWriter writer, string name, long value)
         {
-            writer.WriteAttribute(name, value.ToString(CultureInfo.InvariantCulture));
+            writer.WriteElement(name, value.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

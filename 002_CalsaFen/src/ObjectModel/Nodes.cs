@@ -48,7 +48,7 @@ namespace CalsaFen.ObjectModel
     }
 
     /// <summary>
-    /// Writes option rows as XML elements with attributes.
+    /// Writes option rows as XML elements, their values as child elements.
     /// </summary>
     internal sealed class XmlElementWriter
     {
@@ -69,9 +69,9 @@ namespace CalsaFen.ObjectModel
             this.writer.WriteEndElement();
         }
 
-        internal void WriteAttribute(string name, string value)
+        internal void WriteElement(string name, string value)
         {
-            this.writer.WriteAttributeString(name, value ?? "");
+            this.writer.WriteElementString(name, value ?? "");
         }
     }
 }

@@ -7,12 +7,14 @@ namespace OperatingSystemDependencies.Libraries
     {
         internal static string CombinePaths(string path1, string path2)
         {
-            if (path1.EndsWith("\\", StringComparison.OrdinalIgnoreCase) == false)
+            string separator = Path.DirectorySeparatorChar.ToString();
+
+            if (path1.EndsWith(separator, StringComparison.OrdinalIgnoreCase) == false)
             {
-                path1 = path1 + "\\";
+                path1 = path1 + separator;
             }
 
-            if (path2.StartsWith("\\", StringComparison.OrdinalIgnoreCase))
+            if (path2.StartsWith(separator, StringComparison.OrdinalIgnoreCase))
             {
                 path2 = path2.Substring(1);
             }

@@ -6,13 +6,13 @@ namespace CalsaFen.HostExtensibility.Abstractions
 {
     public interface IProjectWindow
     {
-        void Initialize();
-        IProjectComponent Host { get; }
-        List<IProjectComponent> HostItems { get; }
-        List<ElementContainer> HostProjects { get; }
-        string HostName { get; }
-        bool Connect(string name, string path, RegistrationKind eventKind, RegistrationOptions reloadMode);
-        IntPtr HostHandle { get; }
+        void ShowWindow();
+        IProjectComponent ActiveProject { get; }
+        List<IProjectComponent> Projects { get; }
+        List<ElementContainer> Components { get; }
+        string Caption { get; }
+        bool TryRegister(string projectId, string itemName, RegistrationKind kind, RegistrationOptions options);
+        IntPtr Handle { get; }
     }
 
     public interface DocumentModel : IDisposable

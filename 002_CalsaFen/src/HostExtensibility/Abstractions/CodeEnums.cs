@@ -99,4 +99,12 @@ namespace CalsaFen.HostExtensibility.Abstractions
         ResetSelection,
         View
     }
+
+    /// <summary>
+    /// Which overrides a member allows.
+    /// </summary>
+    public enum OverrideScope
+    {
+        Default = 0
+    }
 }

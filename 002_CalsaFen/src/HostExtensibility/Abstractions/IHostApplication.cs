@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using OperatingSystemDependencies.Interfaces;
 
 namespace CalsaFen.HostExtensibility.Abstractions
 {
@@ -1054,9 +1055,9 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public interface HostSession : IDisposable
     {
         string Name { get; }
-        string Location { get; }
-        object Read(PropertyKind format, PropertyLookupOptions size);
-        HostSession Open(string name);
+        string DisplayName { get; }
+        object GetPropertyValue(PropertyKind kind, PropertyLookupOptions options);
+        HostSession FindChildProject(string projectFilePath);
     }
 
     public interface IHandler
@@ -1133,10 +1134,10 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface CodeElementInfo
     {
-        string Caption { get; }
-        string Description { get; }
-        MemberFlags ProjectKind { get; }
-        HostFeature NodeFlags { get; }
+        string Name { get; }
+        string Comment { get; }
+        MemberFlags Access { get; }
+        HostFeature Feature { get; }
         CodeElementInfo Parent { get; }
         ElementContainer Owner { get; }
         string Key { get; }
@@ -1145,18 +1146,18 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string BuildName(CheckState state, StepMode mode);
         int Count { get; }
         IEnumerable<INamed> Items { get; }
-        CodeCursor GetFilter(PathKind kind, AccessKind access);
+        CodeCursor GetRange(PathKind kind, AccessKind access);
         bool ApplyFilter(CodeCursor filter, AccessKind oldAccess, AccessKind newAccess);
         bool ContainsLine(int line);
         bool Find(AccessKind access, string text, SearchFlags flags, NestingMode matchMode, EscapeMode comparison, out CodeCursor start, out CodeCursor end, out bool wrapped);
         string Path { get; }
         string FullName { get; }
-        bool CanEdit();
+        bool HasAttributes();
         bool CanDelete();
         List<string> GetLines(ResultFormat kind);
         List<string> GetLinesBefore(ResultFormat kind, int count);
         List<string> GetLinesAfter(ResultFormat kind, int count);
-        CodeElementKind Layout { get; }
+        CodeElementKind Kind { get; }
         Dictionary<string, object> SaveState();
         void RestoreState(Dictionary<string, object> state);
         CodeElementInfo Previous { get; }
@@ -1164,11 +1165,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
         List<CodeElementInfo> GetChildren();
         string GetDisplayText();
         IEnumerable<CodeElementInfo> GetDescendants(EntryKind filter);
-        CommandId GetCommand();
+        FunctionKind GetMethodKind();
         CodeElementInfo GetDeclaration();
         bool IsVisible { get; }
-        bool IsEnabled { get; }
-        bool IsChecked { get; }
+        bool IsIndexer { get; }
+        bool IsWriteOnly { get; }
         bool IsReadOnly { get; }
         bool IsPublic { get; }
         bool IsPrivate { get; }
@@ -1179,7 +1180,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsHidden { get; }
         bool IsObsolete { get; }
         bool IsGenerated { get; }
-        bool SupportsDisplay(DisplayMode mode);
+        bool CanOverride(OverrideScope scope);
         bool HasParameters { get; }
         bool HasReturnValue { get; }
         bool HasBody { get; }
@@ -1437,7 +1438,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string TempFolder { get; }
         IOptionSet GetOptions(HostFeature flags);
         List<ElementContainer> GetProjects();
-        List<DocumentWindow> Contexts { get; }
+        List<DocumentWindow> AllDocumentsInCoreList { get; }
         ViewState ViewState { get; }
         DocumentWindow ActiveContext { get; }
         string CommandLine { get; }
@@ -1453,7 +1454,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string LogPath { get; }
         int ProcessId { get; }
         IHostItem2 FolderHost { get; }
-        IProjectWindow AddInHost { get; }
+        IProjectWindow Host { get; }
         string Language { get; }
         string LanguageVersion { get; }
         bool IsInitialized { get; }
@@ -1493,7 +1494,17 @@ namespace CalsaFen.HostExtensibility.Abstractions
         IHostParent FindElement(string name, HostFeature flags);
         string GetElementName(string name, HostFeature flags);
         object Unwrap(object value);
-        SearchScope SearchScope { get; set; }
+        ErrorMode2 ErrorMode { get; set; }
+        IOperatingSystem OperatingSystem { get; }
+        string GetString(string name);
+        string GetFormattedString(string name, params string[] arguments);
+        DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon);
+        void HandleException(Exception exception, string message = "");
+        ExecutionState ExecutionState { get; }
+        string CurrentFolderPath { get; }
+        CommandContextStore Contexts { get; }
+        CommandSettings Settings { get; }
+        bool InsertAtLineStart { get; }
         void BeginUpdate();
         void EndUpdate();
         void CancelUpdate();
@@ -1506,54 +1517,54 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface IProjectComponent : HostSession, IDisposable
     {
-        List<string> GetFileNames();
-        ElementContainer AddItem(string name, ComponentRequest type, string template, string folder);
-        ElementContainer FindProject(string name, bool recursive);
-        void RemoveItems(List<string> names);
-        void Remove(string name);
-        void Clear();
-        string Name2 { get; }
+        List<string> GetPendingFiles();
+        ElementContainer AddComponent(string componentName, ComponentRequest request, string comment, string exportPath);
+        ElementContainer GetComponentItem(string componentName, bool create);
+        void ImportFiles(List<string> files);
+        void ExportToFolder(string folder);
+        void ExportAndReimport();
+        string ProjectName { get; }
         string Path { get; }
-        string Label { get; set; }
+        string BuildFileName { get; set; }
         void Save();
-        void MoveTo(IProjectComponent target);
+        void AddReferenceProject(IProjectComponent project);
         void Rename(string name);
         void Import(string path);
         void Export(string path);
         void AddReference(string reference);
         void Refresh();
         void RemoveReference(string reference);
-        string Kind { get; }
-        ElementContainer AddFile(string path, ComponentLoadMode mode);
-        List<IProjectComponent> Children { get; }
-        List<ElementContainer> Members { get; }
-        void Search(List<ElementContainer> results, HostFeature flags, CollectMode searchFlags, ItemFilter kind, string text);
-        IDocumentItem Config { get; }
-        string GetFullName(NameKind mode);
+        string BuildFileNameAbsolute { get; }
+        ElementContainer FindProjectItem(string fileName, ComponentLoadMode loadMode);
+        List<IProjectComponent> ChildProjects { get; }
+        List<ElementContainer> ChildItems { get; }
+        void CollectProjectItems(List<ElementContainer> items, HostFeature filterProjectItem, CollectMode collectMode, ItemFilter itemFilter, string filter);
+        IDocumentItem Document { get; }
+        string GetName(NameKind nameKind);
         string Version { get; }
         string Author { get; }
         string Language { get; }
-        int GetIndex(CountMode rank);
-        List<string> References { get; }
-        IProjectComponent Root { get; }
+        int CountItems(CountMode countMode);
+        List<string> ReferenceNames { get; }
+        IProjectComponent Parent { get; }
         List<string> Tags { get; }
-        List<IDocumentItem> Settings { get; }
+        List<IDocumentItem> Documents { get; }
         List<string> Errors { get; }
-        object GetProperty(string name);
-        IProjectReference GetRecord(string name);
-        List<IProjectComponent> GetFolders(HostFeature flags);
-        bool Contains(string name);
+        object GetExtenderProperty(string propertyName);
+        IProjectReference FindReferenceByName(string name);
+        List<IProjectComponent> FindReferencingProjects(HostFeature feature);
+        bool IsFileLocked(string fileName);
         List<string> Warnings { get; }
-        bool IsRoot { get; }
-        bool Supports(HostFeature flags);
-        HostFeature Flags { get; }
-        ProjectKind ProjectKind { get; }
+        bool IsFolder { get; }
+        bool ScopeMatches(HostFeature feature);
+        HostFeature Scope { get; }
+        ProjectKind Kind { get; }
         List<string> Keys { get; }
-        List<IProjectReference> Records { get; }
-        List<CodeElementInfo> Elements { get; }
-        string Description { get; }
-        ElementContainer Parent { get; }
-        string GetSetting(string section, string key);
+        List<IProjectReference> References { get; }
+        List<CodeElementInfo> ModuleItems { get; }
+        string Identity { get; }
+        ElementContainer ProjectItem { get; }
+        string TransformText(string filePath, string delimiter);
     }
 
     public interface IDocumentItem
@@ -1569,11 +1580,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void Refresh();
         IProjectComponent Item { get; }
         string GetTitle();
-        string GetFullName(NameKind mode);
+        string GetName(NameKind nameKind);
         int GetCount(ChangeKind kind);
         List<ElementContainer> GetDependencies(TokenKind kind);
         DocumentWindow GetContext(CollectMode flags);
-        object GetProperty(string name);
+        object GetExtenderProperty(string name);
         void SetProperty(string name, object value);
         bool Validate();
         bool IsReadOnly { get; }
@@ -1593,77 +1604,77 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool Close();
         void SetDirty(bool dirty);
         string Caption { get; }
-        HostFeature Flags { get; }
+        HostFeature Kind { get; }
         object Data { get; }
         ElementContainer Parent { get; }
         List<string> Keys { get; }
-        List<CodeElementInfo> Children { get; }
+        List<CodeElementInfo> CodeElements { get; }
         bool IsBuilt { get; }
         void SetTitle(string title);
-        DocumentModel Host { get; }
+        DocumentModel CodeModule { get; }
         string Description { get; }
         object Tag { get; }
     }
 
     public interface IProjectReference : IDisposable
     {
-        ILibrary GetSummary();
-        IProjectComponent Owner { get; }
+        ILibrary ResolveLibrary();
+        IProjectComponent ReferencedFile { get; }
         int Index { get; }
         bool IsOpen { get; }
         string Name { get; }
         string Path { get; }
-        string GetFullName(NameKind mode);
+        string GetLibraryPath(NameKind kind);
         string Extension { get; }
         bool IsModified { get; }
         int LineCount { get; }
         int ColumnCount { get; }
-        string Text { get; }
+        string Description { get; }
         string Encoding { get; }
         int Version { get; }
         bool IsBinary { get; }
         string Author { get; }
-        ReferenceCode ReferenceCode { get; }
+        ReferenceCode ReferenceKind { get; }
         string Created { get; }
         string Modified { get; }
         bool IsReadOnly { get; }
         bool IsHidden { get; }
-        bool IsSystem { get; }
+        bool IsSystemReference { get; }
         string Checksum { get; }
         bool IsLinked { get; }
         string Link { get; }
         object GetProperty(string name);
-        void Close();
+        void Remove3();
         bool Exists { get; }
     }
 
     public interface IHostItem2 : HostSession, IDisposable
     {
-        IProjectComponent AddFolder(string name, string path, HostFeature flags, ProjectType mode, string template);
-        string GetDefaultPath();
-        void Save(bool force);
-        string ResolvePath(string path, string basePath);
-        string GetFullName(NameKind mode, PathOption caseMode);
-        List<IProjectComponent> GetFolders(HostFeature flags);
-        IProjectComponent OpenFolder(string path, LoadMode mode);
-        object GetProperty(string name);
-        IAddInState Selected { get; set; }
-        List<IAddInState> Children { get; }
-        List<string> Names { get; }
-        List<string> Paths { get; }
-        List<IProjectComponent> Folders { get; }
-        List<IProjectComponent> GetRootFolders(HostFeature flags);
-        bool IsEmpty();
-        void Rename(string name);
-        void Clear();
-        event EventHandler Opened;
-        event EventHandler Closed;
-        event EventHandler Saved;
-        event EventHandler Changed;
-        event EventHandler<ProjectStateEventArgs> FolderRenamed;
-        event EventHandler<ProjectEventArgs> FolderAdded;
-        event EventHandler<ProjectEventArgs> FolderRemoved;
-        event EventHandler<ProjectEventArgs> FolderMoved;
+        IProjectComponent CreateProject(string name, string fileName, HostFeature feature, ProjectType projectType, string location);
+        string Refresh();
+        void SetFlag(bool expandNodes);
+        string ClearComponents(string firstValue, string secondValue);
+        string GetFileName(NameKind nameKind, PathOption pathOption);
+        List<IProjectComponent> CollectProjects(HostFeature sortType);
+        IProjectComponent FindProject(string value, LoadMode loadMode);
+        object GetExtenderProperty(string name);
+        IAddInState SelectedItem { get; set; }
+        List<IAddInState> Items { get; }
+        List<string> ReferenceNames { get; }
+        List<string> ReferencePaths { get; }
+        List<IProjectComponent> ChildProjects { get; }
+        List<IProjectComponent> CollectProjectTree(HostFeature sortType);
+        bool HasProjects();
+        void OpenFile(string url);
+        void ConnectEvents();
+        event EventHandler ProjectsLoaded;
+        event EventHandler ProjectsUnloaded;
+        event EventHandler SolutionChanged;
+        event EventHandler Refreshed;
+        event EventHandler<ProjectStateEventArgs> ProjectStateChanged;
+        event EventHandler<ProjectEventArgs> ProjectAdded;
+        event EventHandler<ProjectEventArgs> ProjectRemoved;
+        event EventHandler<ProjectEventArgs> ProjectActivated;
     }
 
     #endregion Host

@@ -1,0 +1,153 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using CalsaFen.HostExtensibility.Abstractions;
+using OperatingSystemDependencies.Libraries;
+
+namespace CalsaFen
+{
+	/// <summary>
+	/// File checks and operations of the export commands, each reporting its failure to the user.
+	/// </summary>
+	internal static class ExportHelper
+	{
+		internal static bool FileExists(HostExtension host, string path, FileCheckFlags flags)
+		{
+			bool exists = !string.IsNullOrEmpty(path) && host.OperatingSystem.FileSystem.ExistsFile(path);
+			if (!exists && flags == FileCheckFlags.ReportMissing)
+			{
+				host.ShowMessage(host.GetFormattedString("MsgFileNotFound", path ?? ""), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			return exists;
+		}
+
+		/// <summary>
+		/// Whether the file can be written: its folder exists and the file is not read-only nor locked.
+		/// </summary>
+		internal static bool CanWriteFile(HostExtension host, string path, FileLocation location)
+		{
+			bool writable = false;
+			string message = null;
+
+			if (string.IsNullOrEmpty(path))
+			{
+				message = host.GetString("MsgNoOutputFile");
+			}
+			else if (!host.OperatingSystem.FileSystem.ExistsDirectory(PathHelper.GetFolderPath(path)))
+			{
+				message = host.GetFormattedString("MsgFolderNotFound", PathHelper.GetFolderPath(path));
+			}
+			else if (host.OperatingSystem.FileSystem.ExistsFile(path) && host.OperatingSystem.FileSystem.IsReadOnlyFile(path))
+			{
+				message = host.GetFormattedString("MsgFileIsReadOnly", path);
+			}
+			else
+			{
+				bool existed = host.OperatingSystem.FileSystem.ExistsFile(path);
+				try
+				{
+					using (File.Open(path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+					{
+					}
+					if (!existed)
+					{
+						host.OperatingSystem.FileSystem.DeleteFile(path);
+					}
+					writable = true;
+				}
+				catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+				{
+					message = host.GetFormattedString("MsgCannotWriteFile", path);
+				}
+			}
+
+			if (message != null)
+			{
+				host.ShowMessage(message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			return writable;
+		}
+
+		internal static bool CreateFolder(HostExtension host, string path, FileLocation location)
+		{
+			bool created = false;
+			try
+			{
+				host.OperatingSystem.FileSystem.CreateDirectory(path);
+				created = true;
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException)
+			{
+				host.ShowMessage(host.GetFormattedString("MsgCannotCreateFolder", path), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			return created;
+		}
+
+		internal static void SaveTextFile(HostExtension host, string path, string text, Encoding encoding, FileLocation location)
+		{
+			host.OperatingSystem.FileSystem.SaveTextFile(path, text, encoding ?? Encoding.UTF8);
+		}
+
+		internal static void StartProcess(HostExtension host, string path, string verb, string arguments, ProcessWindowStyle style, WindowFlags flags, FileLocation location)
+		{
+			try
+			{
+				host.OperatingSystem.ProcessManager.ShellExecute(path, verb, arguments);
+			}
+			catch (Exception ex)
+			{
+				if (XmlHelper.IsCriticalException(ex))
+				{
+					throw;
+				}
+				host.HandleException(ex);
+			}
+		}
+
+		internal static void DeleteFile(HostExtension host, string path)
+		{
+			host.OperatingSystem.FileSystem.DeleteFile(path);
+		}
+	}
+
+	/// <summary>
+	/// XML documents from text, and the exceptions that must not be caught.
+	/// </summary>
+	internal static class XmlHelper
+	{
+		internal static XmlDocument LoadXmlDocument(string xmlText)
+		{
+			XmlDocument document = new XmlDocument();
+			document.LoadXml(xmlText);
+			return document;
+		}
+
+		internal static bool IsCriticalException(Exception exception)
+		{
+			return exception is OutOfMemoryException
+				|| exception is StackOverflowException
+				|| exception is AccessViolationException
+				|| exception is ThreadAbortException;
+		}
+	}
+
+	/// <summary>
+	/// Paths of files and folders, through the OS layer's path library.
+	/// </summary>
+	internal static class PathHelper
+	{
+		internal static string Combine(string path1, string path2)
+		{
+			return PathLibrary.CombinePaths(path1, path2);
+		}
+
+		internal static string GetFolderPath(string path)
+		{
+			return PathLibrary.GetDirectoryNameFromPath(path);
+		}
+	}
+}
