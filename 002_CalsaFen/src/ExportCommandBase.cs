@@ -183,7 +183,7 @@ namespace CalsaFen
 		{
 			this.command = command;
 			this.Kind = kind;
-			this.registryKey = command.Host.RegistryPath + "\\Commands\\" + command.Name;
+			this.registryKey = command.Host.RegistryRoot + "\\Commands\\" + command.Name;
 		}
 
 		internal ContextKind Kind { get; private set; }

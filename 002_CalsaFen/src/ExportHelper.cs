@@ -149,5 +149,62 @@ namespace CalsaFen
 		{
 			return PathLibrary.GetDirectoryNameFromPath(path);
 		}
+
+		internal static string GetDirectoryName(string path)
+		{
+			return PathLibrary.GetDirectoryNameFromPath(path);
+		}
+
+		internal static string GetFileName(string path)
+		{
+			return PathLibrary.GetFileNameFromPath(path);
+		}
+
+		/// <summary>
+		/// The last part of a dotted name: "Module1" for "Project1.Module1".
+		/// </summary>
+		internal static string GetClassSimpleName(string name)
+		{
+			return StringLibrary.GetStringAfterLastOccurrenceOfString(name, ".", ReturnExpressionIfDelimiterNotFound.Yes);
+		}
+	}
+
+	/// <summary>
+	/// The case of a letter.
+	/// </summary>
+	internal enum LetterCase
+	{
+		Lower = 0,
+		Upper = 1
+	}
+
+	/// <summary>
+	/// Texts: occurrences and initial case.
+	/// </summary>
+	internal static class StringHelper
+	{
+		internal static int CountOccurrences(string text, string value)
+		{
+			int count = 0;
+			int index = string.IsNullOrEmpty(text) || string.IsNullOrEmpty(value) ? -1 : text.IndexOf(value, StringComparison.Ordinal);
+			while (index >= 0)
+			{
+				count++;
+				index = text.IndexOf(value, index + value.Length, StringComparison.Ordinal);
+			}
+			return count;
+		}
+
+		internal static string ChangeInitialCase(string text, LetterCase letterCase)
+		{
+			string result = text;
+			if (!string.IsNullOrEmpty(text))
+			{
+				string initial = text.Substring(0, 1);
+				initial = letterCase == LetterCase.Lower ? initial.ToLowerInvariant() : initial.ToUpperInvariant();
+				result = initial + text.Substring(1);
+			}
+			return result;
+		}
 	}
 }

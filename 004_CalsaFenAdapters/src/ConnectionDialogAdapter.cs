@@ -3,18 +3,20 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using CalsaFen.ObjectModel;
+using CalsaFen.HostExtensibility.Abstractions;
+using ConnectionDialogBase = CalsaFen.ObjectModel.ProviderEntry;
 
 namespace CalsaFen.Adapters
 {
     /// <summary>Specifies the OLE DB connection source.</summary>
     internal class ConnectionDialogAdapter : ConnectionDialogBase
     {
-        private readonly HostContext _adapter;
+        private readonly HostExtension _adapter;
         private readonly string _friendlyName;
         private readonly Guid _selectedProvider;
         private readonly Guid _selectedSource;
 
-        internal ConnectionDialogAdapter(HostContext adapter, string friendlyName, Guid selectedProvider, Guid selectedSource)
+        internal ConnectionDialogAdapter(HostExtension adapter, string friendlyName, Guid selectedProvider, Guid selectedSource)
         {
             _adapter = adapter;
             _friendlyName = friendlyName;
@@ -34,7 +36,7 @@ namespace CalsaFen.Adapters
             try
             {
                 var armDataLinks = new Guid("D77E81FC-873E-4283-A0F8-CF1CCE8CC42B");
-                dataLinksInstance = _adapter.GetProxy(armDataLinks, armDataLinks);
+                dataLinksInstance = _adapter.CreateComObject(armDataLinks, armDataLinks);
                 dataType = dataLinksInstance.GetType();
 
                 dataLinks = dataType.InvokeMember("CreateConnectionDialog",

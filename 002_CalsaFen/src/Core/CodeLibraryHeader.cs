@@ -19,6 +19,8 @@ using MessageDisplay = CalsaFen.HostExtensibility.Abstractions.MessageLevel;
 using NodeFilterFlags = CalsaFen.HostExtensibility.Abstractions.EntryKind;
 using VisibilityState = CalsaFen.HostExtensibility.Abstractions.TextScope;
 using StatementRef = CalsaFen.HostExtensibility.Abstractions.CursorAction;
+using PathKind = CalsaFen.HostExtensibility.Abstractions.PointKind;
+using AccessKind = CalsaFen.HostExtensibility.Abstractions.PointFlags;
 
 namespace CalsaFen.Core
 {
@@ -86,7 +88,7 @@ namespace CalsaFen.Core
                                 element = result2.Element;
                                 if (element != null)
                                 {
-                                    IFilterSet declaration = element.GetRange(PathKind.Declaration, AccessKind.Outer);
+                                    IFilterSet declaration = element.GetPoint(PathKind.Declaration, AccessKind.Outer);
                                     if (declaration != null)
                                     {
                                         if (declaration.IsSamePosition(nextLinePosition))
@@ -192,7 +194,7 @@ namespace CalsaFen.Core
         internal static IFilterSet GetDeclarationRange(IElement element)
         {
             IFilterSet result = null;
-            result = element.GetRange(PathKind.Declaration, AccessKind.Outer);
+            result = element.GetPoint(PathKind.Declaration, AccessKind.Outer);
             return result;
         }
 
@@ -215,7 +217,7 @@ namespace CalsaFen.Core
                     access = AccessKind.Outer;
                     break;
             }
-            result = element.GetRange(PathKind.Body, access);
+            result = element.GetPoint(PathKind.Body, access);
             return result;
         }
         #endregion
@@ -233,7 +235,7 @@ namespace CalsaFen.Core
             List<CodeElementHeader> headers = null;
             if (target != null)
             {
-                if (Services.Matches(target.Options, OptionFlags.CSharp | OptionFlags.VisualBasic | OptionFlags.VisualBasicClassic, target.Window.HostComponent.Name, MessageDisplay.Show))
+                if (Services.ValidateSelection(target.Options, OptionFlags.CSharp | OptionFlags.VisualBasic | OptionFlags.VisualBasicClassic, target.Window.HostComponent.Name, MessageDisplay.Show))
                 {
                     while (true)
                     {
@@ -301,11 +303,11 @@ namespace CalsaFen.Core
                         includeAttributes = locator.IncludeAttributes;
                         if (includeAttributes && element.HasAttributes())
                         {
-                            declaration = element.GetRange(PathKind.Declaration, AccessKind.OuterWithAttributes);
+                            declaration = element.GetPoint(PathKind.Declaration, AccessKind.OuterWithAttributes);
                         }
                         else
                         {
-                            declaration = element.GetRange(PathKind.Declaration, AccessKind.Outer);
+                            declaration = element.GetPoint(PathKind.Declaration, AccessKind.Outer);
                         }
                         if (declaration != null)
                         {
@@ -585,7 +587,7 @@ namespace CalsaFen.Core
         private static CodeElementFlags GetFileElementType(IElement element)
         {
             CodeElementFlags result = CodeElementFlags.None;
-            IFilterSet declaration = element.GetRange(PathKind.Declaration, AccessKind.Outer);
+            IFilterSet declaration = element.GetPoint(PathKind.Declaration, AccessKind.Outer);
             if (declaration != null)
             {
                 if (declaration.Line == 1)

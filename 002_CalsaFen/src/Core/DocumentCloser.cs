@@ -81,7 +81,7 @@ namespace CalsaFen.Core
             {
                 if (docCore.Document == LayoutKind.Active)
                 {
-                    if (docCore.CanEdit)
+                    if (docCore.IsDirty)
                     {
                         string question = services.Templates.Format("MsgActionWhenClosingDocuments");
                         response = services.ShowQuestion(question, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
@@ -125,17 +125,17 @@ namespace CalsaFen.Core
                         }
                         break;
                     case StageKind.Complete:
-                        if (core.IsDirty)
+                        if (core.IsDesigner)
                         {
                             retain = true;
                         }
                         break;
                     case StageKind.Finish:
-                        if (core.CanSave)
+                        if (core.IsTextEditor)
                         {
                             retain = true;
                         }
-                        else if (core.IsOpen)
+                        else if (core.HasCodeModule)
                         {
                             retain = true;
                         }

@@ -95,6 +95,23 @@ namespace CalsaFen.Core
             return keyword;
         }
 
+        /// <summary>
+        /// Whether a trimmed line is a comment of the language; with <paramref name="documentationOnly" />, only a documentation comment.
+        /// </summary>
+        internal static bool IsComment(HostFeature language, string line, bool documentationOnly)
+        {
+            bool comment;
+            if (IsCSharp(language))
+            {
+                comment = documentationOnly ? line.StartsWith("///", StringComparison.Ordinal) : line.StartsWith("//", StringComparison.Ordinal) || line.StartsWith("/*", StringComparison.Ordinal) || line.StartsWith("*", StringComparison.Ordinal);
+            }
+            else
+            {
+                comment = documentationOnly ? line.StartsWith("'''", StringComparison.Ordinal) : line.StartsWith("'", StringComparison.Ordinal) || line.StartsWith("Rem ", StringComparison.OrdinalIgnoreCase) || string.Equals(line, "Rem", StringComparison.OrdinalIgnoreCase);
+            }
+            return comment;
+        }
+
         internal static string GetPropertyKeyword(HostFeature language)
         {
             return Pick(language, "", "Property", "Property");

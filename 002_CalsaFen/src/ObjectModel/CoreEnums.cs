@@ -250,4 +250,15 @@ namespace CalsaFen.ObjectModel
         Number,
         Boolean
     }
+
+    /// <summary>
+    /// The lines of code counted.
+    /// </summary>
+    public enum LineCategory
+    {
+        Total = 0,
+        Code,
+        Comment,
+        Blank
+    }
 }

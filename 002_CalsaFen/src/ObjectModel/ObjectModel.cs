@@ -65,9 +65,9 @@ namespace CalsaFen.ObjectModel
 
     public delegate void ElementChangedHandler(string name, HostFeature flags, string oldValue, string newValue, string path, string description);
 
-    public interface IChangeNotifier
+    public interface ProjectEventBase
     {
-        void Subscribe(ElementChangedHandler handler);
+        void HandleEvent(ProjectEventArgs eventArgs);
     }
 
     public interface CodeLocatorBase
@@ -175,19 +175,19 @@ namespace CalsaFen.ObjectModel
     {
         bool IsSupported(string name, string value);
         IEditableOption GetOption(string name, string label);
-        string Name { get; }
+        string HostName { get; }
         void ShowMessage(string text, MessageBoxIcon icon);
         DialogResult ShowQuestion(string text, MessageBoxButtons buttons, MessageBoxIcon icon);
         void ReportException(Exception exception, string message);
         void ReportError(Exception exception, string message);
-        IChangeNotifier Dialogs { get; }
+        ProjectEventBase Dialogs { get; }
         IElementQuery Searches { get; }
         IStringResourceProvider Templates { get; }
         PropertyProviderBase Options { get; }
         ElementTextBase Commands { get; }
         ProviderCatalogBase Menus { get; }
         ImageListManager Toolbars { get; }
-        IOptionsStore Files { get; }
+        IOptionsStore OptionsStore { get; }
         IOptionsPathProvider Folders { get; }
         IElementContext Providers { get; }
         ILogger Settings { get; }
@@ -220,7 +220,7 @@ namespace CalsaFen.ObjectModel
         bool IsEnabled { get; }
         bool IsVisible { get; }
         bool IsActive { get; }
-        bool IsLoaded { get; }
+        bool IsInstalledForAllUsers { get; }
         bool IsValid(ValidationKind kind);
         void Show(IProjectComponent folder);
         void Hide(IProjectComponent folder);
@@ -243,8 +243,8 @@ namespace CalsaFen.ObjectModel
         int GetIndex(ValidationKind kind, MessageCode code);
         string GetKind(HostFeature flags);
         string GetKindFor(HostFeature flags, ReviewState state);
-        bool Matches(HostFeature firstFlags, HostFeature secondFlags, string name, MessageLevel settings);
-        void Move(HostFeature firstFlags, HostFeature secondFlags, string name);
+        bool ValidateSelection(HostFeature selectionType, HostFeature requiredSelection, string selectedText, MessageLevel level);
+        void ShowInvalidSelectionMessage(HostFeature selectionType, HostFeature requiredSelection, string windowName);
     }
 
     public interface IWindowSizer
@@ -256,7 +256,7 @@ namespace CalsaFen.ObjectModel
 
     public interface ProviderEntry
     {
-        string Format(IWin32Window owner, string text);
+        string PromptConnectionString(IWin32Window owner, string currentConnectionString);
     }
 
     public interface IStartupTask

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.ObjectModel;
+using LookupKind = CalsaFen.HostExtensibility.Abstractions.ScopeKind;
 
 namespace CalsaFen.Adapters;
 
@@ -23,18 +24,18 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         {
             if (host != null)
             {
-                var project = host.nr(projectName, loadMode);
+                var project = host.FindProject(projectName, loadMode);
                 if (project == null)
                 {
                     if (reportMode == ReportMode.ShowMessages)
                     {
-                        var message = addinHost.g.cs("MsgProjectNotFound", projectName);
-                        addinHost.bb(message, System.Windows.Forms.MessageBoxIcon.Warning);
+                        var message = addinHost.Templates.FormatWithArgs("MsgProjectNotFound", projectName);
+                        addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                     }
                 }
                 else
                 {
-                    result = project.mh(itemPath, componentLoadMode);
+                    result = project.FindProjectItem(itemPath, componentLoadMode);
                     if (result == null)
                     {
                         if (reportMode == ReportMode.ShowMessages)
@@ -43,7 +44,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                             {
                                 case ComponentLoadMode.CodePath:
                                 case ComponentLoadMode.FullCodePath:
-                                    codePathOrItemNameOrPath = NameFormatter.d(itemPath);
+                                    codePathOrItemNameOrPath = PathHelper.GetClassSimpleName(itemPath);
                                     break;
                                 case ComponentLoadMode.FileName:
                                     codePathOrItemNameOrPath = itemPath;
@@ -53,8 +54,8 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                                     break;
                             }
 
-                            var message = addinHost.g.cs("MsgProjectItemNotFound", codePathOrItemNameOrPath);
-                            addinHost.bb(message, System.Windows.Forms.MessageBoxIcon.Warning);
+                            var message = addinHost.Templates.FormatWithArgs("MsgProjectItemNotFound", codePathOrItemNameOrPath);
+                            addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                         }
                     }
                 }
@@ -70,7 +71,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
     public CodeElementInfo FindTopLevelElement(ElementContainer container, string name, SearchOption searchOption)
     {
         CodeElementInfo result = null;
-        var methodsOrClasses = container.jv;
+        var methodsOrClasses = container.CodeElements;
         if (methodsOrClasses != null) result = FindElementByName(methodsOrClasses, name, "", searchOption);
 
         return result;
@@ -85,7 +86,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         if (!string.IsNullOrEmpty(name))
         {
-            var methodsOrClasses = container.jv;
+            var methodsOrClasses = container.CodeElements;
             if (methodsOrClasses != null) result = FindElementByName(methodsOrClasses, name, parentName, searchOption);
         }
 
@@ -101,14 +102,14 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         if (cursor != null)
         {
-            var project = cursor.gy;
+            var project = cursor.Document;
             if (project != null)
             {
-                var elementContainer = project.mf;
+                var elementContainer = project.HostComponent;
                 if (elementContainer != null)
                 {
-                    var methodsOrClasses = elementContainer.jv;
-                    if (methodsOrClasses != null) result = FindElementSpanningLine(methodsOrClasses, cursor.gs, name);
+                    var methodsOrClasses = elementContainer.CodeElements;
+                    if (methodsOrClasses != null) result = FindElementSpanningLine(methodsOrClasses, cursor.Line, name);
                 }
             }
         }
@@ -136,13 +137,13 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         // Get the code element in the project
         if (cursor != null)
         {
-            var project = cursor.gy;
+            var project = cursor.Document;
             if (project != null)
             {
-                var elementContainer = project.mf;
+                var elementContainer = project.HostComponent;
                 if (elementContainer != null)
                 {
-                    codeElements = elementContainer.jv;
+                    codeElements = elementContainer.CodeElements;
                     if (codeElements != null) result = SearchElements(cursor, codeElements, PointFlags.Inclusive, PointFlags.None, entryKind, kinds);
                 }
             }
@@ -151,7 +152,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         if (result != null)
         {
             // Return only element of the requested type
-            if (Array.IndexOf(kinds, result.dt) < 0)
+            if (Array.IndexOf(kinds, result.Kind) < 0)
                 if (Array.IndexOf(kinds, CodeElementKind.Any) < 0)
                     result = null;
         }
@@ -167,23 +168,23 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                         switch (kinds[0])
                         {
                             case CodeElementKind.Method:
-                                message = addinHost.g.cr("MsgLineDoesNotBelongToMethod");
-                                addinHost.bb(message, System.Windows.Forms.MessageBoxIcon.Warning);
+                                message = addinHost.Templates.Format("MsgLineDoesNotBelongToMethod");
+                                addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                                 break;
                             case CodeElementKind.Class:
                             case CodeElementKind.Enum:
                             case CodeElementKind.Structure:
-                                message = addinHost.g.cr("MsgLineDoesNotBelongToClassOrModuleOrStruct");
-                                addinHost.bb(message, System.Windows.Forms.MessageBoxIcon.Warning);
+                                message = addinHost.Templates.Format("MsgLineDoesNotBelongToClassOrModuleOrStruct");
+                                addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                                 break;
                             default:
-                                message = addinHost.g.cr("MsgLineDoesNotBelongToCodeElement");
-                                addinHost.bb(message, System.Windows.Forms.MessageBoxIcon.Warning);
+                                message = addinHost.Templates.Format("MsgLineDoesNotBelongToCodeElement");
+                                addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                                 break;
                         }
                     }
 
-                cursor.jj(ChangeType.None);
+                cursor.ApplyChange(ChangeType.None);
             }
         }
 
@@ -201,7 +202,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         if (elements != null)
             foreach (var e in elements)
-                if (e.fl(cursor, startFlags, endFlags))
+                if (e.IsWithinSpan(cursor, startFlags, endFlags))
                 {
                     var isResult = false;
 
@@ -211,12 +212,12 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                         cachedResult = e;
                         isResult = true;
                     }
-                    else if (Array.IndexOf(kinds, e.dt) >= 0)
+                    else if (Array.IndexOf(kinds, e.Kind) >= 0)
                     {
                         cachedResult = e;
-                        if (hostExtension.io.Contains(HostFeature.NestedCodeElements))
+                        if (hostExtension.SupportedFlags.Contains(HostFeature.NestedCodeElements))
                             // Look into the children only if they can be of a requested kind
-                            isResult = CanContainAnyKind(e.dt, kinds);
+                            isResult = CanContainAnyKind(e.Kind, kinds);
                         else
                             isResult = true;
                     }
@@ -225,7 +226,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                         isResult = true;
                     }
 
-                    if (isResult) childElements = e.fx(entryKind);
+                    if (isResult) childElements = e.GetDescendants(entryKind);
 
                     if (childElements != null)
                         // Call recursively, but not if no child element found
@@ -267,10 +268,10 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
     public CodeElementInfo FindElementInFile(HostFeature feature, MessageLevel messageLevel, EntryKind entryKind, params CodeElementKind[] kinds)
     {
         CodeElementInfo result = null;
-        var codePane = addinHost.s.di(LookupKind.Active, feature, messageLevel);
+        var codePane = addinHost.Fonts.GetWindow(LookupKind.Active, feature, messageLevel);
         if (codePane != null)
         {
-            var project = codePane.ma;
+            var project = codePane.Selection;
             if (project != null) result = FindCodeElementOfKinds(project, messageLevel, entryKind, kinds);
         }
 
@@ -283,10 +284,10 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
     public CodeElementInfo FindMethodInFile(HostFeature feature, MessageLevel messageLevel, LookupMode lookupMode)
     {
         CodeElementInfo result = null;
-        var codePane = addinHost.s.di(LookupKind.Active, feature, messageLevel);
+        var codePane = addinHost.Fonts.GetWindow(LookupKind.Active, feature, messageLevel);
         if (codePane != null)
         {
-            var project = codePane.ma;
+            var project = codePane.Selection;
             if (project != null) result = FindMethodAtCursor(project, messageLevel, lookupMode);
         }
 
@@ -303,12 +304,12 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         if (lookupMode == LookupMode.AnyMember)
         {
-            if (hostExtension.io.Contains(HostFeature.NestedCodeElements))
+            if (hostExtension.SupportedFlags.Contains(HostFeature.NestedCodeElements))
             {
                 EntryKind searchMode;
 
-                var row = cursor.gy.ny();
-                if (cursor.gs > row)
+                var row = cursor.Document.GetDeclarationLineCount();
+                if (cursor.Line > row)
                     searchMode = EntryKind.IncludeDeclaration;
                 else
                     searchMode = EntryKind.Immediate;
@@ -334,7 +335,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         // Search result must be a member
         if (result != null)
         {
-            switch (result.dt)
+            switch (result.Kind)
             {
                 case CodeElementKind.Event:
                 case CodeElementKind.Property:
@@ -347,9 +348,9 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         if (codeElement == null)
             if (messageLevel == MessageLevel.ShowWarning)
             {
-                var s = addinHost.g.cr("MsgLineDoesNotBelongToMethod");
-                addinHost.bb(s, System.Windows.Forms.MessageBoxIcon.Warning);
-                cursor.jj(ChangeType.None);
+                var s = addinHost.Templates.Format("MsgLineDoesNotBelongToMethod");
+                addinHost.ShowMessage(s, System.Windows.Forms.MessageBoxIcon.Warning);
+                cursor.ApplyChange(ChangeType.None);
             }
 
         return codeElement;
@@ -385,19 +386,19 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         if (elements != null)
             foreach (var element in elements)
             {
-                if (element.df == name)
+                if (element.Name == name)
                 {
                     // If any kind is requested, return it
                     if (kinds != null && kinds[0] == CodeElementKind.Any)
                         result = element;
-                    else if (Array.IndexOf(kinds, element.dt) >= 0)
+                    else if (Array.IndexOf(kinds, element.Kind) >= 0)
                         result = element;
                 }
 
                 // If not found, check children
                 if (result == null)
                 {
-                    var childElements = element.fx(EntryKind.All);
+                    var childElements = element.GetDescendants(EntryKind.All);
                     if (childElements != null) result = FindElementRecursive(childElements, name, kinds);
                 }
 
@@ -419,15 +420,15 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         if (elements != null)
             foreach (var ct in elements)
-                if (ct.fm(line))
+                if (ct.ContainsLine(line))
                 {
-                    if (ct.df == name)
+                    if (ct.Name == name)
                     {
                         cachedResult = ct;
                     }
                     else
                     {
-                        childElements = ct.fx(EntryKind.Immediate);
+                        childElements = ct.GetDescendants(EntryKind.Immediate);
                         findLastProcedure = false;
 
                         if (childElements != null)
@@ -436,25 +437,25 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
                         if (!findLastProcedure)
                         {
-                            var methodType = ct.dt;
+                            var methodType = ct.Kind;
                             switch (methodType)
                             {
                                 case CodeElementKind.Property:
-                                    result = ct.du;
-                                    if (result == null) result = ct.dv;
+                                    result = ct.GetterElement;
+                                    if (result == null) result = ct.SetterElement;
                                     if (result != null)
                                     {
-                                        if (result.df == name)
+                                        if (result.Name == name)
                                             cachedResult = result;
                                         else
-                                            childElements = result.eo;
+                                            childElements = result.NestedMembers;
                                     }
 
                                     break;
                                 case CodeElementKind.Event:
                                     break;
                                 default:
-                                    childElements = ct.eo;
+                                    childElements = ct.NestedMembers;
                                     break;
                             }
                         }
@@ -480,12 +481,12 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         foreach (var ct in elements)
         {
-            var s1 = ct.dg;
-            if (addinHost.az(s1, name))
+            var s1 = ct.FullName;
+            if (addinHost.Contains(s1, name))
             {
                 if (string.IsNullOrEmpty(parentName))
                     result = ct;
-                else if (ct.dn == parentName) result = ct;
+                else if (ct.ParentName == parentName) result = ct;
             }
 
             if (result != null) break;
@@ -504,20 +505,20 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         foreach (var ct in elements)
         {
-            var s1 = ct.dg;
+            var s1 = ct.FullName;
 
             var b1 = MatchesName(name, s1);
             if (b1)
             {
-                var oTemp = ct.dt;
+                var oTemp = ct.Kind;
                 switch (oTemp)
                 {
                     case CodeElementKind.Method:
                         if (searchOption != SearchOption.Default)
-                            childElements = ct.gc();
+                            childElements = ct.GetChildren();
                         break;
                     default:
-                        childElements = ct.fx(EntryKind.All);
+                        childElements = ct.GetDescendants(EntryKind.All);
                         break;
                 }
 
@@ -604,7 +605,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
 
         if (searchedName.StartsWith(elementName, StringComparison.Ordinal)) result = true;
 
-        else if (hostExtension.io.Contains(HostFeature.NestedCodeElements)) result = true;
+        else if (hostExtension.SupportedFlags.Contains(HostFeature.NestedCodeElements)) result = true;
 
         return result;
     }

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.ObjectModel;
+using LookupKind = CalsaFen.HostExtensibility.Abstractions.ScopeKind;
 using OperatingSystemDependencies.Interfaces;
 
 namespace CalsaFen.Adapters
@@ -28,7 +29,7 @@ namespace CalsaFen.Adapters
 
         #region ICommandTargetResolver Members
 
-        public DocumentWindow RequireWindow(LookupKind kind, HostFeature requiredSelection, MessageLevel level)
+        public DocumentWindow GetDocumentCore(LookupKind kind, HostFeature requiredSelection, MessageLevel level)
         {
             DocumentWindow result = null;
             var valid = false;
@@ -38,7 +39,7 @@ namespace CalsaFen.Adapters
             {
                 if (level == MessageLevel.Verbose)
                 {
-                    var msg = host.Resources.GetLocalizedString("MsgNoActiveDocumentWindow");
+                    var msg = host.Templates.Format("MsgNoActiveDocumentWindow");
                     host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                 }
             }
@@ -82,12 +83,12 @@ namespace CalsaFen.Adapters
             return result;
         }
 
-        public DocumentModel RequireTextDocument(LookupKind kind, HostFeature requiredSelection, MessageLevel level)
+        public DocumentModel GetWindow(LookupKind kind, HostFeature requiredSelection, MessageLevel level)
         {
             DocumentModel result = null;
             string msg = null;
 
-            var designer = RequireWindow(kind, requiredSelection, level);
+            var designer = GetDocumentCore(kind, requiredSelection, level);
             if (designer != null)
             {
                 result = designer.TextDocument;
@@ -95,7 +96,7 @@ namespace CalsaFen.Adapters
                 {
                     if (level == MessageLevel.Verbose)
                     {
-                        msg = host.Resources.GetFormattedString("MsgNoActiveTextWindow", ((INamedItem) designer).Name);
+                        msg = host.Templates.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) designer).Name);
                     }
                 }
             }
@@ -118,16 +119,16 @@ namespace CalsaFen.Adapters
             switch (kind)
             {
                 case LookupKind.Designer:
-                    msg = host.Resources.GetFormattedString("MsgNoActiveDesignerWindow", ((INamedItem) window).Name);
+                    msg = host.Templates.FormatWithArgs("MsgNoActiveDesignerWindow", ((INamedItem) window).Name);
                     break;
                 case LookupKind.Text:
-                    msg = host.Resources.GetFormattedString("MsgNoActiveTextWindow", ((INamedItem) window).Name);
+                    msg = host.Templates.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) window).Name);
                     break;
                 case LookupKind.Code:
-                    msg = host.Resources.GetFormattedString("MsgNoActiveCodeWindow", ((INamedItem) window).Name);
+                    msg = host.Templates.FormatWithArgs("MsgNoActiveCodeWindow", ((INamedItem) window).Name);
                     break;
                 default:
-                    msg = host.Resources.GetLocalizedString("MsgNoActiveDocumentWindow");
+                    msg = host.Templates.Format("MsgNoActiveDocumentWindow");
                     break;
             }
 
@@ -154,7 +155,7 @@ namespace CalsaFen.Adapters
                     {
                         if (level == MessageLevel.Verbose)
                         {
-                            var msg = host.Resources.GetFormattedString("MsgNoActiveDesignerWindow", window.Caption);
+                            var msg = host.Templates.FormatWithArgs("MsgNoActiveDesignerWindow", window.Caption);
                             host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                         }
                     }
@@ -170,7 +171,7 @@ namespace CalsaFen.Adapters
                     {
                         if (level == MessageLevel.Verbose)
                         {
-                            var msg = host.Resources.GetFormattedString("MsgNoActiveCodeWindow", window.Caption);
+                            var msg = host.Templates.FormatWithArgs("MsgNoActiveCodeWindow", window.Caption);
                             host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                         }
                     }
@@ -206,7 +207,7 @@ namespace CalsaFen.Adapters
                 else
                 {
                     var selType = selection.SelectionType;
-                    var selectedText = ((HostSession) selection).Text;
+                    var selectedText = selection.Text;
                     if (!string.IsNullOrEmpty(selectedText))
                     {
                         valid = host.ValidateSelection(selType, requiredSelection, selectedText, level);
@@ -233,7 +234,7 @@ namespace CalsaFen.Adapters
                     {
                         if (level == MessageLevel.Verbose)
                         {
-                            var msg = host.Resources.GetFormattedString("MsgNoActiveTextView", ((INamedItem) window).Name);
+                            var msg = host.Templates.FormatWithArgs("MsgNoActiveTextView", ((INamedItem) window).Name);
                             host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                         }
                     }
@@ -254,12 +255,12 @@ namespace CalsaFen.Adapters
                     }
                     if (!string.IsNullOrEmpty(editorProgId))
                     {
-                        var msg = host.Resources.GetFormattedString("MsgEditorNotSupported", editorProgId);
+                        var msg = host.Templates.FormatWithArgs("MsgEditorNotSupported", editorProgId);
                         host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                     }
                     else
                     {
-                        var msg = host.Resources.GetFormattedString("MsgNoActiveTextWindow", ((INamedItem) window).Name);
+                        var msg = host.Templates.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) window).Name);
                         host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                     }
                 }

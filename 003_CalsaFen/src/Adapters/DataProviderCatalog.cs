@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Reflection;
 using Microsoft.Win32;
 using CalsaFen.ObjectModel;
+using DataProviderEntry = CalsaFen.Adapters.ConnectionDialogAdapter;
 using CalsaFen.HostExtensibility.Abstractions;
 using OperatingSystemDependencies.Interfaces;
 

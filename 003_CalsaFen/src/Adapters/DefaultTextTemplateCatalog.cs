@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.ObjectModel;
+using CalsaFen.Core;
 
 namespace CalsaFen.Adapters
 {
@@ -12,6 +13,10 @@ namespace CalsaFen.Adapters
     /// </summary>
     internal class DefaultTextTemplateCatalog : TextTemplateCatalog
     {
+        private readonly Dictionary<TemplateKind, TextTemplate> templates;
+        private readonly List<HostFeature> enabledFeatures;
+        private readonly IStringResourceProvider resourceProvider;
+
         internal DefaultTextTemplateCatalog(List<HostFeature> enabledApplications, IStringResourceProvider localizer)
         {
             templates = new Dictionary<TemplateKind, TextTemplate>();
@@ -49,9 +54,9 @@ namespace CalsaFen.Adapters
             AddTemplate("TYPE_NAME_WITH_LOWER_INITIAL", "TextTypeNameWithLowerInitial", TemplateCategory.Control, TemplateKind.TypeNameWithLowerInitial, "button");
             AddTemplate("BASE_TYPE_NAME", "TextBaseTypeName", TemplateCategory.Control, TemplateKind.BaseTypeName, "ButtonBase");
             AddTemplate("PROPERTY_NAME", "TextNewPropertyName", TemplateCategory.UntypedPropertyName, TemplateKind.PropertyName, "FirstName");
-            AddTemplate("PROPERTY_NAME_WITH_LOWER_INITIAL", "TextNewPropertyNameWithLowerInitial", TemplateCategory.UntypedPropertyName, TemplateKind.PropertyNameWithLowerInitial, TextHelper.ChangeInitialCase("FirstName", LetterCase.Lower));
+            AddTemplate("PROPERTY_NAME_WITH_LOWER_INITIAL", "TextNewPropertyNameWithLowerInitial", TemplateCategory.UntypedPropertyName, TemplateKind.PropertyNameWithLowerInitial, StringHelper.ChangeInitialCase("FirstName", LetterCase.Lower));
             AddTemplate("METHOD_NAME", "TextNewMethodName", TemplateCategory.UntypedMethodName, TemplateKind.MethodName, "GetCount");
-            AddTemplate("METHOD_NAME_WITH_LOWER_INITIAL", "TextNewMethodNameWithLowerInitial", TemplateCategory.UntypedMethodName, TemplateKind.MethodNameWithLowerInitial, TextHelper.ChangeInitialCase("GetCount", LetterCase.Lower));
+            AddTemplate("METHOD_NAME_WITH_LOWER_INITIAL", "TextNewMethodNameWithLowerInitial", TemplateCategory.UntypedMethodName, TemplateKind.MethodNameWithLowerInitial, StringHelper.ChangeInitialCase("GetCount", LetterCase.Lower));
             AddTemplate("AUTHOR", "TextAuthor", TemplateCategory.Comment, TemplateKind.Author, "JohnSmith");
             AddTemplate("COMPANY", "TextCompany", TemplateCategory.Comment, TemplateKind.Company, "MyCompany");
             AddTemplate("ASSEMBLY_VERSION", "TextAssemblyVersion", TemplateCategory.Comment, TemplateKind.AssemblyVersion, "1.0.0.0");
@@ -144,9 +149,9 @@ namespace CalsaFen.Adapters
             AddTemplate("TYPE_NAME", "TextTypeName", TemplateCategory.Control, TemplateKind.TypeName, "Button");
             AddTemplate("TYPE_NAME_WITH_LOWER_INITIAL", "TextTypeNameWithLowerInitial", TemplateCategory.Control, TemplateKind.TypeNameWithLowerInitial, "button");
             AddTemplate("PROPERTY_NAME", "TextNewPropertyName", TemplateCategory.UntypedPropertyName, TemplateKind.PropertyName, "FirstName");
-            AddTemplate("PROPERTY_NAME_WITH_LOWER_INITIAL", "TextNewPropertyNameWithLowerInitial", TemplateCategory.UntypedPropertyName, TemplateKind.PropertyNameWithLowerInitial, TextHelper.ChangeInitialCase("FirstName", LetterCase.Lower));
+            AddTemplate("PROPERTY_NAME_WITH_LOWER_INITIAL", "TextNewPropertyNameWithLowerInitial", TemplateCategory.UntypedPropertyName, TemplateKind.PropertyNameWithLowerInitial, StringHelper.ChangeInitialCase("FirstName", LetterCase.Lower));
             AddTemplate("METHOD_NAME", "TextNewMethodName", TemplateCategory.UntypedMethodName, TemplateKind.MethodName, "GetCount");
-            AddTemplate("METHOD_NAME_WITH_LOWER_INITIAL", "TextNewMethodNameWithLowerInitial", TemplateCategory.UntypedMethodName, TemplateKind.MethodNameWithLowerInitial, TextHelper.ChangeInitialCase("GetCount", LetterCase.Lower));
+            AddTemplate("METHOD_NAME_WITH_LOWER_INITIAL", "TextNewMethodNameWithLowerInitial", TemplateCategory.UntypedMethodName, TemplateKind.MethodNameWithLowerInitial, StringHelper.ChangeInitialCase("GetCount", LetterCase.Lower));
             AddTemplate("AUTHOR", "TextAuthor", TemplateCategory.Comment, TemplateKind.Author, "JohnSmith");
             AddTemplate("COMPANY", "TextCompany", TemplateCategory.Comment, TemplateKind.Company, "MyCompany");
 
@@ -218,7 +223,7 @@ namespace CalsaFen.Adapters
 
         private void AddTemplate(string tag, string resourceKey, TemplateCategory category, TemplateKind kind, string sample)
         {
-            string description = TextHelper.CleanLabel(resourceProvider.GetString(resourceKey));
+            string description = ResourceTextHelper.Clean(resourceProvider.Format(resourceKey));
             var template = new TextTemplate(tag, description, category, kind, sample);
             templates.Add(kind, template);
         }

@@ -1,6 +1,7 @@
 using System;
 using CalsaFen.ObjectModel;
 using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.Core;
 
 namespace CalsaFen.Adapters
 {
@@ -13,14 +14,14 @@ namespace CalsaFen.Adapters
             _stringResources = stringResources;
         }
 
-        public string FunctionKindText(FunctionKind functionKind, HostFeature hostFeature)
+        public string ResolveName(FunctionKind functionKind, HostFeature hostFeature)
         {
             string s;
 
             switch (functionKind)
             {
                 case FunctionKind.Property:
-                    s = _stringResources.GetString("TextPropertyKind");
+                    s = _stringResources.Format("TextPropertyKind");
                     break;
 
                 case FunctionKind.Function:
@@ -28,10 +29,10 @@ namespace CalsaFen.Adapters
                     {
                         case HostFeature.VisualBasic:
                         case HostFeature.Vba:
-                            s = CodeElementNames.GetKindText(HostFeature.Vba, CodeElementKind.Method, FunctionKind.Function);
+                            s = LanguageKeywords.GetKeyword(HostFeature.Vba, CodeElementKind.Method, FunctionKind.Function);
                             break;
                         default:
-                            s = _stringResources.GetString("TextMethodWithReturnValueKind");
+                            s = _stringResources.Format("TextMethodWithReturnValueKind");
                             break;
                     }
                     break;
@@ -41,10 +42,10 @@ namespace CalsaFen.Adapters
                     {
                         case HostFeature.VisualBasic:
                         case HostFeature.Vba:
-                            s = CodeElementNames.GetKindText(HostFeature.Vba, CodeElementKind.Method, FunctionKind.Sub);
+                            s = LanguageKeywords.GetKeyword(HostFeature.Vba, CodeElementKind.Method, FunctionKind.Sub);
                             break;
                         default:
-                            s = _stringResources.GetString("TextMethodWithoutReturnValueKind");
+                            s = _stringResources.Format("TextMethodWithoutReturnValueKind");
                             break;
                     }
                     break;
@@ -53,11 +54,11 @@ namespace CalsaFen.Adapters
                     switch (hostFeature)
                     {
                         case HostFeature.VisualBasic:
-                            s = _stringResources.GetString("TextDllImportFunctionKind");
+                            s = _stringResources.Format("TextDllImportFunctionKind");
                             break;
 
                         default:
-                            s = _stringResources.GetString("TextDllImportMethodWithReturnValueKind");
+                            s = _stringResources.Format("TextDllImportMethodWithReturnValueKind");
                             break;
                     }
                     break;
@@ -66,25 +67,25 @@ namespace CalsaFen.Adapters
                     switch (hostFeature)
                     {
                         case HostFeature.VisualBasic:
-                            s = _stringResources.GetString("TextDllImportSubKind");
+                            s = _stringResources.Format("TextDllImportSubKind");
                             break;
 
                         default:
-                            s = _stringResources.GetString("TextDllImportMethodWithoutReturnValueKind");
+                            s = _stringResources.Format("TextDllImportMethodWithoutReturnValueKind");
                             break;
                     }
                     break;
 
                 case FunctionKind.DeclareFunction:
-                    s = _stringResources.GetString("TextDeclareFunctionKind");
+                    s = _stringResources.Format("TextDeclareFunctionKind");
                     break;
 
                 case FunctionKind.DeclareSub:
-                    s = _stringResources.GetString("TextDeclareSubKind");
+                    s = _stringResources.Format("TextDeclareSubKind");
                     break;
 
                 case FunctionKind.Constructor:
-                    s = _stringResources.GetString("TextConstructorKind");
+                    s = _stringResources.Format("TextConstructorKind");
                     if (hostFeature == HostFeature.Vba)
                     {
                         s = s + " (Initialize)";
@@ -93,7 +94,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case FunctionKind.Destructor:
-                    s = _stringResources.GetString("TextDestructorKind");
+                    s = _stringResources.Format("TextDestructorKind");
                     if (hostFeature == HostFeature.Vba)
                     {
                         s = s + " (Terminate)";
@@ -104,11 +105,11 @@ namespace CalsaFen.Adapters
                 case FunctionKind.PropertyGet:
                     if (hostFeature == HostFeature.Vba)
                     {
-                        s = CodeElementNames.GetKindText(HostFeature.Vba, CodeElementKind.Property, FunctionKind.PropertyGet);
+                        s = LanguageKeywords.GetKeyword(HostFeature.Vba, CodeElementKind.Property, FunctionKind.PropertyGet);
                     }
                     else
                     {
-                        s = _stringResources.GetString("TextPropertyGetKind");
+                        s = _stringResources.Format("TextPropertyGetKind");
                     }
 
                     break;
@@ -116,11 +117,11 @@ namespace CalsaFen.Adapters
                 case FunctionKind.PropertyLet:
                     if (hostFeature == HostFeature.Vba)
                     {
-                        s = CodeElementNames.GetKindText(HostFeature.Vba, CodeElementKind.Property, FunctionKind.PropertyLet);
+                        s = LanguageKeywords.GetKeyword(HostFeature.Vba, CodeElementKind.Property, FunctionKind.PropertyLet);
                     }
                     else
                     {
-                        s = _stringResources.GetString("TextPropertyLetKind");
+                        s = _stringResources.Format("TextPropertyLetKind");
                     }
 
                     break;
@@ -128,44 +129,44 @@ namespace CalsaFen.Adapters
                 case FunctionKind.PropertySet:
                     if (hostFeature == HostFeature.Vba)
                     {
-                        s = CodeElementNames.GetKindText(HostFeature.Vba, CodeElementKind.Property, FunctionKind.PropertySet);
+                        s = LanguageKeywords.GetKeyword(HostFeature.Vba, CodeElementKind.Property, FunctionKind.PropertySet);
                     }
                     else
                     {
-                        s = _stringResources.GetString("TextPropertySetKind");
+                        s = _stringResources.Format("TextPropertySetKind");
                     }
 
                     break;
 
                 case FunctionKind.Operator:
-                    s = _stringResources.GetString("TextOperatorKind");
+                    s = _stringResources.Format("TextOperatorKind");
                     break;
 
                 case FunctionKind.Event:
-                    s = _stringResources.GetString("TextEventKind");
+                    s = _stringResources.Format("TextEventKind");
                     break;
 
                 case FunctionKind.EventAdd:
-                    s = _stringResources.GetString("TextEventAddKind");
+                    s = _stringResources.Format("TextEventAddKind");
                     break;
 
                 case FunctionKind.EventRemove:
-                    s = _stringResources.GetString("TextEventRemoveKind");
+                    s = _stringResources.Format("TextEventRemoveKind");
                     break;
 
                 case FunctionKind.EventRaise:
-                    s = _stringResources.GetString("TextEventRaiseEventKind");
+                    s = _stringResources.Format("TextEventRaiseEventKind");
                     break;
 
                 default:
-                    s = _stringResources.GetString("TextMethodKind");
+                    s = _stringResources.Format("TextMethodKind");
                     break;
             }
 
             return s;
         }
 
-        public string ElementKindText(CodeElementKind elementKind, HostFeature hostFeature, FunctionKind functionKind)
+        public string GetKindName(CodeElementKind elementKind, HostFeature hostFeature, FunctionKind functionKind)
         {
             string s = "";
 
@@ -175,102 +176,102 @@ namespace CalsaFen.Adapters
                     switch (hostFeature)
                     {
                         case HostFeature.CSharp:
-                            s = _stringResources.GetString("TextCodeElementKindUsingStatement");
+                            s = _stringResources.Format("TextCodeElementKindUsingStatement");
                             break;
 
                         case HostFeature.VisualBasic:
-                            s = _stringResources.GetString("TextCodeElementKindImportsStatement");
+                            s = _stringResources.Format("TextCodeElementKindImportsStatement");
                             break;
                     }
 
                     break;
 
                 case CodeElementKind.Namespace:
-                    s = _stringResources.GetString("TextCodeElementKindNamespace");
+                    s = _stringResources.Format("TextCodeElementKindNamespace");
                     break;
 
                 case CodeElementKind.Class:
-                    s = _stringResources.GetString("TextCodeElementKindClass");
+                    s = _stringResources.Format("TextCodeElementKindClass");
                     break;
 
                 case CodeElementKind.Module:
-                    s = _stringResources.GetString("TextCodeElementKindModule");
+                    s = _stringResources.Format("TextCodeElementKindModule");
                     break;
 
                 case CodeElementKind.Struct:
                     switch (hostFeature)
                     {
                         case HostFeature.Vba:
-                            s = _stringResources.GetString("TextCodeElementKindUdt");
+                            s = _stringResources.Format("TextCodeElementKindUdt");
                             break;
 
                         default:
-                            s = _stringResources.GetString("TextCodeElementKindStruct");
+                            s = _stringResources.Format("TextCodeElementKindStruct");
                             break;
                     }
 
                     break;
 
                 case CodeElementKind.Delegate:
-                    s = _stringResources.GetString("TextCodeElementKindDelegate");
+                    s = _stringResources.Format("TextCodeElementKindDelegate");
                     break;
 
                 case CodeElementKind.Enum:
-                    s = _stringResources.GetString("TextCodeElementKindEnum");
+                    s = _stringResources.Format("TextCodeElementKindEnum");
                     break;
 
                 case CodeElementKind.Interface:
-                    s = _stringResources.GetString("TextCodeElementKindInterface");
+                    s = _stringResources.Format("TextCodeElementKindInterface");
                     break;
 
                 case CodeElementKind.Event:
-                    s = _stringResources.GetString("TextCodeElementKindEvent");
+                    s = _stringResources.Format("TextCodeElementKindEvent");
                     break;
 
                 case CodeElementKind.ClassConstant:
-                    s = _stringResources.GetString("TextCodeElementKindClassConstant");
+                    s = _stringResources.Format("TextCodeElementKindClassConstant");
                     break;
 
                 case CodeElementKind.StructConstant:
-                    s = _stringResources.GetString("TextCodeElementKindStructConstant");
+                    s = _stringResources.Format("TextCodeElementKindStructConstant");
                     break;
 
                 case CodeElementKind.ModuleConstant:
-                    s = _stringResources.GetString("TextCodeElementKindModuleConstant");
+                    s = _stringResources.Format("TextCodeElementKindModuleConstant");
                     break;
 
                 case CodeElementKind.MethodConstant:
-                    s = _stringResources.GetString("TextCodeElementKindMethodConstant");
+                    s = _stringResources.Format("TextCodeElementKindMethodConstant");
                     break;
 
                 case CodeElementKind.ClassField:
-                    s = _stringResources.GetString("TextCodeElementKindClassField");
+                    s = _stringResources.Format("TextCodeElementKindClassField");
                     break;
 
                 case CodeElementKind.StructField:
                     switch (hostFeature)
                     {
                         case HostFeature.Vba:
-                            s = _stringResources.GetString("TextCodeElementKindUdtField");
+                            s = _stringResources.Format("TextCodeElementKindUdtField");
                             break;
 
                         default:
-                            s = _stringResources.GetString("TextCodeElementKindStructField");
+                            s = _stringResources.Format("TextCodeElementKindStructField");
                             break;
                     }
 
                     break;
 
                 case CodeElementKind.ModuleField:
-                    s = _stringResources.GetString("TextCodeElementKindModuleField");
+                    s = _stringResources.Format("TextCodeElementKindModuleField");
                     break;
 
                 case CodeElementKind.Method:
-                    s = FunctionKindText(functionKind, hostFeature);
+                    s = ResolveName(functionKind, hostFeature);
                     break;
 
                 case CodeElementKind.Property:
-                    s = _stringResources.GetString("TextCodeElementKindProperty");
+                    s = _stringResources.Format("TextCodeElementKindProperty");
                     switch (functionKind)
                     {
                         case FunctionKind.PropertyGet:
@@ -289,49 +290,49 @@ namespace CalsaFen.Adapters
                     break;
 
                 case CodeElementKind.MethodVariable:
-                    s = _stringResources.GetString("TextCodeElementKindMethodVariable");
+                    s = _stringResources.Format("TextCodeElementKindMethodVariable");
                     break;
 
                 case CodeElementKind.Parameter:
-                    s = _stringResources.GetString("TextCodeElementKindParameter");
+                    s = _stringResources.Format("TextCodeElementKindParameter");
                     break;
 
                 case CodeElementKind.Attribute:
-                    s = _stringResources.GetString("TextCodeElementKindAttribute");
+                    s = _stringResources.Format("TextCodeElementKindAttribute");
                     break;
 
                 case CodeElementKind.EnumItem:
-                    s = _stringResources.GetString("TextCodeElementKindEnumItem");
+                    s = _stringResources.Format("TextCodeElementKindEnumItem");
                     break;
 
                 case CodeElementKind.Region:
-                    s = _stringResources.GetString("TextCodeRegion");
+                    s = _stringResources.Format("TextCodeRegion");
                     break;
             }
 
             return s;
         }
 
-        public string ElementKindText(CodeElementKind elementKind)
+        public string GetKindName(CodeElementKind elementKind)
         {
-            string s = ElementKindText(elementKind, HostFeature.None, FunctionKind.None);
+            string s = GetKindName(elementKind, HostFeature.None, FunctionKind.None);
             return s;
         }
 
-        public string ElementKindText(CodeElementInfo element)
+        public string GetKindName(CodeElementInfo element)
         {
             CodeElementKind kind = element.Kind;
             FunctionKind functionKind;
             if (kind == CodeElementKind.Method)
             {
-                functionKind = element.GetFunctionKind();
+                functionKind = element.GetMethodKind();
             }
             else
             {
                 functionKind = FunctionKind.None;
             }
 
-            string text = ElementKindText(kind, element.HostFeature, functionKind);
+            string text = GetKindName(kind, element.Feature, functionKind);
             return text;
         }
     }

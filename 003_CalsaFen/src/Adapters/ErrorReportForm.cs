@@ -84,7 +84,7 @@ namespace CalsaFen.Adapters {
                 process = Process.Start(processStartInfo);
             } catch (Exception ex) {
                 string msg = @"The command '" + emailUrl + @"' could not be executed due to the following reason:" + "\r\n\r\n" + ex.Message;
-                _errorReporter.ShowErrorMessageBox(this, msg, MessageBoxIcon.Hand);
+                _errorReporter.ShowMessage(this, msg, MessageBoxIcon.Hand);
             } finally {
                 if (process != null) {
                     process.Dispose();

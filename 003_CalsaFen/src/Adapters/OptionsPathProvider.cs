@@ -92,7 +92,7 @@ namespace CalsaFen.Adapters
 
                 if (host.IsInstalledForAllUsers)
                 {
-                    result = NameFormatter.CombinePath(installationFolder, "Options");
+                    result = PathHelper.Combine(installationFolder, "Options");
                 }
                 else
                 {
@@ -124,7 +124,7 @@ namespace CalsaFen.Adapters
                         break;
                 }
 
-                result = NameFormatter.CombinePath(folder, path);
+                result = PathHelper.Combine(folder, path);
             }
             else
             {
@@ -141,7 +141,7 @@ namespace CalsaFen.Adapters
                             break;
                     }
 
-                    result = NameFormatter.CombinePath(folder, path);
+                    result = PathHelper.Combine(folder, path);
                 }
             }
 

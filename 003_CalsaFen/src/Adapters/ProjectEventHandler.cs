@@ -17,7 +17,7 @@ namespace CalsaFen.Adapters
             _IOperatingSystem = operatingSystem;
             _hostExtension = hostExtension;
             _addinHost = addinHost;
-            _stringResources = addinHost.FenteNixApplicationTranslations;
+            _stringResources = addinHost.Templates;
         }
 
         public void HandleEvent(ProjectEventArgs eventArgs)

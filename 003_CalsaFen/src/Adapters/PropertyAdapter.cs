@@ -1,6 +1,7 @@
 using System;
 using CalsaFen.ObjectModel;
 using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.Core;
 
 namespace CalsaFen.Adapters
 {
@@ -23,12 +24,12 @@ namespace CalsaFen.Adapters
             {
                 case "FileName":
                     var fileName = _addIn.ProjectFileName;
-                    result = NameFormatter.GetFileName(fileName);
+                    result = PathHelper.GetFileName(fileName);
                     break;
 
                 case "FolderName":
                     var fileName2 = _addIn.ProjectFileName;
-                    result = NameFormatter.GetDirectoryName(fileName2);
+                    result = PathHelper.GetDirectoryName(fileName2);
                     break;
 
                 default:
@@ -54,12 +55,12 @@ namespace CalsaFen.Adapters
 
                 case "FileName":
                     var fileName = component.GetFileName(NameKind.FullPath, PathOption.None);
-                    result = NameFormatter.GetFileName(fileName);
+                    result = PathHelper.GetFileName(fileName);
                     break;
 
                 case "FolderName":
                     var fileName2 = component.GetFileName(NameKind.FullPath, PathOption.None);
-                    result = NameFormatter.GetDirectoryName(fileName2);
+                    result = PathHelper.GetDirectoryName(fileName2);
                     break;
 
                 default:
@@ -134,7 +135,7 @@ namespace CalsaFen.Adapters
                     var end = codeElement.GetPoint(PointKind.End, PointFlags.Header);
                     if (start != null && end != null)
                     {
-                        result = start.GetText(end);
+                        result = start.GetTextTo(end);
                     }
                     break;
 
@@ -159,7 +160,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "CodeElementKind":
-                    result = _addIn.Utils9.GetCodeElementKindString(codeElement.Kind);
+                    result = _addIn.Utils9.GetKindName(codeElement.Kind);
                     break;               
 
                 case "IsCodeType":
@@ -215,20 +216,20 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "FileName":
-                    code = codeModule.GetFileName(NameKind.FullPath);
-                    result = NameFormatter.GetFileName(code);
+                    code = codeModule.GetName(NameKind.FullPath);
+                    result = PathHelper.GetFileName(code);
                     break;
 
                 case "FolderName":
-                    code = codeModule.GetFileName(NameKind.FullPath);
-                    result = NameFormatter.GetDirectoryName(code);
+                    code = codeModule.GetName(NameKind.FullPath);
+                    result = PathHelper.GetDirectoryName(code);
                     break;
 
                 case "Code":
                     GetStartAndEndPoints(codeModule, out startPoint, out endPoint);
                     if(startPoint != null && endPoint != null)
                     {
-                        result = startPoint.GetText(endPoint);
+                        result = startPoint.GetTextTo(endPoint);
                     }
                     break;
 
@@ -313,7 +314,7 @@ namespace CalsaFen.Adapters
                 if(lineType == LineCategory.Total || lineType == LineCategory.Code)
                 {
                     var text = ElementCode(codeElement);
-                    numLines = TextHelper.CountOccurrences(text, "\r\n") + 1;
+                    numLines = StringHelper.CountOccurrences(text, "\r\n") + 1;
                 }
                 else
                 {
@@ -334,7 +335,7 @@ namespace CalsaFen.Adapters
         private static int CountLines(ElementContainer codeModule, LineCategory lineType)
         {
             GetStartAndEndPoints(codeModule, out var start, out var end);
-            return CountLines(start, end, codeModule.Feature, lineType);
+            return CountLines(start, end, codeModule.Kind, lineType);
         }
 
         private static void GetStartAndEndPoints(ElementContainer codeModule, out CodeCursor? start, out CodeCursor? end)
@@ -342,11 +343,11 @@ namespace CalsaFen.Adapters
             start = null;
             end = null;
 
-            var module = codeModule.Module;
+            var module = codeModule.CodeModule;
             if(module != null)
             {
-                start = module.StartPoint;
-                end = module.EndPoint;
+                start = module.DocumentStart;
+                end = module.DocumentEnd;
             }
         }
 
@@ -361,16 +362,16 @@ namespace CalsaFen.Adapters
                 }
                 else
                 {
-                    var currentPoint = start.GetClone();
+                    var currentPoint = start.Clone();
                     for(var i = start.Line; i <= end.Line; i++)
                     {
-                        var line = currentPoint.GetText(1);
+                        var line = currentPoint.ReadText(1);
                         var lineType2 = GetLineType(line, feature);
                         if(lineType2 == lineType)
                         {
                             numLines++;
                         }
-                        currentPoint.Move(CursorAction.NextLine);
+                        currentPoint.Perform(CursorAction.NextLine);
                     }
                 }
             }
@@ -396,7 +397,7 @@ namespace CalsaFen.Adapters
                 {
                     lineType = LineCategory.Blank;
                 }
-                else if(CodeElementNames.IsComment(feature, l, false))
+                else if(LanguageKeywords.IsComment(feature, l, false))
                 {
                     lineType = LineCategory.Comment;
                 }
@@ -491,8 +492,8 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "MethodKind":
-                    var procKind = ((CodeElementInfo)procedure).GetProcedureKind();
-                    result = _addIn.Utils9.GetProcedureKindString(procKind);
+                    var procKind = ((CodeElementInfo)procedure).GetMethodKind();
+                    result = _addIn.Utils9.ResolveName(procKind, ((CodeElementInfo)procedure).Feature);
                     break;
             }
 
@@ -511,8 +512,8 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "PropertyKind":
-                    var projKind = ((CodeElementInfo)property).GetProcedureKind();
-                    result = _addIn.Utils9.GetProcedureKindString(projKind);
+                    var projKind = ((CodeElementInfo)property).GetMethodKind();
+                    result = _addIn.Utils9.ResolveName(projKind, ((CodeElementInfo)property).Feature);
                     break;
 
                 case "ReadWrite":
@@ -597,7 +598,7 @@ namespace CalsaFen.Adapters
         {
             var start = codeElement.GetPoint(PointKind.Start, PointFlags.Header);
             var end = codeElement.GetPoint(PointKind.End, PointFlags.None);
-            var code = start.GetText(end);
+            var code = start.GetTextTo(end);
             return code;
         }
 
@@ -634,13 +635,13 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "FolderName":
-                    var fileName = library.GetFileName(NameKind.FullPath);
-                    result = NameFormatter.GetDirectoryName(fileName);
+                    var fileName = library.GetLibraryPath(NameKind.FullPath);
+                    result = PathHelper.GetDirectoryName(fileName);
                     break;
 
                 case "FileName":
-                    var fileName2 = library.GetFileName(NameKind.FullPath);
-                    result = NameFormatter.GetFileName(fileName2);
+                    var fileName2 = library.GetLibraryPath(NameKind.FullPath);
+                    result = PathHelper.GetFileName(fileName2);
                     break;
 
                 case "Guid":
@@ -660,7 +661,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "Type":
-                    switch(library.Type)
+                    switch(library.ReferenceKind)
                     {
                         case ReferenceCode.TypeLibrary:
                             result = VBClassicExtensibility.vbext_RefKind.vbext_rk_TypeLib;
@@ -690,13 +691,13 @@ namespace CalsaFen.Adapters
                         break;
 
                     case "FileName":
-                        var fileName = reference.GetFileName(NameKind.FullPath);
-                        result = NameFormatter.GetFileName(fileName);
+                        var fileName = reference.GetName(NameKind.FullPath);
+                        result = PathHelper.GetFileName(fileName);
                         break;
 
                     case "FolderName":
-                        var fileName2 = reference.GetFileName(NameKind.FullPath);
-                        result = NameFormatter.GetDirectoryName(fileName2);
+                        var fileName2 = reference.GetName(NameKind.FullPath);
+                        result = PathHelper.GetDirectoryName(fileName2);
                         break;
 
                     case "Type":
@@ -710,7 +711,7 @@ namespace CalsaFen.Adapters
             }
             catch(Exception ex)
             {
-                if(ExceptionHelper.IsCriticalException(ex))
+                if(XmlHelper.IsCriticalException(ex))
                 {
                     throw;
                 }

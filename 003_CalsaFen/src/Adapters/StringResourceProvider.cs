@@ -38,7 +38,7 @@ namespace CalsaFen.Adapters
             currentResources = StringResources.ResourceManager.GetResourceSet(culture, true, true);
         }
 
-        public string GetLocalizedString(string name)
+        public string Format(string name)
         {
             var result = currentResources.GetString(name);
             if (string.IsNullOrEmpty(result))
@@ -56,9 +56,9 @@ namespace CalsaFen.Adapters
             return result;
         }
 
-        public string GetFormattedString(string name, params string[] parameters)
+        public string FormatWithArgs(string name, params string[] parameters)
         {
-            var result = GetLocalizedString(name);
+            var result = Format(name);
 
             if (!string.IsNullOrEmpty(result))
             {
@@ -75,7 +75,7 @@ namespace CalsaFen.Adapters
         private static string FormatString(string text, params string[] parameters)
         {
             var str = "";
-            var count = TextHelper.CountOccurrences(text, "%s");
+            var count = StringHelper.CountOccurrences(text, "%s");
             if (count == 0)
             {
                 throw new InvalidOperationException("The following string has no parameters: '" + text + "'");

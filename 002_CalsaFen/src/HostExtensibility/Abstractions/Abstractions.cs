@@ -102,19 +102,20 @@ namespace CalsaFen.HostExtensibility.Abstractions
     {
         IntPtr ProcessId { get; }
         string ContextName { get; }
-        bool IsOpen { get; }
+        bool HasCodeModule { get; }
         bool IsLoaded { get; }
         LayoutKind Document { get; }
-        ThemeKind Selection { get; set; }
-        string Language { get; }
-        bool CanEdit { get; }
-        bool CanSave { get; }
-        bool CanClose { get; }
-        bool CanRead { get; }
+        IWindowSelection Selection { get; }
+        string EditorProgId { get; }
         bool IsDirty { get; }
+        bool IsTextEditor { get; }
+        bool CanClose { get; }
+        bool HasDesignerView { get; }
+        bool IsDesigner { get; }
         bool IsReadOnlyContext { get; }
-        ContentMode Window { get; }
-        DocumentModel WindowManager { get; }
+        ViewKind ActiveView { get; }
+        WindowActivation ActivationState { get; }
+        DocumentModel TextDocument { get; }
         ElementContainer ActiveProject { get; }
         void Close();
         HostComponentBase OpenDocument(ApplyMode applyMode);
@@ -124,7 +125,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface IBaseOptions
     {
-        string OptionName { get; set; }
+        string Caption { get; set; }
         bool IsEnabled { get; set; }
         int Width { get; set; }
         int Height { get; set; }

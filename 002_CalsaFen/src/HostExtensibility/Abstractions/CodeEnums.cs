@@ -60,7 +60,10 @@ namespace CalsaFen.HostExtensibility.Abstractions
     {
         None = 0,
         Inclusive = 1,
-        Header = 2
+        Header = 2,
+        Inner = None,
+        Outer = Header,
+        OuterWithAttributes = Inclusive
     }
 
     /// <summary>
@@ -69,7 +72,9 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public enum PointKind
     {
         Start = 0,
-        End
+        End,
+        Declaration = Start,
+        Body = End
     }
 
     /// <summary>

@@ -558,9 +558,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public enum PathKind
     {
         Relative = 0,
-        Absolute,
-        Declaration,
-        Body
+        Absolute
     }
 
     [Flags]
@@ -594,7 +592,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Maximized
     }
 
-    public enum ContentMode
+    public enum ViewKind
     {
         Text = 0,
         Html
@@ -770,10 +768,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         None = 0,
         Read,
         Write,
-        ReadWrite,
-        Inner,
-        Outer,
-        OuterWithAttributes
+        ReadWrite
     }
 
     public enum ToolbarCommand
@@ -960,7 +955,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public interface ICodeParameter : CodeElementInfo
     {
         string Caption2 { get; }
-        DocumentFlags Kind { get; }
+        DocumentFlags ParameterKind { get; }
         string Tooltip { get; }
     }
 
@@ -1068,15 +1063,15 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface IHost : IDisposable
     {
-        int DpiX { get; }
-        int DpiY { get; }
+        int Dpi { get; }
+        int HighDpi { get; }
         int ScalePercent { get; }
-        int ScaleX(int value);
+        int ScaleByDpi(int value);
         int ScaleY(int value);
         bool IsHighDpi { get; }
         IThemeInfo Theme { get; }
-        bool SupportsImageSize(PropertyLookupOptions size);
-        bool IsDarkTheme { get; }
+        bool IsVisualStudioDarkMode(PropertyLookupOptions theme);
+        bool IsDarkMode { get; }
         void SetTabPageText(TabPage page, string text);
         void DrawTabItem(TabControl tabControl, DrawItemEventArgs e);
         void DrawItem(DrawItemEventArgs e, string text, Image image);
@@ -1140,16 +1135,16 @@ namespace CalsaFen.HostExtensibility.Abstractions
         HostFeature Feature { get; }
         CodeElementInfo Parent { get; }
         ElementContainer Owner { get; }
-        string Key { get; }
-        string Title { get; }
+        string ParentName { get; }
+        string DocComment { get; }
         string Subtitle { get; }
         string BuildName(CheckState state, StepMode mode);
         int Count { get; }
         IEnumerable<INamed> Items { get; }
-        CodeCursor GetRange(PathKind kind, AccessKind access);
-        bool ApplyFilter(CodeCursor filter, AccessKind oldAccess, AccessKind newAccess);
+        CodeCursor GetPoint(PointKind kind, PointFlags flags);
+        bool IsWithinSpan(CodeCursor cursor, PointFlags startFlags, PointFlags endFlags);
         bool ContainsLine(int line);
-        bool Find(AccessKind access, string text, SearchFlags flags, NestingMode matchMode, EscapeMode comparison, out CodeCursor start, out CodeCursor end, out bool wrapped);
+        bool Find(PointFlags pointFlags, string text, SearchFlags flags, NestingMode matchMode, EscapeMode comparison, out CodeCursor start, out CodeCursor end, out bool wrapped);
         string Path { get; }
         string FullName { get; }
         bool HasAttributes();
@@ -1160,25 +1155,25 @@ namespace CalsaFen.HostExtensibility.Abstractions
         CodeElementKind Kind { get; }
         Dictionary<string, object> SaveState();
         void RestoreState(Dictionary<string, object> state);
-        CodeElementInfo Previous { get; }
-        CodeElementInfo Next { get; }
+        CodeElementInfo GetterElement { get; }
+        CodeElementInfo SetterElement { get; }
         List<CodeElementInfo> GetChildren();
         string GetDisplayText();
         IEnumerable<CodeElementInfo> GetDescendants(EntryKind filter);
         FunctionKind GetMethodKind();
         CodeElementInfo GetDeclaration();
-        bool IsVisible { get; }
+        bool IsAbstract { get; }
         bool IsIndexer { get; }
         bool IsWriteOnly { get; }
         bool IsReadOnly { get; }
-        bool IsPublic { get; }
-        bool IsPrivate { get; }
-        bool IsFriend { get; }
-        bool IsStatic { get; }
+        bool IsOverloaded { get; }
+        bool IsShadowing { get; }
+        bool IsOverriding { get; }
+        bool IsSealed { get; }
         bool IsShared { get; }
-        bool IsDefault { get; }
-        bool IsHidden { get; }
-        bool IsObsolete { get; }
+        bool IsDefaultMember { get; }
+        bool IsGeneric { get; }
+        bool IsCodeType { get; }
         bool IsGenerated { get; }
         bool CanOverride(OverrideScope scope);
         bool HasParameters { get; }
@@ -1187,7 +1182,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool HasComments { get; }
         string Signature { get; }
         IEnumerable<ICodeParameter> Documents { get; }
-        List<CodeElementInfo> References { get; }
+        List<CodeElementInfo> NestedMembers { get; }
         CodeElementInfo GetContainer();
         List<CodeElementInfo> GetSiblings();
         CodeElementInfo FindElement(string name, CodeCursor range);
@@ -1216,7 +1211,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface ICodeMember : IDisposable, IEquatable<ICodeMember>
     {
-        MemberFlags Flags { get; set; }
+        MemberFlags Modifiers { get; set; }
         HostComponentBase Host { get; }
         string TypeName { get; }
         string Name { get; set; }
@@ -1405,7 +1400,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         IProjectComponent RootFolder { get; }
         ElementContainer ActiveProject { get; }
         object GetService(Type serviceType);
-        object GetService(Guid serviceId, Guid interfaceId);
+        object CreateComObject(Guid classId, Guid interfaceId);
         Size ScreenSize { get; }
         void Activate();
         void Deactivate();
@@ -1442,14 +1437,14 @@ namespace CalsaFen.HostExtensibility.Abstractions
         ViewState ViewState { get; }
         DocumentWindow ActiveContext { get; }
         string CommandLine { get; }
-        object GetObject(string name);
+        object GetProjectExtender(string name);
         object GetValue(SettingKind scope, HostFeature flags, object defaultValue);
         bool IsElevated { get; }
         IHostParent ActiveElement { get; }
         Color BackColor { get; }
         bool CanClose();
         void Close();
-        string RegistryPath { get; }
+        string RegistryRoot { get; }
         string SettingsPath { get; }
         string LogPath { get; }
         int ProcessId { get; }
@@ -1482,7 +1477,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool SaveAll();
         void Refresh();
         List<ILibrary> GetSummaries(HostFeature flags);
-        DocumentWindow GetContext(ScopeKind scope);
+        DocumentWindow GetActiveWindow(ScopeKind kind);
         object Application { get; }
         void ShowOptions();
         ViewPart ActiveViewPart { get; }
@@ -1505,6 +1500,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
         CommandContextStore Contexts { get; }
         CommandSettings Settings { get; }
         bool InsertAtLineStart { get; }
+        string ProjectFileName { get; }
+        CalsaFen.ObjectModel.ElementTextBase Utils9 { get; }
         void BeginUpdate();
         void EndUpdate();
         void CancelUpdate();
@@ -1613,7 +1610,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void SetTitle(string title);
         DocumentModel CodeModule { get; }
         string Description { get; }
-        object Tag { get; }
+        object Type { get; }
     }
 
     public interface IProjectReference : IDisposable
@@ -1627,8 +1624,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string GetLibraryPath(NameKind kind);
         string Extension { get; }
         bool IsModified { get; }
-        int LineCount { get; }
-        int ColumnCount { get; }
+        int MajorVersion { get; }
+        int MinorVersion { get; }
         string Description { get; }
         string Encoding { get; }
         int Version { get; }
@@ -1640,8 +1637,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsReadOnly { get; }
         bool IsHidden { get; }
         bool IsSystemReference { get; }
-        string Checksum { get; }
-        bool IsLinked { get; }
+        string Guid { get; }
+        bool IsBroken { get; }
         string Link { get; }
         object GetProperty(string name);
         void Remove3();

@@ -41,4 +41,59 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
         public IHostParent ValueType => valueType;
     }
+
+    /// <summary>
+    /// A constant or enumeration member, with its value.
+    /// </summary>
+    public interface ICodeValue
+    {
+        object Value { get; }
+    }
+
+    /// <summary>
+    /// An event.
+    /// </summary>
+    public interface ICodeEvent
+    {
+        bool IsPropertyStyleEvent { get; }
+    }
+
+    /// <summary>
+    /// A class, module or type.
+    /// </summary>
+    public interface ICodeClass
+    {
+        int ClassKind { get; }
+
+        int InheritanceKind { get; }
+    }
+
+    /// <summary>
+    /// The selection of a window: its kind and its text.
+    /// </summary>
+    public interface IWindowSelection
+    {
+        HostFeature SelectionType { get; }
+
+        string Text { get; }
+    }
+
+    /// <summary>
+    /// An item of the host that has a name and can be activated.
+    /// </summary>
+    public interface INamedItem
+    {
+        string Name { get; }
+
+        void Activate();
+    }
+
+    /// <summary>
+    /// Whether a window is the active one.
+    /// </summary>
+    public enum WindowActivation
+    {
+        Inactive = 0,
+        Active
+    }
 }
