@@ -45,11 +45,11 @@ namespace CalsaFen.Adapters
                 {
                     if (owner == null)
                     {
-                        MessageBox.Show(text, @"GARTALIN-Tools 8.0", MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1, options);
+                        MessageBox.Show(text, ProductInfo.ProductTitle, MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1, options);
                     }
                     else
                     {
-                        MessageBox.Show(owner, text, @"GARTALIN-Tools 8.0", MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1, options);
+                        MessageBox.Show(owner, text, ProductInfo.ProductTitle, MessageBoxButtons.OK, icon, MessageBoxDefaultButton.Button1, options);
                     }
                 }
                 else
@@ -78,7 +78,7 @@ namespace CalsaFen.Adapters
             {
                 if (Mode == ButtonImageMode.VisualStudio)
                 {
-                    result = MessageBox.Show(owner, text, @"GARTALIN-Tools 8.0", buttons, icon, MessageBoxDefaultButton.Button1, options);
+                    result = MessageBox.Show(owner, text, ProductInfo.ProductTitle, buttons, icon, MessageBoxDefaultButton.Button1, options);
                 }
                 else
                 {
