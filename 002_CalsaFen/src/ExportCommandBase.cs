@@ -499,7 +499,7 @@ namespace CalsaFen
 				}
 				catch (Exception ex)
 				{
-					if (XmlHelper.IsCriticalException(ex))
+					if (ExceptionFilter.IsFatal(ex))
 					{
 						throw;
 					}

@@ -100,7 +100,7 @@ namespace CalsaFen
 			}
 			catch (Exception ex)
 			{
-				if (XmlHelper.IsCriticalException(ex))
+				if (ExceptionFilter.IsFatal(ex))
 				{
 					throw;
 				}
@@ -115,7 +115,7 @@ namespace CalsaFen
 	}
 
 	/// <summary>
-	/// XML documents from text, and the exceptions that must not be caught.
+	/// XML documents from text.
 	/// </summary>
 	internal static class XmlHelper
 	{
@@ -124,14 +124,6 @@ namespace CalsaFen
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(xmlText);
 			return document;
-		}
-
-		internal static bool IsCriticalException(Exception exception)
-		{
-			return exception is OutOfMemoryException
-				|| exception is StackOverflowException
-				|| exception is AccessViolationException
-				|| exception is ThreadAbortException;
 		}
 	}
 

@@ -134,7 +134,7 @@ namespace CalsaFen
 					}
 					catch (Exception ex)
 					{
-						if (XmlHelper.IsCriticalException(ex))
+						if (ExceptionFilter.IsFatal(ex))
 						{
 							throw;
 						}

@@ -79,7 +79,7 @@ namespace CalsaFen.Core
                         // If the first line is empty, try to find the code element on the next line
                         if (string.IsNullOrEmpty(firstLineText))
                         {
-                            IFilterSet nextLinePosition = cursorPosition.Clone();
+                            IFilterSet nextLinePosition = cursorPosition.Duplicate();
                             nextLinePosition.Perform(StatementRef.DocumentStart);
                             nextLinePosition.Perform(StatementRef.NextLine);
                             CodeElementTarget result2 = CreateTarget(window, nextLinePosition);
@@ -292,7 +292,7 @@ namespace CalsaFen.Core
                 case CodeElementFlags.None:
                     break;
                 case CodeElementFlags.Module:
-                    result = target.Window.GetActiveItem();
+                    result = target.Window.GetFirstRange();
                     break;
                 default:
                     element = target.Element;
@@ -311,7 +311,7 @@ namespace CalsaFen.Core
                         }
                         if (declaration != null)
                         {
-                            result = declaration.Clone();
+                            result = declaration.Duplicate();
                             if (((DocumentCommand)this).Host.InsertAtLineStart)
                             {
                                 result.Perform(StatementRef.LineStart);
@@ -821,7 +821,7 @@ namespace CalsaFen.Core
             IHostWindow window = Services.Fonts.GetWindow(HostExtensibility.Abstractions.ScopeKind.ActiveDocument, OptionFlags.All, MessageDisplay.Show);
             if (window != null)
             {
-                string selectedText = window.GetItemName(VisibilityState.Default);
+                string selectedText = window.GetSelectedText(VisibilityState.Default);
                 TemplateOptions templateOptions = new TemplateOptions(Context);
                 templateOptions.Events = window.ComponentKind;
                 if (Host.ErrorMode != 0)

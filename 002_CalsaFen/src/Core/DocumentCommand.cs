@@ -114,7 +114,7 @@ namespace CalsaFen.Core
             }
             catch (Exception ex)
             {
-                if (XmlHelper.IsCriticalException(ex))
+                if (ExceptionFilter.IsFatal(ex))
                 {
                     throw;
                 }

@@ -362,7 +362,7 @@ namespace CalsaFen.Adapters
                 }
                 else
                 {
-                    var currentPoint = start.Clone();
+                    var currentPoint = start.Duplicate();
                     for(var i = start.Line; i <= end.Line; i++)
                     {
                         var line = currentPoint.ReadText(1);
@@ -711,7 +711,7 @@ namespace CalsaFen.Adapters
             }
             catch(Exception ex)
             {
-                if(XmlHelper.IsCriticalException(ex))
+                if(ExceptionFilter.IsFatal(ex))
                 {
                     throw;
                 }

@@ -3,6 +3,18 @@
 // only the types that the add-in's code names are declared, with the members it calls.
 namespace Microsoft.Vbe.Interop.Forms
 {
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    public partial class UserFormClass
+    {
+        [DispId(0)]
+        public virtual extern Controls Controls { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+        [DispId(0x60020001)]
+        public virtual extern Controls Selected { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+    }
+
     public interface IMdcText
     {
     }
@@ -37,5 +49,72 @@ namespace Microsoft.Vbe.Interop.Forms
 
     public interface UserForm : _UserForm, FormEvents_Event
     {
+        Controls Controls { get; }
+
+        Controls Selected { get; }
+    }
+
+    public interface Controls
+    {
+        int Count { get; }
+
+        object Item(object varg);
+
+        IControl Add(string bstrProgID, object Name, object Visible);
+
+        void Remove(object varg);
+    }
+
+    public interface IControl
+    {
+        string Name { get; set; }
+
+        object Parent { get; }
+
+        bool InSelection { get; set; }
+    }
+
+    public interface Frame
+    {
+        Controls Controls { get; }
+
+        Controls Selected { get; }
+    }
+
+    public interface MultiPage
+    {
+        Pages Pages { get; }
+
+        Page SelectedItem { get; }
+    }
+
+    public interface Pages
+    {
+        int Count { get; }
+
+        object Item(object varg);
+
+        void Remove(object varg);
+    }
+
+    public interface Page
+    {
+        Controls Controls { get; }
+
+        Controls Selected { get; }
+
+        object Parent { get; }
+    }
+
+    public interface TabStrip
+    {
+        Tabs Tabs { get; }
+    }
+
+    public interface Tabs
+    {
+        int Count { get; }
+
+        object Item(object varg);
     }
 }

@@ -18,7 +18,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public interface DocumentModel : IDisposable
     {
         int GetDeclarationLineCount();
-        CodeCursor GetActiveItem();
+        CodeCursor GetFirstRange();
         CodeCursor GetRange(int line, int charOffset);
         CodeCursor DocumentStart { get; }
         CodeCursor DocumentEnd { get; }
@@ -29,7 +29,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string GetLine(int line);
         string GetText(int startLine, int endLine);
         bool TryFindText(string text, string linesText, int startLine, int startCharOffset, int endLine, int endCharOffset, RangeMode rangeMode, ref int foundStartLine, ref int foundStartCharOffset, ref int foundEndLine, ref int foundEndCharOffset);
-        string GetItemName(TextScope scope);
+        string GetSelectedText(TextScope textScope);
         string GetTextBetween(int startLine, int startCharOffset, int endLine, int endCharOffset);
         string GetAllText();
         int ConfigValue { get; }

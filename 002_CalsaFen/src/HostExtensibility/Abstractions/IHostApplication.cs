@@ -1346,7 +1346,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsLineEnd { get; }
         bool IsDocumentStart { get; }
         bool IsDocumentEnd { get; }
-        CodeCursor Clone();
+        CodeCursor Duplicate();
         bool TryFindFirst(string pattern, SearchFlags flags, out CodeCursor matchEnd);
         bool TryFindFirstWithGroups(string pattern, SearchFlags flags, out CodeCursor matchEnd, out List<IMatchGroup> groups);
         bool TryFindWithin(CodeCursor limit, string pattern, SearchFlags flags, NestingMode nesting, EscapeMode escape, out CodeCursor matchStart, out CodeCursor matchEnd, out bool found);
@@ -1369,7 +1369,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void ApplyChange(ChangeType change);
         bool TryInsert(string text);
         bool TryDeleteTo(CodeCursor other);
-        bool DeleteLine();
+        bool TryDeleteLine();
         bool TryReplaceLine(string text);
         bool TryReplace(CodeCursor other, string text, ReplaceOptions options);
         bool TryReplacePattern(CodeCursor other, string pattern, string replacement);

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Vbe.Interop.Forms;
 using VBClassicExtensibility;
-using CalsaFen.Interop.Stdole;
+using stdole;
 
 namespace CalsaFen.HostExtensibility.Implementations
 {
@@ -63,7 +63,7 @@ internal class ComObjectTracker
 	internal void ReleaseTracked(IList list, ComObjectHandle trackableInstance)
 	{
 		RemoveTraceable(list, trackableInstance);
-		ReleaseIfComObject(trackableInstance.element);
+		ReleaseIfComObject(trackableInstance.Target);
 	}
 
 	private void RemoveTraceable(IList list, ComObjectHandle instance)
@@ -76,7 +76,7 @@ internal class ComObjectTracker
 			}
 			else
 			{
-				throw new InvalidOperationException("List doesn't contain object: " + instance.element.GetType().Name + ". Likely it was already released previously.");
+				throw new InvalidOperationException("List doesn't contain object: " + instance.Target.GetType().Name + ". Likely it was already released previously.");
 			}
 		}
 	}
@@ -143,7 +143,7 @@ internal class ComObjectTracker
 				temp = GetParentObject(commandBar);
 				if (temp != null)
 				{
-					popup = temp.element as CommandBarPopup;
+					popup = temp.Target as CommandBarPopup;
 					if (popup == null) temp.Release();
 				}
 			}
@@ -654,7 +654,7 @@ internal class ComObjectTracker
 			traceable = GetCodeModuleFromPane(codePane);
 			if (traceable != null)
 			{
-				module = traceable.element;
+				module = traceable.Target;
 				try
 				{
 					temp = module.Name;
@@ -688,7 +688,7 @@ internal class ComObjectTracker
 			traceableVBE = GetVBEFromPane(codePane);
 			if (traceableVBE != null)
 			{
-				ide = traceableVBE.element;
+				ide = traceableVBE.Target;
 				try
 				{
 					windows = GetWindows(ide);
@@ -704,7 +704,7 @@ internal class ComObjectTracker
 
 		if (windows != null)
 		{
-			collection = windows.element;
+			collection = windows.Target;
 			try
 			{
 				for (int index = 1; index <= collection.Count; index++)
@@ -712,7 +712,7 @@ internal class ComObjectTracker
 					traceableWindow = GetWindowByIndex(collection, index);
 					if (traceableWindow != null)
 					{
-						window = traceableWindow.element;
+						window = traceableWindow.Target;
 						try
 						{
 							switch (window.Type)
@@ -1914,7 +1914,7 @@ internal class ComObjectTracker
 			}
 			catch (Exception ex)
 			{
-				if (ExceptionFilter.HandleException(ex)) throw;
+				if (ExceptionFilter.IsFatal(ex)) throw;
 			}
 			return returnValue;
 		}

@@ -426,7 +426,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             codeModuleHandle = this.hostContext.VbeManager.GetCodeModule(vbComponent);
             if (codeModuleHandle != null)
             {
-                codeModule = codeModuleHandle.Instance;
+                codeModule = codeModuleHandle.Target;
             }
         }
 
@@ -547,7 +547,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
-                VBClassicExtensibility.CodePane aCodePane = codePaneHandle.Instance;
+                VBClassicExtensibility.CodePane aCodePane = codePaneHandle.Target;
                 try
                 {
                     aCodePane.Show();
@@ -740,7 +740,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
-                codePane = codePaneHandle.Instance;
+                codePane = codePaneHandle.Target;
 
                 try
                 {
@@ -756,7 +756,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                             windowHandle = hostContext.VbeManager.GetCodePaneWindow(codePane);
                             if (windowHandle != null)
                             {
-                                window = windowHandle.Instance;
+                                window = windowHandle.Target;
                                 try
                                 {
                                     windowTitle = window.Caption;
@@ -850,7 +850,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
-                VBClassicExtensibility.CodePane codePane = codePaneHandle.Instance;
+                VBClassicExtensibility.CodePane codePane = codePaneHandle.Target;
                 try
                 {
                     int startColumnNum, endColumnNum;
@@ -878,7 +878,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
-                VBClassicExtensibility.CodePane codePane = codePaneHandle.Instance;
+                VBClassicExtensibility.CodePane codePane = codePaneHandle.Target;
                 try
                 {
                     codePane.SetSelection(startLine, startByteOffset, endLine, endByteOffset);

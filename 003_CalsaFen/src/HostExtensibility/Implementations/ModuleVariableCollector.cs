@@ -22,7 +22,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<CodeModule> module = au();
             if (module != null)
             {
-                CodeModule codeModule = module.elf;
+                CodeModule codeModule = module.Target;
                 try
                 {
                     children = new System.Collections.Generic.List<CodeElementInfo>();
@@ -34,7 +34,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 finally
                 {
-                    module.a();
+                    module.Release();
                 }
             }
             return children;

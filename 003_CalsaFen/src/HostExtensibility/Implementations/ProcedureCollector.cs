@@ -23,7 +23,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<CodeModule> module = au();
             if (module != null)
             {
-                CodeModule codeModule = module.elf;
+                CodeModule codeModule = module.Target;
                 try
                 {
                     children = new List<CodeElementInfo>();
@@ -35,7 +35,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 finally
                 {
-                    module.a();
+                    module.Release();
                 }
             }
             return children;

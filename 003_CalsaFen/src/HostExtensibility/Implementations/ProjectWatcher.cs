@@ -117,7 +117,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (System.Exception e)
             {
-                if (ExceptionFilter.IsHandledUiException(e))
+                if (ExceptionFilter.IsFatal(e))
                 {
                     throw;
                 }
@@ -144,7 +144,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (System.Exception e)
             {
-                if (ExceptionFilter.IsHandledUiException(e))
+                if (ExceptionFilter.IsFatal(e))
                 {
                     throw;
                 }

@@ -215,7 +215,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (Exception ex)
             {
-                if (ExceptionFilter.a(ex))
+                if (ExceptionFilter.IsFatal(ex))
                     throw;
                 dyl.b(ex, "");
             }
@@ -342,7 +342,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     }
                     else
                     {
-                        componentHandle.a();
+                        componentHandle.Release();
                     }
                 }
                 return project;

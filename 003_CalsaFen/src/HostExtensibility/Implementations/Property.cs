@@ -101,14 +101,14 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<CodeModule> module = au();
             if (module != null)
             {
-                CodeModule codeModule = module.elf;
+                CodeModule codeModule = module.Target;
                 try
                 {
                     AddLineItems(codeModule, j_, h_, this, members);
                 }
                 finally
                 {
-                    module.a();
+                    module.Release();
                 }
             }
             return members;

@@ -35,7 +35,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             _operatingSystem = operatingSystem;
             dxr = context;
             _expired_reference = handle;
-            _reference = handle.elf;
+            _reference = handle.Target;
             vb_style_guid = _reference.Guid;
         }
 
@@ -94,7 +94,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return result;
@@ -114,7 +114,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return component;
@@ -157,7 +157,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return version;
@@ -183,7 +183,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return major;
@@ -201,7 +201,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return minor;
@@ -235,7 +235,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return description;
@@ -269,7 +269,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return name;
@@ -364,13 +364,13 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 else
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
             }
             catch (Exception ex)
             {
-                if (ExceptionFilter.a(ex))
+                if (ExceptionFilter.IsFatal(ex))
                     throw;
             }
             //   (5) ファイル名のみの場合は、ファイル名を返す
@@ -457,7 +457,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return result;
@@ -497,7 +497,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.a(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                         throw;
                 }
                 return result;
@@ -518,7 +518,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (Exception ex)
             {
-                if (ExceptionFilter.a(ex))
+                if (ExceptionFilter.IsFatal(ex))
                     throw;
             }
             return kind;
@@ -536,7 +536,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             // オブジェクトライフサイクル
             if (_expired_reference is object)
             {
-                _expired_reference.a();
+                _expired_reference.Release();
                 _expired_reference = null;
                 _reference = null;
             }

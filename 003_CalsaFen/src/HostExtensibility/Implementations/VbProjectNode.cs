@@ -211,7 +211,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (Exception ex)
             {
-                if (ExceptionFilter.ShouldRethrow(ex))
+                if (ExceptionFilter.IsFatal(ex))
                 {
                     throw;
                 }
@@ -255,7 +255,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.ShouldRethrow(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                     {
                         throw;
                     }
@@ -526,7 +526,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (Exception ex)
             {
-                if (ExceptionFilter.ShouldRethrow(ex))
+                if (ExceptionFilter.IsFatal(ex))
                 {
                     throw;
                 }
@@ -766,7 +766,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.ShouldRethrow(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                     {
                         throw;
                     }
@@ -1159,7 +1159,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.ShouldRethrow(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                     {
                         throw;
                     }
@@ -1203,7 +1203,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (Exception ex)
                 {
-                    if (ExceptionFilter.ShouldRethrow(ex))
+                    if (ExceptionFilter.IsFatal(ex))
                     {
                         throw;
                     }
@@ -1413,7 +1413,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 string codeLine = codePane.GetText(1);
                 if (string.IsNullOrEmpty(codeLine))
                 {
-                    codePane.DeleteLine();
+                    codePane.TryDeleteLine();
                 }
                 else
                 {

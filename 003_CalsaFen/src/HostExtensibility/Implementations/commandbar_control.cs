@@ -62,8 +62,8 @@ namespace CalsaFen.HostExtensibility.Implementations
 		CommandBarButton _commandbarbutton;
 		Bitmap _maskBitmap;
 		Bitmap _buttonBitmap;
-		ComHandle<CalsaFen.Interop.Stdole.IPictureDisp> _buttonPicture;
-		ComHandle<CalsaFen.Interop.Stdole.IPictureDisp> _maskPicture;
+		ComHandle<stdole.IPictureDisp> _buttonPicture;
+		ComHandle<stdole.IPictureDisp> _maskPicture;
 		readonly string _shortName;
 		string _commandBarName;
 		Timer _timer;
@@ -130,7 +130,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 			catch (Exception e)
 			{
-				if (ExceptionFilter.IsCriticalException(e)) { throw; }
+				if (ExceptionFilter.IsFatal(e)) { throw; }
 
 				// Exception thrown when using non-local addins: attempt to add extra information.
 				try
@@ -742,7 +742,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				}
 				catch (Exception e)
 				{
-					if (ExceptionFilter.IsCriticalException(e)) { throw; }
+					if (ExceptionFilter.IsFatal(e)) { throw; }
 
 					// Exception thrown when using non-local addins: attempt to add extra information.
 					try
