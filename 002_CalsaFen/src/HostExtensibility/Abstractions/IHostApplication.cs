@@ -627,6 +627,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Multiple
     }
 
+    public enum ListFilter
+    {
+        Global = 0
+    }
+
     public enum FilterMode
     {
         Include = 0,
@@ -1382,113 +1387,22 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface HostExtension : IWin32Window, IDisposable
     {
-        event EventHandler<HostEventArgs> DocumentOpened;
-        event EventHandler<HostEventArgs> DocumentClosed;
-        event EventHandler Idle;
-        event EventHandler ThemeChanged;
-        event EventHandler ModeChanged;
-        event EventHandler ProjectAdded;
-        event EventHandler ProjectRemoved;
-        event EventHandler SelectionChanged;
-        event EventHandler Exiting;
-        void SetCulture(CultureInfo culture);
-        IErrorSink ErrorSink { get; set; }
-        HostKind HostKind { get; }
-        bool IsRunning { get; }
-        IDisposable SuspendEvents();
-        DocumentWindow Context { get; }
-        IProjectComponent RootFolder { get; }
-        ElementContainer ActiveProject { get; }
+        HostKind ProductType { get; }
         object GetService(Type serviceType);
         object CreateComObject(Guid classId, Guid interfaceId);
-        Size ScreenSize { get; }
         void Activate();
-        void Deactivate();
-        List<string> RecentFiles { get; }
-        void OpenFile(string path);
-        IEditableOption AddOption(string name, object value, string category);
-        IProjectNode GetNode(string key);
-        List<IProjectNode> Nodes { get; }
-        List<IProjectNode> GetNodes(MessageCode code);
-        IProjectNode CreateNode(string name, uint flags);
-        IButtonItem GetPage(MessageCode code, int index, int offset = 0);
-        bool IsDebugging { get; }
-        bool IsDesignMode { get; }
-        bool IsRunMode { get; }
-        bool IsBreakMode { get; }
-        int Version { get; }
-        bool IsReadOnly { get; }
-        bool IsVisible { get; }
-        IWindowSizer GetWindowSizer(string caption);
-        bool SupportsThemes { get; }
-        List<ILibrary> GetSummaries(FilterMode mode);
-        string ResolvePath(string path);
-        bool IsValidName(string name);
-        void SetBusy(bool busy);
-        string HostName { get; }
-        string ProductName { get; }
-        string ProductVersion { get; }
-        string InstallFolder { get; }
-        string DataFolder { get; }
-        string TempFolder { get; }
-        IOptionSet GetOptions(HostFeature flags);
-        List<ElementContainer> GetProjects();
+        List<ILibrary> GetSummaries(ListFilter filter);
         List<DocumentWindow> AllDocumentsInCoreList { get; }
-        ViewState ViewState { get; }
-        DocumentWindow ActiveContext { get; }
-        string CommandLine { get; }
         object GetProjectExtender(string name);
-        object GetValue(SettingKind scope, HostFeature flags, object defaultValue);
-        bool IsElevated { get; }
-        IHostParent ActiveElement { get; }
-        Color BackColor { get; }
-        bool CanClose();
-        void Close();
+        object GetSetting(SettingKind kind, HostFeature feature, object defaultValue);
+        bool CanModifyProject();
         string RegistryRoot { get; }
-        string SettingsPath { get; }
-        string LogPath { get; }
-        int ProcessId { get; }
         IHostItem2 FolderHost { get; }
         IProjectWindow Host { get; }
-        string Language { get; }
-        string LanguageVersion { get; }
-        bool IsInitialized { get; }
-        bool Supports(HostFeature flags);
-        bool SupportsExport(HostFeature flags, ExportMode mode);
-        bool HasProjects { get; }
         List<HostFeature> SupportedFlags { get; }
-        IEditableOption GetOption(TargetKind target);
-        string GetFlagName(HostFeature flags);
-        bool IsMultiProject { get; }
-        ILibrary CreateSummary(string folder, string pattern, string filter);
-        ILibrary GetSummary(string folder);
-        IColorValue GetColor(string name);
-        IColorValue GetColor(object value);
-        List<IColorValue> SystemColors { get; }
-        List<IColorValue> CustomColors { get; }
-        IHostParent GetElement(Type type);
-        List<string> GetLanguages();
-        string Translate(string text);
-        IHost ControlHost { get; }
-        IImageRenderer ImageRenderer { get; }
-        IFormatter Formatter { get; }
-        WindowKind WindowKind { get; }
-        object CreateObject(string progId, string name, string arguments);
-        bool SaveAll();
-        void Refresh();
-        List<ILibrary> GetSummaries(HostFeature flags);
         DocumentWindow GetActiveWindow(ScopeKind kind);
         object Application { get; }
-        void ShowOptions();
-        ViewPart ActiveViewPart { get; }
-        PanelPart ActivePanelPart { get; }
-        void ShowHelp();
-        void ShowAbout();
-        IHostParent FindElement(string name);
-        string[] GetFileExtensions();
-        IHostParent FindElement(string name, HostFeature flags);
-        string GetElementName(string name, HostFeature flags);
-        object Unwrap(object value);
+        IHostParent NewDataType(string name);
         ErrorMode2 ErrorMode { get; set; }
         IOperatingSystem OperatingSystem { get; }
         string GetString(string name);
@@ -1502,14 +1416,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool InsertAtLineStart { get; }
         string ProjectFileName { get; }
         CalsaFen.ObjectModel.ElementTextBase Utils9 { get; }
-        void BeginUpdate();
-        void EndUpdate();
-        void CancelUpdate();
-        string ExpandVariables(string text);
-        string GetSetting(string section, string key);
-        IScreenshotSession StartSession(ToolbarCommand command);
-        IScreenshotSession StartSession(string id, string title, string folder, int count, bool automatic, IClickHandler callback);
-        IScreenshotSession StartSession(Guid id, string title, string folder, int count, bool automatic, IClickHandler callback);
+        void FileOperationNotification();
+        void EndFileOperation();
     }
 
     public interface IProjectComponent : HostSession, IDisposable
