@@ -100,8 +100,6 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface DocumentWindow : IBaseOptions, IDisposable
     {
-        IntPtr ProcessId { get; }
-        string ContextName { get; }
         bool HasCodeModule { get; }
         bool IsLoaded { get; }
         LayoutKind Document { get; }
@@ -109,29 +107,19 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string EditorProgId { get; }
         bool IsDirty { get; }
         bool IsTextEditor { get; }
-        bool CanClose { get; }
         bool HasDesignerView { get; }
         bool IsDesigner { get; }
         bool IsReadOnlyContext { get; }
         ViewKind ActiveView { get; }
         WindowActivation ActivationState { get; }
         DocumentModel TextDocument { get; }
-        ElementContainer ActiveProject { get; }
-        void Close();
         HostComponentBase OpenDocument(ApplyMode applyMode);
         void Activate(ReadMode readMode);
-        void Attach(ElementContainer project, bool visible, DockSide dockSide);
     }
 
     public interface IBaseOptions
     {
         string Caption { get; set; }
-        bool IsEnabled { get; set; }
-        int Width { get; set; }
-        int Height { get; set; }
-        int X { get; set; }
-        int Y { get; set; }
-        void Reset();
         bool Equals(IBaseOptions other);
     }
 }

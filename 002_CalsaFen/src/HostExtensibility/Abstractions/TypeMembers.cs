@@ -96,4 +96,41 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Inactive = 0,
         Active
     }
+
+    /// <summary>
+    /// What the host context is asked about.
+    /// </summary>
+    public enum StateKind
+    {
+        Build = 0
+    }
+
+    /// <summary>
+    /// The build state of the editor's projects.
+    /// </summary>
+    public class State
+    {
+        private readonly HostExtension host;
+
+        internal State(HostExtension host)
+        {
+            this.host = host;
+        }
+
+        /// <summary>
+        /// Whether the editor keeps the build number in its project file (Visual Basic 5 and 6); VBA projects keep none.
+        /// </summary>
+        public bool UsingVBPForVersion
+        {
+            get { return this.host.ProductType == HostKind.VB50 || this.host.ProductType == HostKind.VB60; }
+        }
+
+        /// <summary>
+        /// Let the editor process its pending changes, so that the projects it reports are current.
+        /// </summary>
+        public void FetchBuild()
+        {
+            System.Windows.Forms.Application.DoEvents();
+        }
+    }
 }

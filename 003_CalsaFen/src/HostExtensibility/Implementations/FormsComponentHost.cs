@@ -262,7 +262,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			{
 				if (!((VBClassicExtensibility._VBComponent)vbComponent).HasOpenDesigner)
 				{
-					ComHandle<VBClassicExtensibility.Window> windowHandle = m_context.FormsHelper.GetDesignerWindow(vbComponent);
+					ComHandle<VBClassicExtensibility.Window> windowHandle = m_context.ComHelper.GetDesignerWindow(vbComponent);
 					if (windowHandle != null)
 					{
 						VBClassicExtensibility.Window window = windowHandle.Target;
@@ -278,7 +278,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 						}
 					}
 				}
-				userFormHandle = m_context.FormsHelper.GetDesignerUserFormFromFile(vbComponent);
+				userFormHandle = m_context.ComHelper.GetDesignerUserFormFromFile(vbComponent);
 			}
 			return userFormHandle;
 		}
@@ -295,11 +295,11 @@ namespace CalsaFen.HostExtensibility.Implementations
 				Page page = parentComponent.ComObject as Page;
 				if (frame != null)
 				{
-					controlsHandle = m_context.FormsHelper.GetControlsFromFrame(frame);
+					controlsHandle = m_context.ComHelper.GetControlsFromFrame(frame);
 				}
 				else if (page != null)
 				{
-					controlsHandle = m_context.FormsHelper.GetControlsFromPage(page);
+					controlsHandle = m_context.ComHelper.GetControlsFromPage(page);
 				}
 			}
 			else
@@ -310,7 +310,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 					UserForm userForm = userFormHandle.Target;
 					try
 					{
-						controlsHandle = m_context.FormsHelper.GetControlsFromUserForm(userForm);
+						controlsHandle = m_context.ComHelper.GetControlsFromUserForm(userForm);
 					}
 					finally
 					{
@@ -326,7 +326,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				controls = controlsHandle.Target;
 				try
 				{
-					controlHandle = m_context.FormsHelper.AddControlToControls(controls, componentTypeFullName, componentName);
+					controlHandle = m_context.ComHelper.AddControlToControls(controls, componentTypeFullName, componentName);
 				}
 				finally
 				{
@@ -362,7 +362,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
 		private void SelectPage(Page page)
 		{
-			ComHandle<object> parentHandle = m_context.FormsHelper.GetParentFromPage(page);
+			ComHandle<object> parentHandle = m_context.ComHelper.GetParentFromPage(page);
 			if (parentHandle == null)
 			{
 				return;
@@ -389,7 +389,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
 		private void MakePageActive(Page page)
 		{
-			ComHandle<object> parentHandle = m_context.FormsHelper.GetParentFromPage(page);
+			ComHandle<object> parentHandle = m_context.ComHelper.GetParentFromPage(page);
 			if (parentHandle == null)
 			{
 				return;
@@ -465,7 +465,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 					VbComponent formComponent = new VbComponent(m_registry, m_context, userFormHandle, this, null);
 					components.Add(formComponent);
 
-					ComHandle<Controls> controlsHandle = m_context.FormsHelper.GetControlsFromUserForm(userForm);
+					ComHandle<Controls> controlsHandle = m_context.ComHelper.GetControlsFromUserForm(userForm);
 					if (controlsHandle != null)
 					{
 						Controls controls = controlsHandle.Target;
@@ -474,7 +474,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 							int count = controls.Count;
 							for (int index = 0; index < count; index++)
 							{
-								ComHandle<object> controlHandle = m_context.FormsHelper.GetControlFromControls(controls, index);
+								ComHandle<object> controlHandle = m_context.ComHelper.GetControlFromControls(controls, index);
 								if (controlHandle == null)
 								{
 									continue;
@@ -512,7 +512,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 		private void AddPages(List<ICodeMember> components, VbComponent multiPageComponent)
 		{
 			MultiPage multiPage = multiPageComponent.ComObject as MultiPage;
-			ComHandle<Pages> pagesHandle = m_context.FormsHelper.GetPagesFromMultiPage(multiPage);
+			ComHandle<Pages> pagesHandle = m_context.ComHelper.GetPagesFromMultiPage(multiPage);
 			if (pagesHandle == null)
 			{
 				return;
@@ -524,7 +524,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				int count = pages.Count;
 				for (int index = 0; index < count; index++)
 				{
-					ComHandle<object> pageHandle = m_context.FormsHelper.GetPageFromPages(pages, index);
+					ComHandle<object> pageHandle = m_context.ComHelper.GetPageFromPages(pages, index);
 					components.Add(new VbComponent(m_registry, m_context, pageHandle, this, multiPageComponent));
 				}
 			}
@@ -539,7 +539,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 		private void AddTabs(List<ICodeMember> components, VbComponent tabStripComponent)
 		{
 			TabStrip tabStrip = tabStripComponent.ComObject as TabStrip;
-			ComHandle<Tabs> tabsHandle = m_context.FormsHelper.GetTabsFromTabStrip(tabStrip);
+			ComHandle<Tabs> tabsHandle = m_context.ComHelper.GetTabsFromTabStrip(tabStrip);
 			if (tabsHandle == null)
 			{
 				return;
@@ -551,7 +551,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				int count = tabs.Count;
 				for (int index = 0; index < count; index++)
 				{
-					ComHandle<object> tabHandle = m_context.FormsHelper.GetTabFromTabs(tabs, index);
+					ComHandle<object> tabHandle = m_context.ComHelper.GetTabFromTabs(tabs, index);
 					components.Add(new VbComponent(m_registry, m_context, tabHandle, this, tabStripComponent));
 				}
 			}
@@ -581,7 +581,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
 		private void DeletePage(Page page)
 		{
-			ComHandle<object> parentHandle = m_context.FormsHelper.GetParentFromPage(page);
+			ComHandle<object> parentHandle = m_context.ComHelper.GetParentFromPage(page);
 			if (parentHandle == null)
 			{
 				return;
@@ -593,7 +593,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				multiPage = parentHandle.Target as MultiPage;
 				if (multiPage != null)
 				{
-					ComHandle<Pages> pagesHandle = m_context.FormsHelper.GetPagesFromMultiPage(multiPage);
+					ComHandle<Pages> pagesHandle = m_context.ComHelper.GetPagesFromMultiPage(multiPage);
 					if (pagesHandle != null)
 					{
 						Pages pages = pagesHandle.Target;
@@ -630,7 +630,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			try
 			{
 				string name = component.Name;
-				ComHandle<Controls> controlsHandle = m_context.FormsHelper.GetControlsFromUserForm(userForm);
+				ComHandle<Controls> controlsHandle = m_context.ComHelper.GetControlsFromUserForm(userForm);
 				if (controlsHandle != null)
 				{
 					Controls controls = controlsHandle.Target;
@@ -665,7 +665,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			UserForm userForm = userFormHandle.Target;
 			try
 			{
-				ComHandle<Controls> controlsHandle = m_context.FormsHelper.GetControlsFromUserForm(userForm);
+				ComHandle<Controls> controlsHandle = m_context.ComHelper.GetControlsFromUserForm(userForm);
 				if (controlsHandle != null)
 				{
 					Controls controls = controlsHandle.Target;
@@ -674,7 +674,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 						int count = controls.Count;
 						for (int index = 0; index < count; index++)
 						{
-							ComHandle<object> controlHandle = m_context.FormsHelper.GetControlFromControls(controls, index);
+							ComHandle<object> controlHandle = m_context.ComHelper.GetControlFromControls(controls, index);
 							if (controlHandle == null)
 							{
 								continue;
@@ -751,7 +751,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				MultiPage multiPage = containerObject as MultiPage;
 				if (multiPage != null)
 				{
-					ComHandle<Page> pageHandle = m_context.FormsHelper.GetSelectedItemFromMultiPage(multiPage);
+					ComHandle<Page> pageHandle = m_context.ComHelper.GetSelectedItemFromMultiPage(multiPage);
 					if (pageHandle != null)
 					{
 						CollectSelectedComponents(new VbComponent(m_registry, m_context, pageHandle, this, container), selected);
@@ -762,7 +762,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 					int count = selection.Count;
 					for (int index = 0; index < count; index++)
 					{
-						ComHandle<object> controlHandle = m_context.FormsHelper.GetControlFromControls(selection, index);
+						ComHandle<object> controlHandle = m_context.ComHelper.GetControlFromControls(selection, index);
 						if (controlHandle != null)
 						{
 							CollectSelectedComponents(new VbComponent(m_registry, m_context, controlHandle, this, container), selected);
@@ -786,25 +786,25 @@ namespace CalsaFen.HostExtensibility.Implementations
 			Frame frame = parentControlObject as Frame;
 			if (frame != null)
 			{
-				return m_context.FormsHelper.GetSelectedControlsFromFrame(frame);
+				return m_context.ComHelper.GetSelectedControlsFromFrame(frame);
 			}
 
 			Page page = parentControlObject as Page;
 			if (page != null)
 			{
-				return m_context.FormsHelper.GetSelectedControlsFromPage(page);
+				return m_context.ComHelper.GetSelectedControlsFromPage(page);
 			}
 
 			MultiPage multiPage = parentControlObject as MultiPage;
 			if (multiPage != null)
 			{
-				return m_context.FormsHelper.GetSelectedControlsFromUserForm((object)multiPage as UserForm);
+				return m_context.ComHelper.GetSelectedControlsFromUserForm((object)multiPage as UserForm);
 			}
 
 			UserForm userForm = parentControlObject as UserForm;
 			if (userForm != null)
 			{
-				return m_context.FormsHelper.GetSelectedControlsFromUserForm(userForm);
+				return m_context.ComHelper.GetSelectedControlsFromUserForm(userForm);
 			}
 			return null;
 		}

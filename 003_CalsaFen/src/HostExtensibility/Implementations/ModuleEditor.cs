@@ -423,7 +423,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             this.hostContext = hostContext;
             container = componentItem;
             VBClassicExtensibility.VBComponent vbComponent = (VBClassicExtensibility.VBComponent)componentItem.ComObject;
-            codeModuleHandle = this.hostContext.VbeManager.GetCodeModule(vbComponent);
+            codeModuleHandle = this.hostContext.ComHelper.GetCodeModule(vbComponent);
             if (codeModuleHandle != null)
             {
                 codeModule = codeModuleHandle.Target;
@@ -544,7 +544,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         internal void ShowCodePaneWindow()
         {
-            ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
+            ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.ComHelper.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
                 VBClassicExtensibility.CodePane aCodePane = codePaneHandle.Target;
@@ -737,7 +737,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             VBClassicExtensibility.Window window;
             string windowTitle = "";
 
-            codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
+            codePaneHandle = hostContext.ComHelper.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
                 codePane = codePaneHandle.Target;
@@ -753,7 +753,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                             codePane.Show();
                             ScrollToView(codePane, startLine, endLine);
                             SetSelection(startLine, startColumn, endLine, endcolumn);
-                            windowHandle = hostContext.VbeManager.GetCodePaneWindow(codePane);
+                            windowHandle = hostContext.ComHelper.GetWindowFromPane(codePane);
                             if (windowHandle != null)
                             {
                                 window = windowHandle.Target;
@@ -847,7 +847,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             endLine = -1;
             endCharOffset = -1;
 
-            ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
+            ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.ComHelper.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
                 VBClassicExtensibility.CodePane codePane = codePaneHandle.Target;
@@ -875,7 +875,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             int startByteOffset = ConvertColumnToBytes(startCharOffset, startLine);
             int endByteOffset = ConvertColumnToBytes(endCharOffset, endLine);
 
-            ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.VbeManager.GetCodePane(codeModule);
+            ComHandle<VBClassicExtensibility.CodePane> codePaneHandle = hostContext.ComHelper.GetCodePane(codeModule);
             if (codePaneHandle != null)
             {
                 VBClassicExtensibility.CodePane codePane = codePaneHandle.Target;

@@ -412,7 +412,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         public bool HasProjects()
         {
             bool returnValue = false;
-            ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.VbeInterop.FetchProjects(this._calsaFenContainer);
+            ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.ComHelper.GetVBProjects(this._calsaFenContainer);
             if (projectHolder != null)
             {
                 VBClassicExtensibility.VBProjects projectsHeld = projectHolder.Target;
@@ -456,7 +456,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             get
             {
                 var projectList = new List<Abstractions.IProjectComponent>();
-                ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.VbeInterop.FetchProjects(this._calsaFenContainer);
+                ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.ComHelper.GetVBProjects(this._calsaFenContainer);
                 if (projectHolder != null)
                 {
                     VBClassicExtensibility.VBProjects projects = projectHolder.Target;
@@ -465,7 +465,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         int projectCount = projects.Count;
                         for (int counter = 1; counter <= projectCount; counter++)
                         {
-                            ComHandle<VBClassicExtensibility.VBProject> holder = this._calsaFenInstance.VbeInterop.FetchProjectByIndex(projects, counter);
+                            ComHandle<VBClassicExtensibility.VBProject> holder = this._calsaFenInstance.ComHelper.GetVBProjectByIndex(projects, counter);
                             if (holder != null)
                             {
                                 var project = new VbProjectNode(this._operatingSystem, this._calsaFenInstance, holder);
@@ -501,7 +501,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         private void EnumerateProjects(Abstractions.HostFeature Value, EnumProjectDelegate ProjectCallback, SortHelperFinalizeDelegate finalizeProc)
         {
             bool exitLoop = false;
-            ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.VbeInterop.FetchProjects(this._calsaFenContainer);
+            ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.ComHelper.GetVBProjects(this._calsaFenContainer);
             if (projectHolder != null)
             {
                 VBClassicExtensibility.VBProjects projects = projectHolder.Target;
@@ -510,7 +510,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     int projectCount = projects.Count;
                     for (int counter = 1; counter <= projectCount; counter++)
                     {
-                        ComHandle<VBClassicExtensibility.VBProject> holder = this._calsaFenInstance.VbeInterop.FetchProjectByIndex(projects, counter);
+                        ComHandle<VBClassicExtensibility.VBProject> holder = this._calsaFenInstance.ComHelper.GetVBProjectByIndex(projects, counter);
                         if (holder != null)
                         {
                             var project = new VbProjectNode(this._operatingSystem, this._calsaFenInstance, holder);
@@ -546,7 +546,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             if (Value != null)
             {
-                ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.VbeInterop.FetchProject(Value);
+                ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.ComHelper.WrapVBProject(Value);
                 try
                 {
                     if (this.ProjectActivated != null)
@@ -568,7 +568,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (System.Exception e)
                 {
-                    this._calsaFenInstance.LogExceptionAsUnhandledError(e, "");
+                    this._calsaFenInstance.HandleException(e, "");
                 }
             }
         }
@@ -581,7 +581,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             if (Value != null)
             {
-                ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.VbeInterop.FetchProject(Value);
+                ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.ComHelper.WrapVBProject(Value);
                 try
                 {
                     if (this.NullValue != null)
@@ -603,7 +603,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (System.Exception e)
                 {
-                    this._calsaFenInstance.LogExceptionAsUnhandledError(e, "");
+                    this._calsaFenInstance.HandleException(e, "");
                 }
             }
         }
@@ -646,7 +646,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             if (Value != null)
             {
-                ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.VbeInterop.FetchProject(Value);
+                ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.ComHelper.WrapVBProject(Value);
                 try
                 {
                     if (this.ProjectRemoved != null)
@@ -669,7 +669,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 catch (System.Exception e)
                 {
-                    this._calsaFenInstance.LogExceptionAsUnhandledError(e, "");
+                    this._calsaFenInstance.HandleException(e, "");
                 }
             }
         }
@@ -753,7 +753,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         public string ClearComponents(string firstValue, string secondValue)
         {
             string returnValue = "";
-            ComHandle<VBClassicExtensibility.VBProjects> projectsHolder = this._calsaFenInstance.VbeInterop.FetchProjects(this._calsaFenContainer);
+            ComHandle<VBClassicExtensibility.VBProjects> projectsHolder = this._calsaFenInstance.ComHelper.GetVBProjects(this._calsaFenContainer);
             if (projectsHolder != null)
             {
                 VBClassicExtensibility.VBProjects projects = projectsHolder.Target;
@@ -762,7 +762,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     int projectCount = projects.Count;
                     for (int counter = 1; counter <= projectCount; counter++)
                     {
-                        ComHandle<VBClassicExtensibility.VBProject> holder = this._calsaFenInstance.VbeInterop.FetchProjectByIndex(projects, counter);
+                        ComHandle<VBClassicExtensibility.VBProject> holder = this._calsaFenInstance.ComHelper.GetVBProjectByIndex(projects, counter);
                         if (holder != null)
                         {
                             VBClassicExtensibility.VBProject project = holder.Target;
@@ -799,13 +799,13 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             ComHandle<VBClassicExtensibility.VBProject> holder;
             VbProjectNode returnProject = null;
-            ComHandle<VBClassicExtensibility.VBProjects> projectsHolder = this._calsaFenInstance.VbeInterop.FetchProjects(this._calsaFenContainer);
+            ComHandle<VBClassicExtensibility.VBProjects> projectsHolder = this._calsaFenInstance.ComHelper.GetVBProjects(this._calsaFenContainer);
             if (projectsHolder != null)
             {
                 VBClassicExtensibility.VBProjects projects = projectsHolder.Target;
                 try
                 {
-                    holder = this._calsaFenInstance.VbeInterop.FetchProjectByIndex(projects, 1);
+                    holder = this._calsaFenInstance.ComHelper.GetVBProjectByIndex(projects, 1);
                 }
                 finally
                 {
@@ -838,7 +838,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     int componentCount = components.Count;
                     for (int counter = componentCount; counter >= 1; counter--)
                     {
-                        ComHandle<VBClassicExtensibility.VBComponent> componentHolder = this._calsaFenInstance.VbeInterop.FetchComponentByIndex(components, counter);
+                        ComHandle<VBClassicExtensibility.VBComponent> componentHolder = this._calsaFenInstance.ComHelper.GetComponentByIndex(components, counter);
                         if (componentHolder != null)
                         {
                             VBClassicExtensibility.VBComponent component = componentHolder.Target;
@@ -872,7 +872,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         private void AddProjectEvents()
         {
-            ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.VbeInterop.FetchProjects(this._calsaFenContainer);
+            ComHandle<VBClassicExtensibility.VBProjects> projectHolder = this._calsaFenInstance.ComHelper.GetVBProjects(this._calsaFenContainer);
             if (projectHolder != null)
             {
                 VBClassicExtensibility.VBProjects projects = projectHolder.Target;
@@ -914,7 +914,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (InvalidComObjectException e)
             {
-                this._calsaFenInstance.LogExceptionAsWarning(e, "");
+                this._calsaFenInstance.HandleException(e, "");
             }
         }
 

@@ -18,7 +18,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         // 保存情報
         private IntPtr _SysTreeView32;
         // プロジェクト
-        private IProjectNode _projectNode;
+        private IProjectComponent _projectNode;
 
         // --------------------------------------------------
         //  機　能： コンストラクタ
@@ -33,14 +33,14 @@ namespace CalsaFen.HostExtensibility.Implementations
             dyl = context;
             //   (1) SysTreeView32ウィンドウを特定する
             _SysTreeView32 = IntPtr.Zero;
-            _projectNode = dyl.kq(ProjectScope.Current);
+            _projectNode = dyl.GetProject(ProjectScope.Current);
             if (_projectNode is object)
             {
                 // プロジェクト名をゲットする
-                string projectName = ((INamedItem)_projectNode).nv;
+                string projectName = ((HostSession)_projectNode).Name;
                 if (!string.IsNullOrEmpty(projectName))
                 {
-                    if (dyl.bx != IntPtr.Zero)
+                    if (dyl.MainWindowHandle != IntPtr.Zero)
                     {
                         _SysTreeView32 = this.FindProjectWindow(projectName);
                     }
@@ -165,7 +165,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 case RegistrationKind.Project:
                     {
-                        IProjectComponent project = dyl.ii.FindProject(projectId, LoadMode.Existing);
+                        IProjectComponent project = dyl.FolderHost.FindProject(projectId, LoadMode.Existing);
                         if (project is object)
                         {
                             result = true;
@@ -176,7 +176,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case RegistrationKind.Object:
                     {
                         ElementContainer component;
-                        ProjectWatcher watcher = dyl.ii as ProjectWatcher;
+                        ProjectWatcher watcher = dyl.FolderHost as ProjectWatcher;
                         foreach (IProjectComponent project in watcher.ProjectList)
                         {
                             if (string.Compare(project.Identity, projectId, StringComparison.OrdinalIgnoreCase) == 0)
@@ -217,7 +217,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 if (ExceptionFilter.IsFatal(ex))
                     throw;
-                dyl.b(ex, "");
+                dyl.HandleException(ex, "");
             }
             finally
             {
@@ -255,11 +255,11 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBProject> projectHandle;
                 IProjectComponent project = null;
                 //   (1) VBE をゲットする
-                VBE vbe = dyl.bz;
+                VBE vbe = dyl.CalsafenContainer;
                 if (vbe is object)
                 {
                     //   (2) アクティブな VBプロジェクトをゲットする
-                    projectHandle = dyl.bw.p(vbe);
+                    projectHandle = dyl.ComHelper.GetActiveVBProject(vbe);
                     if (projectHandle is object)
                     {
                         project = new VbProjectNode(_operatingSystem, dyl, projectHandle);
@@ -328,13 +328,13 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBProject> projectHandle;
                 ComHandle<VBComponent> componentHandle;
                 IProjectComponent project = null;
-                VBE vbe = dyl.bz;
+                VBE vbe = dyl.CalsafenContainer;
                 if (vbe is object)
                 {
-                    componentHandle = dyl.bw.q(vbe);
+                    componentHandle = dyl.ComHelper.GetSelectedVBComponent(vbe);
                     if (componentHandle == null)
                     {
-                        projectHandle = dyl.bw.p(vbe);
+                        projectHandle = dyl.ComHelper.GetActiveVBProject(vbe);
                         if (projectHandle is object)
                         {
                             project = new VbProjectNode(_operatingSystem, dyl, projectHandle);
@@ -349,7 +349,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             set
             {
-                VBE vbe = dyl.bz;
+                VBE vbe = dyl.CalsafenContainer;
                 if (vbe is object)
                 {
                     VBProject vbp;
@@ -361,7 +361,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     }
                     catch (Exception ex)
                     {
-                        dyl.b(ex, "");
+                        dyl.HandleException(ex, "");
                     }
                 }
             }
@@ -382,11 +382,11 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBComponent> componentHandle;
                 VbComponentItem component = null;
                 //   (1) VBE をゲットする
-                VBE vbe = dyl.bz;
+                VBE vbe = dyl.CalsafenContainer;
                 if (vbe is object)
                 {
                     //   (2) アクティブな VBコンポーネントをゲットする
-                    componentHandle = dyl.bw.q(vbe);
+                    componentHandle = dyl.ComHelper.GetSelectedVBComponent(vbe);
                     if (componentHandle is object)
                     {
                         component = new VbComponentItem(_operatingSystem, dyl, componentHandle);
@@ -416,25 +416,25 @@ namespace CalsaFen.HostExtensibility.Implementations
         private IntPtr FindProjectWindow(string projectName)
         {
             IntPtr treeView = IntPtr.Zero;
-            treeView = FindProjectTree(dyl.bx, projectName);
+            treeView = FindProjectTree(dyl.MainWindowHandle, projectName);
             PaletteSearch search;
             if (treeView == IntPtr.Zero)
             {
                 // フローティングパレットから探す
-                search = new PaletteSearch(projectName, dyl.bx, "VBFloatingPalette");
+                search = new PaletteSearch(projectName, dyl.MainWindowHandle, "VBFloatingPalette");
                 NativeMethods.aj(new NativeMethods.WindowEnumProc(search.MatchChild));
                 treeView = search.Result;
             }
             if (treeView == IntPtr.Zero)
             {
                 // MDIClient からプロジェクトウィンドウを探す
-                treeView = FindInMdiClient(dyl.bx, projectName);
+                treeView = FindInMdiClient(dyl.MainWindowHandle, projectName);
             }
             if (treeView == IntPtr.Zero)
             {
                 // 親ウィンドウをゲットする
                 IntPtr parentWindow;
-                parentWindow = NativeMethods.ai(dyl.bx);
+                parentWindow = NativeMethods.ai(dyl.MainWindowHandle);
                 // 親ウィンドウ配下のフローティングパレットから探す
                 search = new PaletteSearch(projectName, parentWindow, "VBFloatingPalette");
                 NativeMethods.aj(new NativeMethods.WindowEnumProc(search.MatchChild));
@@ -444,7 +444,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 // 親ウィンドウをゲットする
                 IntPtr parentWindow;
-                parentWindow = NativeMethods.ai(dyl.bx);
+                parentWindow = NativeMethods.ai(dyl.MainWindowHandle);
                 // 親ウィンドウ配下の DockingView から探す
                 search = new PaletteSearch(projectName, parentWindow, "DockingView");
                 NativeMethods.aj(new NativeMethods.WindowEnumProc(search.MatchChild));

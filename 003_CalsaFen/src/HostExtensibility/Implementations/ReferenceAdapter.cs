@@ -108,7 +108,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 IProjectComponent component = null;
                 try
                 {
-                    component = dxr.ii.FindProject(
+                    component = dxr.FolderHost.FindProject(
                         _reference.FullPath,
                         LoadMode.Default);
                 }
@@ -394,7 +394,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         private string FindGuid(string path)
         {
             string guid = "";
-            List<ILibrary> libraries = dxr.ke(ListFilter.Global);
+            List<ILibrary> libraries = dxr.GetSummaries(ListFilter.Global);
             if (libraries is object)
             {
                 TypeLibraryInfo library;
@@ -482,7 +482,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public object GetProperty(string propertyName)
         {
-            object value = dxr.y(_reference, propertyName);
+            object value = dxr.ReadProperty(_reference, propertyName);
             return value;
         }
 

@@ -1219,7 +1219,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 else
                 {
-                    m_context.LogException(ex, "");
+                    m_context.HandleException(ex, "");
                 }
             }
             return returnValue;
@@ -1244,7 +1244,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
                 else
                 {
-                    m_context.LogException(ex, "");
+                    m_context.HandleException(ex, "");
                 }
             }
             return returnValue;

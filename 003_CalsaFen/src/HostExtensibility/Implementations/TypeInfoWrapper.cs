@@ -434,7 +434,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             string Result = "";
             ITypeLib ptlb;
-            ComHandle<ITypeLib>? oHandle = oVbe.TypeLibraries.GetContainingTypeLib(oTypeInfo);
+            ComHandle<ITypeLib>? oHandle = oVbe.ComHelper.GetContainingTypeLib(oTypeInfo);
             if (oHandle is not null)
             {
                 ptlb = oHandle.Value;

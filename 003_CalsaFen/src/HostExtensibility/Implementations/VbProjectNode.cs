@@ -165,7 +165,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 defaultProjectName = BuildFileNameAbsolute;
 
-                projects = mClient.RootNode.GetProjects(filterProject);
+                projects = mClient.FolderHost.CollectProjects(filterProject);
                 if (projects != null)
                 {
                     foreach (VbProjectNode pw in projects)
@@ -689,7 +689,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.Form:
                     if (mFormsFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileForms");
+                        descriptorKey = mClient.GetString("TextFileForms");
                         mFormsFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mFormsFolder;
@@ -697,7 +697,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.ClassModule:
                     if (mClassModulesFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileClassModules");
+                        descriptorKey = mClient.GetString("TextFileClassModules");
                         mClassModulesFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mClassModulesFolder;
@@ -705,7 +705,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.StandardModule:
                     if (mModulesFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileModules");
+                        descriptorKey = mClient.GetString("TextFileModules");
                         mModulesFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mModulesFolder;
@@ -713,7 +713,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.Designer:
                     if (mDesignersFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileDesigners");
+                        descriptorKey = mClient.GetString("TextFileDesigners");
                         mDesignersFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mDesignersFolder;
@@ -721,7 +721,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.UserDocument:
                     if (mUserDocumentsFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileUserDocuments");
+                        descriptorKey = mClient.GetString("TextFileUserDocuments");
                         mUserDocumentsFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mUserDocumentsFolder;
@@ -729,7 +729,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.PropertyPage:
                     if (mPropertyPagesFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFilePropertyPages");
+                        descriptorKey = mClient.GetString("TextFilePropertyPages");
                         mPropertyPagesFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mPropertyPagesFolder;
@@ -737,7 +737,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.UserControl:
                     if (mUserControlsFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileUserControls");
+                        descriptorKey = mClient.GetString("TextFileUserControls");
                         mUserControlsFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mUserControlsFolder;
@@ -745,7 +745,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case ComponentKind.VbaDocument:
                     if (mVbaDocumentsFolder == null)
                     {
-                        descriptorKey = mClient.Localizer.GetString("TextFileVbaDocuments");
+                        descriptorKey = mClient.GetString("TextFileVbaDocuments");
                         mVbaDocumentsFolder = new VbComponentItem(mOs, mClient, descriptorKey, componentKind, this);
                     }
                     result = mVbaDocumentsFolder;
@@ -803,7 +803,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public void RemoveProjectReferences()
         {
-            ComHandle<VBClassicExtensibility.References> referencesWrapper = mClient.ComHelper.GetVbReferences(mProject);
+            ComHandle<VBClassicExtensibility.References> referencesWrapper = mClient.ComHelper.GetReferences(mProject);
             if (referencesWrapper != null)
             {
                 VBClassicExtensibility.References referenceCollection = referencesWrapper.Value;
@@ -814,7 +814,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     int refCount = referenceCollection.Count;
                     for (int refIdx = refCount; refIdx >= 1; refIdx--)
                     {
-                        referenceWrapper = mClient.ComHelper.GetVbReference(referenceCollection, refIdx);
+                        referenceWrapper = mClient.ComHelper.GetReferenceByIndex(referenceCollection, refIdx);
                         if (referenceWrapper != null)
                         {
                             rfi = referenceWrapper.Value;
@@ -908,7 +908,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             catch (Exception ex)
             {
-                context.ReportException(ex, "");
+                context.HandleException(ex, "");
             }
 
             return result;
@@ -924,11 +924,11 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 try
                 {
-                    resultWrapper = context.ComHelper.GetVbComponents(project);
+                    resultWrapper = context.ComHelper.GetVBComponents(project);
                 }
                 catch (Exception ex)
                 {
-                    context.ReportException(ex, "");
+                    context.HandleException(ex, "");
                 }
             }
             return resultWrapper;
@@ -961,7 +961,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         // This collection is 1 based.
                         for (int nodeIndex = 1; nodeIndex <= nodeCount; nodeIndex++)
                         {
-                            componentWrapper = mClient.ComHelper.GetVbComponent(components, nodeIndex);
+                            componentWrapper = mClient.ComHelper.GetComponentByIndex(components, nodeIndex);
                             if (componentWrapper != null)
                             {
                                 component = componentWrapper.Value;
@@ -1047,7 +1047,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 VBClassicExtensibility.References references;
                 ComHandle<VBClassicExtensibility.Reference> referenceWrapper;
                 List<IProjectReference> results = null;
-                referencesWrapper = mClient.ComHelper.GetVbReferences(mProject);
+                referencesWrapper = mClient.ComHelper.GetReferences(mProject);
                 if (referencesWrapper != null)
                 {
                     references = referencesWrapper.Value;
@@ -1060,7 +1060,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                             results = new List<IProjectReference>();
                             for (int refIdx = 1; refIdx <= refCount; refIdx++)
                             {
-                                referenceWrapper = mClient.ComHelper.GetVbReference(references, refIdx);
+                                referenceWrapper = mClient.ComHelper.GetReferenceByIndex(references, refIdx);
                                 if (referenceWrapper != null)
                                 {
                                     rfi = null;
@@ -1163,7 +1163,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     {
                         throw;
                     }
-                    mClient.ReportException(ex, "");
+                    mClient.HandleException(ex, "");
                 }
                 return result;
             }
@@ -1265,7 +1265,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     compType = MapComponentRequest(request);
 
-                    newComponentWrapper = mClient.ComHelper.AddVbComponent(components, compType);
+                    newComponentWrapper = mClient.ComHelper.AddComponent(components, compType);
                     component = newComponentWrapper.Value;
                     component.Name = componentName;
                 }
@@ -1340,7 +1340,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         bool processFile;
                         for (int nodeIndex = nodeCount; nodeIndex >= 1; nodeIndex--)
                         {
-                            componentWrapper = mClient.ComHelper.GetVbComponent(components, nodeIndex);
+                            componentWrapper = mClient.ComHelper.GetComponentByIndex(components, nodeIndex);
                             if (componentWrapper != null)
                             {
                                 component = componentWrapper.Value;
@@ -1526,7 +1526,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         private void ImportComponentFile(VBComponents components, string fileName)
         {
-            ComHandle<VBComponent> componentWrapper = mClient.ComHelper.ImportVbComponent(components, fileName);
+            ComHandle<VBComponent> componentWrapper = mClient.ComHelper.ImportComponent(components, fileName);
 
             if (componentWrapper != null)
             {

@@ -86,7 +86,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 			catch (Exception e)
 			{
-				_abstractCalsaFen.ReportError(e, _shortName);
+				_abstractCalsaFen.HandleException(e, _shortName);
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 			catch (Exception e)
 			{
-				_abstractCalsaFen.ReportError(e, name);
+				_abstractCalsaFen.HandleException(e, name);
 			}
 		}
 
@@ -196,7 +196,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				}
 				catch (Exception e)
 				{
-					_abstractCalsaFen.ReportError(e, "");
+					_abstractCalsaFen.HandleException(e, "");
 				}
 				
 				return retval;
@@ -215,7 +215,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				}
 				catch (Exception e)
 				{
-					_abstractCalsaFen.ReportError(e, "");
+					_abstractCalsaFen.HandleException(e, "");
 				}
 				
 				return retval;
@@ -445,7 +445,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 						myName = _commandbarbutton.Caption;
 					}
 					catch { }
-					_abstractCalsaFen.ReportError(e, myName);
+					_abstractCalsaFen.HandleException(e, myName);
 				}
 
 				return shortcut;
@@ -465,7 +465,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 						myName = _commandbarbutton.Caption;
 					}
 					catch { }
-					_abstractCalsaFen.ReportError(e, myName);
+					_abstractCalsaFen.HandleException(e, myName);
 				}
 			}
 		}
@@ -480,7 +480,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 		/// <param name="colour">Transparent colour of the bitmap</param>
 		void _SetButtonPicture(Bitmap bitmap, Color colour)
 		{
-			if (_abstractCalsaFen.CommandBarImages == ButtonImageMode.None)
+			if (_abstractCalsaFen.ImageMode == ButtonImageMode.None)
 			{
 				// do nothing
 			}
@@ -499,12 +499,12 @@ namespace CalsaFen.HostExtensibility.Implementations
 			_maskBitmap = ButtonImages.MaskTransparentOnFuchsia(bitmap, colour);
 			
 			// copy these to the button
-			_buttonPicture = _abstractCalsaFen.ComHandles.ImageToOlePicture(bitmap);
+			_buttonPicture = _abstractCalsaFen.ComHelper.CreatePictureDisp(bitmap);
 			if (_buttonPicture != null)
 			{
 				_commandbarbutton.Picture = _buttonPicture.Value;
 			}
-			_maskPicture = _abstractCalsaFen.ComHandles.ImageToOlePicture(_maskBitmap);
+			_maskPicture = _abstractCalsaFen.ComHelper.CreatePictureDisp(_maskBitmap);
 			if (_maskPicture != null)
 			{
 				_commandbarbutton.Mask = _maskPicture.Value;
@@ -592,7 +592,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 			
 			// Check this is "our" control
-			commandbarcontrolwrapper = _abstractCalsaFen.ComHandles.OfCommandBarControl(commandbarbutton);
+			commandbarcontrolwrapper = _abstractCalsaFen.ComHelper.WrapCommandBarControl(commandbarbutton);
 			
 			if (commandbarcontrolwrapper != null)
 			{
@@ -606,7 +606,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 						// confirmed: this is our command bar control
 
 						// wrap the command bar pointer
-						commandbarwrapper = _abstractCalsaFen.ComHandles.OfCommandBar(commandbarbutton);
+						commandbarwrapper = _abstractCalsaFen.ComHelper.GetCommandBar(commandbarbutton);
 						
 						if (commandbarwrapper != null)
 						{
@@ -632,7 +632,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				}
 				catch (Exception e)
 				{
-					_abstractCalsaFen.ReportError(e, "");
+					_abstractCalsaFen.HandleException(e, "");
 				}
 				finally
 				{

@@ -1,0 +1,508 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Windows.Forms;
+using CalsaFen.Adapters;
+using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.ObjectModel;
+using Microsoft.Win32;
+using OperatingSystemDependencies.Interfaces;
+using VBClassicExtensibility;
+
+namespace CalsaFen.HostExtensibility.Implementations
+{
+    /// <summary>
+    /// The add-in's view of the VBA / VB6 editor: its projects and windows, the COM objects it hands out,
+    /// the strings and messages of the add-in, and the state the add-in keeps for it.
+    /// </summary>
+    internal class HostContext : HostExtension
+    {
+        private const string RegistryKeyRoot = @"Software\CalsaFen Software\CalsaFen8\VBA";
+
+        private readonly IOperatingSystem operatingSystem;
+        private readonly VBE vbe;
+        private readonly AddIn addIn;
+        private readonly ComObjectTracker comHelper = new ComObjectTracker();
+        private readonly StringResourceProvider strings = new StringResourceProvider();
+        private readonly DialogService dialogs;
+        private readonly CommandContextStore contexts = new CommandContextStore();
+        private ProjectWatcher projectWatcher;
+        private ProjectWindowHost projectWindow;
+        private CalsaFen.Adapters.ElementTextBase kindTexts;
+        private int fileOperations;
+
+        internal HostContext(IOperatingSystem operatingSystem, VBE vbe, AddIn addIn)
+        {
+            this.operatingSystem = operatingSystem;
+            this.vbe = vbe;
+            this.addIn = addIn;
+            this.strings.SetCulture(CultureInfo.CurrentUICulture);
+            this.dialogs = new DialogService(operatingSystem.FileSystem, ButtonImageMode.VisualStudio);
+            this.Settings = new CommandSettings(this);
+            this.ImageMode = ButtonImageMode.Default;
+            this.currentPastedImageKey = "";
+        }
+
+        #region The editor
+
+        /// <summary>
+        /// The VBA editor.
+        /// </summary>
+        internal VBE CalsafenContainer
+        {
+            get { return this.vbe; }
+        }
+
+        public object Application
+        {
+            get { return this.vbe; }
+        }
+
+        internal AddIn AddIn
+        {
+            get { return this.addIn; }
+        }
+
+        /// <summary>
+        /// The COM objects of the editor, wrapped so that their release is checked.
+        /// </summary>
+        internal ComObjectTracker ComHelper
+        {
+            get { return this.comHelper; }
+        }
+
+        public HostKind ProductType
+        {
+            get { return HostKind.VBA; }
+        }
+
+        /// <summary>
+        /// The Office application the editor belongs to, as the file of its first project tells.
+        /// </summary>
+        internal HostAppKind HostApp
+        {
+            get
+            {
+                HostAppKind kind = HostAppKind.Other;
+                IProjectComponent project = this.FolderHost.ChildProjects.Count > 0 ? this.FolderHost.ChildProjects[0] : null;
+                string extension = project == null ? "" : (Path.GetExtension(project.GetName(NameKind.FullPath)) ?? "").ToLowerInvariant();
+                switch (extension)
+                {
+                    case ".docm":
+                    case ".dotm":
+                    case ".doc":
+                    case ".dot":
+                        kind = HostAppKind.Word;
+                        break;
+                    case ".xlsm":
+                    case ".xlam":
+                    case ".xls":
+                        kind = HostAppKind.Excel;
+                        break;
+                }
+                return kind;
+            }
+        }
+
+        public List<HostFeature> SupportedFlags
+        {
+            get
+            {
+                List<HostFeature> features = new List<HostFeature> { HostFeature.Vba, HostFeature.VisualBasicClassic };
+                if (this.HostApp == HostAppKind.Word)
+                {
+                    features.Add(HostFeature.Word);
+                }
+                return features;
+            }
+        }
+
+        public IHostItem2 FolderHost
+        {
+            get
+            {
+                if (this.projectWatcher == null)
+                {
+                    this.projectWatcher = new ProjectWatcher(this.operatingSystem, this);
+                }
+                return this.projectWatcher;
+            }
+        }
+
+        public IProjectWindow Host
+        {
+            get
+            {
+                if (this.projectWindow == null)
+                {
+                    this.projectWindow = new ProjectWindowHost(this.operatingSystem, this);
+                }
+                return this.projectWindow;
+            }
+        }
+
+        /// <summary>
+        /// The project of the given scope: the active one.
+        /// </summary>
+        internal IProjectComponent GetProject(ProjectScope scope)
+        {
+            return ((ProjectWatcher)this.FolderHost).ActiveProject;
+        }
+
+        public string ProjectFileName
+        {
+            get
+            {
+                IProjectComponent project = this.GetProject(ProjectScope.Current);
+                return project == null ? "" : project.GetName(NameKind.FullPath);
+            }
+        }
+
+        public object GetProjectExtender(string name)
+        {
+            IProjectComponent project = this.GetProject(ProjectScope.Current);
+            return project == null ? null : project.GetExtenderProperty(name);
+        }
+
+        /// <summary>
+        /// Whether the active project can be changed: it is not locked for viewing.
+        /// </summary>
+        public bool CanModifyProject()
+        {
+            VBProject project = this.vbe.ActiveVBProject;
+            return project != null && project.Protection == vbext_ProjectProtection.vbext_pp_none;
+        }
+
+        public void FileOperationNotification()
+        {
+            this.fileOperations++;
+        }
+
+        public void EndFileOperation()
+        {
+            if (this.fileOperations > 0)
+            {
+                this.fileOperations--;
+            }
+        }
+
+        internal bool IsInFileOperation
+        {
+            get { return this.fileOperations > 0; }
+        }
+
+        public ExecutionState ExecutionState
+        {
+            get { return ExecutionState.Idle; }
+        }
+
+        public IntPtr Handle
+        {
+            get { return this.MainWindowHandle; }
+        }
+
+        /// <summary>
+        /// The window handle of the editor's main window; none where the editor gives none.
+        /// </summary>
+        internal IntPtr MainWindowHandle
+        {
+            get
+            {
+                IntPtr handle = IntPtr.Zero;
+                object window = this.vbe.MainWindow;
+                if (window != null)
+                {
+                    object value = this.ReadProperty(window, "HWnd");
+                    if (value != null)
+                    {
+                        handle = new IntPtr(Convert.ToInt64(value, CultureInfo.InvariantCulture));
+                    }
+                }
+                return handle;
+            }
+        }
+
+        public void Activate()
+        {
+            Window window = this.vbe.MainWindow;
+            if (window != null)
+            {
+                window.Visible = true;
+            }
+        }
+
+        public DocumentWindow GetActiveWindow(ScopeKind kind)
+        {
+            Window window = this.vbe.ActiveWindow;
+            return window == null ? null : new VbeWindow(this, window);
+        }
+
+        public List<DocumentWindow> AllDocumentsInCoreList
+        {
+            get
+            {
+                List<DocumentWindow> windows = new List<DocumentWindow>();
+                ComHandle<Windows> handle = this.comHelper.GetWindows(this.vbe);
+                if (handle != null)
+                {
+                    try
+                    {
+                        for (int index = 1; index <= handle.Target.Count; index++)
+                        {
+                            windows.Add(new VbeWindow(this, handle.Target.Item(index)));
+                        }
+                    }
+                    finally
+                    {
+                        handle.Release();
+                    }
+                }
+                return windows;
+            }
+        }
+
+        #endregion
+
+        #region Settings
+
+        public string RegistryRoot
+        {
+            get { return RegistryKeyRoot; }
+        }
+
+        public CommandContextStore Contexts
+        {
+            get { return this.contexts; }
+        }
+
+        public CommandSettings Settings { get; private set; }
+
+        public ErrorMode2 ErrorMode { get; set; }
+
+        /// <summary>
+        /// How the add-in shows its button images in the editor's command bars.
+        /// </summary>
+        internal ButtonImageMode ImageMode { get; set; }
+
+        /// <summary>
+        /// Office 2003 and older keep command bar pictures through the clipboard only.
+        /// </summary>
+        internal bool _Use2003CommandBarApproach
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// The key of the image last pasted onto a command bar button.
+        /// </summary>
+        internal string currentPastedImageKey { get; set; }
+
+        public bool InsertAtLineStart
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// A setting of the editor: its tab width, read from the editor's registry key.
+        /// </summary>
+        public object GetSetting(SettingKind kind, HostFeature feature, object defaultValue)
+        {
+            object value = defaultValue;
+            if (feature == HostFeature.TabWidth)
+            {
+                value = this.operatingSystem.Registry.GetValue(RegistryHive.CurrentUser, @"Software\Microsoft\VBA\7.1\Common", "TabWidth", Convert.ToInt32(defaultValue, CultureInfo.InvariantCulture));
+            }
+            return value;
+        }
+
+        internal State GetState(StateKind kind)
+        {
+            return new State(this);
+        }
+
+        #endregion
+
+        #region Types and values
+
+        public IOperatingSystem OperatingSystem
+        {
+            get { return this.operatingSystem; }
+        }
+
+        public string CurrentFolderPath
+        {
+            get { return Path.GetDirectoryName(typeof(HostContext).Assembly.Location); }
+        }
+
+        /// <summary>
+        /// Whether text in the encoding takes more than one byte a character (the editor counts columns in bytes then).
+        /// </summary>
+        internal bool IsMultibyte(Encoding encoding)
+        {
+            return !encoding.IsSingleByte;
+        }
+
+        /// <summary>
+        /// A property of a COM object of the editor, by name; null when the object has none.
+        /// </summary>
+        internal object ReadProperty(object target, string name)
+        {
+            object value = null;
+            try
+            {
+                value = target.GetType().InvokeMember(name, BindingFlags.GetProperty, null, target, null, CultureInfo.InvariantCulture);
+            }
+            catch (Exception ex) when (ex is MissingMemberException || ex is TargetInvocationException || ex is COMException)
+            {
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// The type of the given name, as the editor's language knows it.
+        /// </summary>
+        public IHostParent NewDataType(string name)
+        {
+            return new TypeInfoWrapper(this, name, TypeCode.Object, HostTypeKind.Undefined);
+        }
+
+        /// <summary>
+        /// A constant value written as VBA writes it: numbers as they are, texts quoted.
+        /// </summary>
+        internal object FormatConstantAsBasic(object value)
+        {
+            object result = value;
+            string text = value as string;
+            double number;
+            if (text != null && !double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            {
+                result = "\"" + text.Replace("\"", "\"\"") + "\"";
+            }
+            return result;
+        }
+
+        public List<ILibrary> GetSummaries(ListFilter filter)
+        {
+            List<ILibrary> libraries = new List<ILibrary>();
+            foreach (IProjectComponent project in this.FolderHost.ChildProjects)
+            {
+                foreach (IProjectReference reference in project.References)
+                {
+                    ILibrary library = reference.ResolveLibrary();
+                    if (library != null)
+                    {
+                        libraries.Add(library);
+                    }
+                }
+            }
+            return libraries;
+        }
+
+        public object GetService(Type serviceType)
+        {
+            return serviceType.IsInstanceOfType(this) ? this : null;
+        }
+
+        public object CreateComObject(Guid classId, Guid interfaceId)
+        {
+            object instance = null;
+            Type type = Type.GetTypeFromCLSID(classId, false);
+            if (type != null)
+            {
+                try
+                {
+                    instance = Activator.CreateInstance(type);
+                }
+                catch (Exception ex) when (ex is COMException || ex is TargetInvocationException || ex is NotSupportedException)
+                {
+                }
+            }
+            return instance;
+        }
+
+        #endregion
+
+        #region Strings and messages
+
+        public string GetString(string name)
+        {
+            return this.strings.Format(name);
+        }
+
+        public string GetFormattedString(string name, params string[] arguments)
+        {
+            return this.strings.FormatWithArgs(name, arguments);
+        }
+
+        public CalsaFen.ObjectModel.ElementTextBase Utils9
+        {
+            get
+            {
+                if (this.kindTexts == null)
+                {
+                    this.kindTexts = new CalsaFen.Adapters.ElementTextBase(this.strings);
+                }
+                return this.kindTexts;
+            }
+        }
+
+        /// <summary>
+        /// The messages of the add-in; a log file set on them makes the add-in quiet.
+        /// </summary>
+        internal DialogService Dialogs
+        {
+            get { return this.dialogs; }
+        }
+
+        public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
+        }
+
+        /// <summary>
+        /// Report an error of the add-in: fatal errors go on, the others are shown with their message.
+        /// </summary>
+        public void HandleException(Exception exception, string message = "")
+        {
+            if (ExceptionFilter.IsFatal(exception))
+            {
+                throw exception;
+            }
+            string text = string.IsNullOrEmpty(message) ? exception.Message : message + "\r\n\r\n" + exception.Message;
+            this.dialogs.ShowMessage(this, text, MessageBoxIcon.Error);
+        }
+
+        #endregion
+
+        public void Dispose()
+        {
+            if (this.projectWatcher != null)
+            {
+                this.projectWatcher.Dispose();
+                this.projectWatcher = null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The Office applications whose editor the add-in runs in.
+    /// </summary>
+    internal enum HostAppKind
+    {
+        Other = 0,
+        Word,
+        Excel
+    }
+
+    /// <summary>
+    /// Which project a lookup means.
+    /// </summary>
+    internal enum ProjectScope
+    {
+        Current = 0
+    }
+}
