@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -151,6 +152,43 @@ namespace CalsaFen
 		{
 			return PathLibrary.GetFileNameFromPath(path);
 		}
+
+		internal static string GetFileNameWithoutExtension(string path)
+		{
+			return PathLibrary.GetFileNameWithoutExtension(path);
+		}
+
+		internal static string ChangeExtension(string path, string extension)
+		{
+			return Path.ChangeExtension(path, extension);
+		}
+
+		/// <summary>
+		/// The full, long form of a path.
+		/// </summary>
+		internal static string GetLongPath(string path)
+		{
+			return Path.GetFullPath(path);
+		}
+
+		/// <summary>
+		/// The short (8.3) form of a path where the file system keeps one, else the path itself.
+		/// </summary>
+		internal static string GetShortPath(string path)
+		{
+			StringBuilder shortPath = new StringBuilder(260);
+			try
+			{
+				return GetShortPathName(path, shortPath, shortPath.Capacity) > 0 ? shortPath.ToString() : path;
+			}
+			catch (DllNotFoundException)
+			{
+				return path;
+			}
+		}
+
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
+		private static extern int GetShortPathName(string longPath, StringBuilder shortPath, int bufferLength);
 
 		/// <summary>
 		/// The last part of a dotted name: "Module1" for "Project1.Module1".

@@ -159,6 +159,7 @@ namespace StandInVbe
         readonly ComponentFile file;
         readonly VbeProperties properties;
         VbeWindow designerWindow;
+        FormDesigner designer;
 
         internal VbeComponent(VbeComponents owner, ComponentFile file)
         {
@@ -203,8 +204,16 @@ namespace StandInVbe
             return designerWindow;
         }
 
-        /// <summary>The form designer object (an MSForms UserForm in the VBA editor): not served by the stand-in.</summary>
-        public object Designer => null;
+        /// <summary>The form designer object: an MSForms UserForm held in memory (see FormDesigner); null for code-only components.</summary>
+        public object Designer
+        {
+            get
+            {
+                if (Type != vbext_ComponentType.vbext_ct_MSForm) return null;
+                if (designer == null) designer = new FormDesigner();
+                return designer.Proxy;
+            }
+        }
 
         public VBComponents Collection => owner;
 
@@ -235,8 +244,9 @@ namespace StandInVbe
 
         internal IList<VbeWindow> OpenWindows()
         {
-            List<VbeWindow> windows = new List<VbeWindow> { Module.Pane.OwnWindow };
-            if (designerWindow != null) windows.Add(designerWindow);
+            List<VbeWindow> windows = new List<VbeWindow>();
+            if (Module.Pane.OwnWindow.Visible) windows.Add(Module.Pane.OwnWindow);
+            if (designerWindow != null && designerWindow.Visible) windows.Add(designerWindow);
             return windows;
         }
     }

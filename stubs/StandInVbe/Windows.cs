@@ -24,6 +24,12 @@ namespace StandInVbe
 
         public bool Visible { get; set; }
 
+        /// <summary>Closes the window: it stays known to its pane or designer, hidden until shown again.</summary>
+        public void Close()
+        {
+            Visible = false;
+        }
+
         /// <summary>The object a tool window hosts (the DocObj CreateToolWindow handed back).</summary>
         public object HostedObject { get; internal set; }
     }

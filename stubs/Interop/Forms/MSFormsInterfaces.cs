@@ -41,6 +41,11 @@ namespace Microsoft.Vbe.Interop.Forms
 
     public interface IOptionFrame
     {
+        void Copy();
+
+        void Cut();
+
+        void Paste();
     }
 
     public interface FormEvents_Event
@@ -74,14 +79,19 @@ namespace Microsoft.Vbe.Interop.Forms
         bool InSelection { get; set; }
     }
 
-    public interface Frame
+    public interface Frame : IOptionFrame
     {
         Controls Controls { get; }
 
         Controls Selected { get; }
     }
 
-    public interface MultiPage
+    public interface IMultiPage
+    {
+        int Value { get; set; }
+    }
+
+    public interface MultiPage : IMultiPage
     {
         Pages Pages { get; }
 
@@ -97,7 +107,20 @@ namespace Microsoft.Vbe.Interop.Forms
         void Remove(object varg);
     }
 
-    public interface Page
+    public interface IPage
+    {
+        string Name { get; set; }
+
+        int Index { get; set; }
+
+        void Copy();
+
+        void Cut();
+
+        void Paste();
+    }
+
+    public interface Page : IPage
     {
         Controls Controls { get; }
 
@@ -106,9 +129,21 @@ namespace Microsoft.Vbe.Interop.Forms
         object Parent { get; }
     }
 
-    public interface TabStrip
+    public interface ITabStrip
+    {
+        int Value { get; set; }
+    }
+
+    public interface TabStrip : ITabStrip
     {
         Tabs Tabs { get; }
+    }
+
+    public interface Tab
+    {
+        string Name { get; set; }
+
+        int Index { get; set; }
     }
 
     public interface Tabs

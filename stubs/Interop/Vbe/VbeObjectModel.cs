@@ -118,6 +118,7 @@ namespace VBClassicExtensibility
         vbext_WindowType Type { get; }
         string Caption { get; }
         bool Visible { get; set; }
+        void Close();
     }
 
     public interface References

@@ -76,7 +76,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsVisualControl(ControlContext context);
         bool IsNonVisual(ControlContext context);
         List<ConstantItem> GetEnumValues(ConstantMode constantMode);
-        SortedList<string, IHostItem> BuildMemberList(CacheState cacheState, ValidationState validationState, RequestState requestState, ReleaseMode releaseMode);
+        SortedList<string, IHostItem> BuildMemberList(MemberSet memberSet, ControlScope controlScope, TabScope tabScope, BuildMode buildMode);
         IHostParent GetMemberType(string memberName, string parameterName);
         bool HasMemberKind(string memberName, CodeElementKind memberKind);
         IDefaultMember DefaultMemberInfo { get; }
@@ -91,11 +91,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface IOptionPage
     {
-        string PageTitle { get; set; }
-        bool IsChanged { get; set; }
-        bool IsActive { get; set; }
-        void ApplyOptions(IClickHandler callback);
-        void ResetOptions();
+        string TooltipText { get; set; }
+        bool Checked { get; set; }
+        bool Visible { get; set; }
+        void SetClickHandler(IClickHandler clickHandler);
+        void ReleaseResources();
     }
 
     public interface DocumentWindow : IBaseOptions, IDisposable
@@ -113,7 +113,6 @@ namespace CalsaFen.HostExtensibility.Abstractions
         ViewKind ActiveView { get; }
         WindowActivation ActivationState { get; }
         DocumentModel TextDocument { get; }
-        HostComponentBase OpenDocument(ApplyMode applyMode);
         void Activate(ReadMode readMode);
     }
 

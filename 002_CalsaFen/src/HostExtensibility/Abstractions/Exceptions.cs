@@ -25,4 +25,52 @@ namespace CalsaFen.HostExtensibility.Abstractions
         {
         }
     }
+
+    /// <summary>
+    /// An operation of the operating system that failed; Value is what it was asked to open.
+    /// </summary>
+    [Serializable]
+    public class CrossPlatformRuntimeException : ExtensibilityException
+    {
+        public CrossPlatformRuntimeException(string message, string value)
+            : base(message + ": " + value)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A search pattern that is not a valid regular expression.
+    /// </summary>
+    [Serializable]
+    public class TextSearchException : ExtensibilityException
+    {
+        public TextSearchException(string message, string pattern)
+            : base(message + ": " + pattern)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A file that cannot be written because it is read-only.
+    /// </summary>
+    [Serializable]
+    public class FileReadOnlyException : ExtensibilityException
+    {
+        public FileReadOnlyException(string message, string fileName)
+            : base(message + ": " + fileName)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A file that the editor could not import into a project.
+    /// </summary>
+    [Serializable]
+    public class ImportException : ExtensibilityException
+    {
+        public ImportException(string message, string fileName)
+            : base(message + ": " + fileName)
+        {
+        }
+    }
 }

@@ -430,7 +430,9 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public enum BuildMode
     {
         Debug = 0,
-        Release
+        Release,
+        StandardFirst,
+        UdtFirst
     }
 
     public enum ProjectKind
@@ -661,7 +663,10 @@ namespace CalsaFen.HostExtensibility.Abstractions
         None = 0,
         Save,
         SaveAs,
-        Default
+        Default,
+        image_only,
+        caption_only,
+        image_and_caption
     }
 
     public enum CodeElementKind
@@ -872,19 +877,21 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Text
     }
 
-    public enum ValidationState
+    public enum ControlScope
     {
         Invalid = 0,
-        Valid
+        Valid,
+        UserClass
     }
 
-    public enum RequestState
+    public enum TabScope
     {
         Pending = 0,
-        Done
+        Done,
+        NoTabIndex
     }
 
-    public enum CacheState
+    public enum MemberSet
     {
         Empty = 0,
         Filled
@@ -927,23 +934,47 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     #region Elements
 
-    public interface IStatusFlags : CodeElementInfo
+    public interface fc : CodeElementInfo
     {
-        bool IsAligned { get; }
-        bool IsCentered { get; }
-        bool IsJustified { get; }
+        bool IsDefinedHere { get; }
+        bool IsDefault { get; }
+        bool IsHidden { get; }
+    }
+
+    public interface fj : CodeElementInfo
+    {
+    }
+
+    public interface fn : CodeElementInfo
+    {
+    }
+
+    public interface ey : CodeElementInfo
+    {
+    }
+
+    public interface fa : CodeElementInfo
+    {
+    }
+
+    public interface fb : CodeElementInfo
+    {
+    }
+
+    public interface fo : CodeElementInfo
+    {
     }
 
     public interface ICodeMethod : CodeElementInfo
     {
-        bool IsSelected { get; }
-        bool GetKey();
-        List<string> GetTitles();
+        bool IsModified { get; }
+        bool IsLockedByHost();
+        List<string> GetSubNames();
     }
 
     public interface ICodeProperty : CodeElementInfo
     {
-        bool IsFlagged { get; }
+        bool IsExpanded { get; }
     }
 
     public interface ISizeInfo : CodeElementInfo
@@ -959,9 +990,24 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface ICodeParameter : CodeElementInfo
     {
-        string Caption2 { get; }
-        DocumentFlags ParameterKind { get; }
-        string Tooltip { get; }
+        string LocalName { get; }
+        dm ParameterKind { get; }
+    }
+
+    /// <summary>
+    /// The kind of a parameter, numbered as EnvDTE80.vsCMParameterKind: Get = ByVal (In), Let = ByRef (Ref),
+    /// GetLetSet = Optional, GetLetSetGet = Optional ByVal, GetLetSetLet = Optional ByRef, Set = ParamArray.
+    /// </summary>
+    [Flags]
+    public enum dm
+    {
+        None = 0,
+        Get = 1,
+        Let = 2,
+        GetLetSet = 8,
+        GetLetSetGet = 9,
+        GetLetSetLet = 10,
+        Set = 16
     }
 
     public interface ILabelled : CodeElementInfo
@@ -1016,20 +1062,20 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface IColorValue
     {
-        string ColorName { get; }
-        object ColorValue { get; }
+        string Text { get; }
+        object Value { get; }
         Color Color { get; }
     }
 
     public interface ICommandBarItem
     {
-        string Text { get; set; }
-        string Subtext { get; }
-        bool IsActive { get; set; }
+        string Caption { get; set; }
+        string ShortName { get; }
+        bool Visible { get; set; }
         int Index { get; }
-        IButtonItem Owner { get; }
-        IPopupItem Group { get; }
-        void Commit();
+        IButtonItem ButtonItem { get; }
+        IPopupItem PopupItem { get; }
+        void Release();
     }
 
     public interface HostCommandResult
@@ -1093,10 +1139,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface IPopupItem
     {
-        string Name { get; }
-        bool IsAvailable { get; }
-        IProjectNode Project { get; }
-        void Activate();
+        string CommandBarName { get; }
+        void Delete();
     }
 
     public interface IProjectNode
@@ -1124,12 +1168,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface ILibrary
     {
-        string Folder { get; }
-        string Pattern { get; }
-        string Filter { get; }
-        string Extension { get; }
-        List<IHostParent> GetFiles(SelectMode mode);
-        IHostParent FindFile(string name);
+        string Location { get; }
     }
 
     public interface CodeElementInfo
@@ -1139,34 +1178,20 @@ namespace CalsaFen.HostExtensibility.Abstractions
         MemberFlags Access { get; }
         HostFeature Feature { get; }
         CodeElementInfo Parent { get; }
-        ElementContainer Owner { get; }
         string ParentName { get; }
         string DocComment { get; }
-        string Subtitle { get; }
-        string BuildName(CheckState state, StepMode mode);
-        int Count { get; }
-        IEnumerable<INamed> Items { get; }
+        string Signature { get; }
         CodeCursor GetPoint(PointKind kind, PointFlags flags);
         bool IsWithinSpan(CodeCursor cursor, PointFlags startFlags, PointFlags endFlags);
         bool ContainsLine(int line);
-        bool Find(PointFlags pointFlags, string text, SearchFlags flags, NestingMode matchMode, EscapeMode comparison, out CodeCursor start, out CodeCursor end, out bool wrapped);
-        string Path { get; }
         string FullName { get; }
         bool HasAttributes();
-        bool CanDelete();
-        List<string> GetLines(ResultFormat kind);
-        List<string> GetLinesBefore(ResultFormat kind, int count);
-        List<string> GetLinesAfter(ResultFormat kind, int count);
         CodeElementKind Kind { get; }
-        Dictionary<string, object> SaveState();
-        void RestoreState(Dictionary<string, object> state);
         CodeElementInfo GetterElement { get; }
         CodeElementInfo SetterElement { get; }
         List<CodeElementInfo> GetChildren();
-        string GetDisplayText();
         IEnumerable<CodeElementInfo> GetDescendants(EntryKind filter);
         FunctionKind GetMethodKind();
-        CodeElementInfo GetDeclaration();
         bool IsAbstract { get; }
         bool IsIndexer { get; }
         bool IsWriteOnly { get; }
@@ -1179,126 +1204,33 @@ namespace CalsaFen.HostExtensibility.Abstractions
         bool IsDefaultMember { get; }
         bool IsGeneric { get; }
         bool IsCodeType { get; }
-        bool IsGenerated { get; }
         bool CanOverride(OverrideScope scope);
-        bool HasParameters { get; }
-        bool HasReturnValue { get; }
-        bool HasBody { get; }
-        bool HasComments { get; }
-        string Signature { get; }
-        IEnumerable<ICodeParameter> Documents { get; }
         List<CodeElementInfo> NestedMembers { get; }
-        CodeElementInfo GetContainer();
-        List<CodeElementInfo> GetSiblings();
-        CodeElementInfo FindElement(string name, CodeCursor range);
-        List<string> GetAttributes();
-        List<string> GetComments();
-        string Identifier { get; }
-        ConnectionState GetKind();
-        string GetTooltip();
     }
 
     public interface IButtonItem : IOptionPage
     {
         int Index { get; }
-        string Title { get; set; }
-        void Activate();
-        void Deactivate();
-        bool IsLocked { get; set; }
-        string Caption { get; }
-        void SetDetails(string text, SaveMode saveMode, bool visible, Bitmap image, Color color);
-        string Comment { get; set; }
+        string Caption { get; set; }
+        void Execute2();
+        void Delete2();
+        bool Enabled { get; set; }
+        string ShortName { get; }
+        void ApplyProperties(string caption, SaveMode style, bool addSeparator, Bitmap image, Color color);
+        string ShortcutText { get; set; }
     }
 
     #endregion Elements
 
     #region Designer
 
-    public interface ICodeMember : IDisposable, IEquatable<ICodeMember>
+    public interface ICodeMember
     {
-        MemberFlags Modifiers { get; set; }
-        HostComponentBase Host { get; }
-        string TypeName { get; }
-        string Name { get; set; }
-        int TabIndex { get; set; }
-        AnchorStyles Anchor { get; set; }
-        string ProgId { get; }
-        int Level { get; }
-        void Select();
-        List<ICodeMember> Controls { get; }
-        List<ICodeMember> SelectedControls { get; }
-        Size GetDefaultSize();
-        string Caption { get; }
-        void CollectControls(List<ICodeMember> controls, List<ICodeMember> selected, ListKind listKind, LoadFlags loadFlags, GroupKind groupKind, BuildMode buildMode, string prefix, int level, List<ICodeMember> result, ref int count);
-        Size Size { get; }
-        object Instance { get; }
-        Image GetImage(PropertyLookupOptions size);
-        string Text { get; set; }
-        ICodeMember Clone(ICodeMember parent);
-        int Left { get; set; }
-        string Tag { get; set; }
+        MemberFlags Modifiers { get; }
+        string Name { get; }
+        object ComObject { get; }
         ICodeMember Parent { get; }
-        ICodeMember Container { get; }
-        bool IsContainer { get; }
-        int Top { get; set; }
-        bool IsForm();
-        bool IsUserControl();
-        bool IsFrame();
-        bool IsLabel();
-        bool HasCaption { get; }
-        bool IsTextBox();
-        bool HasText { get; }
-        bool IsCommandButton();
-        bool IsCheckBox();
-        bool IsOptionButton();
-        bool IsComboBox();
-        bool IsListBox();
-        bool IsScrollBar();
-        bool IsTimer();
-        bool IsPictureBox();
-        bool IsImage();
-        bool IsShape();
-        bool IsLine();
-        bool IsMenu();
-        bool IsTabStrip();
-        bool IsMultiPage();
-        bool IsPage();
-        bool IsToggleButton();
-        bool IsSpinButton();
-        bool IsDriveListBox();
-        bool IsVisible { get; }
-        bool IsContainedIn(ICodeMember other);
-        bool IsDirListBox();
-        bool IsFileListBox();
-        bool IsOleControl();
-        bool IsDataControl();
-        bool IsActiveXControl();
-        bool IsWindowless();
-        bool IsLightweight();
-        bool IsDefault();
-        bool IsCancel();
-        bool IsLocked();
-        bool IsEnabled { get; }
-        bool HasEvents();
-        int Width { get; set; }
-        int Height { get; set; }
-        ICodeMember TopLevel { get; }
-        int Depth { get; }
-        RightToLeft RightToLeft { get; }
-        void Refresh();
-        void SetProperty(string name, object value, CultureInfo culture);
         object GetProperty(string name);
-        ISite Site { get; }
-        Size GetPreferredSize();
-        bool HasProperty(string name);
-        int ZOrder { get; set; }
-        int HelpContextId { get; set; }
-        IHostParent Element { get; }
-        string FullName { get; }
-        int Index { get; set; }
-        int ChildCount { get; }
-        int SelectedCount { get; }
-        string Description { get; }
     }
 
     public interface IHostItem
@@ -1311,32 +1243,31 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface HostComponentBase : IDisposable
     {
-        event EventHandler<ComponentAddedEventArgs> ControlAdded;
-        event EventHandler<ComponentChangedEventArgs> ControlRemoved;
-        event EventHandler<ComponentSelectedEventArgs> ControlRenamed;
+        event EventHandler<ComponentAddedEventArgs> ComponentAdded;
+        event EventHandler<ComponentChangedEventArgs> ComponentChanged;
+        event EventHandler<ComponentSelectedEventArgs> ComponentSelected;
         event EventHandler SelectionChanged;
-        event EventHandler Closed;
-        ICodeMember AddControl(string typeName, string name, string containerName);
+        event EventHandler Refreshed;
+        ICodeMember CreateComponent(string componentTypeFullName, string componentName, string parentComponentName);
         void ClearSelection();
-        void SelectControl(ICodeMember control);
-        ICodeMember FindControl(string name);
-        bool ContainsControl(string name);
-        List<ICodeMember> GetControls(ListKind listKind, SortField sortField, LoadFlags loadFlags, GroupKind groupKind);
-        List<ICodeMember> SelectedControls { get; }
-        HostMode LastError { get; }
-        HostFeature Flags { get; }
-        ElementContainer Project { get; }
-        ICodeMember RootControl { get; }
-        ICodeMember GetControlByPath(string path);
-        void SelectControls(List<string> names);
-        void BringToFront();
-        Dictionary<string, string> GetProperties(string filter, ICodeMember control);
-        void SetProperty(ICodeMember control, string name, string value);
-        HostCommandResult BeginUpdate(string description);
+        void DeleteComponent(ICodeMember component);
+        ICodeMember FindComponent(string name);
+        bool HasMember(string name);
+        List<ICodeMember> SelectedComponents { get; }
+        HostMode Mode { get; }
+        HostFeature Status { get; }
+        ElementContainer Host { get; }
+        ICodeMember RootComponent { get; }
+        ICodeMember SelectComponent(string name);
+        void SelectComponents(List<string> names);
+        void Copy2();
+        Dictionary<string, string> GetPrefixedNames(string prefix, ICodeMember component);
+        void RenameComponent(ICodeMember component, string oldName, string newName);
+        HostCommandResult GetHostCommand(string commandName);
         CultureInfo Culture { get; }
-        void Save();
-        void Refresh();
-        void Activate();
+        void Cut2();
+        void Paste2();
+        void Shutdown();
     }
 
     #endregion Designer
@@ -1429,16 +1360,16 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void ExportToFolder(string folder);
         void ExportAndReimport();
         string ProjectName { get; }
-        string Path { get; }
+        string BuildFileNameRelative { get; }
         string BuildFileName { get; set; }
-        void Save();
-        void AddReferenceProject(IProjectComponent project);
-        void Rename(string name);
-        void Import(string path);
-        void Export(string path);
-        void AddReference(string reference);
         void Refresh();
-        void RemoveReference(string reference);
+        void AddReferenceProject(IProjectComponent project);
+        void DetachFile(string filePath);
+        void AddReferenceFile(string filePath);
+        void AttachFile(string filePath);
+        void OnFileChanged(string filePath);
+        void RemoveProjectReferences();
+        void ResetOutput(string outputPath);
         string BuildFileNameAbsolute { get; }
         ElementContainer FindProjectItem(string fileName, ComponentLoadMode loadMode);
         List<IProjectComponent> ChildProjects { get; }
@@ -1446,25 +1377,25 @@ namespace CalsaFen.HostExtensibility.Abstractions
         void CollectProjectItems(List<ElementContainer> items, HostFeature filterProjectItem, CollectMode collectMode, ItemFilter itemFilter, string filter);
         IDocumentItem Document { get; }
         string GetName(NameKind nameKind);
-        string Version { get; }
-        string Author { get; }
-        string Language { get; }
+        string Product { get; }
+        string AssemblyVersion { get; }
+        string AssemblyFileVersion { get; }
         int CountItems(CountMode countMode);
         List<string> ReferenceNames { get; }
         IProjectComponent Parent { get; }
-        List<string> Tags { get; }
+        List<string> Dependencies { get; }
         List<IDocumentItem> Documents { get; }
-        List<string> Errors { get; }
+        List<string> ExportedFiles { get; }
         object GetExtenderProperty(string propertyName);
         IProjectReference FindReferenceByName(string name);
         List<IProjectComponent> FindReferencingProjects(HostFeature feature);
         bool IsFileLocked(string fileName);
-        List<string> Warnings { get; }
+        List<string> SubItemNames { get; }
         bool IsFolder { get; }
         bool ScopeMatches(HostFeature feature);
         HostFeature Scope { get; }
         ProjectKind Kind { get; }
-        List<string> Keys { get; }
+        List<string> ExcludedFiles { get; }
         List<IProjectReference> References { get; }
         List<CodeElementInfo> ModuleItems { get; }
         string Identity { get; }
@@ -1481,76 +1412,42 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     public interface ElementContainer : HostSession, IDisposable
     {
-        ElementContainer AddItem(string name, string template);
-        void Refresh();
+        void RemoveItem();
         IProjectComponent Item { get; }
-        string GetTitle();
         string GetName(NameKind nameKind);
-        int GetCount(ChangeKind kind);
-        List<ElementContainer> GetDependencies(TokenKind kind);
-        DocumentWindow GetContext(CollectMode flags);
+        List<ElementContainer> GetChildren(ChildrenMode mode);
         object GetExtenderProperty(string name);
-        void SetProperty(string name, object value);
-        bool Validate();
-        bool IsReadOnly { get; }
-        bool IsHidden { get; }
-        bool IsDirty { get; }
-        bool Contains(string name);
-        bool HasMatches(CollectMode flags);
-        bool IsLoaded { get; }
-        bool IsSelected { get; }
-        IEnumerable<ILabelled> Fields { get; }
-        bool Save();
-        bool Compile();
-        bool Search(CollectMode flags, ItemFilter kind);
-        bool IsExpanded { get; }
-        bool IsVisible { get; }
-        bool Replace(CollectMode flags, ItemFilter kind);
-        bool Close();
-        void SetDirty(bool dirty);
-        string Caption { get; }
+        bool IsRemoved();
+        void CheckRemovable();
+        string Identity { get; }
         HostFeature Kind { get; }
-        object Data { get; }
-        ElementContainer Parent { get; }
-        List<string> Keys { get; }
         List<CodeElementInfo> CodeElements { get; }
-        bool IsBuilt { get; }
-        void SetTitle(string title);
         DocumentModel CodeModule { get; }
-        string Description { get; }
         object Type { get; }
+    }
+
+    public enum ChildrenMode
+    {
+        All = 0
     }
 
     public interface IProjectReference : IDisposable
     {
         ILibrary ResolveLibrary();
         IProjectComponent ReferencedFile { get; }
-        int Index { get; }
-        bool IsOpen { get; }
+        bool IsNotProject { get; }
         string Name { get; }
-        string Path { get; }
         string GetLibraryPath(NameKind kind);
-        string Extension { get; }
-        bool IsModified { get; }
         int MajorVersion { get; }
         int MinorVersion { get; }
         string Description { get; }
-        string Encoding { get; }
-        int Version { get; }
-        bool IsBinary { get; }
-        string Author { get; }
         ReferenceCode ReferenceKind { get; }
-        string Created { get; }
-        string Modified { get; }
-        bool IsReadOnly { get; }
         bool IsHidden { get; }
         bool IsSystemReference { get; }
         string Guid { get; }
         bool IsBroken { get; }
-        string Link { get; }
         object GetProperty(string name);
         void Remove3();
-        bool Exists { get; }
     }
 
     public interface IHostItem2 : HostSession, IDisposable

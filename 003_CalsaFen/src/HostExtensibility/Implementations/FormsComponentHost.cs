@@ -5,6 +5,7 @@ using System.Globalization;
 using Microsoft.Vbe.Interop.Forms;
 using CalsaFen.HostExtensibility.Abstractions;
 using OperatingSystemDependencies.Interfaces;
+using SetupMode = CalsaFen.HostExtensibility.Abstractions.ApplyMode;
 
 namespace CalsaFen.HostExtensibility.Implementations
 {
@@ -835,7 +836,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				return names;
 			}
 
-			IEnumerable<CodeElementInfo> entries = elements[0].GetEntries(EntryKind.Member);
+			IEnumerable<CodeElementInfo> entries = elements[0].GetDescendants(EntryKind.Member);
 			if (entries != null)
 			{
 				foreach (CodeElementInfo entry in entries)

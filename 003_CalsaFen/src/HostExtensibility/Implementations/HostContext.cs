@@ -150,7 +150,8 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         internal IProjectComponent GetProject(ProjectScope scope)
         {
-            return ((ProjectWatcher)this.FolderHost).ActiveProject;
+            ComHandle<VBProject> handle = this.comHelper.GetActiveVBProject(this.vbe);
+            return handle == null ? null : new VbProjectNode(this.operatingSystem, this, handle);
         }
 
         public string ProjectFileName
@@ -235,10 +236,10 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
-        public DocumentWindow GetActiveWindow(ScopeKind kind)
+        public DocumentWindow GetActiveWindow(CalsaFen.HostExtensibility.Abstractions.ScopeKind kind)
         {
             Window window = this.vbe.ActiveWindow;
-            return window == null ? null : new VbeWindow(this, window);
+            return window == null ? null : new VbeDocumentWindow(this, window);
         }
 
         public List<DocumentWindow> AllDocumentsInCoreList
@@ -253,7 +254,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     {
                         for (int index = 1; index <= handle.Target.Count; index++)
                         {
-                            windows.Add(new VbeWindow(this, handle.Target.Item(index)));
+                            windows.Add(new VbeDocumentWindow(this, handle.Target.Item(index)));
                         }
                     }
                     finally
@@ -385,17 +386,26 @@ namespace CalsaFen.HostExtensibility.Implementations
             return result;
         }
 
+        /// <summary>
+        /// The type libraries registered on the system (HKEY_CLASSES_ROOT\TypeLib) whose files exist.
+        /// </summary>
         public List<ILibrary> GetSummaries(ListFilter filter)
         {
             List<ILibrary> libraries = new List<ILibrary>();
-            foreach (IProjectComponent project in this.FolderHost.ChildProjects)
+            IRegistry registry = this.operatingSystem.Registry;
+            foreach (string guid in registry.GetSubkeys(RegistryHive.ClassesRoot, "TypeLib") ?? new string[0])
             {
-                foreach (IProjectReference reference in project.References)
+                string guidKey = "TypeLib\\" + guid;
+                foreach (string version in registry.GetSubkeys(RegistryHive.ClassesRoot, guidKey) ?? new string[0])
                 {
-                    ILibrary library = reference.ResolveLibrary();
-                    if (library != null)
+                    string path = registry.GetValue(RegistryHive.ClassesRoot, guidKey + "\\" + version + "\\0\\win32", "", "");
+                    if (!string.IsNullOrEmpty(path))
                     {
-                        libraries.Add(library);
+                        ILibrary library = TypeLibraryInfo.f(this.operatingSystem, this, guid, version, path);
+                        if (library != null)
+                        {
+                            libraries.Add(library);
+                        }
                     }
                 }
             }

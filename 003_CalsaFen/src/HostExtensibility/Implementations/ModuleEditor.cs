@@ -16,6 +16,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         #region Fields
 
         private readonly IOperatingSystem operatingSystem;
+        private readonly HostContext hostContext;
 
         private ComHandle<VBClassicExtensibility.CodeModule> codeModuleHandle;
         private VBClassicExtensibility.CodeModule? codeModule;

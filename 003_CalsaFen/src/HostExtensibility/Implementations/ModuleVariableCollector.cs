@@ -15,7 +15,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
         }
 
-        public override System.Collections.Generic.IEnumerable<CodeElementInfo> fx(EntryKind kind)
+        public override System.Collections.Generic.IEnumerable<CodeElementInfo> GetDescendants(EntryKind kind)
         {
             System.Collections.Generic.List<CodeElementInfo> children = null;
 

@@ -16,7 +16,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
         }
 
-        public override IEnumerable<CodeElementInfo> fx(EntryKind kind)
+        public override IEnumerable<CodeElementInfo> GetDescendants(EntryKind kind)
         {
             List<CodeElementInfo> children = null;
 

@@ -29,6 +29,21 @@ namespace CalsaFen.HostExtensibility.Implementations
         private readonly HostContext _calsaFenInstance;
 
         /// <summary>
+        /// The VBA editor whose projects are watched.
+        /// </summary>
+        private readonly VBClassicExtensibility.VBE _calsaFenContainer;
+
+        /// <summary>
+        /// Called for each project enumerated; sets exitLoop to stop.
+        /// </summary>
+        private delegate void EnumProjectDelegate(VbProjectNode project, ref bool exitLoop);
+
+        /// <summary>
+        /// Called once for each project after the enumeration.
+        /// </summary>
+        private delegate void SortHelperFinalizeDelegate(VbProjectNode project);
+
+        /// <summary>
         /// Timer that delays the notification of a removed project.
         /// </summary>
         private System.Windows.Forms.Timer eventItemRemovedDelay;
@@ -76,7 +91,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// An event raised when a project is added.
         /// </summary>
-        public event System.EventHandler<Abstractions.ProjectEventArgs> NullValue;
+        public event System.EventHandler<Abstractions.ProjectEventArgs> ProjectAdded;
 
         /// <summary>
         /// An event raised when a project is removed.
@@ -91,7 +106,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the key of the solution.
         /// </summary>
-        public string SolutionKey
+        public string Name
         {
             get
             {
@@ -191,7 +206,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <param name="nConvertType">Represents what the function should convert the file name to.</param>
         /// <param name="nFileType">Which file name to get.</param>
         /// <returns>New file name depending on what was given in the parameters.</returns>
-        public string ReadValue(Abstractions.NameKind nConvertType, Abstractions.PathOption nFileType)
+        public string GetFileName(Abstractions.NameKind nConvertType, Abstractions.PathOption nFileType)
         {
             string returnFileName = this.FetchFileName(nFileType);
             if (!string.IsNullOrEmpty(returnFileName))
@@ -210,7 +225,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         /// <param name="name">Name of the setting.</param>
         /// <returns>The value of the setting.</returns>
-        public object ReadSetting(string name)
+        public object GetExtenderProperty(string name)
         {
             object activePath = this._calsaFenInstance.ReadProperty(this.SolutionSink, name);
             return activePath;
@@ -290,9 +305,9 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <param name="nType">Property to get.</param>
         /// <param name="nValue">Lookup options.</param>
         /// <returns>Always the value that stands for nothing.</returns>
-        public object QueryDefault(Abstractions.PropertyKind nType, Abstractions.PropertyLookupOptions nValue)
+        public object GetPropertyValue(Abstractions.PropertyKind nType, Abstractions.PropertyLookupOptions nValue)
         {
-            return SolutionUtils.NOTHING_DUMMY_SWITCH;
+            return PropertyResult.NotSupported;
         }
 
         /// <summary>
@@ -347,7 +362,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         /// <param name="sCommandBar">Name of the child.</param>
         /// <returns>Always null.</returns>
-        public Abstractions.HostSession FindChild(string sCommandBar)
+        public Abstractions.HostSession FindChildProject(string sCommandBar)
         {
             return null;
         }
@@ -584,12 +599,12 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBClassicExtensibility.VBProject> projectHolder = this._calsaFenInstance.ComHelper.WrapVBProject(Value);
                 try
                 {
-                    if (this.NullValue != null)
+                    if (this.ProjectAdded != null)
                     {
                         var project = new VbProjectNode(this._operatingSystem, this._calsaFenInstance, projectHolder);
                         try
                         {
-                            this.NullValue(this, new Abstractions.ProjectEventArgs(project));
+                            this.ProjectAdded(this, new Abstractions.ProjectEventArgs(project));
                         }
                         finally
                         {
@@ -652,7 +667,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     if (this.ProjectRemoved != null)
                     {
                         this.eventItemRemoved = new VbProjectNode(this._operatingSystem, this._calsaFenInstance, projectHolder);
-                        if (this._calsaFenInstance.ImageMode == Abstractions.ButtonImageMode.Default)
+                        if (this._calsaFenInstance.ImageMode == CalsaFen.ObjectModel.ButtonImageMode.Default)
                         {
                             this.eventItemRemovedDelay.Interval = 100;
                             this.eventItemRemovedDelay.Start();

@@ -14,6 +14,8 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         // アプリケーション固有実装クラス
         private readonly IOperatingSystem _operatingSystem;
+        // ホストコンテキスト
+        private readonly HostContext dyl;
 
         // 保存情報
         private IntPtr _SysTreeView32;
@@ -117,10 +119,10 @@ namespace CalsaFen.HostExtensibility.Implementations
         private static IntPtr FindProjectTree(IntPtr hWnd, string projectName)
         {
             IntPtr treeView = IntPtr.Zero;
-            IntPtr projectWindow = NativeMethods.ak(hWnd, "PROJECT", projectName);
+            IntPtr projectWindow = NativeMethods.FindWindowEx(hWnd, IntPtr.Zero, "PROJECT", projectName);
             if (projectWindow != IntPtr.Zero)
             {
-                treeView = NativeMethods.ak(projectWindow, "SysTreeView32", "");
+                treeView = NativeMethods.FindWindowEx(projectWindow, IntPtr.Zero, "SysTreeView32", "");
             }
             return treeView;
         }
@@ -136,10 +138,10 @@ namespace CalsaFen.HostExtensibility.Implementations
             string projectName)
         {
             IntPtr treeView = IntPtr.Zero;
-            IntPtr MDIClient = NativeMethods.ak(hWnd, "MDIClient", "");
+            IntPtr MDIClient = NativeMethods.FindWindowEx(hWnd, IntPtr.Zero, "MDIClient", "");
             if (MDIClient != IntPtr.Zero)
             {
-                IntPtr DockingView = NativeMethods.ak(MDIClient,
+                IntPtr DockingView = NativeMethods.FindWindowEx(MDIClient, IntPtr.Zero,
                     "DockingView", projectName);
                 if (DockingView != IntPtr.Zero)
                 {
@@ -210,7 +212,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 this.Attach();
                 if (_SysTreeView32 != IntPtr.Zero)
                 {
-                    NativeMethods.af(_SysTreeView32);
+                    NativeMethods.SetFocus(_SysTreeView32);
                 }
             }
             catch (Exception ex)
@@ -400,7 +402,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     VBComponent vbco;
                     VbComponentItem item = (VbComponentItem)(object)value;
-                    vbco = item.y_ as VBComponent;
+                    vbco = item.ComObject as VBComponent;
                     vbco.Activate();
                 }
             }
@@ -422,7 +424,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 // フローティングパレットから探す
                 search = new PaletteSearch(projectName, dyl.MainWindowHandle, "VBFloatingPalette");
-                NativeMethods.aj(new NativeMethods.WindowEnumProc(search.MatchChild));
+                NativeMethods.EnumWindows(new NativeMethods.WindowEnumProc(search.MatchChild), IntPtr.Zero);
                 treeView = search.Result;
             }
             if (treeView == IntPtr.Zero)
@@ -434,20 +436,20 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 // 親ウィンドウをゲットする
                 IntPtr parentWindow;
-                parentWindow = NativeMethods.ai(dyl.MainWindowHandle);
+                parentWindow = NativeMethods.GetParent(dyl.MainWindowHandle);
                 // 親ウィンドウ配下のフローティングパレットから探す
                 search = new PaletteSearch(projectName, parentWindow, "VBFloatingPalette");
-                NativeMethods.aj(new NativeMethods.WindowEnumProc(search.MatchChild));
+                NativeMethods.EnumWindows(new NativeMethods.WindowEnumProc(search.MatchChild), IntPtr.Zero);
                 treeView = search.Result;
             }
             if (treeView == IntPtr.Zero)
             {
                 // 親ウィンドウをゲットする
                 IntPtr parentWindow;
-                parentWindow = NativeMethods.ai(dyl.MainWindowHandle);
+                parentWindow = NativeMethods.GetParent(dyl.MainWindowHandle);
                 // 親ウィンドウ配下の DockingView から探す
                 search = new PaletteSearch(projectName, parentWindow, "DockingView");
-                NativeMethods.aj(new NativeMethods.WindowEnumProc(search.MatchChild));
+                NativeMethods.EnumWindows(new NativeMethods.WindowEnumProc(search.MatchChild), IntPtr.Zero);
                 treeView = search.Result;
             }
             return treeView;
@@ -471,10 +473,10 @@ namespace CalsaFen.HostExtensibility.Implementations
             internal int MatchChild(IntPtr hWnd, IntPtr lParam)
             {
                 int continueEnum;
-                IntPtr parent = NativeMethods.ai(hWnd);
+                IntPtr parent = NativeMethods.GetParent(hWnd);
                 if (parent == _parentWindow)
                 {
-                    string className = NativeMethods.y(hWnd);
+                    string className = NativeMethods.GetClassName(hWnd);
                     if (className == _className)
                     {
                         _result = FindProjectTree(hWnd, _projectName);

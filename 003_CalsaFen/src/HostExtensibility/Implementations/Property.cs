@@ -24,7 +24,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public string ParentName => this.ag;
 
-        public dm Scope
+        public dm ParameterKind
         {
             get
             {
@@ -77,7 +77,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public bool IsExpanded => false;
 
-        public override IEnumerable<CodeElementInfo> fx(EntryKind kind)
+        public override IEnumerable<CodeElementInfo> GetDescendants(EntryKind kind)
         {
             return null;
         }
@@ -95,7 +95,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
         }
 
-        public override IEnumerable<CodeElementInfo> fx(EntryKind kind)
+        public override IEnumerable<CodeElementInfo> GetDescendants(EntryKind kind)
         {
             List<CodeElementInfo> members = new List<CodeElementInfo>();
             ComHandle<CodeModule> module = au();
@@ -123,7 +123,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 string lineText = ((_CodeModule)codeModule).get_Lines(line, 1);
                 if (!String.IsNullOrEmpty(lineText))
                 {
-                    if (TextQueries.ab(HostFeature.Vba, lineText, true)) continue;
+                    if (TextQueries.IsCommentLine(HostFeature.Vba, lineText, true)) continue;
 
                     string memberText = TextQueries.t(HostFeature.Vba, lineText);
                     memberText = memberText.Trim();

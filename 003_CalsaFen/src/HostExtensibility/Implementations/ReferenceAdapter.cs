@@ -14,6 +14,8 @@ namespace CalsaFen.HostExtensibility.Implementations
     {
         // アプリケーション固有実装クラス
         private readonly IOperatingSystem _operatingSystem;
+        // ホストコンテキスト
+        private readonly HostContext dxr;
 
         // オブジェクトライフサイクル
         private ComHandle<Reference> _expired_reference;
@@ -291,7 +293,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             string result = ocaPath;
             //   (1) OCX パスが存在するか？
-            candidate = PathHelper.e(ocaPath, ".ocx");
+            candidate = PathHelper.ChangeExtension(ocaPath, ".ocx");
             if (_operatingSystem.FileSystem.ExistsFile(candidate))
             {
                 result = candidate; // OK
@@ -299,9 +301,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             else
             {
                 //   (2) 同名ファイルが別のフォルダに存在するか？
-                folder = NativeMethods.ag();
-                fileName = PathHelper.b(candidate);
-                candidate = PathHelper.a(folder, fileName);
+                folder = NativeMethods.GetSystemDirectory();
+                fileName = PathHelper.GetFileName(candidate);
+                candidate = PathHelper.Combine(folder, fileName);
                 if (_operatingSystem.FileSystem.ExistsFile(candidate))
                 {
                     result = candidate; // OK
@@ -351,7 +353,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         string libraryFile;
                         int libraryIndex;
                         TypeLibraryInfo.a(path, out libraryFile, out libraryIndex);
-                        result = PathHelper.b(libraryFile);
+                        result = PathHelper.GetFileName(libraryFile);
                     }
                 }
             }
@@ -378,7 +380,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 if (kind == NameKind.DosFilename)
                 {
-                    result = PathHelper.b(result);
+                    result = PathHelper.GetFileName(result);
                 }
             }
             return result;
@@ -401,7 +403,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 foreach (ILibrary item in libraries)
                 {
                     // ファイル名を比較
-                    if (string.Compare(item.de, path,
+                    if (string.Compare(item.Location, path,
                                         StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         // VBスタイル GUID をゲットする

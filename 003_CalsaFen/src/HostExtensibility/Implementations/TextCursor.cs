@@ -13,6 +13,7 @@ namespace CalsaFen.HostExtensibility.Implementations
     [DebuggerDisplay("Line = {Line}, CharOffset = {CharOffset}")]
     internal partial class TextCursor : CodeCursor
     {
+        private HostContext m_context;
         private ModuleEditor m_editor;
         private int m_line;
         private int m_characterOffset;
@@ -1147,7 +1148,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     }
                     else
                     {
-                        caption = ((HostSession)container).Caption;
+                        caption = ((HostSession)container).DisplayName;
                     }
                 }
             }

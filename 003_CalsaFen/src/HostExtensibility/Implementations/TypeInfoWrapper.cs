@@ -18,6 +18,8 @@ namespace CalsaFen.HostExtensibility.Implementations
     {
         private IRegistry moRegistry;
 
+        private HostContext moVBInstance;
+
         private string msName;
 
         private string msShortName;
@@ -437,7 +439,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<ITypeLib>? oHandle = oVbe.ComHelper.GetContainingTypeLib(oTypeInfo);
             if (oHandle is not null)
             {
-                ptlb = oHandle.Value;
+                ptlb = oHandle.Target;
                 try
                 {
                     ptlb.GetDocumentation(-1, out var pBstrName, out var _, out var _, out var _);

@@ -14,6 +14,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         private List<IProjectComponent> _projectRefCollection;
         private List<ElementContainer> _childItemCollection;
         private readonly IOperatingSystem mOs;
+        private HostContext mClient;
         private readonly HostFeature mScope = HostFeature.None;
         private readonly IProjectComponent mParentProject = null;
         private ComHandle<VBProject> mProjectWrapper;
@@ -234,14 +235,14 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                     foreach (VbComponentItem folderItem in folderItemList)
                     {
-                        childCollection = folderItem.ModuleItems;
+                        childCollection = folderItem.CodeElements;
                         if (childCollection != null)
                         {
                             if (childCollection.Count > 0)
                             {
                                 foreach (VbCodeModuleItem pt in childCollection)
                                 {
-                                    CodeElementKind elementKind = pt.ElementKind;
+                                    CodeElementKind elementKind = pt.Kind;
                                     if (elementKind == CodeElementKind.Deleted)
                                     {
                                         continue;
@@ -521,7 +522,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             try
             {
-                data = GetProjectPropertyValue(propertyName);
+                data = GetExtenderProperty(propertyName);
                 result = CaptionFormatter.ToText(data);
             }
             catch (Exception ex)
@@ -570,7 +571,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             mOs = aib;
             mClient = aic;
             mProjectWrapper = aid;
-            mProject = aid.Value;
+            mProject = aid.Target;
             mScope = HostFeature.Project;
         }
 
@@ -806,7 +807,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<VBClassicExtensibility.References> referencesWrapper = mClient.ComHelper.GetReferences(mProject);
             if (referencesWrapper != null)
             {
-                VBClassicExtensibility.References referenceCollection = referencesWrapper.Value;
+                VBClassicExtensibility.References referenceCollection = referencesWrapper.Target;
                 try
                 {
                     ComHandle<VBClassicExtensibility.Reference> referenceWrapper;
@@ -817,7 +818,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         referenceWrapper = mClient.ComHelper.GetReferenceByIndex(referenceCollection, refIdx);
                         if (referenceWrapper != null)
                         {
-                            rfi = referenceWrapper.Value;
+                            rfi = referenceWrapper.Target;
                             try
                             {
                                 if (rfi.Type == vbext_RefKind.vbext_rk_Project)
@@ -948,7 +949,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             componentsWrapper = GetComponents(mClient, mProject);
             if (componentsWrapper != null)
             {
-                components = componentsWrapper.Value;
+                components = componentsWrapper.Target;
                 try
                 {
                     ComponentKind nodeType;
@@ -964,7 +965,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                             componentWrapper = mClient.ComHelper.GetComponentByIndex(components, nodeIndex);
                             if (componentWrapper != null)
                             {
-                                component = componentWrapper.Value;
+                                component = componentWrapper.Target;
                                 try
                                 {
                                     nodeType = MapComponentType(component.Type);
@@ -1050,7 +1051,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 referencesWrapper = mClient.ComHelper.GetReferences(mProject);
                 if (referencesWrapper != null)
                 {
-                    references = referencesWrapper.Value;
+                    references = referencesWrapper.Target;
                     try
                     {
                         IProjectReference rfi;
@@ -1175,7 +1176,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             return result;
         }
 
-        public object GetProjectPropertyValue(string propertyName)
+        public object GetExtenderProperty(string propertyName)
         {
             object returnValue = null;
             if (mProject != null)
@@ -1260,13 +1261,13 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             if (componentsWrapper != null)
             {
-                components = componentsWrapper.Value;
+                components = componentsWrapper.Target;
                 try
                 {
                     compType = MapComponentRequest(request);
 
                     newComponentWrapper = mClient.ComHelper.AddComponent(components, compType);
-                    component = newComponentWrapper.Value;
+                    component = newComponentWrapper.Target;
                     component.Name = componentName;
                 }
                 finally
@@ -1327,7 +1328,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<VBComponents> componentsWrapper = GetComponents(mClient, mProject);
             if (componentsWrapper != null)
             {
-                VBComponents components = componentsWrapper.Value;
+                VBComponents components = componentsWrapper.Target;
                 try
                 {
                     ComHandle<VBComponent> componentWrapper;
@@ -1343,7 +1344,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                             componentWrapper = mClient.ComHelper.GetComponentByIndex(components, nodeIndex);
                             if (componentWrapper != null)
                             {
-                                component = componentWrapper.Value;
+                                component = componentWrapper.Target;
                                 try
                                 {
                                     processFile = ShouldExport(component, scope);
@@ -1400,17 +1401,17 @@ namespace CalsaFen.HostExtensibility.Implementations
         private static void TrimLeadingBlankLines(VbComponentItem item)
         {
             DocumentModel codeModule = item.CodeModule;
-            CodeCursor codePane = codeModule.StartCursor;
+            CodeCursor codePane = codeModule.DocumentStart;
 
             while (true)
             {
-                CodeCursor eofCodePane = codeModule.EndCursor;
-                if (!(eofCodePane.Position > codePane.Position))
+                CodeCursor eofCodePane = codeModule.DocumentEnd;
+                if (!codePane.IsBefore(eofCodePane))
                 {
                     break;
                 }
 
-                string codeLine = codePane.GetText(1);
+                string codeLine = codePane.ReadText(1);
                 if (string.IsNullOrEmpty(codeLine))
                 {
                     codePane.TryDeleteLine();
@@ -1448,7 +1449,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     componentsWrapper = GetComponents(mClient, mProject);
                     if (componentsWrapper != null)
                     {
-                        components = componentsWrapper.Value;
+                        components = componentsWrapper.Target;
 
                         try
                         {
@@ -1517,10 +1518,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             if (!string.IsNullOrEmpty(codePiece))
             {
                 DocumentModel codeModule = item.CodeModule;
-                CodeCursor codePane = codeModule.StartCursor;
-                CodeCursor eofCodePane = codeModule.EndCursor;
-                codePane.SelectTo(eofCodePane);
-                codePane.ReplaceSelection(codePiece);
+                CodeCursor codePane = codeModule.DocumentStart;
+                CodeCursor eofCodePane = codeModule.DocumentEnd;
+                codePane.TryReplace(eofCodePane, codePiece, ReplaceOptions.None);
             }
         }
 
@@ -1530,7 +1530,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             if (componentWrapper != null)
             {
-                VBComponent component = componentWrapper.Value;
+                VBComponent component = componentWrapper.Target;
                 ComponentKind compType;
                 VbComponentItem formItem = null;
                 try

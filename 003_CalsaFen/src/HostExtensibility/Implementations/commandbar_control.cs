@@ -6,6 +6,9 @@ using System.Globalization;
 using CalsaFen.HostExtensibility.Abstractions;
 using Microsoft.Office.Core;
 using OperatingSystemDependencies.Interfaces;
+using ButtonStyle = CalsaFen.HostExtensibility.Abstractions.SaveMode;
+using ButtonImages = CalsaFen.Adapters.BitmapTransparency;
+using ButtonImageMode = CalsaFen.ObjectModel.ButtonImageMode;
 
 namespace CalsaFen.HostExtensibility.Implementations
 {
@@ -78,7 +81,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			_location = commandbarbuttonwrapper;
 
 			// downcast
-			_commandbarbutton = _location.Value as CommandBarButton;
+			_commandbarbutton = _location.Target as CommandBarButton;
 
 			try
 			{
@@ -100,7 +103,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			_location = commandbarbuttonwrapper;
 
 			// downcast
-			_commandbarbutton = _location.Value as CommandBarButton;
+			_commandbarbutton = _location.Target as CommandBarButton;
 
 			try
 			{
@@ -394,7 +397,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				_DetachTimer();
 
 				// Release our references
-				_location.Dispose();
+				_location.Release();
 				_location = null;
 				
 				if (_buttonBitmap != null)
@@ -411,13 +414,13 @@ namespace CalsaFen.HostExtensibility.Implementations
 
 				if (_buttonPicture != null)
 				{
-					_buttonPicture.Dispose();
+					_buttonPicture.Release();
 					_buttonPicture = null;
 				}
 				
 				if (_maskPicture != null)
 				{
-					_maskPicture.Dispose();
+					_maskPicture.Release();
 					_maskPicture = null;
 				}
 				
@@ -496,18 +499,18 @@ namespace CalsaFen.HostExtensibility.Implementations
 		
 		void _PutBitmap95(Bitmap bitmap, Color colour)
 		{
-			_maskBitmap = ButtonImages.MaskTransparentOnFuchsia(bitmap, colour);
+			_maskBitmap = ButtonImages.ToBlackAndWhiteMask(bitmap, colour);
 			
 			// copy these to the button
 			_buttonPicture = _abstractCalsaFen.ComHelper.CreatePictureDisp(bitmap);
 			if (_buttonPicture != null)
 			{
-				_commandbarbutton.Picture = _buttonPicture.Value;
+				_commandbarbutton.Picture = _buttonPicture.Target;
 			}
 			_maskPicture = _abstractCalsaFen.ComHelper.CreatePictureDisp(_maskBitmap);
 			if (_maskPicture != null)
 			{
-				_commandbarbutton.Mask = _maskPicture.Value;
+				_commandbarbutton.Mask = _maskPicture.Target;
 			}
 		}
 		
@@ -525,7 +528,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				_abstractCalsaFen.currentPastedImageKey = imageFileStem;
 				
 				// create a specific bitmap for this command control with button face set to transparent
-				_buttonBitmap = ButtonImages.MaskTransparentOnBGColor(currentImage, colour, System.Drawing.Color.FromKnownColor(KnownColor.ButtonFace));
+				_buttonBitmap = ButtonImages.RemapColors(currentImage, colour, System.Drawing.Color.FromKnownColor(KnownColor.ButtonFace));
 				
 				// Copy an image onto the clipboard - this sometimes fails and must repeated.
 				int loops = 0;
@@ -610,7 +613,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 						
 						if (commandbarwrapper != null)
 						{
-							CommandBar commandbar = commandbarwrapper.Value;
+							CommandBar commandbar = commandbarwrapper.Target;
 							
 							try
 							{
@@ -623,7 +626,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 							}
 							finally
 							{
-								commandbarwrapper.Dispose();
+								commandbarwrapper.Release();
 								commandbarwrapper = null;
 								commandbar = null;
 							}
@@ -636,7 +639,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 				}
 				finally
 				{
-					commandbarcontrolwrapper.Dispose();
+					commandbarcontrolwrapper.Release();
 					commandbarcontrolwrapper = null;
 					commandbarbutton = null;
 				}
@@ -675,7 +678,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			_IOperatingSystem = IOperatingSystem;
 			_abstractCalsaFen = abstractCalsaFen;
 			_ControlWrapper = commandbarcontrolwrapper;
-			mCommandBarControl = commandbarcontrolwrapper.Value;
+			mCommandBarControl = commandbarcontrolwrapper.Target;
 
 			// Create the managed item according to the type of the command bar control.
 			if (mCommandBarControl is CommandBarPopup)
@@ -765,7 +768,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 		{
 			if (mCommandBarControl != null)
 			{
-				_ControlWrapper.Dispose();
+				_ControlWrapper.Release();
 				_ControlWrapper = null;
 				mCommandBarControl = null;				
 			}

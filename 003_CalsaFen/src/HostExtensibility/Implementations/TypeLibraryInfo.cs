@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using CalsaFen.HostExtensibility.Abstractions;
+using OperatingSystemDependencies.Interfaces;
+
+namespace CalsaFen.HostExtensibility.Implementations
+{
+    /// <summary>
+    /// A registered type library: its GUID, version and file.
+    /// </summary>
+    internal class TypeLibraryInfo : ILibrary
+    {
+        private TypeLibraryInfo(string guid, string version, string location)
+        {
+            this.Guid = guid;
+            this.Version = version;
+            this.Location = location;
+        }
+
+        public string Guid { get; }
+
+        public string Version { get; }
+
+        public string Location { get; }
+
+        /// <summary>
+        /// The library of the given GUID and version ("major.minor") held in the file at path.
+        /// </summary>
+        internal static TypeLibraryInfo f(IOperatingSystem operatingSystem, HostContext context, string guid, string version, string path)
+        {
+            string libraryFile;
+            int libraryIndex;
+            a(path, out libraryFile, out libraryIndex);
+            return operatingSystem.FileSystem.ExistsFile(libraryFile) ? new TypeLibraryInfo(guid, version, path) : null;
+        }
+
+        /// <summary>
+        /// Splits a type library path into its file and the index of the library resource in it
+        /// ("C:\App\app.exe\3" is resource 3 of app.exe; a plain file is resource 1).
+        /// </summary>
+        internal static void a(string path, out string libraryFile, out int libraryIndex)
+        {
+            libraryFile = path;
+            libraryIndex = 1;
+            int separator = path.LastIndexOf('\\');
+            int index;
+            if (separator > 0 && int.TryParse(path.Substring(separator + 1), out index))
+            {
+                libraryFile = path.Substring(0, separator);
+                libraryIndex = index;
+            }
+        }
+    }
+}
