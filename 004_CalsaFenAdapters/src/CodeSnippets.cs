@@ -227,7 +227,7 @@ namespace CalsaFen.Adapters
       ///<param name="oRelation">Relation of the resolved types.</param>
       ///<param name="oStartPoint">Line to inspect first, if any.</param>
       ///<returns>Code elements for the declarations found.</returns>
-      internal static List<CodeElement2> CollectMatches(HostContext oHost, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sObjectName, SymbolScope oScope, RelationKind oRelation, EditSpan oStartPoint)
+      internal static List<CodeElement2> CollectMatches(PackageHost oHost, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sObjectName, SymbolScope oScope, RelationKind oRelation, EditSpan oStartPoint)
       {
          List<CodeElement2> oResult = new List<CodeElement2>();
          AssemblyOrigin oLanguage;
@@ -283,7 +283,7 @@ namespace CalsaFen.Adapters
 
       ///<summary>Finds the first declaration of a class or Visual Basic module that matches the specified name.</summary>
       ///<returns>The first declaration found, or null.</returns>
-      internal static CodeElement2 FindFirstMatch(HostContext oHost, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sObjectName, SymbolScope oScope, RelationKind oRelation, EditSpan oStartPoint)
+      internal static CodeElement2 FindFirstMatch(PackageHost oHost, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sObjectName, SymbolScope oScope, RelationKind oRelation, EditSpan oStartPoint)
       {
          List<CodeElement2> oMatches = null;
          CodeElement2 oResult = null;
@@ -761,7 +761,7 @@ namespace CalsaFen.Adapters
       ///<param name="iEndLine">End line of the statement.</param>
       ///<param name="oResult">List where the declarations are added.</param>
       ///<param name="bExactMatch">[out] Whether the requested variable was found.</param>
-      private static void AddVbDeclarations(HostContext oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, EditSpan oPoint, SourceLanguage oSourceLanguage, string sStatement, string sObjectName, SymbolScope oScope, RelationKind oRelation, int iStartLine, int iEndLine, List<CodeElement2> oResult, out bool bExactMatch)
+      private static void AddVbDeclarations(PackageHost oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, EditSpan oPoint, SourceLanguage oSourceLanguage, string sStatement, string sObjectName, SymbolScope oScope, RelationKind oRelation, int iStartLine, int iEndLine, List<CodeElement2> oResult, out bool bExactMatch)
       {
          List<string> oParts;
          string sPart, sVarName, sTypeName;
@@ -843,7 +843,7 @@ namespace CalsaFen.Adapters
       ///<param name="iEndLine">End line of the statement.</param>
       ///<param name="oResult">List where the declarations are added.</param>
       ///<param name="bExactMatch">[out] Whether the requested variable was found.</param>
-      private static void AddCSharpDeclarations(HostContext oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, EditSpan oPoint, SourceLanguage oSourceLanguage, string sStatement, string sObjectName, SymbolScope oScope, RelationKind oRelation, int iStartLine, int iEndLine, List<CodeElement2> oResult, out bool bExactMatch)
+      private static void AddCSharpDeclarations(PackageHost oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, EditSpan oPoint, SourceLanguage oSourceLanguage, string sStatement, string sObjectName, SymbolScope oScope, RelationKind oRelation, int iStartLine, int iEndLine, List<CodeElement2> oResult, out bool bExactMatch)
       {
          List<string> oParts;
          string sPart, sVarName, sTypeName;
@@ -914,7 +914,7 @@ namespace CalsaFen.Adapters
 
       ///<summary>Creates the code element of a variable declared in C#.</summary>
       ///<returns>The new code element, or null.</returns>
-      private static CodeElement2 CreateCSharpVariable(HostContext oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sStatement, int iStartLine, int iStartOffset, int iEndLine, int iEndOffset, string sVarName, ArrayFlag oArrayFlag, string sTypeName, bool bIsConst, SymbolScope oScope, RelationKind oRelation)
+      private static CodeElement2 CreateCSharpVariable(PackageHost oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sStatement, int iStartLine, int iStartOffset, int iEndLine, int iEndOffset, string sVarName, ArrayFlag oArrayFlag, string sTypeName, bool bIsConst, SymbolScope oScope, RelationKind oRelation)
       {
          ImageKind oImageKind;
          CodeElement2 oResult = null;
@@ -978,7 +978,7 @@ namespace CalsaFen.Adapters
 
       ///<summary>Creates the code element of a variable declared in Visual Basic.</summary>
       ///<returns>The new code element, or null.</returns>
-      private static CodeElement2 CreateVbVariable(HostContext oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sStatement, int iStartLine, int iStartOffset, int iEndLine, int iEndOffset, string sVarName, ArrayFlag oArrayFlag, string sTypeName, bool bIsConst, bool bIsStatic, SymbolScope oScope, RelationKind oRelation)
+      private static CodeElement2 CreateVbVariable(PackageHost oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, SourceLanguage oSourceLanguage, string sStatement, int iStartLine, int iStartOffset, int iEndLine, int iEndOffset, string sVarName, ArrayFlag oArrayFlag, string sTypeName, bool bIsConst, bool bIsStatic, SymbolScope oScope, RelationKind oRelation)
       {
          CodeElement2 oResult = null;
          string sDataType = null;
@@ -1034,7 +1034,7 @@ namespace CalsaFen.Adapters
 
       ///<summary>Creates the code element of a variable.</summary>
       ///<returns>The new code element.</returns>
-      private static CodeElement2 CreateVariable(HostContext oHost, string sName, CodeElementKind oKind, AccessKind oAccess, CodeElement2 oParent, int iStartLine, int iStartOffset, int iEndLine, int iEndOffset, string sStatement, int iStatementStartLine, int iStatementStartOffset, int iStatementEndLine, int iStatementEndOffset, SymbolRef oClassSymbol, SymbolRef oDeclarationSymbol, string sDataType, string sTypeName, ArrayFlag oArrayFlag, int iFlags, ImageKind oImageKind, bool bIsStatic, IHierarchyNode oItem)
+      private static CodeElement2 CreateVariable(PackageHost oHost, string sName, CodeElementKind oKind, AccessKind oAccess, CodeElement2 oParent, int iStartLine, int iStartOffset, int iEndLine, int iEndOffset, string sStatement, int iStatementStartLine, int iStatementStartOffset, int iStatementEndLine, int iStatementEndOffset, SymbolRef oClassSymbol, SymbolRef oDeclarationSymbol, string sDataType, string sTypeName, ArrayFlag oArrayFlag, int iFlags, ImageKind oImageKind, bool bIsStatic, IHierarchyNode oItem)
       {
          CodeElement2 oResult = new CodeElementAdapter(oHost, sName, oKind, ElementImage.AllSourceTypes, oAccess, oParent, iStartLine, iStartOffset, iEndLine, iEndOffset, sStatement, iStatementStartLine, iStatementStartOffset, iStatementEndLine, iStatementEndOffset, oClassSymbol, oDeclarationSymbol, sDataType, sTypeName, oArrayFlag, iFlags, oImageKind, bIsStatic, oItem, null);
          return oResult;
@@ -1770,7 +1770,7 @@ namespace CalsaFen.Adapters
       }
 
       ///<summary>Adds the declarations of the line at the specified text point.</summary>
-      private static void CollectLineDeclarations(HostContext oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, EditSpan oPoint, SourceLanguage oSourceLanguage, AssemblyOrigin oLanguage, string sObjectName, SymbolScope oScope, RelationKind oRelation, List<CodeElement2> oResult, out bool bFound)
+      private static void CollectLineDeclarations(PackageHost oHost, CodeElement2 oContainer, CodeElement2 oCodeElement, EditSpan oPoint, SourceLanguage oSourceLanguage, AssemblyOrigin oLanguage, string sObjectName, SymbolScope oScope, RelationKind oRelation, List<CodeElement2> oResult, out bool bFound)
       {
          bFound = false;
          string sLine = oPoint.ReadLines(1);
@@ -2052,7 +2052,7 @@ namespace CalsaFen.Adapters
       ///<param name="oInitializerMode">Whether initializers are removed.</param>
       ///<param name="oAttributeMode">Whether attributes are removed.</param>
       ///<returns>The declaration text.</returns>
-      internal static string GetItemComment(HostContext oHost, CodeElement2 oCodeElement, InitializerMode oInitializerMode, AttributeMode oAttributeMode)
+      internal static string GetItemComment(PackageHost oHost, CodeElement2 oCodeElement, InitializerMode oInitializerMode, AttributeMode oAttributeMode)
       {
          string sResult = "";
          sResult = GetFullDeclaration(oCodeElement, oInitializerMode, oAttributeMode);

@@ -13,7 +13,7 @@ namespace CalsaFen.Adapters
     /// <summary>Provides methods to obtain COM wrappers around COM objects. This class also ensures that wrappers are released.</summary>
     internal class ComObjectTracker
     {
-        private readonly HostContext _adapter;
+        private readonly PackageHost _adapter;
         private bool _trackWrappers = false;
         private List<TrackedObject<stdole.IPictureDisp>> _picturesWrappers = new List<TrackedObject<stdole.IPictureDisp>>();
         private List<TrackedObject<object>> _controlsWrappers = new List<TrackedObject<object>>();
@@ -22,7 +22,7 @@ namespace CalsaFen.Adapters
         private List<TrackedObject<CommandBarControl>> _commandBarControlWrappers = new List<TrackedObject<CommandBarControl>>();
         private List<TrackedObject<Events>> _eventsWrappers = new List<TrackedObject<Events>>();
 
-        internal ComObjectTracker(HostContext adapter)
+        internal ComObjectTracker(PackageHost adapter)
         {
             _adapter = adapter;
         }

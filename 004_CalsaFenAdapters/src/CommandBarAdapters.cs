@@ -51,7 +51,7 @@ namespace CalsaFen.Adapters
 
     class VsCommandItem : CommandItemBase, ICommandAction
     {
-        readonly HostContext MZPackage;
+        readonly PackageHost MZPackage;
         [DebuggerBrowsable( DebuggerBrowsableState.Never )]
         string uniqueName;
         EnvDTE.Command command;
@@ -60,7 +60,7 @@ namespace CalsaFen.Adapters
 
         #region Constructor
 
-        internal VsCommandItem( HostContext package, string command_name )
+        internal VsCommandItem( PackageHost package, string command_name )
         {
             this.MZPackage = package;
             this.commandName = package.ConvertToLocale( command_name );
@@ -214,7 +214,7 @@ namespace CalsaFen.Adapters
 
     partial class CommandBarButtonAdapter : CommandButtonBase, ICommandButton, IExecutableButton
     {
-        readonly HostContext MZPackage;
+        readonly PackageHost MZPackage;
         IClickHandler clickHandler;
         TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBarControl> commandBarControl;
         Microsoft.VisualStudio.CommandBars.CommandBarButton commandBarButton;
@@ -226,7 +226,7 @@ namespace CalsaFen.Adapters
 
         #region Constructor
 
-        public CommandBarButtonAdapter( HostContext package, TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBarControl> commandBarControl, string commandName )
+        public CommandBarButtonAdapter( PackageHost package, TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBarControl> commandBarControl, string commandName )
         {
             this.MZPackage = package;
             this.commandBarControl = commandBarControl;
@@ -635,7 +635,7 @@ namespace CalsaFen.Adapters
 
     class CommandBarControlAdapter : ICommandBarItem
     {
-        readonly HostContext MZPackage;
+        readonly PackageHost MZPackage;
         TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBarControl> adapter;
         Microsoft.VisualStudio.CommandBars.CommandBarControl commandBarControl;
         readonly CommandBarPopupAdapter commandBarPopup;
@@ -643,7 +643,7 @@ namespace CalsaFen.Adapters
 
         #region Constructor
 
-        public CommandBarControlAdapter( HostContext package, TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBarControl> commandBarControl )
+        public CommandBarControlAdapter( PackageHost package, TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBarControl> commandBarControl )
         {
             this.MZPackage = package;
             this.adapter = commandBarControl;
@@ -749,14 +749,14 @@ namespace CalsaFen.Adapters
 
     class CommandBarAdapter : ICommandBar, IPopupCommandBar
     {
-        readonly HostContext MZPackage;
+        readonly PackageHost MZPackage;
         TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBar> commandBarAdapter;
         Microsoft.VisualStudio.CommandBars.CommandBar commandBar;
         string tag = "";
 
         #region Constructor
 
-        public CommandBarAdapter( HostContext package, TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBar> commandBarAdapter )
+        public CommandBarAdapter( PackageHost package, TrackedObject<Microsoft.VisualStudio.CommandBars.CommandBar> commandBarAdapter )
         {
             MZPackage = package;
             this.commandBarAdapter = commandBarAdapter;
@@ -1430,7 +1430,7 @@ namespace CalsaFen.Adapters
             }
         }
 
-        internal static string GetControlId( HostContext package, Microsoft.VisualStudio.CommandBars.CommandBarControl control )
+        internal static string GetControlId( PackageHost package, Microsoft.VisualStudio.CommandBars.CommandBarControl control )
         {
             string result = "";
             Microsoft.VisualStudio.CommandBars.CommandBarButton button = null;

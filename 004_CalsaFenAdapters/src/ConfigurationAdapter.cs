@@ -7,11 +7,11 @@ namespace CalsaFen.Adapters
 {
     class ConfigurationAdapter : ConfigurationItemBase
     {
-        private readonly HostContext _dteAdapter;
+        private readonly PackageHost _dteAdapter;
         private readonly AssemblyFolder _project;
         private readonly Configuration _configuration;
 
-        public ConfigurationAdapter(HostContext dteAdapter, AssemblyFolder project, Configuration configuration)
+        public ConfigurationAdapter(PackageHost dteAdapter, AssemblyFolder project, Configuration configuration)
         {
             _dteAdapter = dteAdapter;
             _project = project;

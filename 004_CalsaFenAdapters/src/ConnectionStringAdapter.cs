@@ -5,10 +5,10 @@ namespace CalsaFen.Adapters
     /// <summary>Specifies the OLE DB connection source.</summary>
     internal class ConnectionStringAdapter : ConnectionDialogBase
     {
-        private readonly HostContext _adapter;
+        private readonly PackageHost _adapter;
         private readonly string _friendlyName;
 
-        internal ConnectionStringAdapter(HostContext adapter, string friendlyName)
+        internal ConnectionStringAdapter(PackageHost adapter, string friendlyName)
         {
             _adapter = adapter;
             _friendlyName = friendlyName;

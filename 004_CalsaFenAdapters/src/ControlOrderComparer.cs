@@ -9,10 +9,10 @@ namespace CalsaFen.Adapters
     /// <summary>Allow ordering components by their top-left position.</summary>
     internal class ControlOrderComparer: IComparer<ComponentItem>
     {
-        private readonly HostContext _adapter;
+        private readonly PackageHost _adapter;
         private readonly RightToLeft _attributeValue;
 
-        internal ControlOrderComparer(HostContext adapter, RightToLeft rightToLeft)
+        internal ControlOrderComparer(PackageHost adapter, RightToLeft rightToLeft)
         {
             this._adapter = adapter;
             this._attributeValue = rightToLeft;

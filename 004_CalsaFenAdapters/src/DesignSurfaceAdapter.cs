@@ -41,7 +41,7 @@ namespace CalsaFen.Adapters
         #endregion
 
         #region Private members
-        private readonly HostContext m_ProgramInstance;
+        private readonly PackageHost m_ProgramInstance;
         private readonly IHierarchyNode m_Context;
         private ComponentAdapter m_RootNode;
         private AssemblyOrigin m_LoadMode = AssemblyOrigin.None;
@@ -55,7 +55,7 @@ namespace CalsaFen.Adapters
         #endregion
 
         #region Constructor
-        public DesignSurfaceAdapter(HostContext programInstance, IHierarchyNode context, IDesignerHost designHost, AssemblyOrigin loadMode, DesignMode designMode)
+        public DesignSurfaceAdapter(PackageHost programInstance, IHierarchyNode context, IDesignerHost designHost, AssemblyOrigin loadMode, DesignMode designMode)
         {
             m_ProgramInstance = programInstance;
             m_Context = context;

@@ -90,14 +90,14 @@ namespace CalsaFen.Adapters
             }
         }
 
-        public DocumentAdapter(HostContext addIn, Document document)
+        public DocumentAdapter(PackageHost addIn, Document document)
         {
             m_addIn = addIn;
             m_document = document;
             m_codeFile = GetProjectItem(addIn, document);
         }
 
-        private readonly HostContext m_addIn;
+        private readonly PackageHost m_addIn;
         private readonly ProjectItemAdapter m_codeFile;
         private DocumentTextAccessor m_codeFileText;
         private readonly Document m_document;
@@ -115,7 +115,7 @@ namespace CalsaFen.Adapters
         ///<summary>
         ///Create a Codefile object for a Document object
         ///</summary>
-        internal static ProjectItemAdapter GetProjectItem(HostContext addIn, Document document)
+        internal static ProjectItemAdapter GetProjectItem(PackageHost addIn, Document document)
         {
             ProjectItemAdapter r = null;
             Project project = null;

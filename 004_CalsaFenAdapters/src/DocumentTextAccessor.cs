@@ -13,7 +13,7 @@ namespace CalsaFen.Adapters
     {
         #region Fields
 
-        private readonly HostContext _dteWrapper;
+        private readonly PackageHost _dteWrapper;
 
         private readonly TextDocument _textDocument;
        
@@ -24,7 +24,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Constructor
         /// </summary>
-        public DocumentTextAccessor(HostContext dteWrapper, TextDocument dteTextDocument)
+        public DocumentTextAccessor(PackageHost dteWrapper, TextDocument dteTextDocument)
         {
             _dteWrapper = dteWrapper;
             _textDocument = dteTextDocument;

@@ -22,7 +22,7 @@ namespace CalsaFen.Adapters
             Folder = 4
         }
 
-        private HostContext host;
+        private PackageHost host;
         private AssemblyFolder project;
         private string description;
         private bool parentObjectLoaded;
@@ -609,7 +609,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Constructor
         /// </summary>
-        public ProjectItemAdapter(HostContext context, ProjectItem item) : base(context)
+        public ProjectItemAdapter(PackageHost context, ProjectItem item) : base(context)
         {
             this.parentObjectLoaded = false;
             this.parentItemLoaded = false;
@@ -625,7 +625,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Constructor
         /// </summary>
-        public ProjectItemAdapter(HostContext context, ProjectItem item, AssemblyFolder ownerProject) : base(context)
+        public ProjectItemAdapter(PackageHost context, ProjectItem item, AssemblyFolder ownerProject) : base(context)
         {
             this.parentObjectLoaded = false;
             this.parentItemLoaded = false;
@@ -641,7 +641,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Constructor
         /// </summary>
-        public ProjectItemAdapter(HostContext context, ProjectItem item, AssemblyFolder ownerProject, Object parent, IHierarchyNode parentNode)
+        public ProjectItemAdapter(PackageHost context, ProjectItem item, AssemblyFolder ownerProject, Object parent, IHierarchyNode parentNode)
             : base(context)
         {
             this.parentObjectLoaded = false;
@@ -655,7 +655,7 @@ namespace CalsaFen.Adapters
             Initialize(context, item, ownerProject, parent, parentNode);
         }
 
-        private void Initialize(HostContext context, ProjectItem item, AssemblyFolder ownerProject, Object parent, IHierarchyNode parentNode)
+        private void Initialize(PackageHost context, ProjectItem item, AssemblyFolder ownerProject, Object parent, IHierarchyNode parentNode)
         {
             this.host = context;
             this.projectItem = item;
@@ -1950,7 +1950,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Returns a ProjectItemAdapter object based on a ProjectItem Object (COM object)
         /// </summary>
-        public static ProjectItemAdapter FromHierarchyItem(HostContext context, UIHierarchyItem hierarchyItem)
+        public static ProjectItemAdapter FromHierarchyItem(PackageHost context, UIHierarchyItem hierarchyItem)
         {
             ProjectItemAdapter result = null;
             ProjectItem item = null;

@@ -13,7 +13,7 @@ namespace CalsaFen.Adapters
     {
         #region Fields
 
-        private HostContext host;
+        private PackageHost host;
         private EnvDTE80.Solution2 solution;
 
         #endregion Fields
@@ -64,7 +64,7 @@ namespace CalsaFen.Adapters
 
         #region Constructor
 
-        public SolutionAdapter(HostContext host) : base(host)
+        public SolutionAdapter(PackageHost host) : base(host)
         {
             this.host = host;
             EnvDTE.DTE dte = (EnvDTE.DTE)host.Dte;

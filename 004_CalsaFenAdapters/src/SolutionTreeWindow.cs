@@ -15,7 +15,7 @@ namespace CalsaFen.Adapters
 
         private const int WM_SETREDRAW = 0x000B;
 
-        private readonly HostContext _oWrapper;
+        private readonly PackageHost _oWrapper;
         private IntPtr _hwndSolutionExplorer;
         private IExplorerPane _oExplorerPane;
         private UIHierarchy _oSolutionExplorerWindow;
@@ -24,7 +24,7 @@ namespace CalsaFen.Adapters
 
         #region Constructor
 
-        public SolutionTreeWindow(HostContext oWrapper)
+        public SolutionTreeWindow(PackageHost oWrapper)
         {
             _oWrapper = oWrapper;
             _hwndSolutionExplorer = IntPtr.Zero;

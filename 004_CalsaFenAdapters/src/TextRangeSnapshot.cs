@@ -16,7 +16,7 @@ namespace CalsaFen.Adapters
         
         #region Constructor
 
-        public TextRangeSnapshot(HostContext dteWRapper, TextRange dteRange)
+        public TextRangeSnapshot(PackageHost dteWRapper, TextRange dteRange)
         {
             _text = dteRange.StartPoint.GetText(dteRange.EndPoint);
         }

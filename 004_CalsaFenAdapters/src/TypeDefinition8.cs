@@ -24,7 +24,7 @@ namespace CalsaFen.Adapters
     /// </summary>
     class ComponentTypeInfo : ElementBase
     {
-        private readonly HostContext _dteAdapter;
+        private readonly PackageHost _dteAdapter;
         private ImageKind _objectMemberType;
         private TypeCode _typeCode;
         private readonly Type _type;
@@ -37,7 +37,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Initializes a new instance of the ComponentTypeInfo class.
         /// </summary>
-        public ComponentTypeInfo(HostContext dteAdapter, Type type)
+        public ComponentTypeInfo(PackageHost dteAdapter, Type type)
         {
             _dteAdapter = dteAdapter;
             _type = type;

@@ -32,13 +32,13 @@ namespace CalsaFen.Adapters
         /// Cached image index for open folder icons
         /// </summary>
         private int cachedBackgroundIcon = 0;
-        private readonly HostContext host;
+        private readonly PackageHost host;
 
         #endregion
 
         #region Constructors
 
-        protected HierarchyIconProvider(HostContext hostContext)
+        protected HierarchyIconProvider(PackageHost hostContext)
         {
             host = hostContext;
         }
@@ -473,7 +473,7 @@ namespace CalsaFen.Adapters
     {
         #region Fields
 
-        private readonly HostContext host;
+        private readonly PackageHost host;
         private string tag;
         private EnvDTE.Window window;
         private DocumentAdapter document;
@@ -530,7 +530,7 @@ namespace CalsaFen.Adapters
 
         #region Constructors
 
-        public DteWindow(HostContext hostContext, EnvDTE.Window dteWindow)
+        public DteWindow(PackageHost hostContext, EnvDTE.Window dteWindow)
         {
             host = hostContext;
             window = dteWindow;

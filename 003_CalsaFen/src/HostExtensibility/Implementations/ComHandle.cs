@@ -5,14 +5,14 @@ namespace CalsaFen.HostExtensibility.Implementations
     /// <summary>
     /// A COM object of the host that the tracker checks is released.
     /// </summary>
-    internal abstract class ComObjectHandle
+    internal abstract class ComObjectHandle : CalsaFen.Adapters.ITrackedObject
     {
-        internal object Target
+        public object Target
         {
             get { return this.GetTarget(); }
         }
 
-        internal abstract void Release();
+        public abstract void Release();
 
         protected abstract object GetTarget();
     }
@@ -43,7 +43,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             get { return this.target; }
         }
 
-        internal override void Release()
+        public override void Release()
         {
             this.tracker.ReleaseTracked(this.list, this);
         }
