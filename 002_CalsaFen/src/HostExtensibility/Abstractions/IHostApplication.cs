@@ -934,35 +934,11 @@ namespace CalsaFen.HostExtensibility.Abstractions
 
     #region Elements
 
-    public interface fc : CodeElementInfo
+    public interface IStatusFlags : CodeElementInfo
     {
         bool IsDefinedHere { get; }
         bool IsDefault { get; }
         bool IsHidden { get; }
-    }
-
-    public interface fj : CodeElementInfo
-    {
-    }
-
-    public interface fn : CodeElementInfo
-    {
-    }
-
-    public interface ey : CodeElementInfo
-    {
-    }
-
-    public interface fa : CodeElementInfo
-    {
-    }
-
-    public interface fb : CodeElementInfo
-    {
-    }
-
-    public interface fo : CodeElementInfo
-    {
     }
 
     public interface ICodeMethod : CodeElementInfo
@@ -991,23 +967,22 @@ namespace CalsaFen.HostExtensibility.Abstractions
     public interface ICodeParameter : CodeElementInfo
     {
         string LocalName { get; }
-        dm ParameterKind { get; }
+        ParameterKind ParameterKind { get; }
     }
 
     /// <summary>
-    /// The kind of a parameter, numbered as EnvDTE80.vsCMParameterKind: Get = ByVal (In), Let = ByRef (Ref),
-    /// GetLetSet = Optional, GetLetSetGet = Optional ByVal, GetLetSetLet = Optional ByRef, Set = ParamArray.
+    /// How a parameter is passed, numbered as EnvDTE80.vsCMParameterKind: In (ByVal), Ref (ByRef), Out, Optional and
+    /// ParamArray; an optional parameter of VBA combines Optional with In or Ref.
     /// </summary>
     [Flags]
-    public enum dm
+    public enum ParameterKind
     {
         None = 0,
-        Get = 1,
-        Let = 2,
-        GetLetSet = 8,
-        GetLetSetGet = 9,
-        GetLetSetLet = 10,
-        Set = 16
+        In = 1,
+        Ref = 2,
+        Out = 4,
+        Optional = 8,
+        ParamArray = 16
     }
 
     public interface ILabelled : CodeElementInfo

@@ -4,7 +4,7 @@ using OperatingSystemDependencies.Interfaces;
 
 namespace CalsaFen.HostExtensibility.Implementations
 {
-    internal class CodeLineItem : VbCodeModuleItem, fc, CodeElementInfo
+    internal class CodeLineItem : VbCodeModuleItem, IStatusFlags, CodeElementInfo
     {
         public bool IsDefinedHere
         {
@@ -25,7 +25,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public CodeLineItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
-            int startLine, int startColumn, int endLine, int endColumn, dt scope, string description, ck privacy,
+            int startLine, int startColumn, int endLine, int endColumn, MemberFlags scope, string description, MemberFlags privacy,
             int indentation, bool isUDT) 
             : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn, nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, description, privacy, indentation, isUDT)
         {

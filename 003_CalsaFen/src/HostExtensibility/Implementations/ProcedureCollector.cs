@@ -5,14 +5,14 @@ using VBClassicExtensibility;
 
 namespace CalsaFen.HostExtensibility.Implementations
 {
-    internal class ProcedureCollector : VbCodeModuleItem, fn, CodeElementInfo
+    internal class ProcedureCollector : VbCodeModuleItem, CodeElementInfo
     {
         public ProcedureCollector(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
-            int startLine, int startColumn, int endLine, int endColumn, dt scope)
+            int startLine, int startColumn, int endLine, int endColumn, MemberFlags scope)
             : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
-                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, "", ck.None, 0, false,
-                null, CodeElementKind.Procedure, FunctionKind.None)
+                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, "", MemberFlags.None, 0, false,
+                null, CodeElementKind.Type, FunctionKind.None)
         {
         }
 

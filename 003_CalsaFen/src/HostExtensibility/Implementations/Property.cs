@@ -13,10 +13,10 @@ namespace CalsaFen.HostExtensibility.Implementations
         internal QualifiedNameItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
             int startLine, int startColumn, int endLine, int endColumn, string localName, string parentName,
-            string description, ck scope, int indentation)
+            string description, MemberFlags scope, int indentation)
             : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
-                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, dt.None, description, scope,
-                indentation, false, null, CodeElementKind.Property, FunctionKind.None)
+                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, MemberFlags.None, description, scope,
+                indentation, false, null, CodeElementKind.Parameter, FunctionKind.None)
         {
             this.af = localName;
             this.ag = parentName;
@@ -24,41 +24,41 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public string ParentName => this.ag;
 
-        public dm ParameterKind
+        public ParameterKind ParameterKind
         {
             get
             {
-                dm scope = dm.None;
-                var AccessGet = TextQueries.i(HostFeature.Vba);
-                var AccessLet = TextQueries.k(HostFeature.Vba);
-                var AccessGetLetSet = TextQueries.j(HostFeature.Vba);
-                var AccessSet = TextQueries.m(HostFeature.Vba);
+                ParameterKind kind = ParameterKind.None;
+                var byValKeyword = TextQueries.i(HostFeature.Vba);
+                var byRefKeyword = TextQueries.k(HostFeature.Vba);
+                var optionalKeyword = TextQueries.j(HostFeature.Vba);
+                var paramArrayKeyword = TextQueries.m(HostFeature.Vba);
 
-                if ((this.a(AccessGetLetSet + " " + AccessGet)))
+                if ((this.a(optionalKeyword + " " + byValKeyword)))
                 {
-                    scope = dm.GetLetSetGet;
+                    kind = ParameterKind.Optional | ParameterKind.In;
                 }
-                else if ((this.a(AccessGetLetSet + " " + AccessLet)))
+                else if ((this.a(optionalKeyword + " " + byRefKeyword)))
                 {
-                    scope = dm.GetLetSetLet;
+                    kind = ParameterKind.Optional | ParameterKind.Ref;
                 }
-                else if ((this.a(AccessGetLetSet)))
+                else if ((this.a(optionalKeyword)))
                 {
-                    scope = dm.GetLetSet;
+                    kind = ParameterKind.Optional;
                 }
-                else if ((this.a(AccessGet)))
+                else if ((this.a(byValKeyword)))
                 {
-                    scope = dm.Get;
+                    kind = ParameterKind.In;
                 }
-                else if ((this.a(AccessLet)))
+                else if ((this.a(byRefKeyword)))
                 {
-                    scope = dm.Let;
+                    kind = ParameterKind.Ref;
                 }
-                else if ((this.a(AccessSet)))
+                else if ((this.a(paramArrayKeyword)))
                 {
-                    scope = dm.Set;
+                    kind = ParameterKind.ParamArray;
                 }
-                return scope;
+                return kind;
             }
         }
     }
@@ -68,10 +68,10 @@ namespace CalsaFen.HostExtensibility.Implementations
     {
         public EmptyCollectorItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name, string displayString,
             CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn, int startLine,
-            int startColumn, int endLine, int endColumn, dt scope, string description, ck privacy, FunctionKind subType)
+            int startColumn, int endLine, int endColumn, MemberFlags scope, string description, MemberFlags privacy, FunctionKind subType)
             : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
                 nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, description, privacy, 0,
-                false, null, CodeElementKind.Type, subType)
+                false, null, CodeElementKind.Property, subType)
         {
         }
 
@@ -84,13 +84,13 @@ namespace CalsaFen.HostExtensibility.Implementations
     }
 
 
-    internal class RangeLineScanner : VbCodeModuleItem, fo, CodeElementInfo
+    internal class RangeLineScanner : VbCodeModuleItem, CodeElementInfo
     {
         public RangeLineScanner(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name, string displayString,
             CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn, int startLine,
-            int startColumn, int endLine, int endColumn, dt scope)
+            int startColumn, int endLine, int endColumn, MemberFlags scope)
             : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
-                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, "", ck.None, 0, false,
+                nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, "", MemberFlags.None, 0, false,
                 null, CodeElementKind.Enum, FunctionKind.None)
         {
         }
@@ -129,7 +129,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     memberText = memberText.Trim();
 
                     string member, memberLowerCase;
-                    ck scope;
+                    MemberFlags scope;
                     VbCodeModuleItem.j(memberText, out member, out memberLowerCase, out scope);
                     if (!String.IsNullOrEmpty(member))
                     {
@@ -138,7 +138,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                         CodeElementInfo type = new CodeLineItem(d_, e_, dk, member, memberText, globalEnum,
                             line, memberStartColumn, line, memberEndColumn, line, memberStartColumn, line,
-                            memberEndColumn, dt.None, memberLowerCase, scope, 0, false);
+                            memberEndColumn, MemberFlags.None, memberLowerCase, scope, 0, false);
                         members.Add(type);
                     }
                 }

@@ -3,7 +3,7 @@ using OperatingSystemDependencies.Interfaces;
 
 namespace CalsaFen.HostExtensibility.Implementations
 {
-    internal class ScopedHostItem : VbCodeModuleItem, fa, CodeElementInfo
+    internal class ScopedHostItem : VbCodeModuleItem, ICodeEvent, CodeElementInfo
     {
         internal ScopedHostItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name, CodeElementInfo parent,
             string displayString, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
@@ -12,5 +12,10 @@ namespace CalsaFen.HostExtensibility.Implementations
                 nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, description)
         {
         }
+
+        /// <summary>
+        /// VBA events are raised by RaiseEvent, never through a property.
+        /// </summary>
+        public bool IsPropertyStyleEvent => false;
     }
 }

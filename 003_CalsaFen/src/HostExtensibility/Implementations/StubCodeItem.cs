@@ -20,11 +20,11 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public StubCodeItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name, string displayString,
             CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn, int startLine,
-            int startColumn, int endLine, int endColumn, dt scope, string description, ck privacy,
+            int startColumn, int endLine, int endColumn, MemberFlags scope, string description, MemberFlags privacy,
             int indentation, bool isUDT, FunctionKind subType)
             : base(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn,
                 nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, description, privacy,
-                indentation, isUDT, null, CodeElementKind.PropertyLet, subType)
+                indentation, isUDT, null, CodeElementKind.Method, subType)
         {
         }
 

@@ -259,8 +259,8 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// Gets the keywords of a constant declaration up to and including Const ("Private Const"), or null when the
-        /// declaration does not declare a constant.
+        /// Gets the keywords that open a declaration statement, up to the declared names ("Private Const",
+        /// "Dim", "Public WithEvents"), or null when the text does not start with one (an Enum member, a field of a Type).
         /// </summary>
         public static string u(string declaration)
         {
@@ -271,19 +271,26 @@ namespace CalsaFen.HostExtensibility.Implementations
                 List<string> prefix = new List<string>();
                 foreach (string word in words)
                 {
+                    if (!IsAccessKeyword(word) && !IsDeclarationStatementKeyword(word))
+                    {
+                        break;
+                    }
                     prefix.Add(word);
-                    if (String.Equals(word, "Const", StringComparison.OrdinalIgnoreCase))
-                    {
-                        result = String.Join(" ", prefix.ToArray());
-                        break;
-                    }
-                    if (!IsAccessKeyword(word))
-                    {
-                        break;
-                    }
+                }
+                if (prefix.Count > 0)
+                {
+                    result = String.Join(" ", prefix.ToArray());
                 }
             }
             return result;
+        }
+
+        private static bool IsDeclarationStatementKeyword(string word)
+        {
+            return String.Equals(word, "Dim", StringComparison.OrdinalIgnoreCase) ||
+                   String.Equals(word, "Static", StringComparison.OrdinalIgnoreCase) ||
+                   String.Equals(word, "Const", StringComparison.OrdinalIgnoreCase) ||
+                   String.Equals(word, "WithEvents", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
@@ -349,6 +356,35 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// Splits the code of a logical line into its statements, at the colons outside string literals
+        /// ("Dim a As Long: Dim b As Long").
+        /// </summary>
+        internal static List<string> SplitStatements(string code)
+        {
+            List<string> statements = new List<string>();
+            if (!String.IsNullOrEmpty(code))
+            {
+                bool inString = false;
+                int start = 0;
+                for (int index = 0; index < code.Length; index++)
+                {
+                    char c = code[index];
+                    if (c == '"')
+                    {
+                        inString = !inString;
+                    }
+                    else if (!inString && c == ':' && (index + 1 >= code.Length || code[index + 1] != '='))
+                    {
+                        statements.Add(code.Substring(start, index - start));
+                        start = index + 1;
+                    }
+                }
+                statements.Add(code.Substring(start));
+            }
+            return statements;
         }
 
         /// <summary>

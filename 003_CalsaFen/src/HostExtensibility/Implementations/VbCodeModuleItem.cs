@@ -9,73 +9,64 @@ using VBClassicExtensibility;
 namespace CalsaFen.HostExtensibility.Implementations
 {
     /// <summary>
-    /// The lifetime keyword of a declaration.
+    /// A code element of a VBA/VB6 code module (procedure, property procedure, variable, constant, Declare statement,
+    /// Event, Enum and its members, Type and its fields, parameter), read from the text of the module.
     /// </summary>
-    internal enum dt
-    {
-        None = 0,
-        Static
-    }
-
-    /// <summary>
-    /// The access keyword of a declaration.
-    /// </summary>
-    internal enum ck
-    {
-        None = 0,
-        Public,
-        Private,
-        Friend
-    }
-
-    /// <summary>
-    /// A code element of a VBA/VB6 code module (procedure, variable, constant, Declare statement, Event, Enum and its
-    /// members, Type and its fields, parameter), read from the text of the module.
-    /// </summary>
+    /// <remarks>
+    /// Positions are 1-based lines and character offsets of the code module. The whole element spans from its
+    /// declaration (<see cref="j_" />) to its last line (<see cref="h_" />, "End Sub" for a block); its header is the
+    /// declaration statement, continuation lines included.
+    /// </remarks>
     internal abstract class VbCodeModuleItem : CodeElementInfo
     {
+        /// <summary>The operating system.</summary>
         internal readonly IOperatingSystem d_;
+        /// <summary>The host context.</summary>
         internal readonly HostContext e_;
+        /// <summary>The component whose code module holds the element.</summary>
         internal readonly ElementContainer dk;
+        /// <summary>The declaration statement, without comments and line continuations.</summary>
         internal readonly string di;
+        /// <summary>The name as the declaration writes it (a parameter's local name).</summary>
         internal string af;
+        /// <summary>The name of the element that declares this one; null to take it from the parent.</summary>
         internal string ag;
+        /// <summary>The first line of the element.</summary>
         internal readonly int j_;
+        /// <summary>The last line of the element.</summary>
         internal readonly int h_;
 
         private readonly string name;
         private readonly CodeElementInfo parent;
-        private readonly int nameStartLine;
-        private readonly int nameStartColumn;
         private readonly int startColumn;
         private readonly int endColumn;
-        private readonly dt scope;
-        private readonly ck privacy;
+        private readonly MemberFlags scope;
+        private readonly MemberFlags privacy;
         private readonly CodeElementKind kind;
         private readonly FunctionKind functionKind;
         private readonly List<CodeElementInfo> nestedMembers;
 
         /// <summary>
-        /// A code element with a description (an Event declaration).
+        /// An Event declaration: always public.
         /// </summary>
         protected VbCodeModuleItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
             int startLine, int startColumn, int endLine, int endColumn, string description)
             : this(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn, nameEndLine,
-                nameEndColumn, startLine, startColumn, endLine, endColumn, dt.None, description, ck.None, 0, false, null,
-                CodeElementKind.Event, FunctionKind.Event)
+                nameEndColumn, startLine, startColumn, endLine, endColumn, MemberFlags.None, description, MemberFlags.Public, 0, false,
+                null, CodeElementKind.Event, FunctionKind.Event)
         {
         }
 
         /// <summary>
-        /// A constant with its value.
+        /// A constant (a local one inside a procedure); its value is kept by the derived class.
         /// </summary>
         protected VbCodeModuleItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
-            int startLine, int startColumn, int endLine, int endColumn, dt scope, string value)
+            int startLine, int startColumn, int endLine, int endColumn, MemberFlags scope, string value)
             : this(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn, nameEndLine,
-                nameEndColumn, startLine, startColumn, endLine, endColumn, scope, value, ck.None, 0, false, null,
-                CodeElementKind.Constant, FunctionKind.None)
+                nameEndColumn, startLine, startColumn, endLine, endColumn, scope, value, MemberFlags.None, 0, false, null,
+                IsProcedure(parent) ? CodeElementKind.LocalConstant : CodeElementKind.Constant, FunctionKind.None)
         {
         }
 
@@ -84,20 +75,27 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         protected VbCodeModuleItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
-            int startLine, int startColumn, int endLine, int endColumn, string description, ck privacy, int indentation, bool isUDT)
+            int startLine, int startColumn, int endLine, int endColumn, string description, MemberFlags privacy, int indentation,
+            bool isUDT)
             : this(operatingSystem, application, container, name, displayString, parent, nameStartLine, nameStartColumn, nameEndLine,
-                nameEndColumn, startLine, startColumn, endLine, endColumn, dt.None, description, privacy, indentation, isUDT, null,
-                CodeElementKind.TypeMember, FunctionKind.None)
+                nameEndColumn, startLine, startColumn, endLine, endColumn, MemberFlags.None, description, privacy, indentation, isUDT,
+                null, CodeElementKind.TypeMember, FunctionKind.None)
         {
         }
 
         /// <summary>
-        /// Any code element; without a kind, a variable (an Enum member under an Enum).
+        /// Any code element. Without a kind, a variable: an Enum member under an Enum, a local variable under a procedure.
         /// </summary>
+        /// <param name="scope">The lifetime keyword of the declaration (<see cref="MemberFlags.Static" />).</param>
+        /// <param name="description">The name in lower case (VBA names do not differ by case).</param>
+        /// <param name="privacy">The access keyword of the declaration; None to read it from the declaration.</param>
+        /// <param name="indentation">The indentation of the declaration.</param>
+        /// <param name="isUDT">Whether the element is a field of a user-defined type.</param>
+        /// <param name="members">The nested members when they are known; null to read them from the module.</param>
         protected VbCodeModuleItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
-            int startLine, int startColumn, int endLine, int endColumn, dt scope, string description, ck privacy, int indentation,
-            bool isUDT, List<CodeElementInfo> members = null, CodeElementKind kind = CodeElementKind.None,
+            int startLine, int startColumn, int endLine, int endColumn, MemberFlags scope, string description, MemberFlags privacy,
+            int indentation, bool isUDT, List<CodeElementInfo> members = null, CodeElementKind kind = CodeElementKind.None,
             FunctionKind functionKind = FunctionKind.None)
         {
             this.d_ = operatingSystem;
@@ -106,8 +104,6 @@ namespace CalsaFen.HostExtensibility.Implementations
             this.name = name;
             this.di = displayString;
             this.parent = parent;
-            this.nameStartLine = nameStartLine;
-            this.nameStartColumn = nameStartColumn;
             this.j_ = startLine;
             this.startColumn = startColumn;
             this.h_ = endLine;
@@ -119,10 +115,21 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             if (kind == CodeElementKind.None)
             {
-                kind = CodeElementKind.Variable;
-                if (parent != null && parent.Kind == CodeElementKind.Enum)
+                if (isUDT)
+                {
+                    kind = CodeElementKind.TypeMember;
+                }
+                else if (parent != null && parent.Kind == CodeElementKind.Enum)
                 {
                     kind = CodeElementKind.EnumMember;
+                }
+                else if (IsProcedure(parent))
+                {
+                    kind = CodeElementKind.LocalVariable;
+                }
+                else
+                {
+                    kind = CodeElementKind.Variable;
                 }
             }
             this.kind = kind;
@@ -152,39 +159,41 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// The access of the element: its Public, Private or Friend keyword, else the default of VBA (procedures,
+        /// Declare statements, Events, Enums and Types are public; Dim and Const at module level are private; local
+        /// variables, local constants and parameters have none).
+        /// </summary>
         public MemberFlags Access
         {
             get
             {
-                ck access = this.privacy;
-                if (access == ck.None)
+                MemberFlags access = this.privacy;
+                if (access == MemberFlags.None && !IsLocal(this.kind))
                 {
                     string declaredName, lowerName;
                     j(this.di, out declaredName, out lowerName, out access);
                 }
 
-                MemberFlags flags = MemberFlags.None;
-                switch (access)
+                if (access == MemberFlags.None)
                 {
-                    case ck.Public:
-                        flags = MemberFlags.Public;
-                        break;
-                    case ck.Private:
-                        flags = MemberFlags.Private;
-                        break;
-                    case ck.Friend:
-                        flags = MemberFlags.Friend;
-                        break;
-                    default:
-                        // VBA: procedures, Enums and Types are public unless declared otherwise, Dim is private.
-                        flags = this.kind == CodeElementKind.Variable ? MemberFlags.Private : MemberFlags.Public;
-                        break;
+                    switch (this.kind)
+                    {
+                        case CodeElementKind.Variable:
+                        case CodeElementKind.Constant:
+                            access = MemberFlags.Private;
+                            break;
+                        case CodeElementKind.LocalVariable:
+                        case CodeElementKind.LocalConstant:
+                        case CodeElementKind.Parameter:
+                            access = MemberFlags.None;
+                            break;
+                        default:
+                            access = MemberFlags.Public;
+                            break;
+                    }
                 }
-                if (this.scope == dt.Static)
-                {
-                    flags |= MemberFlags.Static;
-                }
-                return flags;
+                return access;
             }
         }
 
@@ -226,29 +235,30 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// The comment lines right above the declaration, without their markers.
+        /// The comment lines right above the declaration, without their markers; empty for an element declared on the
+        /// line of its parent (a parameter).
         /// </summary>
         public string Comment
         {
             get
             {
                 List<string> lines = new List<string>();
-                VbCodeModuleItem parentItem = this.parent as VbCodeModuleItem;
-                bool ownLine = parentItem == null || parentItem.j_ != this.j_;
-                ComHandle<CodeModule> module = ownLine ? au() : null;
+                ComHandle<CodeModule> module = HasOwnLine() ? au() : null;
                 if (module != null)
                 {
                     CodeModule codeModule = module.Target;
                     try
                     {
-                        for (int line = this.j_ - 1; line >= 1; line--)
+                        int firstLine = GetCommentStartLine(codeModule);
+                        for (int line = firstLine; line < this.j_; line++)
                         {
-                            string lineText = ((_CodeModule)codeModule).get_Lines(line, 1);
-                            if (!TextQueries.IsCommentLine(HostFeature.Vba, lineText, true))
+                            string lineText = ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty;
+                            string text = TextQueries.RemoveCommentMarker(HostFeature.Vba, lineText);
+                            if (line == firstLine || !IsContinuedComment(codeModule, line - 1))
                             {
-                                break;
+                                text = text.TrimStart('\'');
                             }
-                            lines.Insert(0, TextQueries.RemoveCommentMarker(HostFeature.Vba, lineText).Trim());
+                            lines.Add(text.Trim());
                         }
                     }
                     finally
@@ -260,20 +270,24 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// VBA has no documentation comments.
+        /// </summary>
         public string DocComment => String.Empty;
 
+        /// <summary>
+        /// Gets a position of the element: with <see cref="PointFlags.Header" />, of its declaration statement; with
+        /// <see cref="PointFlags.Inclusive" />, its start includes the comment lines right above it.
+        /// </summary>
         public CodeCursor GetPoint(PointKind kind, PointFlags flags)
         {
             CodeCursor point = null;
             int line, column;
             GetPosition(kind, flags, out line, out column);
-            if (line > 0 && this.dk != null)
+            ModuleEditor editor = this.dk != null ? this.dk.CodeModule as ModuleEditor : null;
+            if (line > 0 && editor != null)
             {
-                DocumentModel document = this.dk.CodeModule;
-                if (document != null)
-                {
-                    point = document.GetRange(line, column);
-                }
+                point = new TextCursor(this.e_, editor, line, column);
             }
             return point;
         }
@@ -300,14 +314,34 @@ namespace CalsaFen.HostExtensibility.Implementations
             return line >= this.j_ && line <= this.h_;
         }
 
+        /// <summary>
+        /// The editor hides the Attribute lines of a module, so that no element shows attributes.
+        /// </summary>
         public bool HasAttributes()
         {
             return false;
         }
 
-        public CodeElementInfo GetterElement => null;
+        /// <summary>
+        /// The Property Get procedure: this element when it is one.
+        /// </summary>
+        public CodeElementInfo GetterElement
+        {
+            get { return this.kind == CodeElementKind.Property && GetMethodKind() == FunctionKind.PropertyGet ? this : null; }
+        }
 
-        public CodeElementInfo SetterElement => null;
+        /// <summary>
+        /// The Property Let or Property Set procedure: this element when it is one.
+        /// </summary>
+        public CodeElementInfo SetterElement
+        {
+            get
+            {
+                FunctionKind methodKind = GetMethodKind();
+                return this.kind == CodeElementKind.Property &&
+                       (methodKind == FunctionKind.PropertyLet || methodKind == FunctionKind.PropertySet) ? this : null;
+            }
+        }
 
         public List<CodeElementInfo> GetChildren()
         {
@@ -349,9 +383,35 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// The child elements: of a procedure, Declare statement or Event, its parameters and (unless
+        /// <see cref="EntryKind.ExcludeDescendants" />) the local variables and constants of its body; none otherwise.
+        /// </summary>
         public virtual IEnumerable<CodeElementInfo> GetDescendants(EntryKind kind)
         {
-            return null;
+            List<CodeElementInfo> children = null;
+            if (HasParameters(this.kind))
+            {
+                ComHandle<CodeModule> module = au();
+                if (module != null)
+                {
+                    CodeModule codeModule = module.Target;
+                    try
+                    {
+                        children = new List<CodeElementInfo>();
+                        aj(children, codeModule);
+                        if ((kind & EntryKind.ExcludeDescendants) == 0)
+                        {
+                            w(children, codeModule);
+                        }
+                    }
+                    finally
+                    {
+                        module.Release();
+                    }
+                }
+            }
+            return children;
         }
 
         public FunctionKind GetMethodKind()
@@ -361,9 +421,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 switch (this.kind)
                 {
-                    case CodeElementKind.Procedure:
+                    case CodeElementKind.Method:
+                    case CodeElementKind.Property:
                     case CodeElementKind.DeclareStatement:
-                    case CodeElementKind.PropertyLet:
                         result = ParseFunctionKind(this.di);
                         break;
                 }
@@ -392,6 +452,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// A constant, or a Property Get without a Property Let or Set of the same name in the module.
+        /// </summary>
         public bool IsReadOnly
         {
             get
@@ -401,7 +464,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     readOnly = !HasPropertyProcedure(FunctionKind.PropertyLet) && !HasPropertyProcedure(FunctionKind.PropertySet);
                 }
-                else if (this.kind == CodeElementKind.Constant)
+                else if (this.kind == CodeElementKind.Constant || this.kind == CodeElementKind.LocalConstant)
                 {
                     readOnly = true;
                 }
@@ -409,6 +472,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// A Property Let or Set without a Property Get of the same name in the module.
+        /// </summary>
         public bool IsWriteOnly
         {
             get
@@ -431,8 +497,14 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public bool IsSealed => false;
 
-        public bool IsShared => false;
+        /// <summary>
+        /// Declared Static: a Static procedure or a Static local variable (the static modifier of VB6/VBA).
+        /// </summary>
+        public bool IsShared => (this.scope & MemberFlags.Static) != 0;
 
+        /// <summary>
+        /// The editor hides the VB_UserMemId attribute that makes a member the default one.
+        /// </summary>
         public bool IsDefaultMember => false;
 
         public bool IsGeneric => false;
@@ -485,6 +557,11 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         internal void w(List<CodeElementInfo> children, CodeModule codeModule)
         {
+            if (this.kind != CodeElementKind.Type && this.kind != CodeElementKind.Method && this.kind != CodeElementKind.Property)
+            {
+                return;
+            }
+
             int headerEnd = GetHeaderEndLine(codeModule);
             if (headerEnd >= this.h_)
             {
@@ -501,26 +578,35 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                 if (this.kind == CodeElementKind.Type)
                 {
-                    AddDeclarators(children, statement, code, 0, true);
+                    AddDeclarators(children, statement, code, MemberFlags.None, true, false);
                 }
                 else
                 {
                     string keyword = FirstWord(code);
                     if (String.Equals(keyword, "Dim", StringComparison.OrdinalIgnoreCase) ||
-                        String.Equals(keyword, "Static", StringComparison.OrdinalIgnoreCase) ||
                         String.Equals(keyword, "Const", StringComparison.OrdinalIgnoreCase))
                     {
-                        AddDeclarators(children, statement, code.Substring(keyword.Length), keyword.Length, false);
+                        AddDeclarators(children, statement, code.Substring(keyword.Length), MemberFlags.None, false,
+                            String.Equals(keyword, "Const", StringComparison.OrdinalIgnoreCase));
+                    }
+                    else if (String.Equals(keyword, "Static", StringComparison.OrdinalIgnoreCase))
+                    {
+                        AddDeclarators(children, statement, code.Substring(keyword.Length), MemberFlags.Static, false, false);
                     }
                 }
             }
         }
 
         /// <summary>
-        /// Adds the parameters of the declaration.
+        /// Adds the parameters of the declaration of a procedure, Declare statement or Event.
         /// </summary>
         internal void aj(List<CodeElementInfo> children, CodeModule codeModule)
         {
+            if (!HasParameters(this.kind))
+            {
+                return;
+            }
+
             int headerEnd = GetHeaderEndLine(codeModule);
             List<Statement> statements = ReadStatements(codeModule, this.j_, headerEnd);
             if (statements.Count == 0)
@@ -538,8 +624,8 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
 
                 string parameterName, parameterLowerName;
-                ck parameterScope;
-                j(StripParameterKeywords(parameterText), out parameterName, out parameterLowerName, out parameterScope);
+                MemberFlags parameterAccess;
+                j(StripParameterKeywords(parameterText), out parameterName, out parameterLowerName, out parameterAccess);
                 if (String.IsNullOrEmpty(parameterName))
                 {
                     continue;
@@ -547,10 +633,10 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                 int line, column;
                 header.Locate(parameterText, out line, out column);
-                int nameColumn = column + Math.Max(0, parameterText.IndexOf(parameterName, StringComparison.Ordinal));
+                int nameColumn = column + Math.Max(0, IndexOfWord(parameterText, parameterName));
                 children.Add(new QualifiedNameItem(this.d_, this.e_, this.dk, parameterName, parameterText, this,
                     line, nameColumn, line, nameColumn + parameterName.Length, line, column, line, column + parameterText.Length,
-                    parameterName, this.name, parameterLowerName, ck.None, 0));
+                    parameterName, this.name, parameterLowerName, MemberFlags.None, 0));
             }
         }
 
@@ -558,11 +644,11 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// Reads the name, its lower-case form and the access keyword from a declaration text
         /// ("Private Sub Name(...)", "Public Name As Long", "Name = 1").
         /// </summary>
-        internal static void j(string text, out string name, out string lower, out ck scope)
+        internal static void j(string text, out string name, out string lower, out MemberFlags scope)
         {
             name = null;
             lower = null;
-            scope = ck.None;
+            scope = MemberFlags.None;
             if (String.IsNullOrEmpty(text))
             {
                 return;
@@ -574,15 +660,15 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 if (String.Equals(word, "Private", StringComparison.OrdinalIgnoreCase))
                 {
-                    scope = ck.Private;
+                    scope = MemberFlags.Private;
                 }
                 else if (String.Equals(word, "Friend", StringComparison.OrdinalIgnoreCase))
                 {
-                    scope = ck.Friend;
+                    scope = MemberFlags.Friend;
                 }
                 else
                 {
-                    scope = ck.Public;
+                    scope = MemberFlags.Public;
                 }
                 rest = rest.Substring(word.Length).TrimStart();
                 word = FirstWord(rest);
@@ -622,31 +708,27 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// Reads the logical statements (lines joined at " _") between two lines, without their comments.
+        /// Reads the logical statements (lines joined at " _") between two lines, without their comments. A comment line
+        /// is a statement of its own, with the lines it continues.
         /// </summary>
         internal static List<Statement> ReadStatements(CodeModule codeModule, int firstLine, int lastLine)
         {
             List<Statement> statements = new List<Statement>();
             Statement current = null;
+            bool comment = false;
             for (int line = Math.Max(1, firstLine); line <= lastLine; line++)
             {
                 string lineText = ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty;
                 if (current == null)
                 {
                     current = new Statement(line);
-                    if (TextQueries.IsCommentLine(HostFeature.Vba, lineText, true))
-                    {
-                        current.Add(lineText, String.Empty);
-                        statements.Add(current);
-                        current = null;
-                        continue;
-                    }
+                    comment = TextQueries.IsCommentLine(HostFeature.Vba, lineText, true);
                 }
 
-                string code = TextQueries.t(HostFeature.Vba, lineText);
-                string trimmed = code.TrimEnd();
+                string code = comment ? String.Empty : TextQueries.t(HostFeature.Vba, lineText);
+                string trimmed = (comment ? lineText : code).TrimEnd();
                 bool continued = trimmed == "_" || trimmed.EndsWith(" _", StringComparison.Ordinal);
-                if (continued)
+                if (continued && !comment)
                 {
                     code = trimmed.Substring(0, trimmed.Length - 1).TrimEnd();
                 }
@@ -735,6 +817,23 @@ namespace CalsaFen.HostExtensibility.Implementations
             return result;
         }
 
+        private static bool IsProcedure(CodeElementInfo element)
+        {
+            return element != null && (element.Kind == CodeElementKind.Method || element.Kind == CodeElementKind.Property);
+        }
+
+        private static bool HasParameters(CodeElementKind elementKind)
+        {
+            return elementKind == CodeElementKind.Method || elementKind == CodeElementKind.Property ||
+                   elementKind == CodeElementKind.DeclareStatement || elementKind == CodeElementKind.Event;
+        }
+
+        private static bool IsLocal(CodeElementKind elementKind)
+        {
+            return elementKind == CodeElementKind.LocalVariable || elementKind == CodeElementKind.LocalConstant ||
+                   elementKind == CodeElementKind.Parameter;
+        }
+
         private static bool IsDeclarationKeyword(string word)
         {
             switch (word.ToLowerInvariant())
@@ -785,15 +884,29 @@ namespace CalsaFen.HostExtensibility.Implementations
             return rest;
         }
 
-        private void AddDeclarators(List<CodeElementInfo> children, Statement statement, string declarators, int offset, bool isField)
+        /// <summary>
+        /// Finds a whole word in a text (-1 when it is not there).
+        /// </summary>
+        private static int IndexOfWord(string text, string word)
         {
-            bool constant = String.Equals(FirstWord(statement.Code.Trim()), "Const", StringComparison.OrdinalIgnoreCase);
-            foreach (string declarator in TextQueries.SplitParameters(declarators))
+            Match match = Regex.Match(text, @"(?<![\w])" + Regex.Escape(word) + @"(?![\w])", RegexOptions.IgnoreCase);
+            return match.Success ? match.Index : -1;
+        }
+
+        /// <summary>
+        /// Adds one element per declarator of a Dim, Static or Const statement of a procedure, or of a field statement of a
+        /// Type ("a As Long, b As String").
+        /// </summary>
+        private void AddDeclarators(List<CodeElementInfo> children, Statement statement, string declarators, MemberFlags lifetime,
+            bool isField, bool constant)
+        {
+            List<string> parts = TextQueries.SplitStatements(declarators);
+            foreach (string declarator in TextQueries.SplitParameters(parts.Count > 0 ? parts[0] : declarators))
             {
                 string text = declarator.Trim();
                 string memberName, memberLowerName;
-                ck memberScope;
-                j(text, out memberName, out memberLowerName, out memberScope);
+                MemberFlags memberAccess;
+                j(text, out memberName, out memberLowerName, out memberAccess);
                 if (String.IsNullOrEmpty(memberName))
                 {
                     continue;
@@ -802,24 +915,39 @@ namespace CalsaFen.HostExtensibility.Implementations
                 int line, column;
                 statement.Locate(text, out line, out column);
                 int endColumn = column + text.Length;
+                int nameColumn = column + Math.Max(0, IndexOfWord(text, memberName));
                 int indentation = statement.Indentation;
                 if (isField)
                 {
-                    children.Add(new ValueHostItem(this.d_, this.e_, this.dk, memberName, this, text, line, column, line,
-                        column + memberName.Length, line, column, line, endColumn, memberLowerName, ck.Public, indentation, true));
+                    children.Add(new ValueHostItem(this.d_, this.e_, this.dk, memberName, this, text, line, nameColumn, line,
+                        nameColumn + memberName.Length, line, column, line, endColumn, memberLowerName, MemberFlags.Public, indentation, true));
                 }
                 else if (constant)
                 {
                     int equals = text.IndexOf('=');
                     string value = equals >= 0 ? text.Substring(equals + 1).Trim() : String.Empty;
-                    children.Add(new NamedHostItem(this.d_, this.e_, this.dk, memberName, "Const " + text, this, line, column,
-                        line, column + memberName.Length, line, column, line, endColumn, dt.None, value));
+                    children.Add(new NamedHostItem(this.d_, this.e_, this.dk, memberName, statement.Code.Trim(), this, line, nameColumn,
+                        line, nameColumn + memberName.Length, statement.StartLine, indentation + 1, line, endColumn, MemberFlags.None, value));
                 }
                 else
                 {
-                    children.Add(new CodeLineItem(this.d_, this.e_, this.dk, memberName, text, this, line, column, line,
-                        column + memberName.Length, line, column, line, endColumn, dt.None, memberLowerName, ck.None, indentation,
-                        false));
+                    children.Add(new CodeLineItem(this.d_, this.e_, this.dk, memberName, statement.Code.Trim(), this, line, nameColumn,
+                        line, nameColumn + memberName.Length, statement.StartLine, indentation + 1, line, endColumn, lifetime,
+                        memberLowerName, MemberFlags.None, indentation, false));
+                }
+            }
+
+            // the statements that follow a colon on the same line
+            for (int index = 1; index < parts.Count; index++)
+            {
+                string part = parts[index].Trim();
+                string keyword = FirstWord(part);
+                bool isStatic = String.Equals(keyword, "Static", StringComparison.OrdinalIgnoreCase);
+                bool isConstant = String.Equals(keyword, "Const", StringComparison.OrdinalIgnoreCase);
+                if (isStatic || isConstant || String.Equals(keyword, "Dim", StringComparison.OrdinalIgnoreCase))
+                {
+                    AddDeclarators(children, statement, part.Substring(keyword.Length), isStatic ? MemberFlags.Static : MemberFlags.None,
+                        false, isConstant);
                 }
             }
         }
@@ -829,39 +957,57 @@ namespace CalsaFen.HostExtensibility.Implementations
             if (kind == PointKind.Start)
             {
                 line = this.j_;
-                column = (flags & PointFlags.Inclusive) != 0 ? 1 : this.startColumn;
-            }
-            else if ((flags & PointFlags.Header) != 0)
-            {
-                line = this.j_;
-                column = this.endColumn;
-                ComHandle<CodeModule> module = au();
-                if (module != null)
+                column = this.startColumn;
+                if ((flags & PointFlags.Inclusive) != 0)
                 {
-                    CodeModule codeModule = module.Target;
-                    try
+                    column = 1;
+                    ComHandle<CodeModule> module = HasOwnLine() ? au() : null;
+                    if (module != null)
                     {
-                        line = GetHeaderEndLine(codeModule);
-                        string lineText = ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty;
-                        column = lineText.Length + 1;
+                        try
+                        {
+                            line = GetCommentStartLine(module.Target);
+                        }
+                        finally
+                        {
+                            module.Release();
+                        }
                     }
-                    finally
-                    {
-                        module.Release();
-                    }
-                }
-                else if (this.h_ != this.j_)
-                {
-                    column = this.nameStartLine == this.j_ ? this.nameStartColumn : this.startColumn;
                 }
             }
             else
             {
                 line = this.h_;
                 column = this.endColumn;
+                if ((flags & PointFlags.Header) != 0)
+                {
+                    ComHandle<CodeModule> module = au();
+                    if (module != null)
+                    {
+                        CodeModule codeModule = module.Target;
+                        try
+                        {
+                            int headerLine = GetHeaderEndLine(codeModule);
+                            string code = TextQueries.t(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(headerLine, 1) ?? String.Empty);
+                            int headerColumn = code.TrimEnd().Length + 1;
+                            if (headerLine < line || (headerLine == line && headerColumn < column))
+                            {
+                                line = headerLine;
+                                column = headerColumn;
+                            }
+                        }
+                        finally
+                        {
+                            module.Release();
+                        }
+                    }
+                }
             }
         }
 
+        /// <summary>
+        /// Gets the last line of the declaration statement: the first line that does not end with a line continuation.
+        /// </summary>
         private int GetHeaderEndLine(CodeModule codeModule)
         {
             int line = this.j_;
@@ -876,6 +1022,63 @@ namespace CalsaFen.HostExtensibility.Implementations
                 line++;
             }
             return line;
+        }
+
+        /// <summary>
+        /// Gets the first line of the comment lines right above the element (its own line when there are none).
+        /// </summary>
+        private int GetCommentStartLine(CodeModule codeModule)
+        {
+            int firstLine = this.j_;
+            for (int line = this.j_ - 1; line >= 1; line--)
+            {
+                string lineText = ((_CodeModule)codeModule).get_Lines(line, 1);
+                if (TextQueries.IsCommentLine(HostFeature.Vba, lineText, true) || IsContinuedComment(codeModule, line - 1))
+                {
+                    firstLine = line;
+                }
+                else
+                {
+                    break;
+                }
+            }
+            return firstLine;
+        }
+
+        /// <summary>
+        /// Indicates whether a line is a comment line that goes on to the next line (a comment that ends with " _").
+        /// </summary>
+        private static bool IsContinuedComment(CodeModule codeModule, int line)
+        {
+            bool continued = false;
+            if (line >= 1)
+            {
+                string lineText = (((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty).TrimEnd();
+                if (lineText == "_" || lineText.EndsWith(" _", StringComparison.Ordinal))
+                {
+                    int start = line;
+                    while (start > 1)
+                    {
+                        string previous = (((_CodeModule)codeModule).get_Lines(start - 1, 1) ?? String.Empty).TrimEnd();
+                        if (!(previous == "_" || previous.EndsWith(" _", StringComparison.Ordinal)))
+                        {
+                            break;
+                        }
+                        start--;
+                    }
+                    continued = TextQueries.IsCommentLine(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(start, 1), true);
+                }
+            }
+            return continued;
+        }
+
+        /// <summary>
+        /// Indicates whether the element starts a line of its own (a parameter shares the line of its procedure).
+        /// </summary>
+        private bool HasOwnLine()
+        {
+            VbCodeModuleItem parentItem = this.parent as VbCodeModuleItem;
+            return parentItem == null || parentItem.j_ != this.j_ || this.kind != CodeElementKind.Parameter;
         }
 
         private bool HasPropertyProcedure(FunctionKind accessor)
@@ -893,7 +1096,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         if (ParseFunctionKind(statement.Code) == accessor)
                         {
                             string declaredName, lowerName;
-                            ck access;
+                            MemberFlags access;
                             j(statement.Code, out declaredName, out lowerName, out access);
                             if (String.Equals(declaredName, this.name, StringComparison.OrdinalIgnoreCase))
                             {
@@ -939,11 +1142,14 @@ namespace CalsaFen.HostExtensibility.Implementations
             internal void Add(string lineText, string lineCode)
             {
                 this.lines.Add(lineText);
-                if (this.code.Length > 0)
+                if (lineCode.Length > 0)
                 {
-                    this.code.Append(' ');
+                    if (this.code.Length > 0)
+                    {
+                        this.code.Append(' ');
+                    }
+                    this.code.Append(this.lines.Count > 1 ? lineCode.Trim() : lineCode);
                 }
-                this.code.Append(this.lines.Count > 1 ? lineCode.Trim() : lineCode);
             }
 
             /// <summary>

@@ -340,6 +340,28 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// Gets the kind of a Sub or Function: the Class_Initialize and Class_Terminate subs of a class module are its
+        /// constructor and destructor.
+        /// </summary>
+        private FunctionKind GetProcedureKind(string declaration, string name)
+        {
+            FunctionKind kind = VbCodeModuleItem.ParseFunctionKind(declaration);
+            VBComponent component = this.ComObject as VBComponent;
+            if (kind == FunctionKind.Sub && component != null && component.Type == vbext_ComponentType.vbext_ct_ClassModule)
+            {
+                if (String.Equals(name, "Class_Initialize", StringComparison.OrdinalIgnoreCase))
+                {
+                    kind = FunctionKind.Constructor;
+                }
+                else if (String.Equals(name, "Class_Terminate", StringComparison.OrdinalIgnoreCase))
+                {
+                    kind = FunctionKind.Destructor;
+                }
+            }
+            return kind;
+        }
+
         private static string GetExtension(vbext_ComponentType type)
         {
             string extension;
@@ -381,7 +403,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
 
                 string name, lowerName;
-                ck privacy;
+                MemberFlags privacy;
                 VbCodeModuleItem.j(code, out name, out lowerName, out privacy);
 
                 string rest = code;
@@ -391,10 +413,10 @@ namespace CalsaFen.HostExtensibility.Implementations
                     rest = rest.Substring(keyword.Length).TrimStart();
                     keyword = VbCodeModuleItem.FirstWord(rest);
                 }
-                dt scope = dt.None;
+                MemberFlags scope = MemberFlags.None;
                 if (String.Equals(keyword, "Static", StringComparison.OrdinalIgnoreCase))
                 {
-                    scope = dt.Static;
+                    scope = MemberFlags.Static;
                     rest = rest.Substring(keyword.Length).TrimStart();
                     keyword = VbCodeModuleItem.FirstWord(rest);
                 }
@@ -422,7 +444,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         AddDeclarators(elements, statement, rest, false);
                         continue;
                     default:
-                        if (privacy != ck.None && keyword.Length > 0)
+                        if (privacy != MemberFlags.None && keyword.Length > 0)
                         {
                             AddDeclarators(elements, statement, rest, false);
                         }
@@ -442,10 +464,19 @@ namespace CalsaFen.HostExtensibility.Implementations
                 VbCodeModuleItem.Statement last = statement;
                 if (blockEnd != null)
                 {
+                    bool procedure = blockEnd.EndsWith("Sub", StringComparison.OrdinalIgnoreCase) ||
+                                     blockEnd.EndsWith("Function", StringComparison.OrdinalIgnoreCase) ||
+                                     blockEnd.EndsWith("Property", StringComparison.OrdinalIgnoreCase);
                     for (int endIndex = index + 1; endIndex < statements.Count; endIndex++)
                     {
+                        string endCode = String.Join(" ", statements[endIndex].Code.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+                        if (procedure && StartsProcedure(endCode))
+                        {
+                            // an unterminated block ends before the next procedure
+                            index = endIndex - 1;
+                            break;
+                        }
                         last = statements[endIndex];
-                        string endCode = String.Join(" ", last.Code.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
                         if (endCode.StartsWith(blockEnd, StringComparison.OrdinalIgnoreCase))
                         {
                             index = endIndex;
@@ -461,13 +492,14 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     case "sub":
                     case "function":
-                        element = new ProcedureCollector(this.operatingSystem, this.hostContext, this, name, code, null, nameLine, nameColumn,
-                            nameLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope);
-                        break;
-                    case "property":
                         element = new StubCodeItem(this.operatingSystem, this.hostContext, this, name, code, null, nameLine, nameColumn,
                             nameLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, lowerName, privacy,
-                            statement.Indentation, false, VbCodeModuleItem.ParseFunctionKind(code));
+                            statement.Indentation, false, GetProcedureKind(code, name));
+                        break;
+                    case "property":
+                        element = new EmptyCollectorItem(this.operatingSystem, this.hostContext, this, name, code, null, nameLine,
+                            nameColumn, nameLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, lowerName, privacy,
+                            VbCodeModuleItem.ParseFunctionKind(code));
                         break;
                     case "declare":
                         element = new ModuleVariableCollector(this.operatingSystem, this.hostContext, this, name, code, null, nameLine,
@@ -482,9 +514,8 @@ namespace CalsaFen.HostExtensibility.Implementations
                             nameLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope);
                         break;
                     case "type":
-                        element = new EmptyCollectorItem(this.operatingSystem, this.hostContext, this, name, code, null, nameLine,
-                            nameColumn, nameLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope, lowerName, privacy,
-                            FunctionKind.None);
+                        element = new ProcedureCollector(this.operatingSystem, this.hostContext, this, name, code, null, nameLine,
+                            nameColumn, nameLine, nameEndColumn, startLine, startColumn, endLine, endColumn, scope);
                         break;
                 }
                 if (element != null)
@@ -496,11 +527,23 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// Adds one element per declarator of a module-level Dim, Const or variable statement ("a As Long, b As String").
+        /// Indicates whether a statement declares a Sub, Function or Property procedure.
+        /// </summary>
+        private static bool StartsProcedure(string code)
+        {
+            FunctionKind kind = VbCodeModuleItem.ParseFunctionKind(code);
+            return kind != FunctionKind.None && kind != FunctionKind.Event && kind != FunctionKind.DeclareSub &&
+                   kind != FunctionKind.DeclareFunction;
+        }
+
+        /// <summary>
+        /// Adds one element per declarator of a module-level Dim, Const or variable statement ("a As Long, b As String"),
+        /// and those of the declarations that follow it after a colon.
         /// </summary>
         private void AddDeclarators(List<CodeElementInfo> elements, VbCodeModuleItem.Statement statement, string declarators, bool constant)
         {
-            string list = declarators.Trim();
+            List<string> parts = TextQueries.SplitStatements(declarators);
+            string list = parts[0].Trim();
             string word = VbCodeModuleItem.FirstWord(list);
             if (String.Equals(word, "WithEvents", StringComparison.OrdinalIgnoreCase))
             {
@@ -509,14 +552,14 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             string code = statement.Code.Trim();
             string declaredName, declaredLowerName;
-            ck privacy;
+            MemberFlags privacy;
             VbCodeModuleItem.j(code, out declaredName, out declaredLowerName, out privacy);
 
             foreach (string declarator in TextQueries.SplitParameters(list))
             {
                 string text = declarator.Trim();
                 string name, lowerName;
-                ck ignored;
+                MemberFlags ignored;
                 VbCodeModuleItem.j(text, out name, out lowerName, out ignored);
                 if (String.IsNullOrEmpty(name))
                 {
@@ -531,13 +574,36 @@ namespace CalsaFen.HostExtensibility.Implementations
                     int equals = text.IndexOf('=');
                     string value = equals >= 0 ? text.Substring(equals + 1).Trim() : String.Empty;
                     elements.Add(new NamedHostItem(this.operatingSystem, this.hostContext, this, name, code, null, line, column, line,
-                        column + name.Length, statement.StartLine, statement.Indentation + 1, statement.EndLine, endColumn, dt.None, value));
+                        column + name.Length, statement.StartLine, statement.Indentation + 1, line, endColumn, MemberFlags.None, value));
                 }
                 else
                 {
                     elements.Add(new CodeLineItem(this.operatingSystem, this.hostContext, this, name, code, null, line, column, line,
-                        column + name.Length, statement.StartLine, statement.Indentation + 1, statement.EndLine, endColumn, dt.None,
+                        column + name.Length, statement.StartLine, statement.Indentation + 1, line, endColumn, MemberFlags.None,
                         lowerName, privacy, statement.Indentation, false));
+                }
+            }
+
+            // the declarations that follow a colon on the same line
+            for (int index = 1; index < parts.Count; index++)
+            {
+                string part = parts[index].Trim();
+                string keyword = VbCodeModuleItem.FirstWord(part);
+                if (TextQueries.IsAccessKeyword(keyword))
+                {
+                    part = part.Substring(keyword.Length).TrimStart();
+                    keyword = VbCodeModuleItem.FirstWord(part);
+                    if (!String.Equals(keyword, "Const", StringComparison.OrdinalIgnoreCase))
+                    {
+                        AddDeclarators(elements, statement, part, false);
+                        continue;
+                    }
+                }
+                if (String.Equals(keyword, "Dim", StringComparison.OrdinalIgnoreCase) ||
+                    String.Equals(keyword, "Const", StringComparison.OrdinalIgnoreCase))
+                {
+                    AddDeclarators(elements, statement, part.Substring(keyword.Length),
+                        String.Equals(keyword, "Const", StringComparison.OrdinalIgnoreCase));
                 }
             }
         }
