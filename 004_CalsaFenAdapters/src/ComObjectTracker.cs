@@ -36,6 +36,10 @@ namespace CalsaFen.Adapters
         {
             if (_adapter != null)
             {
+                if (com != null && System.Runtime.InteropServices.Marshal.IsComObject(com))
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(com);
+                }
             }
         }
 
@@ -80,7 +84,7 @@ namespace CalsaFen.Adapters
             }
         }
 
-        internal TrackedObject<stdole.IPictureDisp> CreatePicture(Image image)
+        internal TrackedObject<stdole.IPictureDisp> Bitmap2StdPicture(Image image)
         {
             PictureConverter bridgedImage = null;
             stdole.IPictureDisp target = null;
@@ -141,7 +145,7 @@ namespace CalsaFen.Adapters
             return result2;
         }
 
-        internal TrackedObject<CommandBar> WrapButtonBar(CommandBarButton commandBarButton)
+        internal TrackedObject<CommandBar> WrapRawPopup(CommandBarButton commandBarButton)
         {
             CommandBar commandBar = null;
             TrackedObject<CommandBar> result = null;
@@ -177,7 +181,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Returns a wrapper to the CommandBarControl which references the CommandBarPopup that is the parent of the command bar.</summary>
-        internal TrackedObject<CommandBarControl> WrapPopupControl(CommandBar commandBar)
+        internal TrackedObject<CommandBarControl> WrapRawControl(CommandBar commandBar)
         {
             TrackedObject<object> parent = null;
             TrackedObject<CommandBarControl> result = null;
@@ -208,7 +212,7 @@ namespace CalsaFen.Adapters
 
             if (popup != null)
             {
-                result = WrapControl(popup);
+                result = WrapRawControl(popup);
             }
 
             return result;
@@ -220,7 +224,7 @@ namespace CalsaFen.Adapters
             TrackedObject<CommandBarControl> result = null;
 
             control = controls.Add(type, Type.Missing, Type.Missing, beforeIndex, Type.Missing);
-            result = WrapControl(control);
+            result = WrapRawControl(control);
 
             return result;
         }
@@ -243,7 +247,7 @@ namespace CalsaFen.Adapters
             return result;
         }
 
-        internal TrackedObject<CommandBarControls> WrapControls(CommandBar commandBar)
+        internal TrackedObject<CommandBarControls> GetControls(CommandBar commandBar)
         {
             CommandBarControls controls;
             TrackedObject<CommandBarControls> result = null;
@@ -254,7 +258,26 @@ namespace CalsaFen.Adapters
             return result;
         }
 
-        internal TrackedObject<CommandBar> WrapPopupBar(CommandBarPopup popup)
+        /// <summary>Returns a wrapper to the command bar which holds the popup.</summary>
+        internal TrackedObject<CommandBar> GetParentCommandBar(CommandBarPopup popup)
+        {
+            CommandBar commandBar = null;
+            TrackedObject<CommandBar> result = null;
+
+            if (popup != null)
+            {
+                commandBar = popup.Parent;
+
+                if (commandBar != null)
+                {
+                    result = WrapCommandBar(commandBar);
+                }
+            }
+
+            return result;
+        }
+
+        internal TrackedObject<CommandBar> WrapRawBar(CommandBarPopup popup)
         {
             CommandBar result = null;
 
@@ -275,7 +298,7 @@ namespace CalsaFen.Adapters
                 if (idx <= controls.Count)
                 {
                     control = controls[idx];
-                    result = WrapControl(control);
+                    result = WrapRawControl(control);
                 }
             }
 
@@ -314,7 +337,7 @@ namespace CalsaFen.Adapters
             TrackedObject<CommandBarControl> result = null;
 
             control = command.AddControl(commandBar, position) as CommandBarControl;
-            result = WrapControl(control);
+            result = WrapRawControl(control);
 
             return result;
         }
@@ -329,7 +352,7 @@ namespace CalsaFen.Adapters
             return new TrackedObject<CommandBarControls>(controls, this, _commandBarControlsWrappers);
         }
 
-        internal TrackedObject<CommandBarControl> WrapControl(CommandBarControl control)
+        internal TrackedObject<CommandBarControl> WrapRawControl(CommandBarControl control)
         {
             return new TrackedObject<CommandBarControl>(control, this, _commandBarControlWrappers);
         }

@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using Microsoft.VisualStudio.CommandBars;
 using CalsaFen.ObjectModel;
 using System.Runtime.InteropServices;
+using BarDock = CalsaFen.HostExtensibility.Abstractions.PanelPart;
+using ButtonStyle = CalsaFen.HostExtensibility.Abstractions.SaveMode;
+using IClickHandler = CalsaFen.HostExtensibility.Abstractions.IClickHandler;
 
 namespace CalsaFen.Adapters
 {
@@ -177,6 +180,18 @@ namespace CalsaFen.Adapters
         {
         }
 
+        /// <summary>Whether the command is offered now (the IDE reports it available).</summary>
+        public bool IsVisible( ErrorMode visibility )
+        {
+            return CanExecute;
+        }
+
+        /// <summary>Forgets the IDE command.</summary>
+        public void Release()
+        {
+            command = null;
+        }
+
         #region Helper Methods
 
         bool IsAvailable
@@ -266,7 +281,7 @@ namespace CalsaFen.Adapters
                 this.BeginGroup = newGroup;
             }
 
-            string newToolTip = StringHelper.RemoveMnemonic( localizedName );
+            string newToolTip = CalsaFen.HostExtensibility.Implementations.CaptionFormatter.HintFromCaption( localizedName );
 
             if( TooltipText != newToolTip )
             {
@@ -387,13 +402,13 @@ namespace CalsaFen.Adapters
 
             switch( type )
             {
-                case ButtonStyle.Icon:
+                case ButtonStyle.image_only:
                     result = Microsoft.VisualStudio.CommandBars.MsoButtonStyle.msoButtonIcon;
                     break;
-                case ButtonStyle.Caption:
+                case ButtonStyle.caption_only:
                     result = Microsoft.VisualStudio.CommandBars.MsoButtonStyle.msoButtonCaption;
                     break;
-                case ButtonStyle.IconAndCaption:
+                case ButtonStyle.image_and_caption:
                     result = Microsoft.VisualStudio.CommandBars.MsoButtonStyle.msoButtonIconAndCaption;
                     break;
             }
@@ -403,18 +418,18 @@ namespace CalsaFen.Adapters
 
         static ButtonStyle ToButtonType( Microsoft.VisualStudio.CommandBars.MsoButtonStyle type )
         {
-            ButtonStyle result = ButtonStyle.Icon;
+            ButtonStyle result = ButtonStyle.image_only;
 
             switch( type )
             {
                 case Microsoft.VisualStudio.CommandBars.MsoButtonStyle.msoButtonIcon:
-                    result = ButtonStyle.Icon;
+                    result = ButtonStyle.image_only;
                     break;
                 case Microsoft.VisualStudio.CommandBars.MsoButtonStyle.msoButtonCaption:
-                    result = ButtonStyle.Caption;
+                    result = ButtonStyle.caption_only;
                     break;
                 case Microsoft.VisualStudio.CommandBars.MsoButtonStyle.msoButtonIconAndCaption:
-                    result = ButtonStyle.IconAndCaption;
+                    result = ButtonStyle.image_and_caption;
                     break;
             }
 
@@ -887,7 +902,7 @@ namespace CalsaFen.Adapters
         public IExecutableButton AddButtonWithIcon( string text, bool newGroup, Bitmap image )
         {
             CommandBarButtonAdapter result = DoAddButton( "", -1 );
-            result.ApplyState( text, text, ButtonStyle.IconAndCaption, newGroup, image, Color.FromArgb( 0, 0, 0, 0 ) );
+            result.ApplyState( text, text, ButtonStyle.image_and_caption, newGroup, image, Color.FromArgb( 0, 0, 0, 0 ) );
             return result;
         }
 

@@ -1,5 +1,8 @@
 using System;
 using CalsaFen.ObjectModel;
+using CaptionFormatter = CalsaFen.HostExtensibility.Implementations.CaptionFormatter;
+using JoinMode = CalsaFen.HostExtensibility.Implementations.JoinMode;
+using NameCasing = CalsaFen.HostExtensibility.Implementations.NameCasing;
 
 namespace CalsaFen.Adapters
 {
@@ -246,7 +249,7 @@ namespace CalsaFen.Adapters
 			EnvDTE.DTE dte = (EnvDTE.DTE)_application.DTE;
 			if (dte != null)
 			{
-				nativeCommandName = StringHelper.ToTooltipText(caption);
+				nativeCommandName = CaptionFormatter.HintFromCaption(caption);
 				try
 				{
 					commands2 = (EnvDTE80.Commands2)dte.Commands;
@@ -343,8 +346,8 @@ namespace CalsaFen.Adapters
 					{
 						commandBinding = Convert.ToString(item, System.Globalization.CultureInfo.InvariantCulture);
 
-						commandBindingScope = StringHelper.Right(commandBinding, "::", SplitMode.FirstOccurrence, TrimMode.None);
-						keyBinding = StringHelper.Left(commandBinding, "::", SplitMode.FirstOccurrence, TrimMode.None);
+						commandBindingScope = CaptionFormatter.GetPart(commandBinding, "::", JoinMode.First, NameCasing.CaseSensitive);
+						keyBinding = CaptionFormatter.GetTextAfter(commandBinding, "::", JoinMode.First, NameCasing.CaseSensitive);
 						keyBindingNew = ConvertKeyBindingScheme(keyBinding);
 
 						arrConvertedBindings.Add(commandBindingScope + "::" + keyBindingNew);
