@@ -118,7 +118,7 @@ namespace CalsaFen.Adapters
                         switch (errorReportingType)
                         {
                             case ErrorMode.ReportErrors:
-                                _context.ReportError(ex, "");
+                                _context.HandleException(ex, "");
                                 break;
                             case ErrorMode.IgnoreErrors:
                                 // Do nothing
@@ -449,7 +449,7 @@ namespace CalsaFen.Adapters
                                     }
                                     catch (Exception ex)
                                     {
-                                        context.ReportException(ex, "");
+                                        context.HandleException(ex, "");
                                     }
                                 }
                             }
@@ -1065,7 +1065,7 @@ namespace CalsaFen.Adapters
             string result = "";
             object rawValue = null;
 
-            rawValue = context.SystemServices.Registry.GetValue<string>(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\.NETFramework", @"InstallRoot", "");
+            rawValue = context.OperatingSystem.Registry.GetValue<string>(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\.NETFramework", @"InstallRoot", "");
             if (!string.IsNullOrEmpty((string)rawValue))
             {
                 result = PathHelper.CombinePath(((string)rawValue), "v2.0.50727");
@@ -1088,7 +1088,7 @@ namespace CalsaFen.Adapters
 
             try
             {
-                runtimeDirectory = context.SystemServices.NetRuntimeDirectory;
+                runtimeDirectory = context.OperatingSystem.NetRuntimeDirectory;
                 result.Add(runtimeDirectory);
                 GetAssemblyFoldersDirectories(context, @"SOFTWARE\Microsoft\.NETFramework\AssemblyFolders", result);
 
@@ -1156,7 +1156,7 @@ namespace CalsaFen.Adapters
         {
             string[] subkeys = null;
             string directoryName = null;
-            IRegistry registry = context.SystemServices.Registry;
+            IRegistry registry = context.OperatingSystem.Registry;
 
             RegistryHive[] hives = new RegistryHive[]{RegistryHive.LocalMachine, RegistryHive.CurrentUser};
             foreach (RegistryHive hive in hives)

@@ -863,7 +863,7 @@ namespace CalsaFen.Adapters
                 result = this.host.pf(this.Language, this.ElementKind, this.AccessLevel, image);
                 if (result == this.host.ph(abc.None))
                 {
-                    this.host.aa(new InvalidOperationException("Image Index not returned for code element " + this.QualifiedName), "");
+                    this.host.HandleException(new InvalidOperationException("Image Index not returned for code element " + this.QualifiedName), "");
                 }
 
                 return result;
@@ -2627,7 +2627,7 @@ namespace CalsaFen.Adapters
             string keyword = null;
 
             result = elementName;
-            if (this.Language == AssemblyOrigin.CSharp && this.host.gj == FrameworkVersion.Version4)
+            if (this.Language == AssemblyOrigin.CSharp && this.host.FrameworkVersion == FrameworkVersion.Version4)
             {
                 startPoint = this.GetSpan(RangeEnd.Start, SearchMode.Declaration);
                 endPoint = this.GetSpan(RangeEnd.End, SearchMode.Declaration);
@@ -4407,7 +4407,7 @@ namespace CalsaFen.Adapters
         private EditSpan AdjustVisualBasicBodyStart(EditSpan refPoint)
         {
             EditSpan result = refPoint;
-            FrameworkVersion version = this.host.gj;
+            FrameworkVersion version = this.host.FrameworkVersion;
 
             switch (version)
             {
@@ -4941,7 +4941,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    this.host.aa(ex, "");
+                    this.host.HandleException(ex, "");
                 }
 
                 if (parts != null)
@@ -6212,7 +6212,7 @@ namespace CalsaFen.Adapters
             {
                 if (errorMode == ErrorMode.ShowMessage)
                 {
-                    this.host.ad(this.host.ac("MsgCodeElementWithoutBody", new string[] { this.Name }), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                    this.host.ShowMessage(this.host.GetFormattedString("MsgCodeElementWithoutBody", new string[] { this.Name }), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                 }
             }
 
@@ -6785,7 +6785,7 @@ namespace CalsaFen.Adapters
                 result = fullName;
                 ElementImage image;
 
-                switch (this.host.gj)
+                switch (this.host.FrameworkVersion)
                 {
                     case FrameworkVersion.Version4:
                     case FrameworkVersion.Version5:

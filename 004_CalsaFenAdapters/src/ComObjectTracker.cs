@@ -29,7 +29,7 @@ namespace CalsaFen.Adapters
 
         private void ShowError(string message)
         {
-            _adapter.Msg(message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            _adapter.ShowMessage(message, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         internal void ReleaseObject(object com)
@@ -103,7 +103,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    _adapter.LogException(ex, "");
+                    _adapter.HandleException(ex, "");
                 }
 
                 if (target != null)
@@ -133,7 +133,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    _adapter.LogException(ex, "");
+                    _adapter.HandleException(ex, "");
                 }
             }
 
@@ -206,7 +206,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    _adapter.LogException(ex, "");
+                    _adapter.HandleException(ex, "");
                 }
             }
 
@@ -319,7 +319,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    _adapter.LogException(ex, "");
+                    _adapter.HandleException(ex, "");
                 }
             }
 

@@ -69,7 +69,7 @@ namespace CalsaFen.Adapters
             this.commandName = package.ConvertToLocale( command_name );
             this.toolTip = "";
 
-            command = package.GetVSCommand( command_name, ErrorMode.None );
+            command = package.GetDTECommand( command_name, ErrorMode.None );
         }
 
         #endregion
@@ -138,7 +138,7 @@ namespace CalsaFen.Adapters
                 if( exec_option == ErrorMode.ShowMessage )
                 {
                     error = MZPackage.GetFormattedString( "MsgErrorExecuting", new string[] { commandName, ex.GetBaseException().Message } );
-                    MZPackage.ShowMessageBox( error, MessageBoxButtons.OK, MessageBoxIcon.Hand );
+                    MZPackage.ShowMessage( error, MessageBoxButtons.OK, MessageBoxIcon.Hand );
                 }
             }
 
@@ -255,7 +255,7 @@ namespace CalsaFen.Adapters
             }
             catch( Exception ex )
             {
-                MZPackage.LogMessage( ex, commandName );
+                MZPackage.HandleException( ex, commandName );
             }
         }
 
@@ -311,7 +311,7 @@ namespace CalsaFen.Adapters
                 }
                 catch( Exception ex )
                 {
-                    MZPackage.LogMessage( ex, "" );
+                    MZPackage.HandleException( ex, "" );
                 }
 
                 return result;
@@ -329,7 +329,7 @@ namespace CalsaFen.Adapters
                 }
                 catch( Exception ex )
                 {
-                    MZPackage.LogMessage( ex, "" );
+                    MZPackage.HandleException( ex, "" );
                 }
 
                 return result;
@@ -597,7 +597,7 @@ namespace CalsaFen.Adapters
 
         private void InitImage( string command, Bitmap image, Color color )
         {
-            FrameworkVersion environment = MZPackage.Environment;
+            FrameworkVersion environment = MZPackage.FrameworkVersion;
             switch( environment )
             {
                 case FrameworkVersion.VisualStudio2010:
@@ -739,7 +739,7 @@ namespace CalsaFen.Adapters
                 }
                 catch( Exception ex )
                 {
-                    MZPackage.LogException( ex, "" );
+                    MZPackage.HandleException( ex, "" );
                 }
 
                 return result;
@@ -834,7 +834,7 @@ namespace CalsaFen.Adapters
                 catch( Exception ex )
                 {
                     if( FileUtilities.IsFatalException( ex ) ) throw;
-                    MZPackage.LogException( new InvalidOperationException( "Error deleting Command Bar with name '" + dbg_Name +
+                    MZPackage.HandleException( new InvalidOperationException( "Error deleting Command Bar with name '" + dbg_Name +
                         "' due to the following cause: " + ex.Message ), "" );
                 }
                 finally
@@ -987,7 +987,7 @@ namespace CalsaFen.Adapters
                                     }
                                     catch( Exception ex )
                                     {
-                                        MZPackage.LogException( ex, tag );
+                                        MZPackage.HandleException( ex, tag );
                                     }
                                 }
                                 finally
@@ -1068,7 +1068,7 @@ namespace CalsaFen.Adapters
                         }
                         catch( Exception ex )
                         {
-                            MZPackage.LogException( ex, tag );
+                            MZPackage.HandleException( ex, tag );
                         }
                     }
                     finally
@@ -1158,7 +1158,7 @@ namespace CalsaFen.Adapters
                         catch( Exception ex )
                         {
                             if( FileUtilities.IsFatalException( ex ) ) throw;
-                            MZPackage.LogException( ex, name );
+                            MZPackage.HandleException( ex, name );
                         }
                     }
                     finally
@@ -1458,7 +1458,7 @@ namespace CalsaFen.Adapters
             }
             catch( InvalidComObjectException ex )
             {
-                package.LogMessage( ex, "" );
+                package.HandleException( ex, "" );
             }
 
             if( button != null )
@@ -1473,7 +1473,7 @@ namespace CalsaFen.Adapters
                 }
                 catch( InvalidComObjectException ex )
                 {
-                    package.LogMessage( ex, "" );
+                    package.HandleException( ex, "" );
                 }
 
                 if( popup != null )

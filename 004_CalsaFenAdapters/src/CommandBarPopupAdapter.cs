@@ -38,7 +38,7 @@ namespace CalsaFen.Adapters
 
 			try
 			{
-				commandBar = _application.CommandBars.GetParentCommandBar(_commandBarPopup);
+				commandBar = _application.BarInstance.GetParentCommandBar(_commandBarPopup);
 			}
 			catch
 			{
@@ -70,7 +70,7 @@ namespace CalsaFen.Adapters
 				{
 					try { caption = _commandBarPopup.Caption; }
 					catch {}
-					_application.ReportError(ex, caption);
+					_application.HandleException(ex, caption);
 				}
 
 				return commandBarName;
@@ -83,7 +83,7 @@ namespace CalsaFen.Adapters
 				}
 				catch (Exception ex)
 				{
-					_application.ReportError(ex, value);
+					_application.HandleException(ex, value);
 				}
 			}
 		}
@@ -191,7 +191,7 @@ namespace CalsaFen.Adapters
 					catch (AccessViolationException ave)
 					{
 						String errMsg = "Deleting Command Bar Popup with Command Bar Name '" + bar + "'";
-						_application.HandleError(ave, errMsg);
+						_application.HandleException(ave, errMsg);
 					}
 					catch (Exception ex)
 					{
@@ -200,7 +200,7 @@ namespace CalsaFen.Adapters
 							throw;
 						}
 						String errMsg = "Error deleting Command Bar Popup with Command Bar Name '" + bar + "' due to the following cause: " + ex.Message;
-						_application.ReportError(new InvalidOperationException(errMsg), "");
+						_application.HandleException(new InvalidOperationException(errMsg), "");
 					}
 				}
 				finally

@@ -143,7 +143,7 @@ namespace CalsaFen.Adapters
                         if ((errorDisplayMode == ErrorDisplayMode.DisplayOnError))
                         {
                             name = this.GetComponentName();
-                            this._DesignerAdapter.DisplayMessage(this._DesignerAdapter.GetString("MsgPropertyValueAssignationFailed", new string[] { newName, PROPERTY_NAME, name }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            this._DesignerAdapter.ShowMessage(this._DesignerAdapter.GetFormattedString("MsgPropertyValueAssignationFailed", new string[] { newName, PROPERTY_NAME, name }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         }
                     }
                     else
@@ -169,7 +169,7 @@ namespace CalsaFen.Adapters
                             }
                             else
                             {
-                                this._DesignerAdapter.DisplayMessage(this._DesignerAdapter.GetString("MsgControlNameDuplicated", new string[] { newName }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                this._DesignerAdapter.ShowMessage(this._DesignerAdapter.GetFormattedString("MsgControlNameDuplicated", new string[] { newName }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
 
                             if ((canRename))
@@ -200,12 +200,12 @@ namespace CalsaFen.Adapters
             {
                 valueText = newValue.ToString();
             }
-            msg = this._DesignerAdapter.GetString("MsgPropertyValueAssignationFailed", new string[] { valueText, propertyName, componentName });
+            msg = this._DesignerAdapter.GetFormattedString("MsgPropertyValueAssignationFailed", new string[] { valueText, propertyName, componentName });
             if ((!string.IsNullOrEmpty(errorMessage)))
             {
                 msg = msg + "\r\n\r\n" + errorMessage;
             }
-            this._DesignerAdapter.DisplayMessage(msg, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            this._DesignerAdapter.ShowMessage(msg, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
 
         #endregion
@@ -2866,7 +2866,7 @@ namespace CalsaFen.Adapters
             {
                 if ((errorDisplayMode == ErrorDisplayMode.DisplayOnError))
                 {
-                    this._DesignerAdapter.DisplayMessage(this._DesignerAdapter.GetString("MsgPropertyValueAssignationFailed", new string[] { newName, PROPERTY_NAME, this.GetComponentName() }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    this._DesignerAdapter.ShowMessage(this._DesignerAdapter.GetFormattedString("MsgPropertyValueAssignationFailed", new string[] { newName, PROPERTY_NAME, this.GetComponentName() }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
             return v;

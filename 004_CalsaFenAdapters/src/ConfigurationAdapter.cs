@@ -111,7 +111,7 @@ namespace CalsaFen.Adapters
                     }
                     else
                     {
-                        propertyValue = _dteAdapter.GetProperty(_configuration, propertyName);
+                        propertyValue = _dteAdapter.ReadProperty(_configuration, propertyName);
                     }
 
                     break;

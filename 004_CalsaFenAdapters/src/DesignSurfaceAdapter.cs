@@ -183,7 +183,7 @@ namespace CalsaFen.Adapters
                     {
                         if (FileUtilities.IsFatalException(ex))
                             throw;
-                        m_ProgramInstance.LogError(ex, "");
+                        m_ProgramInstance.HandleException(ex, "");
                     }
                     result = ComponentAdapter.WrapAll(m_ProgramInstance, components, this);
                 }
@@ -211,7 +211,7 @@ namespace CalsaFen.Adapters
             {
                 if (options == LookupOptions.ShowMessage)
                 {
-                    m_ProgramInstance.ShowMessage(m_ProgramInstance.GetString("MsgControlNotFound", new string[] { name }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    m_ProgramInstance.ShowMessage(m_ProgramInstance.GetFormattedString("MsgControlNotFound", new string[] { name }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
             else
@@ -458,7 +458,7 @@ namespace CalsaFen.Adapters
                 {
                     if (FileUtilities.IsFatalException(ex))
                         throw;
-                    m_ProgramInstance.LogError(ex, "");
+                    m_ProgramInstance.HandleException(ex, "");
                 }
             }
             return result;
@@ -762,7 +762,7 @@ namespace CalsaFen.Adapters
             {
                 if (FileUtilities.IsFatalException(ex))
                     throw;
-                m_ProgramInstance.LogError(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
 
             if (root != null)
@@ -842,7 +842,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    m_ProgramInstance.LogError(ex, "");
+                    m_ProgramInstance.HandleException(ex, "");
                 }
             }
             return result;
@@ -864,7 +864,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                m_ProgramInstance.LogException(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
             m_InTransactionDesigners.Clear();
         }
@@ -904,7 +904,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                m_ProgramInstance.LogError(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
         }
 
@@ -936,7 +936,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                m_ProgramInstance.LogError(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
             finally
             {
@@ -972,7 +972,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                m_ProgramInstance.LogError(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
             finally
             {
@@ -1003,7 +1003,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                m_ProgramInstance.LogError(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
             finally
             {
@@ -1028,7 +1028,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                m_ProgramInstance.LogError(ex, "");
+                m_ProgramInstance.HandleException(ex, "");
             }
         }
 

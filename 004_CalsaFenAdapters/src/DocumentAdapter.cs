@@ -55,7 +55,7 @@ namespace CalsaFen.Adapters
                         {
                             throw;
                         }
-                        this.m_addIn.z(ex, "");
+                        this.m_addIn.HandleException(ex, "");
                     }
                 }
                 return r;
@@ -390,7 +390,7 @@ namespace CalsaFen.Adapters
             {
                 foreach (ActionKind wc in managedWindowConfigurationListForOneFile)
                 {
-                    window = this.m_addIn.cw(codeModuleName, wc);
+                    window = this.m_addIn.OpenWindow(codeModuleName, wc);
                     if (window != null)
                     {
                         ((ActionHandler)window).Visible = true;

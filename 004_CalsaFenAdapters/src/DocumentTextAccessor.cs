@@ -441,7 +441,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception oException)
             {
-                _dteWrapper.ShowException(oException, string.Empty);
+                _dteWrapper.HandleException(oException, string.Empty);
             }
         }
 
@@ -466,7 +466,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception oException)
                 {
-                    _dteWrapper.ShowException(oException, string.Empty);
+                    _dteWrapper.HandleException(oException, string.Empty);
                 }
 
                 return projectItem;

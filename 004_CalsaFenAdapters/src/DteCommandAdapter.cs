@@ -52,7 +52,7 @@ namespace CalsaFen.Adapters
 
 					if (position == -1) position = parentCommandBar.Controls.Count + 1;
 					commandName = _command.Name;
-					controlCommandBar = _application.CommandBars.AddCommandControl(_command, parentCommandBar, position);
+					controlCommandBar = _application.BarInstance.AddCommandControl(_command, parentCommandBar, position);
 				}
 				catch (Exception ex)
 				{
@@ -63,7 +63,7 @@ namespace CalsaFen.Adapters
 					else
 					{
 						String errMsg = "Error adding button from command '" + commandName + "' to Command Bar '" + parentCommandBar.Name + "' due to the following cause: " + ex.Message;
-						_application.HandleError(new InvalidOperationException(errMsg), "");
+						_application.HandleException(new InvalidOperationException(errMsg), "");
 						throw new OperationCanceledException();
 					}
 				}
@@ -246,7 +246,7 @@ namespace CalsaFen.Adapters
 			object[] contextGUIDS = null;
 			int commandStatus;
 
-			EnvDTE.DTE dte = (EnvDTE.DTE)_application.DTE;
+			EnvDTE.DTE dte = (EnvDTE.DTE)_application.Application;
 			if (dte != null)
 			{
 				nativeCommandName = CaptionFormatter.HintFromCaption(caption);
@@ -268,7 +268,7 @@ namespace CalsaFen.Adapters
 						if (errorMode == ErrorMode.eeShowSevere)
 						{
 							String errMsg = "Error adding the DTE command with name '" + commandName + "' due to the following cause: " + ex.ToString();
-							_application.HandleError(new InvalidOperationException(errMsg), "");
+							_application.HandleException(new InvalidOperationException(errMsg), "");
 						}
 					}
 				}
@@ -310,7 +310,7 @@ namespace CalsaFen.Adapters
 					{
 						if (errorMode == ErrorMode.eeShowSevere)
 						{
-							_application.HandleError(ex, "Command name: " + commandName);
+							_application.HandleException(ex, "Command name: " + commandName);
 						}
 					}
 				}
@@ -413,7 +413,7 @@ namespace CalsaFen.Adapters
 			strEnd = GetWinNativeTranslation(shellService, 13391);
 			strEnter = GetWinNativeTranslation(shellService, 13392);
 			strEscape = GetWinNativeTranslation(shellService, 13393);
-			if (!_application.TargetFramework.Equals(FrameworkVersion.Version40))
+			if (!_application.FrameworkVersion.Equals(FrameworkVersion.Version40))
 			{
 				strClear = GetWinNativeTranslation(shellService, 13394);
 			}
@@ -439,7 +439,7 @@ namespace CalsaFen.Adapters
 			ret = ret.Replace(strEnd, "" + "End" + "");
 			ret = ret.Replace(strEnter, "" + "Enter" + "");
 			ret = ret.Replace(strEscape, "" + "Esc" + "");
-			if (!_application.TargetFramework.Equals(FrameworkVersion.Version40))
+			if (!_application.FrameworkVersion.Equals(FrameworkVersion.Version40))
 			{
 				ret = ret.Replace(strClear, "" + "Clear" + "");
 			}

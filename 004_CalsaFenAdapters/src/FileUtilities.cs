@@ -42,7 +42,7 @@ namespace CalsaFen.Adapters
                         throw;
 
                     if (adapter != null)
-                        adapter.WriteExceptionToGui(ex, "");
+                        adapter.HandleException(ex, "");
                 }
             }
             return enumerator;

@@ -20,7 +20,7 @@ namespace CalsaFen.Adapters
                     {
                         readOnly = true;
                         if (policyIfReadOnly == AccessMode.Warn)
-                            adapter.ShowMessage(adapter.Translate("MsgFileIsReadOnly", filename), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            adapter.ShowMessage(adapter.GetFormattedString("MsgFileIsReadOnly", filename), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }
@@ -36,7 +36,7 @@ namespace CalsaFen.Adapters
                 if (!exists)
                 {
                     if (fileNotFoundPolicy == LookupOptions2.DisplayErrorMessage)
-                        adapter.ShowMessage(adapter.Translate("MsgFileNotFound", filename), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        adapter.ShowMessage(adapter.GetFormattedString("MsgFileNotFound", filename), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             return exists;
@@ -53,7 +53,7 @@ namespace CalsaFen.Adapters
             if (!exists)
             {
                 if (fileNotFoundPolicy == LookupOptions2.DisplayErrorMessage)
-                    adapter.ShowMessage(adapter.Translate("MsgFolderNotFound", foldername), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    adapter.ShowMessage(adapter.GetFormattedString("MsgFolderNotFound", foldername), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             return exists;
         }

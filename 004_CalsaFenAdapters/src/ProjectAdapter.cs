@@ -219,7 +219,7 @@ namespace CalsaFen.Adapters
             {
                 var projectName = this.OutputFileName;
 
-                projects = this.host.jf.GetProjects(projectType);
+                projects = this.host.Solution.GetProjects(projectType);
                 if (projects != null)
                 {
                     foreach (ProjectAdapter project in projects)
@@ -378,7 +378,7 @@ namespace CalsaFen.Adapters
                                     break;
                             }
 
-                            this.host.ad(this.host.ac("MsgProjectItemNotFound", new string[] { message }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            this.host.ShowMessage(this.host.GetFormattedString("MsgProjectItemNotFound", new string[] { message }), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         }
                     }
                 }
@@ -960,7 +960,7 @@ namespace CalsaFen.Adapters
 
             try
             {
-                obj = this.host.co(typeof (SVsSolution));
+                obj = this.host.GetService(typeof (SVsSolution));
                 solution = (IVsSolution) obj;
                 var hresult = solution.GetProjectOfUniqueName(this.dteProject.UniqueName, out h);
                 if (hresult == 0)
@@ -968,7 +968,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception exc)
             {
-                this.host.aa(exc, "");
+                this.host.HandleException(exc, "");
             }
 
             return result;
@@ -1009,7 +1009,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception exc)
             {
-                this.host.aa(exc, "");
+                this.host.HandleException(exc, "");
             }
 
             return result;
@@ -1027,7 +1027,7 @@ namespace CalsaFen.Adapters
                 object frameworkVer = null;
                 int iFrameworkVer = 0;
 
-                if (this.host.gj == FrameworkVersion.VisualStudio2005)
+                if (this.host.FrameworkVersion == FrameworkVersion.VisualStudio2005)
                 {
                     // Default value if failed to get the info from the project
                     result = "20000";
@@ -1823,7 +1823,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception exc)
                 {
-                    this.host.z(exc, "");
+                    this.host.HandleException(exc, "");
                 }
 
                 return result;
@@ -1900,7 +1900,7 @@ namespace CalsaFen.Adapters
 
                 if (string.IsNullOrEmpty(result))
                 {
-                    var folder = (SolutionAdapter) this.host.jf;
+                    var folder = (SolutionAdapter) this.host.Solution;
                     result = folder.GetItemTemplate(name, language);
                 }
             }
@@ -2286,7 +2286,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception exc)
             {
-                this.host.aa(exc, "");
+                this.host.HandleException(exc, "");
             }
 
             return result;
@@ -2508,7 +2508,7 @@ namespace CalsaFen.Adapters
                     else
                     {
                         // Maybe an EnvDTE property is specified
-                        result = this.host.aq(this.ComProject, name);
+                        result = this.host.ReadProperty(this.ComProject, name);
                     }
                     break;
             }

@@ -172,7 +172,7 @@ namespace CalsaFen.Adapters
         public void SetReadOnly(bool readOnly)
         {
             string filePath = GetFilePath(PathFormat.a);
-            host.hk.FileSystem.SetFileReadOnly(filePath, readOnly);
+            host.OperatingSystem.FileSystem.SetFileReadOnly(filePath, readOnly);
         }
 
         public string GetFilePath(PathFormat pathFormat)
@@ -373,7 +373,7 @@ namespace CalsaFen.Adapters
                 string text = "";
                 if (this.IsFolder)
                 {
-                    text = StringHelper.i(host.ab("TextFolder"));
+                    text = StringHelper.i(host.GetString("TextFolder"));
                 }
                 else
                 {
@@ -433,7 +433,7 @@ namespace CalsaFen.Adapters
         private void LogEntryPointNotFound(System.EntryPointNotFoundException exception)
         {
             string message = "TypeName: " + exception.TypeName + ". Project Item: " + this.Name;
-            this.host.z(exception, message);
+            this.host.HandleException(exception, message);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -858,8 +858,8 @@ namespace CalsaFen.Adapters
                             isWritable = this.CheckAccess(AccessMode.a);
                             if (!isWritable)
                             {
-                                message = host.ac("MsgReadOnlyStateChanged", new string[] { this.GetFilePath(PathFormat.a) });
-                                host.ad(message, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                message = host.GetFormattedString("MsgReadOnlyStateChanged", new string[] { this.GetFilePath(PathFormat.a) });
+                                host.ShowMessage(message, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
                     }
@@ -870,7 +870,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    else if (host.gp != ErrorMode2.a)
+                    else if (host.ErrorMode != ErrorMode2.a)
                     {
                         throw;
                     }
@@ -1655,16 +1655,16 @@ namespace CalsaFen.Adapters
             switch (this.Kind)
             {
                 case ItemKind.Designer:
-                    text = StringHelper.i(host.ab("TextFileDesigner"));
+                    text = StringHelper.i(host.GetString("TextFileDesigner"));
                     break;
                 case ItemKind.Code:
-                    text = StringHelper.i(host.ab("TextFileCode"));
+                    text = StringHelper.i(host.GetString("TextFileCode"));
                     break;
                 case ItemKind.Text:
-                    text = StringHelper.i(host.ab("TextFileText"));
+                    text = StringHelper.i(host.GetString("TextFileText"));
                     break;
                 default:
-                    text = StringHelper.i(host.ab("TextFileOther"));
+                    text = StringHelper.i(host.GetString("TextFileOther"));
                     break;
             }
             return text;
@@ -1859,7 +1859,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    this.host.z(exception, "");
+                    this.host.HandleException(exception, "");
                 }
             }
             return result;
@@ -2116,7 +2116,7 @@ namespace CalsaFen.Adapters
             }
             else
             {
-                value = this.host.aq(this.RawProjectItem, propertyName);
+                value = this.host.ReadProperty(this.RawProjectItem, propertyName);
             }
             return value;
         }

@@ -67,7 +67,7 @@ namespace CalsaFen.Adapters
         public SolutionAdapter(PackageHost host) : base(host)
         {
             this.host = host;
-            EnvDTE.DTE dte = (EnvDTE.DTE)host.Dte;
+            EnvDTE.DTE dte = (EnvDTE.DTE)host.Application;
             this.solution = (EnvDTE80.Solution2)dte.Solution;
         }
 
@@ -359,7 +359,7 @@ namespace CalsaFen.Adapters
             {
                 if (options == LookupOptions2.ShowMessage)
                 {
-                    string message = host.GetString("MsgProjectNotFound", new string[] { value });
+                    string message = host.GetFormattedString("MsgProjectNotFound", new string[] { value });
                     host.ShowMessage(message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                 }
             }
@@ -413,7 +413,7 @@ namespace CalsaFen.Adapters
                     if (IsOpen(ErrorMode.Silent))
                     {
                         name = this.Name;
-                        host.ShowMessage(host.GetString("MsgFileOfItemNotFound", new string[] { name }), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                        host.ShowMessage(host.GetFormattedString("MsgFileOfItemNotFound", new string[] { name }), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                     }
                 }
             }
@@ -501,7 +501,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.LogError(ex, "");
+                host.HandleException(ex, "");
             }
 
             return hierarchy;
@@ -558,7 +558,7 @@ namespace CalsaFen.Adapters
                     switch (language)
                     {
                         case AssemblyOrigin.VisualBasic:
-                            version = host.HostVersion;
+                            version = host.FrameworkVersion;
                             if (version >= FrameworkVersion.VS2012 && version <= FrameworkVersion.VS2019)
                             {
                                 path = PathHelper.Combine(host.InstallDir, "Common7\\IDE\\ProjectTemplatesCache") + "\\VisualBasic\\Windows\\1033\\ClassLibrary.zip\\Classlibrary.vstemplate";
@@ -574,7 +574,7 @@ namespace CalsaFen.Adapters
                             break;
 
                         case AssemblyOrigin.CSharp:
-                            version = host.HostVersion;
+                            version = host.FrameworkVersion;
                             if (version >= FrameworkVersion.VS2012 && version <= FrameworkVersion.VS2019)
                             {
                                 path = PathHelper.Combine(host.InstallDir, "Common7\\IDE\\ProjectTemplatesCache") + "\\CSharp\\Windows\\1033\\ClassLibrary.zip\\csClasslibrary.vstemplate";
@@ -893,7 +893,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.RaiseError(ex, "");
+                host.HandleException(ex, "");
             }
             finally
             {
@@ -919,7 +919,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.RaiseError(ex, "");
+                host.HandleException(ex, "");
             }
             finally
             {
@@ -942,7 +942,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.RaiseError(ex, "");
+                host.HandleException(ex, "");
             }
         }
 
@@ -960,7 +960,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.RaiseError(ex, "");
+                host.HandleException(ex, "");
             }
         }
 
@@ -983,7 +983,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.RaiseError(ex, "");
+                host.HandleException(ex, "");
             }
         }
 
@@ -999,7 +999,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.RaiseError(ex, "");
+                host.HandleException(ex, "");
             }
         }
 

@@ -28,7 +28,7 @@ namespace CalsaFen.Adapters
         {
             _oWrapper = oWrapper;
             _hwndSolutionExplorer = IntPtr.Zero;
-            _oExplorerPane = _oWrapper.GetToolPane(PaneKind.SolutionExplorer);
+            _oExplorerPane = _oWrapper.GetPane(PaneKind.SolutionExplorer);
             CheckSolutionExplorerWindow();
 
             if (_oExplorerPane != null)
@@ -168,7 +168,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    _oWrapper.ShowException(oException, string.Empty);
+                    _oWrapper.HandleException(oException, string.Empty);
                 }
             }
             finally
@@ -662,7 +662,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception oException)
             {
-                _oWrapper.ShowException(oException, string.Empty);
+                _oWrapper.HandleException(oException, string.Empty);
             }
 
             return count;

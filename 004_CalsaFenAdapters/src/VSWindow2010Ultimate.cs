@@ -59,7 +59,7 @@ namespace CalsaFen.Adapters
             int imageIndex;
 
             // Performance optimization
-            if (host.gp == CalsaFen.ObjectModel.ErrorMode2.VSWindowShellNotDocked)
+            if (host.ErrorMode == CalsaFen.ObjectModel.ErrorMode2.VSWindowShellNotDocked)
             {
                 imageIndex = 0;
             }
@@ -127,7 +127,7 @@ namespace CalsaFen.Adapters
         {
             int imageIndex = 0;
 
-            if (cachedDarkTheme != host.hz.az)
+            if (cachedDarkTheme != host.Theme.az)
             {
                 return imageIndex;
             }
@@ -150,7 +150,7 @@ namespace CalsaFen.Adapters
 
         private void SetCachedIcon(CalsaFen.ObjectModel.ChildKind2 kind, int imageIndex)
         {
-            cachedDarkTheme = host.hz.az;
+            cachedDarkTheme = host.Theme.az;
 
             switch (kind)
             {
@@ -216,7 +216,7 @@ namespace CalsaFen.Adapters
                 {
                     iconIndex = Convert.ToInt32(iconIndexValue, CultureInfo.InvariantCulture);
 
-                    key = "IsDarkTheme_" + host.hz.az.ToString(CultureInfo.InvariantCulture) + "_" +
+                    key = "IsDarkTheme_" + host.Theme.az.ToString(CultureInfo.InvariantCulture) + "_" +
                          "ImageList_" + imageList.ToString() + "_" +
                          "IconIndex_" + iconIndex.ToString(CultureInfo.InvariantCulture) + "_" +
                          "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
@@ -262,7 +262,7 @@ namespace CalsaFen.Adapters
             {
                 icon = new IntPtr(Convert.ToInt64(iconValue, CultureInfo.InvariantCulture));
 
-                String key = "IsDarkTheme_" + host.hz.az.ToString(CultureInfo.InvariantCulture) + "_" +
+                String key = "IsDarkTheme_" + host.Theme.az.ToString(CultureInfo.InvariantCulture) + "_" +
                             "IconHandle_" + icon.ToString() + "_" +
                             "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
 
@@ -290,7 +290,7 @@ namespace CalsaFen.Adapters
             if (!string.IsNullOrEmpty(canonicalName))
             {
                 String extension = CalsaFen.Adapters.PathHelper.g(canonicalName);
-                String key = "IsDarkTheme_" + host.hz.az.ToString(CultureInfo.InvariantCulture) + "_" +
+                String key = "IsDarkTheme_" + host.Theme.az.ToString(CultureInfo.InvariantCulture) + "_" +
                             "ShellIcon_" + extension + "_" +
                             "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
                 imageIndex = FindImageIndex(key);
@@ -312,7 +312,7 @@ namespace CalsaFen.Adapters
         {
             ImageList imageList;
             int imageIndex = 0;
-            imageList = host.pi(CalsaFen.ObjectModel.ImageListKind.ToolWindowsList);
+            imageList = host.GetImageList(CalsaFen.ObjectModel.ImageListKind.ToolWindowsList);
             if (imageList.Images.ContainsKey(key))
             {
                 imageIndex = imageList.Images.IndexOfKey(key);
@@ -329,13 +329,13 @@ namespace CalsaFen.Adapters
 
             if (iconHandle != System.IntPtr.Zero)
             {
-                toolWindowsList = host.pi(CalsaFen.ObjectModel.ImageListKind.ToolWindowsList);
-                mainToolBar = host.pi(CalsaFen.ObjectModel.ImageListKind.MainToolBar);
-                disabledMainToolBar = host.pi(CalsaFen.ObjectModel.ImageListKind.DisabledMainToolBar);
+                toolWindowsList = host.GetImageList(CalsaFen.ObjectModel.ImageListKind.ToolWindowsList);
+                mainToolBar = host.GetImageList(CalsaFen.ObjectModel.ImageListKind.MainToolBar);
+                disabledMainToolBar = host.GetImageList(CalsaFen.ObjectModel.ImageListKind.DisabledMainToolBar);
 
                 if (addShortcutOverlay)
                 {
-                    if (host.ie)
+                    if (host.UsesThemedImages)
                     {
                         overlay = mainToolBar.Images[3];
                     }
@@ -346,11 +346,11 @@ namespace CalsaFen.Adapters
                 }
 
                 bitmap = CreateBitmap(iconHandle, ownership, overlay);
-                if (host.ie && host.hz.az)
+                if (host.UsesThemedImages && host.Theme.az)
                 {
                     toolWindowsImage = bitmap;
                     mainToolBarImage = bitmap;
-                    disabledImage = host.hz.hy(bitmap, Color.FromArgb(255, 0, 0, 0));
+                    disabledImage = host.Theme.hy(bitmap, Color.FromArgb(255, 0, 0, 0));
                 }
                 else
                 {
@@ -374,7 +374,7 @@ namespace CalsaFen.Adapters
             int imageIndex;
 
             // Perfomance optimization
-            if (host.gp == CalsaFen.ObjectModel.ErrorMode2.VSWindowShellNotDocked)
+            if (host.ErrorMode == CalsaFen.ObjectModel.ErrorMode2.VSWindowShellNotDocked)
             {
                 imageIndex = 0;
             }
@@ -559,7 +559,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return handle;
             }
@@ -741,7 +741,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return caption;
             }
@@ -757,7 +757,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
             }
         }
@@ -798,7 +798,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return comObject;
             }
@@ -825,7 +825,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return objectKind;
             }
@@ -899,7 +899,7 @@ namespace CalsaFen.Adapters
 
             if (window != null)
             {
-                switch (host.gj)
+                switch (host.FrameworkVersion)
                 {
                     case CalsaFen.ObjectModel.FrameworkVersion.VS2010DarkSpecial:
                         picture = BitmapTransparency.ToMagentaMask(bitmap);
@@ -971,7 +971,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 if (projectItem != null)
                 {
@@ -1027,7 +1027,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
 
                 return isEditor;
@@ -1059,7 +1059,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
 
                 return isXaml;
@@ -1088,7 +1088,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
 
                 return isSql;
@@ -1119,7 +1119,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return isHtml;
             }
@@ -1185,7 +1185,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return hasHost;
             }
@@ -1223,7 +1223,7 @@ namespace CalsaFen.Adapters
                             {
                                 throw;
                             }
-                            host.aa(ex, "");
+                            host.HandleException(ex, "");
                         }
                         break;
                 }
@@ -1253,7 +1253,7 @@ namespace CalsaFen.Adapters
                 {
                     throw;
                 }
-                host.aa(ex, "");
+                host.HandleException(ex, "");
             }
         }
 
@@ -1287,7 +1287,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
 
                 return kind;
@@ -1324,7 +1324,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
 
                 return state;
@@ -1352,7 +1352,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
             }
         }
@@ -1418,7 +1418,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return visible;
             }
@@ -1441,7 +1441,7 @@ namespace CalsaFen.Adapters
                     }
                     if (value)
                     {
-                        host.ae();
+                        host.Activate();
                     }
                 }
                 catch (Exception ex)
@@ -1450,7 +1450,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
             }
         }
@@ -1643,7 +1643,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    host.aa(ex, "");
+                    host.HandleException(ex, "");
                 }
                 return tab;
             }
@@ -1672,7 +1672,7 @@ namespace CalsaFen.Adapters
                 {
                     throw;
                 }
-                host.aa(ex, "");
+                host.HandleException(ex, "");
             }
 
             return htmlWindow;
@@ -1735,7 +1735,7 @@ namespace CalsaFen.Adapters
                 {
                     throw;
                 }
-                host.aa(ex, "");
+                host.HandleException(ex, "");
             }
 
             return designerHost;
@@ -1759,7 +1759,7 @@ namespace CalsaFen.Adapters
                 {
                     throw;
                 }
-                host.aa(ex, "");
+                host.HandleException(ex, "");
             }
 
             if (designerHost == null)

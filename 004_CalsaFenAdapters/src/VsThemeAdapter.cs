@@ -1417,7 +1417,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    this.plug.ReportException(ex, "");
+                    this.plug.HandleException(ex, "");
                 }
             }
         }

@@ -85,7 +85,7 @@ namespace CalsaFen.Adapters
                 catch (Exception ex)
                 {
                     result = false;
-                    host.LogError(ex, "");
+                    host.HandleException(ex, "");
                 }
             }
 
@@ -107,7 +107,7 @@ namespace CalsaFen.Adapters
                 wordType = Type.GetTypeFromProgID("Word.Application");
                 if (wordType == null)
                 {
-                    msg = host.Translate("MsgMicrosoftWordNotInstalled");
+                    msg = host.GetString("MsgMicrosoftWordNotInstalled");
                     host.ShowMessage(msg, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 else
@@ -160,7 +160,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                host.LogError(ex, "");
+                host.HandleException(ex, "");
             }
 
             return result;
@@ -177,7 +177,7 @@ namespace CalsaFen.Adapters
             }
             catch (Exception ex)
             {
-                msg = host.Translate("MsgMicrosoftWordNotInstalled");
+                msg = host.GetString("MsgMicrosoftWordNotInstalled");
                 msg += Environment.NewLine;
                 msg += Environment.NewLine;
                 msg += ex.Message;
@@ -267,7 +267,7 @@ namespace CalsaFen.Adapters
             catch
             { }
 
-            msg = host.Translate("MsgMicrosoftWordLanguageNotInstalled", new string[] { sLanguage });
+            msg = host.GetFormattedString("MsgMicrosoftWordLanguageNotInstalled", new string[] { sLanguage });
             host.ShowMessage(msg, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
@@ -297,7 +297,7 @@ namespace CalsaFen.Adapters
                 }
                 catch (Exception ex)
                 {
-                    host.LogError(ex, "");
+                    host.HandleException(ex, "");
                 }
                 finally
                 {

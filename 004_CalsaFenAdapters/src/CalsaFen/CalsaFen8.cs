@@ -126,7 +126,7 @@ namespace CalsaFen
         internal AddInController GetPlugInForIntegrationTests()
         {
 
-            _adapter.PlugInPosition = ErrorMode2.Test;
+            _adapter.ErrorMode = ErrorMode2.Test;
             return _plugin;
         }
 

@@ -1,0 +1,1205 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using OperatingSystemDependencies.Interfaces;
+using CalsaFen.ObjectModel;
+
+using HostExtension = CalsaFen.HostExtensibility.Abstractions.HostExtension;
+using HostKind = CalsaFen.HostExtensibility.Abstractions.HostKind;
+using HostFeature = CalsaFen.HostExtensibility.Abstractions.HostFeature;
+using SettingKind = CalsaFen.HostExtensibility.Abstractions.SettingKind;
+using ListFilter = CalsaFen.HostExtensibility.Abstractions.ListFilter;
+using ILibrary = CalsaFen.HostExtensibility.Abstractions.ILibrary;
+using DocumentWindow = CalsaFen.HostExtensibility.Abstractions.DocumentWindow;
+using IHostItem2 = CalsaFen.HostExtensibility.Abstractions.IHostItem2;
+using IProjectWindow = CalsaFen.HostExtensibility.Abstractions.IProjectWindow;
+using IHostParent = CalsaFen.HostExtensibility.Abstractions.IHostParent;
+using HostScopeKind = CalsaFen.HostExtensibility.Abstractions.ScopeKind;
+using ErrorReportMode = CalsaFen.Adapters.ErrorMode;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+using ILocalRegistry = Microsoft.VisualStudio.Shell.Interop.ILocalRegistry;
+using SLocalRegistry = Microsoft.VisualStudio.Shell.Interop.SLocalRegistry;
+
+namespace CalsaFen.Adapters
+{
+    /// <summary>
+    /// What the add-in's adapters ask of the Visual Studio host beyond <see cref="HostExtension"/>.
+    /// </summary>
+    internal interface IAdapterHostProvider
+    {
+    }
+
+    /// <summary>
+    /// The add-in's view of Visual Studio: its DTE, solution, windows, commands and command bars, the COM objects it hands
+    /// out, the strings and messages of the add-in, and the state the add-in keeps for it (004's HostContext).
+    /// </summary>
+    internal partial class PackageHost : HostExtension, IAdapterHostProvider
+    {
+        private const string RegistryKeyRoot = @"Software\CalsaFen Software\CalsaFen8\VS";
+        private const string DefaultCommandPrefix = "CalsaFen8VS";
+        private const string BuildSolutionCommand = "Build.BuildSolution";
+
+        private readonly AddInController controller;
+        private readonly IOperatingSystem operatingSystem;
+        private readonly EnvDTE80.DTE2 dte;
+        private readonly EnvDTE.AddIn addIn;
+        private readonly StringResourceProvider strings = new StringResourceProvider();
+        private readonly DialogService dialogs;
+        private readonly CommandContextStore contexts = new CommandContextStore();
+        private readonly Dictionary<ImageListKind, ImageList> imageLists = new Dictionary<ImageListKind, ImageList>();
+        private ComObjectTracker barInstance;
+        private SolutionAdapter solution;
+        private VsThemeAdapter theme;
+        private ImageResourcesForm imageResources;
+        private CalsaFen.Adapters.ElementTextBase kindTexts;
+        private int fileOperations;
+
+        /// <summary>
+        /// Raised when the colours of Visual Studio change.
+        /// </summary>
+        internal event EventHandler ThemeChanged;
+
+        internal PackageHost(AddInController controller, IOperatingSystem operatingSystem, EnvDTE80.DTE2 dte, EnvDTE.AddIn addIn)
+        {
+            this.controller = controller;
+            this.operatingSystem = operatingSystem;
+            this.dte = dte;
+            this.addIn = addIn;
+            this.strings.SetCulture(this.GetUserInterfaceCulture());
+            this.dialogs = new DialogService(operatingSystem.FileSystem, ButtonImageMode.VisualStudio);
+            this.Settings = new CommandSettings(this);
+            this.UseCommandNames = true;
+        }
+
+        #region Visual Studio
+
+        /// <summary>
+        /// The controller of the add-in this host serves.
+        /// </summary>
+        internal AddInController Controller
+        {
+            get { return this.controller; }
+        }
+
+        /// <summary>
+        /// The DTE of Visual Studio (callers cast it to EnvDTE.DTE or EnvDTE80.DTE2).
+        /// </summary>
+        public object Application
+        {
+            get { return this.dte; }
+        }
+
+        internal EnvDTE.AddIn AddIn
+        {
+            get { return this.addIn; }
+        }
+
+        /// <summary>
+        /// The COM objects of the command bars, wrapped so that their release is checked.
+        /// </summary>
+        internal ComObjectTracker BarInstance
+        {
+            get
+            {
+                if (this.barInstance == null)
+                {
+                    this.barInstance = new ComObjectTracker(this);
+                }
+                return this.barInstance;
+            }
+        }
+
+        public HostKind ProductType
+        {
+            get
+            {
+                HostKind kind = HostKind.Unknown;
+                switch (this.MajorVersion)
+                {
+                    case 10:
+                        kind = HostKind.VS2010;
+                        break;
+                    case 11:
+                        kind = HostKind.VS2012;
+                        break;
+                    case 12:
+                        kind = HostKind.VS2013;
+                        break;
+                    case 14:
+                        kind = HostKind.VS2015;
+                        break;
+                    case 15:
+                        kind = HostKind.VS2017;
+                        break;
+                    case 16:
+                        kind = HostKind.VS2019;
+                        break;
+                    case 17:
+                        kind = HostKind.VS2022;
+                        break;
+                }
+                return kind;
+            }
+        }
+
+        /// <summary>
+        /// The version of Visual Studio, from DTE.Version ("8.0" is Visual Studio 2005, ... "17.0" Visual Studio 2022).
+        /// </summary>
+        internal FrameworkVersion FrameworkVersion
+        {
+            get
+            {
+                FrameworkVersion version = FrameworkVersion.Unknown;
+                switch (this.MajorVersion)
+                {
+                    case 8:
+                        version = FrameworkVersion.VisualStudio2005;
+                        break;
+                    case 9:
+                        version = FrameworkVersion.VisualStudio2008;
+                        break;
+                    case 10:
+                        version = FrameworkVersion.VisualStudio2010;
+                        break;
+                    case 11:
+                        version = FrameworkVersion.VisualStudio2012;
+                        break;
+                    case 12:
+                        version = FrameworkVersion.VS2013;
+                        break;
+                    case 14:
+                        version = FrameworkVersion.VS2015;
+                        break;
+                    case 15:
+                        version = FrameworkVersion.VS2017;
+                        break;
+                    case 16:
+                        version = FrameworkVersion.VS2019;
+                        break;
+                    default:
+                        if (this.MajorVersion >= 17)
+                        {
+                            version = FrameworkVersion.VS2022;
+                        }
+                        break;
+                }
+                return version;
+            }
+        }
+
+        /// <summary>
+        /// The major number of DTE.Version; 0 when Visual Studio does not tell.
+        /// </summary>
+        private int MajorVersion
+        {
+            get
+            {
+                int major = 0;
+                string text = null;
+                try
+                {
+                    text = this.dte.Version;
+                }
+                catch (COMException)
+                {
+                }
+                if (!string.IsNullOrEmpty(text))
+                {
+                    string[] parts = text.Split('.');
+                    int.TryParse(parts[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out major);
+                }
+                return major;
+            }
+        }
+
+        /// <summary>
+        /// Whether the icons of the add-in follow the themed shell (Visual Studio 2012 and later): the images of the
+        /// main tool bar are the ones shown, the disabled ones are drawn from them.
+        /// </summary>
+        internal bool UsesThemedImages
+        {
+            get { return this.FrameworkVersion >= FrameworkVersion.VisualStudio2012; }
+        }
+
+        /// <summary>
+        /// The colours, fonts and DPI of Visual Studio for the add-in's windows.
+        /// </summary>
+        internal VsThemeAdapter Theme
+        {
+            get
+            {
+                if (this.theme == null)
+                {
+                    this.theme = new VsThemeAdapter(this);
+                }
+                return this.theme;
+            }
+        }
+
+        /// <summary>
+        /// The settings of the IDE whose changes the add-in follows (the solution's settings source).
+        /// </summary>
+        internal SettingsSource IdeSettings
+        {
+            get { return this.Solution; }
+        }
+
+        internal void RaiseThemeChanged()
+        {
+            EventHandler handler = this.ThemeChanged;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The locale of Visual Studio's user interface (1033 for English).
+        /// </summary>
+        internal int DTELocale
+        {
+            get { return this.dte.LocaleID; }
+        }
+
+        /// <summary>
+        /// The root folder of Visual Studio (the folder above Common7\IDE, where devenv.exe is).
+        /// </summary>
+        internal string InstallDir
+        {
+            get
+            {
+                string folder = Path.GetDirectoryName(this.dte.FullName);
+                DirectoryInfo ide = new DirectoryInfo(folder);
+                if (ide.Parent != null && ide.Parent.Parent != null
+                    && string.Equals(ide.Name, "IDE", StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(ide.Parent.Name, "Common7", StringComparison.OrdinalIgnoreCase))
+                {
+                    folder = ide.Parent.Parent.FullName;
+                }
+                return folder;
+            }
+        }
+
+        /// <summary>
+        /// The solution of Visual Studio.
+        /// </summary>
+        internal SolutionAdapter Solution
+        {
+            get
+            {
+                if (this.solution == null)
+                {
+                    this.solution = new SolutionAdapter(this);
+                }
+                return this.solution;
+            }
+        }
+
+        /// <summary>
+        /// The languages and kinds of the projects in the open solution.
+        /// </summary>
+        internal List<AssemblyOrigin> AssemblyOrigins
+        {
+            get
+            {
+                List<AssemblyOrigin> origins = new List<AssemblyOrigin>();
+                EnvDTE.Solution openSolution = this.dte.Solution;
+                if (openSolution != null && openSolution.IsOpen)
+                {
+                    foreach (EnvDTE.Project project in openSolution.Projects)
+                    {
+                        AssemblyOrigin origin = GetProjectOrigin(project);
+                        if (origin != AssemblyOrigin.Unknown && !origins.Contains(origin))
+                        {
+                            origins.Add(origin);
+                        }
+                    }
+                }
+                return origins;
+            }
+        }
+
+        /// <summary>
+        /// The language or kind of a project, from its project type.
+        /// </summary>
+        private static AssemblyOrigin GetProjectOrigin(EnvDTE.Project project)
+        {
+            AssemblyOrigin origin = AssemblyOrigin.Unknown;
+            string kind = null;
+            try
+            {
+                kind = project.Kind;
+            }
+            catch (COMException)
+            {
+            }
+            switch ((kind ?? "").ToUpperInvariant())
+            {
+                case "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}":
+                    origin = AssemblyOrigin.CSharp;
+                    break;
+                case "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}":
+                    origin = AssemblyOrigin.VisualBasic;
+                    break;
+                case "{E24C65DC-7377-472B-9ABA-BC803B73C61A}":
+                    origin = AssemblyOrigin.WebSite;
+                    break;
+                case "{8BC9CEB8-8B4A-11D0-8D11-00A0C91BC942}":
+                    origin = AssemblyOrigin.CPlusPlus;
+                    break;
+                case "{F2A71F9B-5D33-465A-A702-920D77279786}":
+                    origin = AssemblyOrigin.FSharp;
+                    break;
+            }
+            return origin;
+        }
+
+        public List<HostFeature> SupportedFlags
+        {
+            get
+            {
+                return new List<HostFeature> { HostFeature.CSharp, HostFeature.VisualBasic, HostFeature.FormsDesigner, HostFeature.NestedCodeElements };
+            }
+        }
+
+        /// <summary>
+        /// The solution, as the core sees the set of projects of its host.
+        /// </summary>
+        public IHostItem2 FolderHost
+        {
+            get { return this.Solution as IHostItem2; }
+        }
+
+        /// <summary>
+        /// The Solution Explorer, as the core sees the project window of its host.
+        /// </summary>
+        public IProjectWindow Host
+        {
+            get { return new SolutionTreeWindow(this) as IProjectWindow; }
+        }
+
+        /// <summary>
+        /// The active project of the solution; null when none is selected.
+        /// </summary>
+        private EnvDTE.Project ActiveProject
+        {
+            get
+            {
+                EnvDTE.Project project = null;
+                try
+                {
+                    Array projects = this.dte.ActiveSolutionProjects as Array;
+                    if (projects != null && projects.Length > 0)
+                    {
+                        project = projects.GetValue(0) as EnvDTE.Project;
+                    }
+                }
+                catch (COMException)
+                {
+                }
+                return project;
+            }
+        }
+
+        public string ProjectFileName
+        {
+            get
+            {
+                EnvDTE.Project project = this.ActiveProject;
+                return project == null ? "" : project.FullName;
+            }
+        }
+
+        public object GetProjectExtender(string name)
+        {
+            object extender = null;
+            EnvDTE.Project project = this.ActiveProject;
+            if (project != null)
+            {
+                try
+                {
+                    extender = project.get_Extender(name);
+                }
+                catch (Exception ex) when (ex is COMException || ex is ArgumentException)
+                {
+                }
+            }
+            return extender;
+        }
+
+        /// <summary>
+        /// Whether the active project can be changed: Visual Studio is not debugging and the project file is writable.
+        /// </summary>
+        public bool CanModifyProject()
+        {
+            bool canModify = false;
+            EnvDTE.Project project = this.ActiveProject;
+            if (project != null && this.ExecutionState == ExecutionState.Idle)
+            {
+                string fileName = project.FullName;
+                canModify = string.IsNullOrEmpty(fileName)
+                    || !this.operatingSystem.FileSystem.ExistsFile(fileName)
+                    || !this.operatingSystem.FileSystem.IsReadOnlyFile(fileName);
+            }
+            return canModify;
+        }
+
+        public void FileOperationNotification()
+        {
+            this.fileOperations++;
+        }
+
+        public void EndFileOperation()
+        {
+            if (this.fileOperations > 0)
+            {
+                this.fileOperations--;
+            }
+        }
+
+        internal bool IsInFileOperation
+        {
+            get { return this.fileOperations > 0; }
+        }
+
+        public ExecutionState ExecutionState
+        {
+            get
+            {
+                ExecutionState state = ExecutionState.Idle;
+                try
+                {
+                    switch (this.dte.Debugger.CurrentMode)
+                    {
+                        case EnvDTE.dbgDebugMode.dbgRunMode:
+                            state = ExecutionState.Running;
+                            break;
+                        case EnvDTE.dbgDebugMode.dbgBreakMode:
+                            state = ExecutionState.Break;
+                            break;
+                    }
+                }
+                catch (COMException)
+                {
+                }
+                return state;
+            }
+        }
+
+        #endregion
+
+        #region Windows
+
+        public IntPtr Handle
+        {
+            get { return this.MainWindowHandle; }
+        }
+
+        /// <summary>
+        /// The window handle of Visual Studio's main window.
+        /// </summary>
+        internal IntPtr MainWindowHandle
+        {
+            get
+            {
+                IntPtr handle = IntPtr.Zero;
+                try
+                {
+                    EnvDTE.Window window = this.dte.MainWindow;
+                    if (window != null)
+                    {
+                        handle = window.HWnd;
+                    }
+                }
+                catch (COMException)
+                {
+                }
+                return handle;
+            }
+        }
+
+        /// <summary>
+        /// Bring Visual Studio's main window to the front.
+        /// </summary>
+        public void Activate()
+        {
+            EnvDTE.Window window = this.dte.MainWindow;
+            if (window != null)
+            {
+                window.Activate();
+            }
+        }
+
+        /// <summary>
+        /// Let Windows Forms handle the messages waiting (while a build runs).
+        /// </summary>
+        internal void DoEvents()
+        {
+            System.Windows.Forms.Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Set once Visual Studio's main window exists, that is once the add-in can start.
+        /// </summary>
+        internal ActionRequest StartupRequest
+        {
+            get
+            {
+                ActionRequest request = null;
+                try
+                {
+                    EnvDTE.Window window = this.dte.MainWindow;
+                    if (window != null)
+                    {
+                        request = new DteWindow(this, window);
+                    }
+                }
+                catch (COMException)
+                {
+                }
+                return request;
+            }
+        }
+
+        public DocumentWindow GetActiveWindow(HostScopeKind kind)
+        {
+            EnvDTE.Window window = this.dte.ActiveWindow;
+            return window == null ? null : new DteWindow(this, window) as DocumentWindow;
+        }
+
+        public List<DocumentWindow> AllDocumentsInCoreList
+        {
+            get
+            {
+                List<DocumentWindow> windows = new List<DocumentWindow>();
+                foreach (EnvDTE.Document document in this.dte.Documents)
+                {
+                    foreach (EnvDTE.Window window in document.Windows)
+                    {
+                        DocumentWindow documentWindow = new DteWindow(this, window) as DocumentWindow;
+                        if (documentWindow != null)
+                        {
+                            windows.Add(documentWindow);
+                        }
+                    }
+                }
+                return windows;
+            }
+        }
+
+        /// <summary>
+        /// A tool window of Visual Studio.
+        /// </summary>
+        internal IExplorerPane GetPane(PaneKind kind)
+        {
+            IExplorerPane pane = null;
+            string windowKind = kind == PaneKind.Toolbox ? EnvDTE.Constants.vsWindowKindToolbox : EnvDTE.Constants.vsWindowKindSolutionExplorer;
+            try
+            {
+                EnvDTE.Window window = this.dte.Windows.Item(windowKind);
+                if (window != null)
+                {
+                    pane = new DteWindow(this, window);
+                }
+            }
+            catch (Exception ex) when (ex is COMException || ex is ArgumentException)
+            {
+            }
+            return pane;
+        }
+
+        /// <summary>
+        /// Open a file in the window of the given kind (designer or code editor).
+        /// </summary>
+        internal ActionRequest OpenWindow(string fileName, ActionKind kind)
+        {
+            ActionRequest request = null;
+            string viewKind = kind == ActionKind.EditorWindow ? EnvDTE.Constants.vsViewKindCode : EnvDTE.Constants.vsViewKindDesigner;
+            try
+            {
+                EnvDTE.Window window = this.dte.ItemOperations.OpenFile(fileName, viewKind);
+                if (window != null)
+                {
+                    request = new DteWindow(this, window);
+                }
+            }
+            catch (Exception ex) when (ex is COMException || ex is ArgumentException)
+            {
+            }
+            return request;
+        }
+
+        /// <summary>
+        /// A request on the active document window: for ReloadDesigner, the active designer window, whose Execute()
+        /// reloads it. Null, with a message as the mode asks, when no designer window is active.
+        /// </summary>
+        internal ActionRequest CreateActionRequest(ActionKind kind, AssemblyOrigin origin, ErrorReportMode mode)
+        {
+            ActionRequest request = null;
+            EnvDTE.Window window = null;
+            try
+            {
+                window = this.dte.ActiveWindow;
+                if (window != null && (window.Type != EnvDTE.vsWindowType.vsWindowTypeDocument || window.Document == null))
+                {
+                    window = null;
+                }
+            }
+            catch (COMException)
+            {
+                window = null;
+            }
+            if (window != null)
+            {
+                request = new DteWindow(this, window);
+            }
+            else if (mode == ErrorReportMode.ShowMessage || mode == ErrorReportMode.eeInformation)
+            {
+                this.ShowMessage(this.GetString(kind == ActionKind.EditorWindow ? "MsgNoActiveCodeWindow" : "MsgNoActiveDesignerWindow"), MessageBoxButtons.OK, mode == ErrorReportMode.eeInformation ? MessageBoxIcon.Information : MessageBoxIcon.Exclamation);
+            }
+            return request;
+        }
+
+        #endregion
+
+        #region Commands
+
+        /// <summary>
+        /// The name of an add-in command without the add-in's prefix ("CalsaFen8VS.HtmlExport" gives "HtmlExport").
+        /// </summary>
+        internal string GetInternalCommandFullName(string fullName)
+        {
+            string result = fullName ?? "";
+            string prefix = this.CommandPrefix + ".";
+            if (result.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+            {
+                result = result.Substring(prefix.Length);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The prefix of the add-in's commands: its ProgID.
+        /// </summary>
+        private string CommandPrefix
+        {
+            get
+            {
+                string progId = null;
+                try
+                {
+                    progId = this.addIn == null ? null : this.addIn.ProgID;
+                }
+                catch (COMException)
+                {
+                }
+                return string.IsNullOrEmpty(progId) ? DefaultCommandPrefix : progId;
+            }
+        }
+
+        /// <summary>
+        /// The satellite dll the add-in was registered with; empty when none.
+        /// </summary>
+        internal string GetSatelliteDllPath()
+        {
+            string path = "";
+            try
+            {
+                path = this.addIn == null ? "" : (this.addIn.SatelliteDllPath ?? "");
+            }
+            catch (COMException)
+            {
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// The command of the given name; null when Visual Studio has none, reported as the mode asks.
+        /// </summary>
+        internal EnvDTE.Command GetDTECommand(string name, ErrorReportMode mode)
+        {
+            EnvDTE.Command command = null;
+            try
+            {
+                command = this.dte.Commands.Item(name, -1);
+            }
+            catch (Exception ex) when (ex is COMException || ex is ArgumentException)
+            {
+                switch (mode)
+                {
+                    case ErrorReportMode.ShowMessage:
+                    case ErrorReportMode.eeShowSevere:
+                        this.ShowMessage(ex.Message + "\r\n" + name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        break;
+                    case ErrorReportMode.eeInformation:
+                        this.ShowMessage(ex.Message + "\r\n" + name, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        break;
+                    case ErrorReportMode.ReportErrors:
+                        this.HandleException(ex, name);
+                        break;
+                }
+            }
+            return command;
+        }
+
+        /// <summary>
+        /// A built-in command of Visual Studio.
+        /// </summary>
+        internal CommandItemBase GetCommand(CommandKind kind)
+        {
+            string name = BuildSolutionCommand;
+            switch (kind)
+            {
+                case CommandKind.BuildSolution:
+                    name = BuildSolutionCommand;
+                    break;
+            }
+            return new VsCommandItem(this, name);
+        }
+
+        /// <summary>
+        /// The name of a command as Visual Studio shows it in its language; the name itself when the command is unknown.
+        /// </summary>
+        internal string ConvertToLocale(string commandName)
+        {
+            string result = commandName;
+            EnvDTE.Command command = this.GetDTECommand(commandName, ErrorReportMode.None);
+            if (command != null)
+            {
+                string localized = null;
+                try
+                {
+                    localized = command.LocalizedName;
+                }
+                catch (COMException)
+                {
+                }
+                if (!string.IsNullOrEmpty(localized))
+                {
+                    result = localized;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Whether a button without a tag is known by the name of its command (buttons made by Command.AddControl carry
+        /// the command, not a tag).
+        /// </summary>
+        internal bool UseCommandNames { get; set; }
+
+        /// <summary>
+        /// The name of the command a command bar button runs; empty when it runs none.
+        /// </summary>
+        internal string GetCommandName(Microsoft.VisualStudio.CommandBars.CommandBarButton button)
+        {
+            string name = "";
+            try
+            {
+                string guid;
+                int id;
+                this.dte.Commands.CommandInfo(button, out guid, out id);
+                if (!string.IsNullOrEmpty(guid))
+                {
+                    EnvDTE.Command command = this.dte.Commands.Item(guid, id);
+                    if (command != null)
+                    {
+                        name = command.Name ?? "";
+                    }
+                }
+            }
+            catch (Exception ex) when (ex is COMException || ex is ArgumentException)
+            {
+            }
+            return name;
+        }
+
+        #endregion
+
+        #region Designer
+
+        /// <summary>
+        /// Set while a command adds components itself, so that the designer's ComponentAdded is not handled again.
+        /// </summary>
+        internal bool IgnoreComponentAdded { get; set; }
+
+        /// <summary>
+        /// Set while a command changes the controls of a designer.
+        /// </summary>
+        internal bool UpdatingControls { get; set; }
+
+        #endregion
+
+        #region Settings
+
+        public string RegistryRoot
+        {
+            get { return RegistryKeyRoot; }
+        }
+
+        public CommandContextStore Contexts
+        {
+            get { return this.contexts; }
+        }
+
+        public CommandSettings Settings { get; private set; }
+
+        public ErrorMode2 ErrorMode { get; set; }
+
+        /// <summary>
+        /// Whether the add-in keeps its messages to itself (integration tests, silent runs).
+        /// </summary>
+        internal bool NoMessages
+        {
+            get { return this.ErrorMode == ErrorMode2.Silent || this.ErrorMode == ErrorMode2.Test; }
+        }
+
+        /// <summary>
+        /// Whether inserted code goes at the start of the line: not when the editor indents it itself (smart indent).
+        /// </summary>
+        public bool InsertAtLineStart
+        {
+            get
+            {
+                bool atLineStart = true;
+                object indentStyle = this.ReadTextEditorProperty("AllLanguages", "IndentStyle");
+                if (indentStyle != null)
+                {
+                    atLineStart = Convert.ToInt32(indentStyle, CultureInfo.InvariantCulture) != (int)EnvDTE.vsIndentStyle.vsIndentStyleSmart;
+                }
+                return atLineStart;
+            }
+        }
+
+        /// <summary>
+        /// A setting of Visual Studio: the tab width of its text editor.
+        /// </summary>
+        public object GetSetting(SettingKind kind, HostFeature feature, object defaultValue)
+        {
+            object value = defaultValue;
+            if (feature == HostFeature.TabWidth)
+            {
+                object tabSize = this.ReadTextEditorProperty("AllLanguages", "TabSize");
+                if (tabSize != null)
+                {
+                    value = Convert.ToInt32(tabSize, CultureInfo.InvariantCulture);
+                }
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// An option of the text editor (Tools, Options, Text Editor, page); null when Visual Studio has none.
+        /// </summary>
+        private object ReadTextEditorProperty(string page, string name)
+        {
+            object value = null;
+            try
+            {
+                EnvDTE.Properties properties = this.dte.get_Properties("TextEditor", page);
+                if (properties != null)
+                {
+                    value = properties.Item(name).Value;
+                }
+            }
+            catch (Exception ex) when (ex is COMException || ex is ArgumentException)
+            {
+            }
+            return value;
+        }
+
+        #endregion
+
+        #region Types and values
+
+        public IOperatingSystem OperatingSystem
+        {
+            get { return this.operatingSystem; }
+        }
+
+        public string CurrentFolderPath
+        {
+            get { return Path.GetDirectoryName(typeof(PackageHost).Assembly.Location); }
+        }
+
+        /// <summary>
+        /// A property of a COM object of Visual Studio, by name; null when the object has none.
+        /// </summary>
+        internal object ReadProperty(object target, string name)
+        {
+            object value = null;
+            if (target != null)
+            {
+                try
+                {
+                    value = target.GetType().InvokeMember(name, BindingFlags.GetProperty, null, target, null, CultureInfo.InvariantCulture);
+                }
+                catch (Exception ex) when (ex is MissingMemberException || ex is TargetInvocationException || ex is COMException)
+                {
+                }
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Visual Studio's code model gives its types through code elements; it makes none by name.
+        /// </summary>
+        public IHostParent NewDataType(string name)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The type libraries registered on the system (HKEY_CLASSES_ROOT\TypeLib) whose files exist.
+        /// </summary>
+        public List<ILibrary> GetSummaries(ListFilter filter)
+        {
+            List<ILibrary> libraries = new List<ILibrary>();
+            IRegistry registry = this.operatingSystem.Registry;
+            foreach (string guid in registry.GetSubkeys(RegistryHive.ClassesRoot, "TypeLib") ?? new string[0])
+            {
+                string guidKey = "TypeLib\\" + guid;
+                foreach (string version in registry.GetSubkeys(RegistryHive.ClassesRoot, guidKey) ?? new string[0])
+                {
+                    string path = registry.GetValue(RegistryHive.ClassesRoot, guidKey + "\\" + version + "\\0\\win32", "", "");
+                    if (!string.IsNullOrEmpty(path) && this.operatingSystem.FileSystem.ExistsFile(path))
+                    {
+                        libraries.Add(new RegisteredLibrary(path));
+                    }
+                }
+            }
+            return libraries;
+        }
+
+        /// <summary>
+        /// A service of Visual Studio, through the DTE's service provider.
+        /// </summary>
+        public object GetService(Type serviceType)
+        {
+            object service = null;
+            if (serviceType.IsInstanceOfType(this))
+            {
+                service = this;
+            }
+            else
+            {
+                IOleServiceProvider provider = this.dte as IOleServiceProvider;
+                if (provider != null)
+                {
+                    Guid serviceGuid = serviceType.GUID;
+                    Guid unknownGuid = new Guid("00000000-0000-0000-C000-000000000046");
+                    IntPtr pointer;
+                    if (provider.QueryService(ref serviceGuid, ref unknownGuid, out pointer) >= 0 && pointer != IntPtr.Zero)
+                    {
+                        try
+                        {
+                            service = Marshal.GetObjectForIUnknown(pointer);
+                        }
+                        finally
+                        {
+                            Marshal.Release(pointer);
+                        }
+                    }
+                }
+            }
+            return service;
+        }
+
+        /// <summary>
+        /// A COM object, made by Visual Studio's local registry (which knows the classes registered for Visual Studio only),
+        /// else by COM.
+        /// </summary>
+        public object CreateComObject(Guid classId, Guid interfaceId)
+        {
+            object instance = null;
+            ILocalRegistry localRegistry = this.GetService(typeof(SLocalRegistry)) as ILocalRegistry;
+            if (localRegistry != null)
+            {
+                IntPtr pointer;
+                const uint InProcessServer = 1;
+                if (localRegistry.CreateInstance(classId, null, ref interfaceId, InProcessServer, out pointer) >= 0 && pointer != IntPtr.Zero)
+                {
+                    try
+                    {
+                        instance = Marshal.GetObjectForIUnknown(pointer);
+                    }
+                    finally
+                    {
+                        Marshal.Release(pointer);
+                    }
+                }
+            }
+            if (instance == null)
+            {
+                Type type = Type.GetTypeFromCLSID(classId, false);
+                if (type != null)
+                {
+                    try
+                    {
+                        instance = Activator.CreateInstance(type);
+                    }
+                    catch (Exception ex) when (ex is COMException || ex is TargetInvocationException || ex is NotSupportedException)
+                    {
+                    }
+                }
+            }
+            return instance;
+        }
+
+        #endregion
+
+        #region Images
+
+        /// <summary>
+        /// The image lists of the add-in's icons (the built-in ones first, then those added for hierarchy items).
+        /// </summary>
+        internal ImageList GetImageList(ImageListKind kind)
+        {
+            ImageList list;
+            if (!this.imageLists.TryGetValue(kind, out list))
+            {
+                if (this.imageResources == null)
+                {
+                    this.imageResources = new ImageResourcesForm();
+                }
+                bool large = kind == ImageListKind.LargeIcon || kind == ImageListKind.ExtraLargeIcon;
+                ImageList source = large ? this.imageResources.generalIconsLarge : this.imageResources.generalIconsSmall;
+                list = new ImageList();
+                list.ColorDepth = source.ColorDepth;
+                list.ImageSize = kind == ImageListKind.ExtraLargeIcon ? new System.Drawing.Size(48, 48) : source.ImageSize;
+                list.TransparentColor = source.TransparentColor;
+                for (int index = 0; index < source.Images.Count; index++)
+                {
+                    list.Images.Add(source.Images.Keys[index] ?? "", source.Images[index]);
+                }
+                this.imageLists.Add(kind, list);
+            }
+            return list;
+        }
+
+        #endregion
+
+        #region Strings and messages
+
+        /// <summary>
+        /// The culture of Visual Studio's user interface (its LocaleID), else the thread's.
+        /// </summary>
+        private CultureInfo GetUserInterfaceCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentUICulture;
+            try
+            {
+                if (this.dte != null && this.dte.LocaleID != 0)
+                {
+                    culture = new CultureInfo(this.dte.LocaleID);
+                }
+            }
+            catch (Exception ex) when (ex is COMException || ex is CultureNotFoundException || ex is ArgumentException)
+            {
+            }
+            return culture;
+        }
+
+        public string GetString(string name)
+        {
+            return this.strings.Format(name);
+        }
+
+        public string GetFormattedString(string name, params string[] arguments)
+        {
+            return this.strings.FormatWithArgs(name, arguments);
+        }
+
+        public CalsaFen.ObjectModel.ElementTextBase Utils9
+        {
+            get
+            {
+                if (this.kindTexts == null)
+                {
+                    this.kindTexts = new CalsaFen.Adapters.ElementTextBase(this.strings);
+                }
+                return this.kindTexts;
+            }
+        }
+
+        /// <summary>
+        /// The messages of the add-in; a log file set on them makes the add-in quiet.
+        /// </summary>
+        internal DialogService Dialogs
+        {
+            get { return this.dialogs; }
+        }
+
+        public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
+        }
+
+        /// <summary>
+        /// Report an error of the add-in: fatal errors go on, the others are shown with their message.
+        /// </summary>
+        public void HandleException(Exception exception, string message = "")
+        {
+            if (ExceptionFilter.IsFatal(exception))
+            {
+                throw exception;
+            }
+            string text = string.IsNullOrEmpty(message) ? exception.Message : message + "\r\n\r\n" + exception.Message;
+            this.dialogs.ShowMessage(this, text, MessageBoxIcon.Error);
+        }
+
+        #endregion
+
+        public void Dispose()
+        {
+            if (this.theme != null)
+            {
+                this.theme.Dispose();
+                this.theme = null;
+            }
+            if (this.solution != null)
+            {
+                this.solution.Dispose();
+                this.solution = null;
+            }
+            foreach (ImageList list in this.imageLists.Values)
+            {
+                list.Dispose();
+            }
+            this.imageLists.Clear();
+            if (this.imageResources != null)
+            {
+                this.imageResources.Dispose();
+                this.imageResources = null;
+            }
+            if (this.barInstance != null)
+            {
+                this.barInstance.ReleaseAll();
+                this.barInstance = null;
+            }
+        }
+
+        /// <summary>
+        /// A type library registered on the system.
+        /// </summary>
+        private sealed class RegisteredLibrary : ILibrary
+        {
+            private readonly string location;
+
+            internal RegisteredLibrary(string location)
+            {
+                this.location = location;
+            }
+
+            public string Location
+            {
+                get { return this.location; }
+            }
+        }
+    }
+}
