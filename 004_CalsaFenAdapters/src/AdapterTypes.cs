@@ -47,4 +47,9 @@ namespace CalsaFen.Adapters
 
         void Release();
     }
+
+    /// <summary>What the add-in's adapters ask of the Visual Studio host beyond HostExtension (PackageHost).</summary>
+    internal interface IAdapterHostProvider
+    {
+    }
 }

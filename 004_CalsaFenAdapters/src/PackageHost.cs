@@ -28,13 +28,6 @@ using SLocalRegistry = Microsoft.VisualStudio.Shell.Interop.SLocalRegistry;
 namespace CalsaFen.Adapters
 {
     /// <summary>
-    /// What the add-in's adapters ask of the Visual Studio host beyond <see cref="HostExtension"/>.
-    /// </summary>
-    internal interface IAdapterHostProvider
-    {
-    }
-
-    /// <summary>
     /// The add-in's view of Visual Studio: its DTE, solution, windows, commands and command bars, the COM objects it hands
     /// out, the strings and messages of the add-in, and the state the add-in keeps for it (004's HostContext).
     /// </summary>
