@@ -59,7 +59,7 @@ namespace CalsaFen.Adapters
             int imageIndex;
 
             // Performance optimization
-            if (host.ErrorMode == CalsaFen.ObjectModel.ErrorMode2.VSWindowShellNotDocked)
+            if (host.ErrorMode == CalsaFen.ErrorMode2.VSWindowShellNotDocked)
             {
                 imageIndex = 0;
             }
@@ -127,7 +127,7 @@ namespace CalsaFen.Adapters
         {
             int imageIndex = 0;
 
-            if (cachedDarkTheme != host.Theme.az)
+            if (cachedDarkTheme != host.Theme.UsesVsColors)
             {
                 return imageIndex;
             }
@@ -150,7 +150,7 @@ namespace CalsaFen.Adapters
 
         private void SetCachedIcon(CalsaFen.ObjectModel.ChildKind2 kind, int imageIndex)
         {
-            cachedDarkTheme = host.Theme.az;
+            cachedDarkTheme = host.Theme.UsesVsColors;
 
             switch (kind)
             {
@@ -216,7 +216,7 @@ namespace CalsaFen.Adapters
                 {
                     iconIndex = Convert.ToInt32(iconIndexValue, CultureInfo.InvariantCulture);
 
-                    key = "IsDarkTheme_" + host.Theme.az.ToString(CultureInfo.InvariantCulture) + "_" +
+                    key = "IsDarkTheme_" + host.Theme.UsesVsColors.ToString(CultureInfo.InvariantCulture) + "_" +
                          "ImageList_" + imageList.ToString() + "_" +
                          "IconIndex_" + iconIndex.ToString(CultureInfo.InvariantCulture) + "_" +
                          "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
@@ -262,7 +262,7 @@ namespace CalsaFen.Adapters
             {
                 icon = new IntPtr(Convert.ToInt64(iconValue, CultureInfo.InvariantCulture));
 
-                String key = "IsDarkTheme_" + host.Theme.az.ToString(CultureInfo.InvariantCulture) + "_" +
+                String key = "IsDarkTheme_" + host.Theme.UsesVsColors.ToString(CultureInfo.InvariantCulture) + "_" +
                             "IconHandle_" + icon.ToString() + "_" +
                             "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
 
@@ -290,7 +290,7 @@ namespace CalsaFen.Adapters
             if (!string.IsNullOrEmpty(canonicalName))
             {
                 String extension = CalsaFen.Adapters.PathHelper.g(canonicalName);
-                String key = "IsDarkTheme_" + host.Theme.az.ToString(CultureInfo.InvariantCulture) + "_" +
+                String key = "IsDarkTheme_" + host.Theme.UsesVsColors.ToString(CultureInfo.InvariantCulture) + "_" +
                             "ShellIcon_" + extension + "_" +
                             "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
                 imageIndex = FindImageIndex(key);
@@ -346,11 +346,11 @@ namespace CalsaFen.Adapters
                 }
 
                 bitmap = CreateBitmap(iconHandle, ownership, overlay);
-                if (host.UsesThemedImages && host.Theme.az)
+                if (host.UsesThemedImages && host.Theme.UsesVsColors)
                 {
                     toolWindowsImage = bitmap;
                     mainToolBarImage = bitmap;
-                    disabledImage = host.Theme.hy(bitmap, Color.FromArgb(255, 0, 0, 0));
+                    disabledImage = host.Theme.ApplyThemeToBitmap(bitmap, Color.FromArgb(255, 0, 0, 0));
                 }
                 else
                 {
@@ -374,7 +374,7 @@ namespace CalsaFen.Adapters
             int imageIndex;
 
             // Perfomance optimization
-            if (host.ErrorMode == CalsaFen.ObjectModel.ErrorMode2.VSWindowShellNotDocked)
+            if (host.ErrorMode == CalsaFen.ErrorMode2.VSWindowShellNotDocked)
             {
                 imageIndex = 0;
             }
@@ -551,7 +551,7 @@ namespace CalsaFen.Adapters
 
                 try
                 {
-                    handle = window.HWnd;
+                    handle = window.HWnd.ToInt32();
                 }
                 catch (Exception ex)
                 {
@@ -1570,6 +1570,105 @@ namespace CalsaFen.Adapters
             }
 
             return isSame;
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether something is selected in the window: an item of the Toolbox or of Solution
+        /// Explorer, text of an editor, else whatever the window reports as its selection.
+        /// </summary>
+        public bool HasSelection
+        {
+            get
+            {
+                bool hasSelection = false;
+
+                try
+                {
+                    object windowObject = window.Object;
+                    EnvDTE.ToolBox toolBox = windowObject as EnvDTE.ToolBox;
+                    EnvDTE.UIHierarchy hierarchy = windowObject as EnvDTE.UIHierarchy;
+                    if (toolBox != null)
+                    {
+                        EnvDTE.ToolBoxTab tab = toolBox.ActiveTab;
+                        hasSelection = tab != null && tab.ToolBoxItems.SelectedItem != null;
+                    }
+                    else if (hierarchy != null)
+                    {
+                        Array items = hierarchy.SelectedItems as Array;
+                        hasSelection = items != null && items.Length > 0;
+                    }
+                    else
+                    {
+                        object selection = window.Selection;
+                        EnvDTE.TextSelection textSelection = selection as EnvDTE.TextSelection;
+                        hasSelection = textSelection != null ? !textSelection.IsEmpty : selection != null;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    if (CalsaFen.Adapters.FileUtilities.IsFatalException(ex))
+                    {
+                        throw;
+                    }
+                }
+
+                return hasSelection;
+            }
+        }
+
+        /// <summary>
+        /// Reloads the designer the window shows: the window is closed (its changes saved) and its item opened again in
+        /// the designer, which this object then wraps.
+        /// </summary>
+        public void Execute()
+        {
+            EnvDTE.ProjectItem projectItem = null;
+            string fileName = null;
+            EnvDTE.Window reopened = null;
+
+            if (window == null)
+            {
+                return;
+            }
+
+            try
+            {
+                projectItem = window.ProjectItem;
+                if (window.Document != null)
+                {
+                    fileName = window.Document.FullName;
+                }
+
+                window.Close(EnvDTE.vsSaveChanges.vsSaveChangesYes);
+                document = null;
+
+                if (projectItem != null)
+                {
+                    reopened = projectItem.Open(EnvDTE.Constants.vsViewKindDesigner);
+                }
+                else if (!string.IsNullOrEmpty(fileName))
+                {
+                    DteWindow opened = host.OpenWindow(fileName, CalsaFen.Adapters.ActionKind.DesignerHost) as DteWindow;
+                    if (opened != null)
+                    {
+                        reopened = opened.window;
+                    }
+                }
+
+                if (reopened != null)
+                {
+                    window = reopened;
+                    window.Activate();
+                }
+            }
+            catch (Exception ex)
+            {
+                if (CalsaFen.Adapters.FileUtilities.IsFatalException(ex))
+                {
+                    throw;
+                }
+                host.HandleException(ex, "");
+            }
         }
 
         /// <summary>

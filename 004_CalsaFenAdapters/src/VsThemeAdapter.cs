@@ -11,6 +11,8 @@ namespace CalsaFen.Adapters
 
     using CalsaFen.ObjectModel;
 
+    using ThemeShell = Microsoft.VisualStudio.Shell.Interop.IVsUIShell5;
+
     /// <summary>
     /// Provides ways to adapt Windows controls to the current theme
     /// </summary>
@@ -314,10 +316,10 @@ namespace CalsaFen.Adapters
                         // Guid of the command bar colors
                         clsid = new Guid("624ed9c3-bdfd-41fa-96c3-7c824ea32e3d");
 
-                        gradientBeginColor = this.cmdBarTheme.GetColorIndex(ref clsid, "CommandBarGradientBegin", 0u);
+                        gradientBeginColor = this.cmdBarTheme.GetThemedColor(ref clsid, "CommandBarGradientBegin", 0u);
 
                         // Adapt colors
-                        this.cmdBarTheme.AdaptBitmapForTheme(
+                        this.cmdBarTheme.ThemeDIBits(
                             Convert.ToUInt32(imageBitmapData.Length),
                             imageBitmapData,
                             Convert.ToUInt32(bitmapEffect.Width),
@@ -418,7 +420,7 @@ namespace CalsaFen.Adapters
 
                             if (hwndOfHeaderControl != IntPtr.Zero)
                             {
-                                this.cmdBarTheme.AdaptHeaderForTheme(hwndOfHeaderControl);
+                                this.cmdBarTheme.ThemeWindow(hwndOfHeaderControl);
                             }
                         }
                     }
