@@ -2900,7 +2900,7 @@ namespace CalsaFen.Adapters
                     {
                         try
                         {
-                            toolBox = (EnvDTE.ToolBox)pane.HostObject;
+                            toolBox = (EnvDTE.ToolBox)pane.ComObject;
                             selected = toolBox.ActiveTab.ToolBoxItems.SelectedItem;
                             selectedItemName = selected.Name;
                         }

@@ -1,5 +1,6 @@
 using CalsaFen.ObjectModel;
 using System.Windows.Forms;
+using ConnectionDialogBase = CalsaFen.ObjectModel.ProviderEntry;
 namespace CalsaFen.Adapters
 {
     /// <summary>Specifies the OLE DB connection source.</summary>
@@ -15,7 +16,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Opens the dialog in order to edit the connection string of this connection source.</summary>
-        public string BuildConnectionString(IWin32Window owner, string currentConnectionString)
+        public string PromptConnectionString(IWin32Window owner, string currentConnectionString)
         {
             string retour = ConnectionStringBuilder.EditConnectionString(_adapter, owner, _friendlyName);
 

@@ -69,6 +69,7 @@ namespace CalsaFen.Adapters
             this.host = host;
             EnvDTE.DTE dte = (EnvDTE.DTE)host.Application;
             this.solution = (EnvDTE80.Solution2)dte.Solution;
+            this.HookEvents();
         }
 
         #endregion Constructor

@@ -103,7 +103,7 @@ namespace CalsaFen.Adapters
         {
             if (_oExplorerPane != null)
             {
-                _oSolutionExplorerWindow = (UIHierarchy)_oExplorerPane.AutomationObject;
+                _oSolutionExplorerWindow = (UIHierarchy)_oExplorerPane.ComObject;
             }
         }
 
@@ -204,7 +204,7 @@ namespace CalsaFen.Adapters
                                 {
                                     if (oItem.IsSelected)
                                     {
-                                        sPath = _oWrapper.Solution.GetFilePath(PathFormat.FileWithFullPath, LookupOptions2.Silent, PathStyle.Absolute);
+                                        sPath = _oWrapper.Solution.GetPath(PathFormat.FullPath, LookupOptions2.Silent, PathScope.Default);
                                         break;
                                     }
                                 }

@@ -292,13 +292,13 @@ namespace CalsaFen.ObjectModel
         string FormatWithArgs(string text, params string[] args);
     }
 
-    public interface ISpellChecker
+    internal interface IHostMessages
     {
-        void InitializeLanguage(int languageId);
-        bool CheckSpelling(string text, int languageId);
-        void LoadLanguage(int languageId);
-        string GetLanguageName(int languageId);
-        void Close();
+        bool Initialize(CalsaFen.Adapters.IAdapterHostProvider hostProvider, int language);
+        bool EnsureLanguage(int language);
+        bool CheckSpelling(string text, int language);
+        string GetLanguageName(int language);
+        void Shutdown();
     }
 
     public interface IOptionsPathProvider
