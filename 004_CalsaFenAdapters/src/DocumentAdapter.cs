@@ -140,7 +140,7 @@ namespace CalsaFen.Adapters
                     //that contains the file, but we can't know for sure. Use the project attacted to the active window
                     try
                     {
-                        string fileName = PathHelper.b(document.Path, document.Name);
+                        string fileName = PathHelper.Combine(document.Path, document.Name);
                         if (FileValidation.ValidateFileExists(addIn, fileName, LookupOptions2.None))
                         {
                             project = document.ActiveWindow.Project;
