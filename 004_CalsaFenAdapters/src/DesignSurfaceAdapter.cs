@@ -6,6 +6,7 @@ using System.ComponentModel.Design;
 using System.Globalization;
 using System.Windows.Forms;
 using CalsaFen.ObjectModel;
+using LookupOptions = CalsaFen.Adapters.LookupOptions2;
 namespace CalsaFen.Adapters
 {
     internal class DesignSurfaceAdapter : ComponentHostBase, IDisposable
