@@ -1,0 +1,311 @@
+namespace CalsaFen.ObjectModel
+{
+    /// <summary>The language of a code file, project or code element, and the other origins (project filters, providers, command category) written under the same name.</summary>
+    internal enum AssemblyOrigin
+    {
+        Unknown = 0,
+        None = Unknown,
+        a = Unknown,
+        VisualBasic,
+        b = VisualBasic,
+        CSharp,
+        d = CSharp,
+        CPlusPlus,
+        e = CPlusPlus,
+        CPlusPlusCLI,
+        Idl,
+        VisualBasicForApplications,
+        TypeScript,
+        r = TypeScript,
+        Python,
+        s = Python,
+        FSharp,
+        t = FSharp,
+        // .sql files
+        i,
+        // .htm and .html files
+        j,
+        // .css files
+        k,
+        // .xml files
+        l,
+        // .xaml files
+        m,
+        // .xoml files
+        n,
+        // .js files
+        o,
+        // .asp and .vbs files
+        p,
+        // .txt files
+        q,
+        WebSite,
+        Project,
+        Odbc,
+        Default,
+        CalsaFen,
+        All,
+        Any,
+        Other = 64
+    }
+
+    /// <summary>The access level of a code element.</summary>
+    internal enum AccessKind
+    {
+        Unknown = 0,
+        None,
+        Default,
+        Public,
+        Private,
+        Protected,
+        Internal,
+        ProtectedInternal,
+        Scope
+    }
+
+    /// <summary>The kind of lines counted in a file or code element.</summary>
+    internal enum CountKind
+    {
+        All = 0,
+        a = All,
+        LineOfCode,
+        b = LineOfCode,
+        Comment,
+        c = Comment,
+        Blank,
+        d = Blank
+    }
+
+    /// <summary>The part of a code element whose start or end point is read.</summary>
+    internal enum SearchMode
+    {
+        Whole = 0,
+        WithAttributes,
+        Declaration,
+        Body,
+        Name,
+        Contents,
+        WholeDocument
+    }
+
+    /// <summary>Which end of a code element's span is read.</summary>
+    internal enum RangeEnd
+    {
+        Start = 0,
+        End
+    }
+
+    /// <summary>How a type name is related to a code element when it is resolved.</summary>
+    internal enum RelationKind
+    {
+        Definition = 0,
+        Reference,
+        Declaration,
+        Class
+    }
+
+    /// <summary>Which children of a code element are returned.</summary>
+    internal enum ChildFilter
+    {
+        None = 0,
+        Accessors = 1,
+        AllParts = 2
+    }
+
+    /// <summary>The array form of a declared variable or type.</summary>
+    internal enum ArrayFlag
+    {
+        None = 0,
+        Array,
+        Character,
+        Composite
+    }
+
+    /// <summary>How a type name is written.</summary>
+    internal enum TypeNameMode
+    {
+        Plain = 0,
+        WithArrayRank
+    }
+
+    /// <summary>The override kind asked of a member.</summary>
+    internal enum OverrideKind
+    {
+        Default = 0
+    }
+
+    /// <summary>Whether matching declarations are resolved through a symbol scope (abq in CodeElementAdapter).</summary>
+    internal enum SourceLanguage
+    {
+        Scoped = 0,
+        // CodeSnippets resolves types through the scope only under this name; the scope is made only for Scoped
+        VisualBasic = Scoped
+    }
+
+    /// <summary>Whether the initializer is kept in a declaration text (aeq in CodeElementAdapter).</summary>
+    internal enum InitializerMode
+    {
+        Full = 0,
+        Remove,
+        // the declaration without its initializer
+        Declaration = Remove
+    }
+
+    /// <summary>Whether attributes are kept in a declaration text (aep in CodeElementAdapter).</summary>
+    internal enum AttributeMode
+    {
+        Raw = 0,
+        Remove,
+        // the declaration without its attributes
+        Cleaned = Remove
+    }
+
+    /// <summary>The image asked of the host when no image index is found.</summary>
+    internal enum abc
+    {
+        None = 0
+    }
+
+    /// <summary>The keyword set asked of KnownMarkers.bp.</summary>
+    internal enum adv
+    {
+        Default = 0
+    }
+
+    /// <summary>The kind of project items accepted (flags).</summary>
+    internal enum ItemFlags
+    {
+        // any item
+        a = 1,
+        // designer view
+        c = 2,
+        Designer = c,
+        // code view
+        d = 4,
+        CodeFiles = d,
+        // text view
+        e = 8,
+        Folders = 16
+    }
+
+    /// <summary>Whether generated files are checked.</summary>
+    internal enum CheckMode
+    {
+        None = 0,
+        // leaves out generated files
+        b
+    }
+
+    /// <summary>Which children of a project item are returned.</summary>
+    internal enum ChildKind
+    {
+        All = 0,
+        // with the related files of a web site item
+        b
+    }
+
+    /// <summary>Which top-level items of a project are read.</summary>
+    internal enum ItemSource
+    {
+        a = 0,
+        // stops at sub-projects
+        b
+    }
+
+    /// <summary>How a project item is matched by name.</summary>
+    internal enum AddMode
+    {
+        ByName = 0,
+        ByUniqueName,
+        ByFullPath,
+        // called with a full file path
+        Existing = ByFullPath,
+        ByFileName,
+        // called with a file name
+        a = ByFileName
+    }
+
+    /// <summary>Whether web sites are counted among the ancestors of a project.</summary>
+    internal enum AncestorCountMode
+    {
+        IncludeWebSites = 1
+    }
+
+    /// <summary>The permission checked before a project item is accessed.</summary>
+    internal enum PermissionKind
+    {
+        // always granted
+        a = 0
+    }
+
+    /// <summary>The output type of a project.</summary>
+    internal enum OutputKind
+    {
+        Unknown = 0,
+        ConsoleApplication,
+        WindowsApplication,
+        Library
+    }
+
+    /// <summary>Whether an error is shown to the user.</summary>
+    internal enum ErrorDisplayMode
+    {
+        DisplayOnError = 1
+    }
+
+    /// <summary>Which types of an assembly are read.</summary>
+    internal enum TypeScope
+    {
+        All = 0,
+        Exported
+    }
+
+    /// <summary>Which installed assemblies are discovered.</summary>
+    internal enum ScanFilter
+    {
+        All = 0,
+        Filtered
+    }
+
+    /// <summary>The kind of designer a component is designed in.</summary>
+    internal enum DesignContext
+    {
+        mtWinForms = 1
+    }
+
+    /// <summary>The kind of designer whose browsable properties are read.</summary>
+    internal enum BrowseFilter
+    {
+        mtWebSite = 1
+    }
+
+    /// <summary>Which properties of a type are read.</summary>
+    internal enum NameFilter
+    {
+        pcStandardPropertiesOnly = 1
+    }
+
+    /// <summary>Whether only the tab-order properties of a type are read.</summary>
+    internal enum TabIndexFilter
+    {
+        pTaborderOnly = 1
+    }
+
+    /// <summary>Whether sub-properties of a property are read.</summary>
+    internal enum ExpandMode
+    {
+        ExpandSubProperties = 1
+    }
+
+    /// <summary>How the names of enum values are written.</summary>
+    internal enum EnumNameStyle
+    {
+        vlShortNames = 1
+    }
+
+    /// <summary>The result of checking a property type of a component.</summary>
+    internal enum ComponentCheckResult
+    {
+        Unsupported = 1
+    }
+}
