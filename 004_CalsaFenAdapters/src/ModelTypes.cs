@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using CalsaFen.Adapters;
+using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
+using CountMode = CalsaFen.HostExtensibility.Abstractions.CountMode;
 
 namespace CalsaFen.ObjectModel
 {
