@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.HostExtensibility.Implementations;
 using OperatingSystemDependencies.Libraries;
 
 namespace CalsaFen
@@ -131,7 +132,7 @@ namespace CalsaFen
 	/// <summary>
 	/// Paths of files and folders, through the OS layer's path library.
 	/// </summary>
-	internal static class PathHelper
+	internal static partial class PathHelper
 	{
 		internal static string Combine(string path1, string path2)
 		{
@@ -197,6 +198,46 @@ namespace CalsaFen
 		{
 			return StringLibrary.GetStringAfterLastOccurrenceOfString(name, ".", ReturnExpressionIfDelimiterNotFound.Yes);
 		}
+
+		/// <summary>
+		/// The separator of the folders of a path ("\\" twice starts a UNC path).
+		/// </summary>
+		internal const char a_ = '\\';
+
+		/// <summary>
+		/// The separator after the drive letter ("C:").
+		/// </summary>
+		internal const char b_ = ':';
+
+		/// <summary>
+		/// The extension of a file name, with its dot (".vb"), or "" when it has none.
+		/// </summary>
+		internal static string g(string path)
+		{
+			return string.IsNullOrEmpty(path) ? "" : Path.GetExtension(path);
+		}
+
+		/// <summary>
+		/// The folder path ending with a backslash, ready for a file name to be appended.
+		/// </summary>
+		internal static string i(string path)
+		{
+			return PathLibrary.AddBackslash(path);
+		}
+
+		internal static string ToLowerCase(string path)
+		{
+			return StringHelper.c(path);
+		}
+
+		/// <summary>
+		/// The dotted name with its last part replaced: "Images.SuffixOpen" for ("Images.Open", "SuffixOpen").
+		/// </summary>
+		internal static string ReplaceFirstOccurrence(string name, string lastPart)
+		{
+			string qualifier = StringLibrary.GetStringBeforeLastOccurrenceOfString(name, ".", ReturnExpressionIfDelimiterNotFound.No);
+			return string.IsNullOrEmpty(qualifier) ? lastPart : qualifier + "." + lastPart;
+		}
 	}
 
 	/// <summary>
@@ -211,7 +252,7 @@ namespace CalsaFen
 	/// <summary>
 	/// Texts: occurrences and initial case.
 	/// </summary>
-	internal static class StringHelper
+	internal static partial class StringHelper
 	{
 		internal static int CountOccurrences(string text, string value)
 		{
@@ -235,6 +276,162 @@ namespace CalsaFen
 				result = initial + text.Substring(1);
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// The text between the first start delimiter and the next end delimiter, or "" when either is missing.
+		/// </summary>
+		internal static string GetTextBetween(string text, string startDelimiter, string endDelimiter)
+		{
+			return StringLibrary.GetStringBetweenDelimiters(text, startDelimiter, endDelimiter);
+		}
+
+		internal static string GetTextBetween(string text, char startDelimiter, char endDelimiter)
+		{
+			return StringLibrary.GetStringBetweenDelimiters(text, startDelimiter.ToString(), endDelimiter.ToString());
+		}
+
+		/// <summary>
+		/// The text without the matching characters around it: "Name" for "[Name]" or "\"Name\"".
+		/// </summary>
+		internal static string e(string text, char startCharacter, char endCharacter)
+		{
+			return StringLibrary.RemoveMatchingCharactersAroundString(text, startCharacter, endCharacter);
+		}
+
+		/// <summary>
+		/// The text with every part from a start delimiter to its end delimiter (both included) replaced; nested pairs
+		/// count as one part. A start delimiter without its end stays.
+		/// </summary>
+		internal static string ReplaceBetween(string text, string startDelimiter, string endDelimiter, string replacement)
+		{
+			if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(startDelimiter) || string.IsNullOrEmpty(endDelimiter))
+			{
+				return text;
+			}
+
+			StringBuilder result = new StringBuilder();
+			int position = 0;
+			int start = text.IndexOf(startDelimiter, StringComparison.Ordinal);
+			while (start >= 0)
+			{
+				int end = FindEndDelimiter(text, start + startDelimiter.Length, startDelimiter, endDelimiter);
+				if (end < 0)
+				{
+					break;
+				}
+				result.Append(text, position, start - position).Append(replacement);
+				position = end + endDelimiter.Length;
+				start = position < text.Length ? text.IndexOf(startDelimiter, position, StringComparison.Ordinal) : -1;
+			}
+			result.Append(text, position, text.Length - position);
+			return result.ToString();
+		}
+
+		private static int FindEndDelimiter(string text, int index, string startDelimiter, string endDelimiter)
+		{
+			int depth = 0;
+			while (index < text.Length)
+			{
+				if (string.CompareOrdinal(text, index, endDelimiter, 0, endDelimiter.Length) == 0)
+				{
+					if (depth == 0)
+					{
+						return index;
+					}
+					depth--;
+					index += endDelimiter.Length;
+				}
+				else if (startDelimiter != endDelimiter && string.CompareOrdinal(text, index, startDelimiter, 0, startDelimiter.Length) == 0)
+				{
+					depth++;
+					index += startDelimiter.Length;
+				}
+				else
+				{
+					index++;
+				}
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// Whether the text (after its leading blanks) starts with the word, case ignored, followed by no letter, digit nor "_".
+		/// </summary>
+		internal static bool StartsWithWord(string text, string word)
+		{
+			string trimmed = text == null ? "" : text.TrimStart();
+			return !string.IsNullOrEmpty(word)
+				&& trimmed.StartsWith(word, StringComparison.OrdinalIgnoreCase)
+				&& (trimmed.Length == word.Length || !IsWordCharacter(trimmed[word.Length]));
+		}
+
+		/// <summary>
+		/// The position of the first occurrence of the word standing alone (no letter, digit nor "_" joined to its
+		/// letters), or -1.
+		/// </summary>
+		internal static int IndexOfWord(string text, string word)
+		{
+			if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(word))
+			{
+				return -1;
+			}
+
+			int index = text.IndexOf(word, StringComparison.Ordinal);
+			while (index >= 0)
+			{
+				int after = index + word.Length;
+				bool startsAlone = index == 0 || !IsWordCharacter(word[0]) || !IsWordCharacter(text[index - 1]);
+				bool endsAlone = after == text.Length || !IsWordCharacter(word[word.Length - 1]) || !IsWordCharacter(text[after]);
+				if (startsAlone && endsAlone)
+				{
+					return index;
+				}
+				index = text.IndexOf(word, index + 1, StringComparison.Ordinal);
+			}
+			return -1;
+		}
+
+		private static bool IsWordCharacter(char character)
+		{
+			return char.IsLetterOrDigit(character) || character == '_';
+		}
+
+		/// <summary>
+		/// The text with each run of blanks (spaces, tabs, line breaks) made one space, and without blanks around it.
+		/// </summary>
+		internal static string NormalizeSpaces(string text)
+		{
+			return string.IsNullOrEmpty(text) ? "" : System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " ").Trim();
+		}
+
+		/// <summary>
+		/// The text in lower case, "" for none.
+		/// </summary>
+		internal static string c(string text)
+		{
+			return text == null ? "" : text.ToLowerInvariant();
+		}
+
+		/// <summary>
+		/// A text to show, "" where there is none.
+		/// </summary>
+		internal static string i(string text)
+		{
+			return CaptionFormatter.EncodeText(text);
+		}
+
+		/// <summary>
+		/// The text of a value (a property value), "" for none.
+		/// </summary>
+		internal static string p(object value)
+		{
+			return CaptionFormatter.ToText(value);
+		}
+
+		internal static string GetFileName(string path)
+		{
+			return PathLibrary.GetFileNameFromPath(path);
 		}
 	}
 }

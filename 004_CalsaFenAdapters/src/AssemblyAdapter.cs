@@ -255,7 +255,7 @@ namespace CalsaFen.Adapters
                 parentType = FindType(parentTypeName);
                 if (parentType != null)
                 {
-                    nestedTypeName = StringHelper.Mid(typeName, ".", SplitMode.Default, TrimMode.None);
+                    nestedTypeName = StringHelper.GetTextAfter(typeName, ".", SplitMode.Default, TrimMode.None);
                     while (true)
                     {
                         result = parentType.GetNestedType(nestedTypeName, BindingFlags.Public | BindingFlags.NonPublic);
@@ -293,7 +293,7 @@ namespace CalsaFen.Adapters
             if (partialTypeName.Contains(startPart1) && partialTypeName.Contains(endPart2))
             {
                 memberTypeName = TypeNameKind.GenericTypeName;
-                nameWithoutGenericity = StringHelper.Substring(partialTypeName, startPart1, endPart2, "");
+                nameWithoutGenericity = StringHelper.ReplaceBetween(partialTypeName, startPart1, endPart2, "");
             }
             else
             {
@@ -302,7 +302,7 @@ namespace CalsaFen.Adapters
                 if (partialTypeName.Contains(startPart1) && partialTypeName.Contains(endPart2))
                 {
                     memberTypeName = TypeNameKind.GenericTypeName;
-                    nameWithoutGenericity = StringHelper.Substring(partialTypeName, startPart1, endPart2, "");
+                    nameWithoutGenericity = StringHelper.ReplaceBetween(partialTypeName, startPart1, endPart2, "");
                 }
             }
 
@@ -1068,8 +1068,8 @@ namespace CalsaFen.Adapters
             rawValue = context.OperatingSystem.Registry.GetValue<string>(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\.NETFramework", @"InstallRoot", "");
             if (!string.IsNullOrEmpty((string)rawValue))
             {
-                result = PathHelper.CombinePath(((string)rawValue), "v2.0.50727");
-                result = PathHelper.NormalizePath(result);
+                result = PathHelper.Combine(((string)rawValue), "v2.0.50727");
+                result = PathHelper.GetLongPath(result);
                 if (!FileValidation.ValidateFolderExists(context, result, LookupOptions2.None))
                 {
                     result = "";

@@ -1238,7 +1238,7 @@ namespace CalsaFen.Adapters
                     if (countKind == CountKind.a || countKind == CountKind.b)
                     {
                         code = this.GetCode();
-                        result = StringHelper.q(code, "\r\n") + 1;
+                        result = StringHelper.CountOccurrences(code, "\r\n") + 1;
                     }
                     else
                     {
@@ -1813,7 +1813,7 @@ namespace CalsaFen.Adapters
                 bool ignoreCase = false;
                 comparison = StringComparison.Ordinal;
                 memberName = this.Name;
-                interfacePrefix = StringHelper.h(memberName, ".", SplitMode.First, TrimMode.None);
+                interfacePrefix = StringHelper.Left(memberName, ".", SplitMode.First, TrimMode.None);
                 string genericStart;
                 CodeElementKind memberKind;
                 AccessKind access;
@@ -2388,7 +2388,7 @@ namespace CalsaFen.Adapters
                     if (index > 0)
                     {
                         elementTypeName = text.Substring(0, index);
-                        rank = StringHelper.q(text, ",") + 1;
+                        rank = StringHelper.CountOccurrences(text, ",") + 1;
                     }
                 }
             }
@@ -2564,13 +2564,13 @@ namespace CalsaFen.Adapters
 
                 if (!string.IsNullOrEmpty(fullName))
                 {
-                    elementName = StringHelper.m(elementName, ".", SplitMode.Last, TrimMode.None);
+                    elementName = StringHelper.SuffixAfter(elementName, ".", SplitMode.Last, TrimMode.None);
                     if (elementName.StartsWith("[", StringComparison.OrdinalIgnoreCase) && elementName.EndsWith("]", StringComparison.OrdinalIgnoreCase))
                     {
                         elementName = StringHelper.e(elementName, '[', ']');
                     }
 
-                    arguments = StringHelper.m(fullName, elementName, SplitMode.First, TrimMode.None);
+                    arguments = StringHelper.SuffixAfter(fullName, elementName, SplitMode.First, TrimMode.None);
                     if (!string.IsNullOrEmpty(arguments))
                     {
                         if (arguments.StartsWith("]", StringComparison.OrdinalIgnoreCase))
@@ -2606,8 +2606,8 @@ namespace CalsaFen.Adapters
                     text = startPoint.GetTextTo(endPoint);
                     importKeyword = KnownMarkers.bx(AssemblyOrigin.CSharp, CodeElementKind.Import);
                     terminator = KnownMarkers.bc(AssemblyOrigin.CSharp);
-                    result = StringHelper.g(text, importKeyword, terminator).Trim();
-                    result = StringHelper.o(result, "=", SplitMode.Last, TrimMode.None).Trim();
+                    result = StringHelper.GetTextBetween(text, importKeyword, terminator).Trim();
+                    result = StringHelper.GetTextAfter(result, "=", SplitMode.Last, TrimMode.None).Trim();
                     break;
                 case AssemblyOrigin.VisualBasic:
                     result = this.element.Name;
@@ -2635,7 +2635,7 @@ namespace CalsaFen.Adapters
                 {
                     text = startPoint.GetTextTo(endPoint);
                     keyword = KnownMarkers.bt(AssemblyOrigin.CSharp);
-                    result = StringHelper.o(text, keyword, SplitMode.First, TrimMode.None).Trim();
+                    result = StringHelper.GetTextAfter(text, keyword, SplitMode.First, TrimMode.None).Trim();
                 }
             }
 
@@ -3201,7 +3201,7 @@ namespace CalsaFen.Adapters
             keyword = KnownMarkers.be(this.Language);
             if (!string.IsNullOrEmpty(keyword))
             {
-                implementsLine = StringHelper.m(implements, keyword, SplitMode.First, TrimMode.None);
+                implementsLine = StringHelper.SuffixAfter(implements, keyword, SplitMode.First, TrimMode.None);
                 if (!string.IsNullOrEmpty(implementsLine))
                 {
                     while (!string.IsNullOrEmpty(implementsLine))
@@ -3209,11 +3209,11 @@ namespace CalsaFen.Adapters
                         impl = StringHelper.n(implementsLine, ",", SplitMode.Last, TrimMode.None);
                         if (!string.IsNullOrEmpty(impl))
                         {
-                            implementsLine = StringHelper.o(implementsLine, ",", SplitMode.First, TrimMode.None);
+                            implementsLine = StringHelper.GetTextAfter(implementsLine, ",", SplitMode.First, TrimMode.None);
                             implementsLine = implementsLine.Trim();
                             it = impl.Trim();
                             implName = StringHelper.cgz(it, AssemblyOrigin.VisualBasic);
-                            location = StringHelper.h(it, ".", SplitMode.First, TrimMode.None);
+                            location = StringHelper.Left(it, ".", SplitMode.First, TrimMode.None);
                             SymbolRef symbol = scope.gm(location, typeRelation, this.ContextRecord, this.ParentElement);
                             if (symbol != null)
                             {
@@ -3256,12 +3256,12 @@ namespace CalsaFen.Adapters
 
                     if (fullName.StartsWith(shortName + ".", StringComparison.Ordinal))
                     {
-                        line = StringHelper.o(fullName, shortName + ".", SplitMode.First, TrimMode.None);
+                        line = StringHelper.GetTextAfter(fullName, shortName + ".", SplitMode.First, TrimMode.None);
                         found = true;
                     }
                     else if (fullName.StartsWith(cleanName + ".", StringComparison.Ordinal))
                     {
-                        line = StringHelper.o(fullName, cleanName + ".", SplitMode.First, TrimMode.None);
+                        line = StringHelper.GetTextAfter(fullName, cleanName + ".", SplitMode.First, TrimMode.None);
                         found = true;
                     }
                     else
@@ -3320,7 +3320,7 @@ namespace CalsaFen.Adapters
                         keyword = KnownMarkers.ao(this.Language);
                         if (!string.IsNullOrEmpty(keyword))
                         {
-                            implementsLine = StringHelper.m(implements, keyword, SplitMode.First, TrimMode.None);
+                            implementsLine = StringHelper.SuffixAfter(implements, keyword, SplitMode.First, TrimMode.None);
                             if (!string.IsNullOrEmpty(implementsLine))
                             {
                                 result = new List<string>();
@@ -3329,7 +3329,7 @@ namespace CalsaFen.Adapters
                                     impl = StringHelper.n(implementsLine, ",", SplitMode.Last, TrimMode.None);
                                     if (!string.IsNullOrEmpty(impl))
                                     {
-                                        implementsLine = StringHelper.o(implementsLine, ",", SplitMode.First, TrimMode.None);
+                                        implementsLine = StringHelper.GetTextAfter(implementsLine, ",", SplitMode.First, TrimMode.None);
                                         implementsLine = implementsLine.Trim();
                                         result.Add(impl.Trim());
                                     }
@@ -3394,7 +3394,7 @@ namespace CalsaFen.Adapters
 
                     if (!string.IsNullOrEmpty(genericStart) && !string.IsNullOrEmpty(genericEnd))
                     {
-                        string arguments = StringHelper.g(elementName, genericStart, genericEnd);
+                        string arguments = StringHelper.GetTextBetween(elementName, genericStart, genericEnd);
 
                         if (!string.IsNullOrEmpty(arguments))
                         {

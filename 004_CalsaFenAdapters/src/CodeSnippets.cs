@@ -612,7 +612,7 @@ namespace CalsaFen.Adapters
          EditSpan oFound = null;
 
          sName = oElement.Name;
-         sObjectName = StringHelper.PrefixBefore(sName, "_", SplitMode.First, TrimMode.None);
+         sObjectName = StringHelper.GetTextBefore(sName, "_", SplitMode.First, TrimMode.None);
          sEventName = StringHelper.SuffixAfter(sName, "_", SplitMode.First, TrimMode.None);
          if (!string.IsNullOrEmpty(sObjectName))
          {
@@ -1077,8 +1077,8 @@ namespace CalsaFen.Adapters
          {
             string sDeclaration = RemoveConstKeyword(sStatement);
 
-            string sInitializer = StringHelper.TextAfter(sDeclaration, "=", SplitMode.First, TrimMode.None);
-            sDeclaration = StringHelper.TextBefore(sDeclaration, "=", SplitMode.Last, TrimMode.None);
+            string sInitializer = StringHelper.GetTextAfter(sDeclaration, "=", SplitMode.First, TrimMode.None);
+            sDeclaration = StringHelper.GetTextBefore(sDeclaration, "=", SplitMode.Last, TrimMode.None);
             sDeclaration = sDeclaration.Trim();
 
             bool bSplit = false;
@@ -1121,7 +1121,7 @@ namespace CalsaFen.Adapters
          if (sTypeName.Contains("()") || sTypeName.Contains("(,"))
          {
             oArrayFlag = ArrayFlag.Composite;
-            sTypeName = StringHelper.TextBefore(sTypeName, "(", SplitMode.Last, TrimMode.None);
+            sTypeName = StringHelper.GetTextBefore(sTypeName, "(", SplitMode.Last, TrimMode.None);
             sTypeName = sTypeName.Trim();
             oArrayFlag = ArrayFlag.Composite;
          }
@@ -1147,14 +1147,14 @@ namespace CalsaFen.Adapters
             }
             else
             {
-               sVarName = StringHelper.TextAfter(sDeclaration, " ", SplitMode.First, TrimMode.None);
-               sTypeName = StringHelper.TextBefore(sDeclaration, " ", SplitMode.First, TrimMode.None);
+               sVarName = StringHelper.GetTextAfter(sDeclaration, " ", SplitMode.First, TrimMode.None);
+               sTypeName = StringHelper.GetTextBefore(sDeclaration, " ", SplitMode.First, TrimMode.None);
                sTypeName = sTypeName.Trim();
 
                if (sTypeName == "var")
                {
                   // MyScope MyVariable = new MyScope();
-                  sTypeName = StringHelper.Between(sInitializer, "new", "(");
+                  sTypeName = StringHelper.GetTextBetween(sInitializer, "new", "(");
                   sTypeName = sTypeName.Trim();
                }
             }
@@ -1169,7 +1169,7 @@ namespace CalsaFen.Adapters
                if (sDeclaration.Contains("["))
                {
                   oArrayFlag = ArrayFlag.Composite;
-                  sTypeName = StringHelper.TextBefore(sTypeName, "[", SplitMode.Last, TrimMode.None);
+                  sTypeName = StringHelper.GetTextBefore(sTypeName, "[", SplitMode.Last, TrimMode.None);
                   sTypeName = sTypeName.Trim();
                }
             }
@@ -1197,19 +1197,19 @@ namespace CalsaFen.Adapters
          string sResult;
          if (StringHelper.StartsWithWord(sStatement, "Dim"))
          {
-            sResult = StringHelper.TextAfter(sStatement, "Dim", SplitMode.First, TrimMode.None);
+            sResult = StringHelper.GetTextAfter(sStatement, "Dim", SplitMode.First, TrimMode.None);
          }
          else if (StringHelper.StartsWithWord(sStatement, "Const"))
          {
-            sResult = StringHelper.TextAfter(sStatement, "Const", SplitMode.First, TrimMode.None);
+            sResult = StringHelper.GetTextAfter(sStatement, "Const", SplitMode.First, TrimMode.None);
          }
          else if (StringHelper.StartsWithWord(sStatement, "Static Dim"))
          {
-            sResult = StringHelper.TextAfter(sStatement, "Static Dim", SplitMode.First, TrimMode.None);
+            sResult = StringHelper.GetTextAfter(sStatement, "Static Dim", SplitMode.First, TrimMode.None);
          }
          else if (StringHelper.StartsWithWord(sStatement, "Static"))
          {
-            sResult = StringHelper.TextAfter(sStatement, "Static", SplitMode.First, TrimMode.None);
+            sResult = StringHelper.GetTextAfter(sStatement, "Static", SplitMode.First, TrimMode.None);
          }
          else
          {
@@ -1224,7 +1224,7 @@ namespace CalsaFen.Adapters
       ///<returns>Variable declaration portion.</returns>
       private static string RemoveAssignment(string sStatement)
       {
-         string sResult = StringHelper.TextBefore(sStatement, "=", SplitMode.Last, TrimMode.None);
+         string sResult = StringHelper.GetTextBefore(sStatement, "=", SplitMode.Last, TrimMode.None);
          sResult = sResult.Trim();
          return sResult;
       }
@@ -1234,7 +1234,7 @@ namespace CalsaFen.Adapters
       ///<returns>Variable name part.</returns>
       private static string GetVariableName(string sVarDeclaration)
       {
-         string sResult = StringHelper.TextBefore(sVarDeclaration, " As ", SplitMode.Last, TrimMode.IgnoreCase);
+         string sResult = StringHelper.GetTextBefore(sVarDeclaration, " As ", SplitMode.Last, TrimMode.IgnoreCase);
          sResult = sResult.Trim();
          return sResult;
       }
@@ -1274,7 +1274,7 @@ namespace CalsaFen.Adapters
          string sResult;
          if (StringHelper.StartsWithWord(sStatement, "const") == true)
          {
-            sResult = StringHelper.TextAfter(sStatement, "const", SplitMode.First, TrimMode.None);
+            sResult = StringHelper.GetTextAfter(sStatement, "const", SplitMode.First, TrimMode.None);
          }
          else
          {
@@ -1427,7 +1427,7 @@ namespace CalsaFen.Adapters
       ///<returns>The type name.</returns>
       private static string GetReturnType(string sStatement, string sDefaultType)
       {
-         string sResult = StringHelper.TextAfter(sStatement, " As ", SplitMode.First, TrimMode.None);
+         string sResult = StringHelper.GetTextAfter(sStatement, " As ", SplitMode.First, TrimMode.None);
          if (string.IsNullOrEmpty(sResult))
          {
             sResult = sDefaultType;
@@ -1437,7 +1437,7 @@ namespace CalsaFen.Adapters
             sResult = sResult.Trim();
             if (sStatement.Contains("New"))
             {
-               sResult = StringHelper.TextAfter(sResult, "New ", SplitMode.Last, TrimMode.None);
+               sResult = StringHelper.GetTextAfter(sResult, "New ", SplitMode.Last, TrimMode.None);
                sResult = sResult.Trim();
             }
          }
@@ -1682,7 +1682,7 @@ namespace CalsaFen.Adapters
 
             if (bRes == true)
             {
-               sPart = StringHelper.TextBefore(sLine, "=", SplitMode.First, TrimMode.None);
+               sPart = StringHelper.GetTextBefore(sLine, "=", SplitMode.First, TrimMode.None);
                if (!string.IsNullOrEmpty(sPart))
                {
                   // a declaration needs a type and a name before the assignment
@@ -1694,7 +1694,7 @@ namespace CalsaFen.Adapters
 
                if (bRes == true)
                {
-                  sPart = StringHelper.TextBefore(sLine, "(", SplitMode.First, TrimMode.None);
+                  sPart = StringHelper.GetTextBefore(sLine, "(", SplitMode.First, TrimMode.None);
                   if (!string.IsNullOrEmpty(sPart))
                   {
                      // a declaration needs a type and a name before the parenthesis
@@ -1866,7 +1866,7 @@ namespace CalsaFen.Adapters
                }
 
                sPart = sRemaining.Substring(0, iPos);
-               sUnquoted = StringHelper.ReplaceQuoted(sPart, "\"", "\"", "");
+               sUnquoted = StringHelper.ReplaceBetween(sPart, "\"", "\"", "");
                bool bBalanced = true;
                if (StringHelper.CountOccurrences(sUnquoted, "\"") % 2 == 1)
                {
@@ -2261,7 +2261,7 @@ namespace CalsaFen.Adapters
                         if (iPos >= 0)
                         {
                            sResult = sBefore.Substring(iPos + sAs.Length).Trim();
-                           sResult = StringHelper.TextBefore(sResult, "=", SplitMode.Last, TrimMode.None);
+                           sResult = StringHelper.GetTextBefore(sResult, "=", SplitMode.Last, TrimMode.None);
                            sResult = sResult.Trim();
                         }
                      }
@@ -2273,7 +2273,7 @@ namespace CalsaFen.Adapters
                      {
                         sDeclaration = sDeclaration.Substring(0, sDeclaration.Length - 1).Trim();
                      }
-                     sDeclaration = StringHelper.TextBefore(sDeclaration, "=", SplitMode.Last, TrimMode.None);
+                     sDeclaration = StringHelper.GetTextBefore(sDeclaration, "=", SplitMode.Last, TrimMode.None);
                      sDeclaration = sDeclaration.Trim();
                      iPos = sDeclaration.LastIndexOf(sToken, StringComparison.Ordinal);
                      if (iPos > 0)

@@ -156,7 +156,7 @@ namespace CalsaFen.Adapters
             var path = this.GetFullPath();
 
             if (!string.IsNullOrEmpty(path))
-                result = type == PathFormat.FileName ? PathHelper.c(path) : path;
+                result = type == PathFormat.FileName ? PathHelper.GetFileName(path) : path;
 
             return result;
         }
@@ -366,7 +366,7 @@ namespace CalsaFen.Adapters
                             {
                                 case AddMode.ByFullPath:
                                 case AddMode.ByFileName:
-                                    message = PathHelper.c(itemName);
+                                    message = PathHelper.GetFileName(itemName);
                                     break;
 
                                 case AddMode.ByUniqueName:
@@ -432,7 +432,7 @@ namespace CalsaFen.Adapters
                 if (string.IsNullOrEmpty(path))
                     result = null;
                 else
-                    result = PathHelper.b(path, fileName);
+                    result = PathHelper.Combine(path, fileName);
 
                 return result;
             }
@@ -464,24 +464,24 @@ namespace CalsaFen.Adapters
             else if (!(path.IndexOf("..\\", StringComparison.Ordinal) == -1))
             {
                 // Case where we have to move one folder up
-                folder = PathHelper.d(this.GetProjectPath(PathFormat.FullPath));
+                folder = PathHelper.GetDirectoryName(this.GetProjectPath(PathFormat.FullPath));
                 while (path.StartsWith("..\\", StringComparison.Ordinal))
                 {
                     path = path.Substring(3);
-                    folder = PathHelper.d(folder);
+                    folder = PathHelper.GetDirectoryName(folder);
                 }
 
-                newPath = PathHelper.b(folder, path);
+                newPath = PathHelper.Combine(folder, path);
             }
             else
             {
-                folder = PathHelper.d(this.GetProjectPath(PathFormat.FullPath));
+                folder = PathHelper.GetDirectoryName(this.GetProjectPath(PathFormat.FullPath));
                 if (!string.IsNullOrEmpty(folder))
                 {
                     if (path.StartsWith("\\", StringComparison.Ordinal))
                         path = path.Substring(1);
 
-                    newPath = PathHelper.b(folder, path);
+                    newPath = PathHelper.Combine(folder, path);
                 }
             }
 
@@ -844,8 +844,8 @@ namespace CalsaFen.Adapters
             try
             {
                 Property property;
-                string folder = PathHelper.d(fullPath);
-                string fileName = PathHelper.c(fullPath);
+                string folder = PathHelper.GetDirectoryName(fullPath);
+                string fileName = PathHelper.GetFileName(fullPath);
 
                 property = this.GetOutputPathProperty();
                 if (property != null)

@@ -59,11 +59,11 @@ namespace CalsaFen.Adapters
                     break;
                 case "FileName":
                     path = GetFilePath(PathFormat.a);
-                    value = PathHelper.c(path);
+                    value = PathHelper.GetFileName(path);
                     break;
                 case "FolderName":
                     path = GetFilePath(PathFormat.a);
-                    value = PathHelper.d(path);
+                    value = PathHelper.GetDirectoryName(path);
                     break;
                 case "Code":
                     GetCodeRange(out startPoint, out endPoint);
@@ -183,7 +183,7 @@ namespace CalsaFen.Adapters
             {
                 if (pathFormat == PathFormat.b)
                 {
-                    path = PathHelper.c(path);
+                    path = PathHelper.GetFileName(path);
                 }
             }
             if (string.IsNullOrEmpty(path))

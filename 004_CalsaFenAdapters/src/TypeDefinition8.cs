@@ -458,9 +458,9 @@ namespace CalsaFen.Adapters
 
             memberDefaultValue = KnownMarkers.AddLastSeparatorCharacter(memberDefaultValue);
 
-            var defaultValueOfMember = StringHelper.ReadSubStringBefore(memberDefaultValue, ".", SplitMode.NotCollect, TrimMode.First);
+            var defaultValueOfMember = StringHelper.GetTextBefore(memberDefaultValue, ".", SplitMode.NotCollect, TrimMode.First);
 
-            var defaultValueOfSubmemberOfMember = StringHelper.ReadSubStringAfter(memberDefaultValue, ".", SplitMode.Collect, TrimMode.First);
+            var defaultValueOfSubmemberOfMember = StringHelper.GetTextAfter(memberDefaultValue, ".", SplitMode.Collect, TrimMode.First);
 
 
             foreach (MemberInfo member in members)
@@ -1251,8 +1251,8 @@ namespace CalsaFen.Adapters
 
             if (!string.IsNullOrEmpty(typeNameCouple))
             {
-                typeName = StringHelper.ReadSubStringBefore(typeNameCouple, ",", SplitMode.Collect, TrimMode.First);
-                assemblyName = StringHelper.ReadSubStringAfter(typeNameCouple, ",", SplitMode.Collect, TrimMode.First);
+                typeName = StringHelper.GetTextBefore(typeNameCouple, ",", SplitMode.Collect, TrimMode.First);
+                assemblyName = StringHelper.GetTextAfter(typeNameCouple, ",", SplitMode.Collect, TrimMode.First);
 
                 if (!string.IsNullOrEmpty(assemblyName))
                 {

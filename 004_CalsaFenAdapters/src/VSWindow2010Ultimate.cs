@@ -289,7 +289,7 @@ namespace CalsaFen.Adapters
 
             if (!string.IsNullOrEmpty(canonicalName))
             {
-                String extension = CalsaFen.Adapters.PathHelper.g(canonicalName);
+                String extension = CalsaFen.PathHelper.g(canonicalName);
                 String key = "IsDarkTheme_" + host.Theme.UsesVsColors.ToString(CultureInfo.InvariantCulture) + "_" +
                             "ShellIcon_" + extension + "_" +
                             "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
@@ -774,7 +774,7 @@ namespace CalsaFen.Adapters
                 fileName = Caption;
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    fileName = CalsaFen.Adapters.StringHelper.m(fileName, "\\", CalsaFen.ObjectModel.SplitMode.Last, CalsaFen.ObjectModel.TrimMode.None);
+                    fileName = CalsaFen.StringHelper.SuffixAfter(fileName, "\\", CalsaFen.ObjectModel.SplitMode.Last, CalsaFen.ObjectModel.TrimMode.None);
                 }
                 return fileName;
             }
