@@ -1082,7 +1082,7 @@ namespace CalsaFen.Adapters
         private static List<string> GetOptimizedDirectories(PackageHost context)
         {
             List<string> result = new List<string>();
-            List<AssemblyFolder> registryValues = null;
+            List<AssemblyFolderEntry> registryValues = null;
             string runtimeDirectory = null;
             string net2Directory = null;
 
@@ -1131,7 +1131,7 @@ namespace CalsaFen.Adapters
                 {
                     string directoryName;
 
-                    foreach (AssemblyFolder item in registryValues)
+                    foreach (AssemblyFolderEntry item in registryValues)
                     {
                         directoryName = item.DirectoryPath;
                         if (!string.IsNullOrEmpty(directoryName))

@@ -6,6 +6,13 @@ namespace CalsaFen.Adapters
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Reflection;
+    using ReferenceSet = CalsaFen.ObjectModel.SymbolScope;
+    using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
+    using ParameterKind = CalsaFen.HostExtensibility.Abstractions.ParameterKind;
+    using LineReadOption = CalsaFen.HostExtensibility.Abstractions.ResultFormat;
+    using abq = CalsaFen.ObjectModel.SourceLanguage;
+    using aeq = CalsaFen.ObjectModel.InitializerMode;
+    using aep = CalsaFen.ObjectModel.AttributeMode;
 
     /// <summary>Adapts a code model element of the IDE.</summary>
     [DebuggerDisplay("FullName = {FullName}")]
@@ -515,7 +522,7 @@ namespace CalsaFen.Adapters
                 {
                     scope = this.host.af(fullQualificationCache, model);
                     container = this.FindEnclosingType();
-                    result = scope.gm(aliasOrName, typeRelation, this.ContextRecord, container);
+                    result = scope.FindSymbol(aliasOrName, typeRelation, this.ContextRecord, container);
                 }
             }
 
@@ -3214,7 +3221,7 @@ namespace CalsaFen.Adapters
                             it = impl.Trim();
                             implName = StringHelper.cgz(it, AssemblyOrigin.VisualBasic);
                             location = StringHelper.Left(it, ".", SplitMode.First, TrimMode.None);
-                            SymbolRef symbol = scope.gm(location, typeRelation, this.ContextRecord, this.ParentElement);
+                            SymbolRef symbol = scope.FindSymbol(location, typeRelation, this.ContextRecord, this.ParentElement);
                             if (symbol != null)
                             {
                                 item = new RelationEntry(symbol, implName);
@@ -5030,7 +5037,7 @@ namespace CalsaFen.Adapters
                         {
                             foreach (CodeElement interfaceElement in interfaces)
                             {
-                                symbol = scope.gm(interfaceElement.FullName, typeRelation, this.ContextRecord, this);
+                                symbol = scope.FindSymbol(interfaceElement.FullName, typeRelation, this.ContextRecord, this);
                                 if (symbol != null)
                                 {
                                     result.Add(symbol);
@@ -5077,7 +5084,7 @@ namespace CalsaFen.Adapters
                                         SymbolRef symbol;
                                         foreach (CodeElement baseElement in bases)
                                         {
-                                            symbol = scope.gm(baseElement.FullName, RelationKind.Definition, this.ContextRecord, this);
+                                            symbol = scope.FindSymbol(baseElement.FullName, RelationKind.Definition, this.ContextRecord, this);
                                             if (symbol != null)
                                             {
                                                 this.baseRefs.Add(symbol);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using CalsaFen.ObjectModel;
+using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
 
 namespace CalsaFen.Adapters
 {

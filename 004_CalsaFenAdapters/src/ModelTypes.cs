@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CalsaFen.Adapters;
 using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
 using CountMode = CalsaFen.HostExtensibility.Abstractions.CountMode;
+using ReferenceSet = CalsaFen.ObjectModel.SymbolScope;
 
 namespace CalsaFen.ObjectModel
 {

@@ -67,7 +67,13 @@ namespace CalsaFen.Adapters
             this.dialogs = new DialogService(operatingSystem.FileSystem, ButtonImageMode.VisualStudio);
             this.Settings = new CommandSettings(this);
             this.UseCommandNames = true;
+            this.AssemblyFolderRegistry = new AssemblyFolderRegistry(operatingSystem.Registry, dte.RegistryRoot);
         }
+
+        /// <summary>
+        /// The folders of installed assemblies that the registry names (AssemblyFolders keys).
+        /// </summary>
+        internal AssemblyFolderRegistry AssemblyFolderRegistry { get; }
 
         #region Visual Studio
 
@@ -918,6 +924,14 @@ namespace CalsaFen.Adapters
         public string CurrentFolderPath
         {
             get { return Path.GetDirectoryName(typeof(PackageHost).Assembly.Location); }
+        }
+
+        /// <summary>
+        /// The name-resolution scope of a project (its references and imports), kept in the cache per project.
+        /// </summary>
+        internal SymbolScope af(Dictionary<string, SymbolScope> cache, AssemblyFolder project)
+        {
+            return SymbolScope.GetOrCreate(this, cache, project);
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ using VsWebSite;
 using Constants = EnvDTE.Constants;
 using Project = EnvDTE.Project;
 using CodeElement2 = CalsaFen.ObjectModel.CodeElement2;
+using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
 
 namespace CalsaFen.Adapters
 {

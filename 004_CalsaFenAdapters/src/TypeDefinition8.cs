@@ -10,6 +10,8 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using EnumValueInfo = CalsaFen.HostExtensibility.Abstractions.ConstantItem;
+using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
 using CalsaFen.ObjectModel;
 using Control = System.Windows.Forms.Control;
 using Form = System.Windows.Forms.Form;

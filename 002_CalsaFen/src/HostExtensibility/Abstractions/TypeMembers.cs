@@ -11,7 +11,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private readonly object value;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private readonly bool isFormatted;
 
-        public ConstantItem(string constantName, object constantValue, bool formatted)
+        public ConstantItem(string constantName, object constantValue, bool formatted = true)
         {
             name = constantName;
             value = constantValue;
