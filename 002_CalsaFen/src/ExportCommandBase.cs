@@ -128,7 +128,10 @@ namespace CalsaFen
 		Test,
 		Silent,
 		Disabled,
-		VSWindowShellNotDocked
+		VSWindowShellNotDocked,
+
+		/// <summary>The name ProjectItemAdapter gives to None.</summary>
+		a = None
 	}
 
 	/// <summary>

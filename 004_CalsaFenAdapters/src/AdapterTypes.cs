@@ -51,5 +51,6 @@ namespace CalsaFen.Adapters
     /// <summary>What the add-in's adapters ask of the Visual Studio host beyond HostExtension (PackageHost).</summary>
     internal interface IAdapterHostProvider
     {
+        bool UsesBraces(CalsaFen.ObjectModel.AssemblyOrigin language);
     }
 }

@@ -1396,7 +1396,7 @@ namespace CalsaFen.Adapters
                             model = currentDocument.DocumentModel;
                             if (model != null)
                             {
-                                result = model.ju;
+                                result = model.RootNamespace;
                             }
                         }
                     }
@@ -3775,7 +3775,7 @@ namespace CalsaFen.Adapters
                         model = parentDocument.DocumentModel;
                         if (model != null)
                         {
-                            modelElements = model.kn;
+                            modelElements = model.CodeItems;
                             if (modelElements != null)
                             {
                                 foreach (CodeElementAdapter item in modelElements)
@@ -3893,7 +3893,7 @@ namespace CalsaFen.Adapters
                         model = currentDocument.DocumentModel;
                         if (model != null)
                         {
-                            rootName = model.ju;
+                            rootName = model.RootNamespace;
                             if (this.QualifiedName == rootName)
                             {
                                 result = true;

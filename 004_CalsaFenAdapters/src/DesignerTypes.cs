@@ -291,6 +291,35 @@ namespace CalsaFen.ObjectModel
 namespace CalsaFen.Adapters
 {
     /// <summary>
+    /// A site in design mode, with no container and no services, given to a component created only to initialize its
+    /// designer (ComponentTypeInfo reads the properties the designer filters).
+    /// </summary>
+    internal class DesignSite : ISite
+    {
+        public IComponent Component
+        {
+            get { return null; }
+        }
+
+        public IContainer Container
+        {
+            get { return null; }
+        }
+
+        public bool DesignMode
+        {
+            get { return true; }
+        }
+
+        public string Name { get; set; }
+
+        public object GetService(Type serviceType)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
     /// The place of a control among the controls of its parent, for ordering controls (ControlOrderComparer).
     /// </summary>
     internal static class ControlOrder

@@ -121,6 +121,13 @@ namespace CalsaFen.ObjectModel
         Composite
     }
 
+    /// <summary>Whether a type name looked up in an assembly is generic (AssemblyAdapter).</summary>
+    internal enum TypeNameKind
+    {
+        TypeName = 0,
+        GenericTypeName
+    }
+
     /// <summary>How a type name is written.</summary>
     internal enum TypeNameMode
     {
@@ -306,6 +313,7 @@ namespace CalsaFen.ObjectModel
     /// <summary>The result of checking a property type of a component.</summary>
     internal enum ComponentCheckResult
     {
+        Supported = 0,
         Unsupported = 1
     }
 }

@@ -19,6 +19,10 @@ namespace CalsaFen.ObjectModel
         int Left { get; }
         ComponentItem Parent { get; }
         int ParentIndex { get; }
+
+        /// <summary>The tab index of the component; -1 when it has none (ComponentOrderComparer sorts by it).</summary>
+        int GetTabIndex();
+
         int Top { get; }
         string TypeFullName { get; }
         int Width { get; }

@@ -20,6 +20,7 @@ using IHostItem2 = CalsaFen.HostExtensibility.Abstractions.IHostItem2;
 using IProjectWindow = CalsaFen.HostExtensibility.Abstractions.IProjectWindow;
 using IHostParent = CalsaFen.HostExtensibility.Abstractions.IHostParent;
 using HostScopeKind = CalsaFen.HostExtensibility.Abstractions.ScopeKind;
+using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
 using ErrorReportMode = CalsaFen.Adapters.ErrorMode;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using ILocalRegistry = Microsoft.VisualStudio.Shell.Interop.ILocalRegistry;
@@ -37,6 +38,29 @@ namespace CalsaFen.Adapters
         private const string DefaultCommandPrefix = "CalsaFen8VS";
         private const string BuildSolutionCommand = "Build.BuildSolution";
 
+        /// <summary>
+        /// The keywords of the built-in types: { Visual Basic, C# }.
+        /// </summary>
+        private static readonly Dictionary<Type, string[]> TypeKeywords = new Dictionary<Type, string[]>
+        {
+            { typeof(bool), new[] { "Boolean", "bool" } },
+            { typeof(byte), new[] { "Byte", "byte" } },
+            { typeof(sbyte), new[] { "SByte", "sbyte" } },
+            { typeof(char), new[] { "Char", "char" } },
+            { typeof(short), new[] { "Short", "short" } },
+            { typeof(ushort), new[] { "UShort", "ushort" } },
+            { typeof(int), new[] { "Integer", "int" } },
+            { typeof(uint), new[] { "UInteger", "uint" } },
+            { typeof(long), new[] { "Long", "long" } },
+            { typeof(ulong), new[] { "ULong", "ulong" } },
+            { typeof(float), new[] { "Single", "float" } },
+            { typeof(double), new[] { "Double", "double" } },
+            { typeof(decimal), new[] { "Decimal", "decimal" } },
+            { typeof(string), new[] { "String", "string" } },
+            { typeof(object), new[] { "Object", "object" } },
+            { typeof(DateTime), new[] { "Date", null } }
+        };
+
         private readonly AddInController controller;
         private readonly IOperatingSystem operatingSystem;
         private readonly EnvDTE80.DTE2 dte;
@@ -51,6 +75,8 @@ namespace CalsaFen.Adapters
         private ImageResourcesForm imageResources;
         private CalsaFen.Adapters.ElementTextBase kindTexts;
         private int fileOperations;
+        private readonly Dictionary<string, ElementBase> resolvedTypes = new Dictionary<string, ElementBase>(StringComparer.Ordinal);
+        private readonly Dictionary<string, AssemblyAdapter> assemblies = new Dictionary<string, AssemblyAdapter>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Raised when the colours of Visual Studio change.
@@ -1056,6 +1082,709 @@ namespace CalsaFen.Adapters
                 }
             }
             return instance;
+        }
+
+        #endregion
+
+        #region Code model
+
+        /// <summary>
+        /// The code elements of a collection of Visual Studio's code model (members, parameters, attributes, parts), each wrapped
+        /// as a code element of the add-in; null when there is no collection.
+        /// </summary>
+        internal List<CodeElement2> ge(EnvDTE.CodeElements items, IHierarchyNode document, CodeElementAdapter parent)
+        {
+            List<CodeElement2> elements = null;
+            if (items != null)
+            {
+                elements = new List<CodeElement2>();
+                foreach (EnvDTE.CodeElement item in items)
+                {
+                    CodeElementAdapter element = CodeElementAdapter.CreateFromElement(this, item, document, parent);
+                    if (element != null)
+                    {
+                        elements.Add(element);
+                    }
+                }
+            }
+            return elements;
+        }
+
+        /// <summary>
+        /// The active window of Visual Studio; null when none is active.
+        /// </summary>
+        internal ActionRequest gm
+        {
+            get
+            {
+                ActionRequest request = null;
+                try
+                {
+                    EnvDTE.Window window = this.dte.ActiveWindow;
+                    if (window != null)
+                    {
+                        request = new DteWindow(this, window);
+                    }
+                }
+                catch (COMException)
+                {
+                }
+                return request;
+            }
+        }
+
+        /// <summary>
+        /// Open a file in a view of Visual Studio (EnvDTE.Constants.vsViewKind*); null when Visual Studio shows no window for it.
+        /// </summary>
+        internal ActionRequest ck(string fileName, string viewKind)
+        {
+            ActionRequest request = null;
+            EnvDTE.Window window = this.dte.ItemOperations.OpenFile(fileName, string.IsNullOrEmpty(viewKind) ? EnvDTE.Constants.vsViewKindPrimary : viewKind);
+            if (window != null)
+            {
+                request = new DteWindow(this, window);
+            }
+            return request;
+        }
+
+        /// <summary>
+        /// Whether an item or a project written in a language is one an operation on the target language (or kind) applies to;
+        /// when not, the user is told as the mode asks.
+        /// </summary>
+        internal bool ah(AssemblyOrigin current, AssemblyOrigin target, string name, ErrorReportMode mode)
+        {
+            bool supported;
+            switch (target)
+            {
+                case AssemblyOrigin.Any:
+                case AssemblyOrigin.All:
+                    supported = true;
+                    break;
+                case AssemblyOrigin.Default:
+                    supported = current == AssemblyOrigin.VisualBasic || current == AssemblyOrigin.CSharp;
+                    break;
+                case AssemblyOrigin.Other:
+                    supported = current != AssemblyOrigin.VisualBasic && current != AssemblyOrigin.CSharp;
+                    break;
+                default:
+                    supported = current == target;
+                    break;
+            }
+            if (!supported)
+            {
+                string text = this.GetFormattedString("MsgLanguageNotSupported", new string[] { name ?? "" }) ?? name;
+                switch (mode)
+                {
+                    case ErrorReportMode.ShowMessage:
+                        this.ShowMessage(text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        break;
+                    case ErrorReportMode.eeInformation:
+                        this.ShowMessage(text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        break;
+                    case ErrorReportMode.ReportErrors:
+                        this.HandleException(new NotSupportedException(text), "");
+                        break;
+                }
+            }
+            return supported;
+        }
+
+        /// <summary>
+        /// The permission the project items are checked against when the caller asks for none in particular.
+        /// </summary>
+        internal PermissionKind je
+        {
+            get { return PermissionKind.a; }
+        }
+
+        /// <summary>
+        /// The keyword that declares a code element of the kind in the language ("Sub", "Function", "Class", "struct", ...);
+        /// for methods the image tells the kind of procedure. Empty when the language writes none.
+        /// </summary>
+        internal string ag(CodeElementKind kind, AssemblyOrigin language, ElementImage image)
+        {
+            string keyword;
+            bool isVb = language == AssemblyOrigin.VisualBasic || language == AssemblyOrigin.VisualBasicForApplications;
+            switch (kind)
+            {
+                case CodeElementKind.Method:
+                case CodeElementKind.Function:
+                case CodeElementKind.Procedure:
+                case CodeElementKind.CodeFunction:
+                    keyword = "";
+                    if (isVb)
+                    {
+                        switch (image)
+                        {
+                            case ElementImage.Function:
+                            case ElementImage.DeclareFunction:
+                            case ElementImage.ExternalFunction:
+                                keyword = "Function";
+                                break;
+                            case ElementImage.PropertyGet:
+                                keyword = "Get";
+                                break;
+                            case ElementImage.PropertyLet:
+                                keyword = "Let";
+                                break;
+                            case ElementImage.PropertySet:
+                                keyword = "Set";
+                                break;
+                            case ElementImage.EventAdd:
+                                keyword = "AddHandler";
+                                break;
+                            case ElementImage.EventRemove:
+                                keyword = "RemoveHandler";
+                                break;
+                            case ElementImage.EventRaise:
+                                keyword = "RaiseEvent";
+                                break;
+                            case ElementImage.Operator:
+                                keyword = "Operator";
+                                break;
+                            default:
+                                keyword = "Sub";
+                                break;
+                        }
+                    }
+                    else if (language == AssemblyOrigin.CSharp)
+                    {
+                        switch (image)
+                        {
+                            case ElementImage.PropertyGet:
+                                keyword = "get";
+                                break;
+                            case ElementImage.PropertySet:
+                                keyword = "set";
+                                break;
+                            case ElementImage.EventAdd:
+                                keyword = "add";
+                                break;
+                            case ElementImage.EventRemove:
+                                keyword = "remove";
+                                break;
+                            case ElementImage.Operator:
+                                keyword = "operator";
+                                break;
+                        }
+                    }
+                    break;
+                case CodeElementKind.Constant:
+                case CodeElementKind.ClassConstant:
+                case CodeElementKind.StructConstant:
+                case CodeElementKind.ModuleConstant:
+                case CodeElementKind.CodeConstant:
+                    keyword = KnownMarkers.bo(language) ?? "";
+                    break;
+                case CodeElementKind.Field:
+                case CodeElementKind.ClassField:
+                case CodeElementKind.StructField:
+                case CodeElementKind.ModuleField:
+                case CodeElementKind.Variable:
+                case CodeElementKind.CodeVariable:
+                    keyword = isVb ? "Dim" : "";
+                    break;
+                case CodeElementKind.Property:
+                case CodeElementKind.Indexer:
+                case CodeElementKind.CodeProperty:
+                    keyword = isVb ? "Property" : "";
+                    break;
+                default:
+                    keyword = KnownMarkers.bx(language, kind);
+                    break;
+            }
+            return keyword;
+        }
+
+        /// <summary>
+        /// The index, in the add-in's code element images, of the image of an element of the kind; for methods and
+        /// accessors the element's own image. The index of <see cref="ph"/>(abc.None) when the kind has no image.
+        /// </summary>
+        internal int pf(AssemblyOrigin language, CodeElementKind kind, AccessKind access, ElementImage image)
+        {
+            ElementImage elementImage;
+            switch (kind)
+            {
+                case CodeElementKind.Namespace:
+                case CodeElementKind.CodeNamespace:
+                    elementImage = ElementImage.Namespace;
+                    break;
+                case CodeElementKind.Module:
+                    elementImage = ElementImage.Module;
+                    break;
+                case CodeElementKind.Class:
+                case CodeElementKind.CodeClass:
+                    elementImage = ElementImage.Class;
+                    break;
+                case CodeElementKind.Struct:
+                case CodeElementKind.Structure:
+                case CodeElementKind.CodeStruct:
+                case CodeElementKind.UserDefinedType:
+                    elementImage = ElementImage.Structure;
+                    break;
+                case CodeElementKind.Interface:
+                    elementImage = ElementImage.Interface;
+                    break;
+                case CodeElementKind.Enum:
+                case CodeElementKind.CodeEnum:
+                    elementImage = ElementImage.Enum;
+                    break;
+                case CodeElementKind.Delegate:
+                case CodeElementKind.CodeDelegate:
+                    elementImage = ElementImage.Delegate;
+                    break;
+                case CodeElementKind.CodeRegion:
+                case CodeElementKind.Region:
+                    elementImage = ElementImage.CodeRegion;
+                    break;
+                case CodeElementKind.Event:
+                case CodeElementKind.CodeEvent:
+                    elementImage = ElementImage.Event;
+                    break;
+                case CodeElementKind.Property:
+                case CodeElementKind.Indexer:
+                case CodeElementKind.CodeProperty:
+                    elementImage = ElementImage.Property;
+                    break;
+                case CodeElementKind.PropertyGet:
+                    elementImage = ElementImage.PropertyGet;
+                    break;
+                case CodeElementKind.PropertyLet:
+                    elementImage = ElementImage.PropertyLet;
+                    break;
+                case CodeElementKind.PropertySet:
+                    elementImage = ElementImage.PropertySet;
+                    break;
+                case CodeElementKind.EventAdd:
+                    elementImage = ElementImage.EventAdd;
+                    break;
+                case CodeElementKind.EventRemove:
+                    elementImage = ElementImage.EventRemove;
+                    break;
+                case CodeElementKind.EventRaiseEvent:
+                    elementImage = ElementImage.EventRaise;
+                    break;
+                case CodeElementKind.Method:
+                case CodeElementKind.Function:
+                case CodeElementKind.Procedure:
+                case CodeElementKind.CodeFunction:
+                    elementImage = image == ElementImage.None || image == ElementImage.Unknown ? ElementImage.Method : image;
+                    break;
+                case CodeElementKind.Constructor:
+                    elementImage = ElementImage.Constructor;
+                    break;
+                case CodeElementKind.Destructor:
+                    elementImage = ElementImage.Destructor;
+                    break;
+                case CodeElementKind.Operator:
+                    elementImage = ElementImage.Operator;
+                    break;
+                case CodeElementKind.Declare:
+                case CodeElementKind.DeclareStatement:
+                    elementImage = image == ElementImage.DeclareFunction ? ElementImage.DeclareFunction : ElementImage.DeclareSub;
+                    break;
+                case CodeElementKind.Constant:
+                case CodeElementKind.ClassConstant:
+                case CodeElementKind.StructConstant:
+                case CodeElementKind.ModuleConstant:
+                case CodeElementKind.CodeConstant:
+                case CodeElementKind.EnumItem:
+                case CodeElementKind.EnumMember:
+                    elementImage = ElementImage.Constant;
+                    break;
+                case CodeElementKind.Field:
+                case CodeElementKind.ClassField:
+                case CodeElementKind.StructField:
+                case CodeElementKind.StructureField:
+                case CodeElementKind.ModuleField:
+                case CodeElementKind.Variable:
+                case CodeElementKind.ModuleVariable:
+                case CodeElementKind.CodeVariable:
+                    elementImage = ElementImage.Field;
+                    break;
+                default:
+                    elementImage = image;
+                    break;
+            }
+            return (int)elementImage;
+        }
+
+        /// <summary>
+        /// The index of a marker image in the add-in's code element images (abc.None: the element has no image).
+        /// </summary>
+        internal int ph(abc kind)
+        {
+            return (int)ElementImage.None;
+        }
+
+        /// <summary>
+        /// A type named without its namespace ("Form", "Integer", "int"), looked up in the system assemblies of the language
+        /// and the references of the active project; null when none of them holds it.
+        /// </summary>
+        internal ElementBase qu(string typeName, AssemblyOrigin language)
+        {
+            ElementBase type = null;
+            if (!string.IsNullOrEmpty(typeName))
+            {
+                string cacheKey = language.ToString() + "|" + typeName;
+                if (!this.resolvedTypes.TryGetValue(cacheKey, out type))
+                {
+                    Type keywordType = GetKeywordType(typeName, language);
+                    if (keywordType != null)
+                    {
+                        type = new ComponentTypeInfo(this, keywordType);
+                    }
+                    else
+                    {
+                        List<AssemblyReference2> assemblies = AssemblyAdapter.GetSystemAssemblies(this, language);
+                        assemblies.AddRange(this.GetActiveProjectAssemblies());
+                        foreach (AssemblyReference2 reference in assemblies)
+                        {
+                            AssemblyAdapter assembly = reference as AssemblyAdapter;
+                            if (assembly != null)
+                            {
+                                type = assembly.GetTypeReference(typeName) ?? assembly.GetTypeReference("System." + typeName);
+                                if (type == null)
+                                {
+                                    type = FindBySimpleName(assembly, typeName, language);
+                                }
+                                if (type != null)
+                                {
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                    this.resolvedTypes[cacheKey] = type;
+                }
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// The exported type of an assembly with the simple name (case-insensitive in Visual Basic); null when none.
+        /// </summary>
+        private static ElementBase FindBySimpleName(AssemblyAdapter assembly, string typeName, AssemblyOrigin language)
+        {
+            ElementBase result = null;
+            StringComparison comparison = KnownMarkers.n(language) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            foreach (ElementBase candidate in assembly.GetAllTypeReferences(TypeScope.Exported, ErrorReportMode.IgnoreErrors))
+            {
+                ComponentTypeInfo typeInfo = candidate as ComponentTypeInfo;
+                if (typeInfo != null && string.Equals(typeInfo.SimpleName, typeName, comparison))
+                {
+                    result = typeInfo;
+                    break;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The assemblies the active project references (VSLangProj references with a file).
+        /// </summary>
+        private List<AssemblyReference2> GetActiveProjectAssemblies()
+        {
+            List<AssemblyReference2> assemblies = new List<AssemblyReference2>();
+            EnvDTE.Project project = this.ActiveProject;
+            VSLangProj.VSProject vsProject = null;
+            try
+            {
+                vsProject = project == null ? null : project.Object as VSLangProj.VSProject;
+            }
+            catch (COMException)
+            {
+            }
+            if (vsProject != null)
+            {
+                foreach (VSLangProj.Reference reference in vsProject.References)
+                {
+                    string path = null;
+                    try
+                    {
+                        path = reference.Path;
+                    }
+                    catch (COMException)
+                    {
+                    }
+                    if (!string.IsNullOrEmpty(path) && this.operatingSystem.FileSystem.ExistsFile(path))
+                    {
+                        try
+                        {
+                            AssemblyAdapter assembly = this.GetAssembly(AssemblyName.GetAssemblyName(path).FullName) as AssemblyAdapter;
+                            if (assembly != null)
+                            {
+                                assemblies.Add(assembly);
+                            }
+                        }
+                        catch (Exception ex) when (ex is BadImageFormatException || ex is IOException || ex is ArgumentException)
+                        {
+                        }
+                    }
+                }
+            }
+            return assemblies;
+        }
+
+        /// <summary>
+        /// The .NET type a keyword of the language names (VB Integer, C# int, ...); null for the other names.
+        /// </summary>
+        private static Type GetKeywordType(string name, AssemblyOrigin language)
+        {
+            Type type = null;
+            bool isVb = language == AssemblyOrigin.VisualBasic || language == AssemblyOrigin.VisualBasicForApplications;
+            foreach (KeyValuePair<Type, string[]> keywords in TypeKeywords)
+            {
+                string keyword = isVb ? keywords.Value[0] : keywords.Value[1];
+                if (keyword != null && string.Equals(keyword, name, isVb ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
+                {
+                    type = keywords.Key;
+                    break;
+                }
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// The full name of a class as the code model of older Visual Studio versions gives it, written as in source: nested
+        /// classes joined by '.', no generic arity ("`1"), no global prefix.
+        /// </summary>
+        internal string pm(string name)
+        {
+            string result = name ?? "";
+            if (result.StartsWith("global::", StringComparison.Ordinal))
+            {
+                result = result.Substring("global::".Length);
+            }
+            else if (result.StartsWith("Global.", StringComparison.OrdinalIgnoreCase))
+            {
+                result = result.Substring("Global.".Length);
+            }
+            result = result.Replace('+', '.');
+            int tick = result.IndexOf('`');
+            while (tick >= 0)
+            {
+                int end = tick + 1;
+                while (end < result.Length && char.IsDigit(result[end]))
+                {
+                    end++;
+                }
+                result = result.Remove(tick, end - tick);
+                tick = result.IndexOf('`');
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Whether braces are written in the language: always in C#, in Visual Basic from Visual Studio 2010 on (collection
+        /// initializers and array literals).
+        /// </summary>
+        public bool UsesBraces(AssemblyOrigin language)
+        {
+            bool usesBraces;
+            switch (language)
+            {
+                case AssemblyOrigin.CSharp:
+                case AssemblyOrigin.CPlusPlus:
+                case AssemblyOrigin.CPlusPlusCLI:
+                case AssemblyOrigin.TypeScript:
+                    usesBraces = true;
+                    break;
+                case AssemblyOrigin.VisualBasic:
+                    usesBraces = this.MajorVersion >= 10;
+                    break;
+                default:
+                    usesBraces = false;
+                    break;
+            }
+            return usesBraces;
+        }
+
+        #endregion
+
+        #region Components and types
+
+        /// <summary>
+        /// Whether the tab order of a form is numbered per container (1, 1.1, 1.2, ...) rather than across the form; the
+        /// add-in's option, on by default.
+        /// </summary>
+        internal bool HierarchicalTabOrder
+        {
+            get
+            {
+                RegistryOptionsStore options = new RegistryOptionsStore(this.operatingSystem.Registry, this.ProductType);
+                return options.GetValue(RegistryFolder.Other, "HierarchicalTabOrder", true);
+            }
+        }
+
+        /// <summary>
+        /// The value of a property path ("Font.Bold", "FlatAppearance.BorderSize") read from a value; null when a part of
+        /// the path is missing.
+        /// </summary>
+        internal object GetSubPropertyValue(object value, string dottedPath)
+        {
+            object current = value;
+            if (!string.IsNullOrEmpty(dottedPath))
+            {
+                foreach (string part in dottedPath.Split('.'))
+                {
+                    if (current == null)
+                    {
+                        break;
+                    }
+                    System.ComponentModel.PropertyDescriptor descriptor = System.ComponentModel.TypeDescriptor.GetProperties(current)[part];
+                    if (descriptor != null)
+                    {
+                        current = descriptor.GetValue(current);
+                    }
+                    else
+                    {
+                        current = this.ReadProperty(current, part);
+                    }
+                }
+            }
+            return current;
+        }
+
+        /// <summary>
+        /// A type name as the language of the active project writes it: the keyword of a built-in type (System.Int32 gives
+        /// Integer or int), else the name with nested types joined by '.' and no generic arity.
+        /// </summary>
+        internal string GetResolvedTypeName(string typeName)
+        {
+            string result = typeName;
+            if (!string.IsNullOrEmpty(typeName))
+            {
+                AssemblyOrigin language = GetProjectOrigin(this.ActiveProject);
+                bool isVb = language == AssemblyOrigin.VisualBasic;
+                string keyword = null;
+                if (isVb || language == AssemblyOrigin.CSharp)
+                {
+                    foreach (KeyValuePair<Type, string[]> keywords in TypeKeywords)
+                    {
+                        if (string.Equals(keywords.Key.FullName, typeName, StringComparison.Ordinal))
+                        {
+                            keyword = isVb ? keywords.Value[0] : keywords.Value[1];
+                            break;
+                        }
+                    }
+                }
+                result = keyword ?? this.pm(typeName);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// A value as code writes it: an enum value as its number, a text quoted as the language of the active project quotes it.
+        /// </summary>
+        internal object GetFormattedValue(object value)
+        {
+            object result = value;
+            if (value is Enum)
+            {
+                result = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()), CultureInfo.InvariantCulture);
+            }
+            else
+            {
+                string text = value as string;
+                if (text != null)
+                {
+                    if (GetProjectOrigin(this.ActiveProject) == AssemblyOrigin.CSharp)
+                    {
+                        result = "\"" + text.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                    }
+                    else
+                    {
+                        result = "\"" + text.Replace("\"", "\"\"") + "\"";
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// An assembly by its (full or simple) name, kept once read: the one loaded in Visual Studio when there is one, else
+        /// the one the name loads.
+        /// </summary>
+        internal object GetAssembly(string assemblyName)
+        {
+            AssemblyAdapter assembly = null;
+            if (!string.IsNullOrEmpty(assemblyName))
+            {
+                string key = assemblyName.Trim();
+                if (!this.assemblies.TryGetValue(key, out assembly))
+                {
+                    AssemblyName name = null;
+                    try
+                    {
+                        name = new AssemblyName(key);
+                    }
+                    catch (Exception ex) when (ex is FileLoadException || ex is ArgumentException)
+                    {
+                    }
+                    if (name != null)
+                    {
+                        foreach (System.Reflection.Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+                        {
+                            AssemblyName loadedName = loaded.GetName();
+                            if (string.Equals(loadedName.Name, name.Name, StringComparison.OrdinalIgnoreCase)
+                                && (name.Version == null || name.Version.Equals(loadedName.Version)))
+                            {
+                                assembly = new AssemblyAdapter(this, loaded);
+                                break;
+                            }
+                        }
+                        if (assembly == null)
+                        {
+                            assembly = new AssemblyAdapter(this, name);
+                        }
+                    }
+                    this.assemblies[key] = assembly;
+                }
+            }
+            return assembly;
+        }
+
+        /// <summary>
+        /// Whether the add-in can show and write properties of the type: built-in values, enums, and types whose converter
+        /// turns them into text and back. Pointers, delegates and open generic types are not.
+        /// </summary>
+        internal ComponentCheckResult CheckPropertyType(string name, ElementBase type)
+        {
+            bool supported = false;
+            ComponentTypeInfo typeInfo = type as ComponentTypeInfo;
+            Type runtimeType = typeInfo == null ? null : typeInfo.RuntimeType;
+            if (runtimeType != null && !runtimeType.IsPointer && !runtimeType.IsByRef && !runtimeType.ContainsGenericParameters
+                && !typeof(Delegate).IsAssignableFrom(runtimeType))
+            {
+                if (runtimeType.IsPrimitive || runtimeType.IsEnum || typeInfo.TypeCode != TypeCode.Object)
+                {
+                    supported = true;
+                }
+                else
+                {
+                    System.ComponentModel.TypeConverter converter = System.ComponentModel.TypeDescriptor.GetConverter(runtimeType);
+                    supported = converter != null && converter.CanConvertTo(typeof(string)) && converter.CanConvertFrom(typeof(string));
+                }
+            }
+            return supported ? ComponentCheckResult.Supported : ComponentCheckResult.Unsupported;
+        }
+
+        /// <summary>
+        /// Whether a type is looked for in the assembly by reflection: not in resource, serializer and dynamic assemblies,
+        /// which hold no types of code.
+        /// </summary>
+        internal bool MustUseReflectionToFindType(string assemblyName, string typeName)
+        {
+            bool useReflection = !string.IsNullOrEmpty(assemblyName) && !string.IsNullOrEmpty(typeName);
+            if (useReflection)
+            {
+                useReflection = !assemblyName.EndsWith(".resources", StringComparison.OrdinalIgnoreCase)
+                    && !assemblyName.EndsWith(".XmlSerializers", StringComparison.OrdinalIgnoreCase)
+                    && !assemblyName.StartsWith("Anonymously Hosted", StringComparison.OrdinalIgnoreCase)
+                    && !assemblyName.StartsWith("RefEmit_", StringComparison.OrdinalIgnoreCase);
+            }
+            return useReflection;
         }
 
         #endregion

@@ -2334,6 +2334,15 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
+        /// Gets the name of the project (the same as ProjectName).
+        /// </summary>
+        /// <value>The name of the project.</value>
+        public string Name
+        {
+            get { return this.ProjectName; }
+        }
+
+        /// <summary>
         /// Gets the display name of the project.
         /// </summary>
         /// <value>The display name of the project.</value>

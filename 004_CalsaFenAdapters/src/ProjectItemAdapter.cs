@@ -7,6 +7,7 @@ using CalsaFen.Adapters;
 using CalsaFen.ObjectModel;
 using VSLangProj80;
 using VsWebSite;
+using CountMode = CalsaFen.HostExtensibility.Abstractions.CountMode;
 
 namespace CalsaFen.Adapters
 {
@@ -69,7 +70,7 @@ namespace CalsaFen.Adapters
                     GetCodeRange(out startPoint, out endPoint);
                     if ((startPoint != null) && (endPoint != null))
                     {
-                        value = startPoint.nl(endPoint);
+                        value = startPoint.GetTextTo(endPoint);
                     }
                     break;
                 case "LineCount":
@@ -478,7 +479,7 @@ namespace CalsaFen.Adapters
                 parent = GetParentSafe();
                 if (parent != (IHierarchyNode) null)
                 {
-                    if (countMode == CountMode.a)
+                    if (countMode == CountMode.First)
                     {
                         parentIsFolder = IsFolderSafe(parent);
                         if (parentIsFolder)
@@ -531,7 +532,7 @@ namespace CalsaFen.Adapters
             itemProject = DocumentModel;
             if (itemProject != (AssemblyFolder) null)
             {
-                projectDescription = ((IItemBase) itemProject).CachedDescription;
+                projectDescription = ((ProjectAdapter) itemProject).DisplayName;
                 fileName = GetFilePath(PathFormat.a);
                 if (string.IsNullOrEmpty(fileName))
                 {
@@ -1713,7 +1714,7 @@ namespace CalsaFen.Adapters
             get
             {
                 List<AttributeInfo> attributes = null;
-                attributes = CodeElementAdapter.aj(this.CodeElements);
+                attributes = CodeElementAdapter.CreateImportInfos(this.CodeElements);
                 return attributes;
             }
         }

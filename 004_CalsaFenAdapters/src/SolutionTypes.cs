@@ -181,7 +181,13 @@ namespace CalsaFen.Adapters
         FullPath = 0,
 
         /// <summary>The file name only.</summary>
-        FileName
+        FileName,
+
+        /// <summary>The name ProjectItemAdapter gives to FullPath.</summary>
+        a = FullPath,
+
+        /// <summary>The name ProjectItemAdapter gives to FileName.</summary>
+        b = FileName
     }
 
     /// <summary>
@@ -208,7 +214,13 @@ namespace CalsaFen.Adapters
         None = Silent,
 
         /// <summary>The name FileValidation gives to ShowMessage.</summary>
-        DisplayErrorMessage = ShowMessage
+        DisplayErrorMessage = ShowMessage,
+
+        /// <summary>The name ProjectItemAdapter gives to Silent.</summary>
+        a = Silent,
+
+        /// <summary>The name ProjectItemAdapter gives to ShowMessage.</summary>
+        b = ShowMessage
     }
 
     /// <summary>

@@ -1533,8 +1533,8 @@ namespace CalsaFen.Adapters
             {
                 if (collection1 != collection2)
                 {
-                    collectionsPriority1 = collection1.GetPriority();
-                    collectionsPriority2 = collection2.GetPriority();
+                    collectionsPriority1 = collection1.GetTabIndex();
+                    collectionsPriority2 = collection2.GetTabIndex();
 
                     sorterValue = collectionsPriority1.CompareTo(collectionsPriority2);
                 }
