@@ -573,22 +573,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         internal ActionRequest StartupRequest
         {
-            get
-            {
-                ActionRequest request = null;
-                try
-                {
-                    EnvDTE.Window window = this.dte.MainWindow;
-                    if (window != null)
-                    {
-                        request = new DteWindow(this, window);
-                    }
-                }
-                catch (COMException)
-                {
-                }
-                return request;
-            }
+            get { return this.WrapWindow(() => this.dte.MainWindow); }
         }
 
         public DocumentWindow GetActiveWindow(HostScopeKind kind)
@@ -1115,22 +1100,27 @@ namespace CalsaFen.Adapters
         /// </summary>
         internal ActionRequest gm
         {
-            get
+            get { return this.WrapWindow(() => this.dte.ActiveWindow); }
+        }
+
+        /// <summary>
+        /// A window of Visual Studio as a request the add-in can act on; null when there is none.
+        /// </summary>
+        private ActionRequest WrapWindow(Func<EnvDTE.Window> getWindow)
+        {
+            ActionRequest request = null;
+            try
             {
-                ActionRequest request = null;
-                try
+                EnvDTE.Window window = getWindow();
+                if (window != null)
                 {
-                    EnvDTE.Window window = this.dte.ActiveWindow;
-                    if (window != null)
-                    {
-                        request = new DteWindow(this, window);
-                    }
+                    request = new DteWindow(this, window);
                 }
-                catch (COMException)
-                {
-                }
-                return request;
             }
+            catch (COMException)
+            {
+            }
+            return request;
         }
 
         /// <summary>
