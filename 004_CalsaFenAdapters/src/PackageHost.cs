@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using OperatingSystemDependencies.Interfaces;
 using CalsaFen.ObjectModel;
+using TypeLibraryInfo = CalsaFen.HostExtensibility.Implementations.TypeLibraryInfo;
 
 using HostExtension = CalsaFen.HostExtensibility.Abstractions.HostExtension;
 using HostKind = CalsaFen.HostExtensibility.Abstractions.HostKind;
@@ -32,7 +33,7 @@ namespace CalsaFen.Adapters
     /// The add-in's view of Visual Studio: its DTE, solution, windows, commands and command bars, the COM objects it hands
     /// out, the strings and messages of the add-in, and the state the add-in keeps for it (004's HostContext).
     /// </summary>
-    internal partial class PackageHost : HostExtension, IAdapterHostProvider
+    internal partial class PackageHost : HostContextBase, HostExtension, IAdapterHostProvider
     {
         private const string RegistryKeyRoot = @"Software\CalsaFen Software\CalsaFen8\VS";
         private const string DefaultCommandPrefix = "CalsaFen8VS";
@@ -62,19 +63,13 @@ namespace CalsaFen.Adapters
         };
 
         private readonly AddInController controller;
-        private readonly IOperatingSystem operatingSystem;
         private readonly EnvDTE80.DTE2 dte;
         private readonly EnvDTE.AddIn addIn;
-        private readonly StringResourceProvider strings = new StringResourceProvider();
-        private readonly DialogService dialogs;
-        private readonly CommandContextStore contexts = new CommandContextStore();
         private readonly Dictionary<ImageListKind, ImageList> imageLists = new Dictionary<ImageListKind, ImageList>();
         private ComObjectTracker barInstance;
         private SolutionAdapter solution;
         private VsThemeAdapter theme;
         private ImageResourcesForm imageResources;
-        private CalsaFen.Adapters.ElementTextBase kindTexts;
-        private int fileOperations;
         private readonly Dictionary<string, ElementBase> resolvedTypes = new Dictionary<string, ElementBase>(StringComparer.Ordinal);
         private readonly Dictionary<string, AssemblyAdapter> assemblies = new Dictionary<string, AssemblyAdapter>(StringComparer.OrdinalIgnoreCase);
 
@@ -84,13 +79,12 @@ namespace CalsaFen.Adapters
         internal event EventHandler ThemeChanged;
 
         internal PackageHost(AddInController controller, IOperatingSystem operatingSystem, EnvDTE80.DTE2 dte, EnvDTE.AddIn addIn)
+            : base(operatingSystem)
         {
             this.controller = controller;
-            this.operatingSystem = operatingSystem;
             this.dte = dte;
             this.addIn = addIn;
             this.strings.SetCulture(this.GetUserInterfaceCulture());
-            this.dialogs = new DialogService(operatingSystem.FileSystem, ButtonImageMode.VisualStudio);
             this.Settings = new CommandSettings(this);
             this.UseCommandNames = true;
             this.AssemblyFolderRegistry = new AssemblyFolderRegistry(operatingSystem.Registry, dte.RegistryRoot);
@@ -474,24 +468,6 @@ namespace CalsaFen.Adapters
             return canModify;
         }
 
-        public void FileOperationNotification()
-        {
-            this.fileOperations++;
-        }
-
-        public void EndFileOperation()
-        {
-            if (this.fileOperations > 0)
-            {
-                this.fileOperations--;
-            }
-        }
-
-        internal bool IsInFileOperation
-        {
-            get { return this.fileOperations > 0; }
-        }
-
         public ExecutionState ExecutionState
         {
             get
@@ -520,15 +496,10 @@ namespace CalsaFen.Adapters
 
         #region Windows
 
-        public IntPtr Handle
-        {
-            get { return this.MainWindowHandle; }
-        }
-
         /// <summary>
         /// The window handle of Visual Studio's main window.
         /// </summary>
-        internal IntPtr MainWindowHandle
+        internal override IntPtr MainWindowHandle
         {
             get
             {
@@ -852,11 +823,6 @@ namespace CalsaFen.Adapters
             get { return RegistryKeyRoot; }
         }
 
-        public CommandContextStore Contexts
-        {
-            get { return this.contexts; }
-        }
-
         public CommandSettings Settings { get; private set; }
 
         public ErrorMode2 ErrorMode { get; set; }
@@ -927,11 +893,6 @@ namespace CalsaFen.Adapters
 
         #region Types and values
 
-        public IOperatingSystem OperatingSystem
-        {
-            get { return this.operatingSystem; }
-        }
-
         public string CurrentFolderPath
         {
             get { return Path.GetDirectoryName(typeof(PackageHost).Assembly.Location); }
@@ -977,21 +938,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         public List<ILibrary> GetSummaries(ListFilter filter)
         {
-            List<ILibrary> libraries = new List<ILibrary>();
-            IRegistry registry = this.operatingSystem.Registry;
-            foreach (string guid in registry.GetSubkeys(RegistryHive.ClassesRoot, "TypeLib") ?? new string[0])
-            {
-                string guidKey = "TypeLib\\" + guid;
-                foreach (string version in registry.GetSubkeys(RegistryHive.ClassesRoot, guidKey) ?? new string[0])
-                {
-                    string path = registry.GetValue(RegistryHive.ClassesRoot, guidKey + "\\" + version + "\\0\\win32", "", "");
-                    if (!string.IsNullOrEmpty(path) && this.operatingSystem.FileSystem.ExistsFile(path))
-                    {
-                        libraries.Add(new RegisteredLibrary(path));
-                    }
-                }
-            }
-            return libraries;
+            return TypeLibraryInfo.FindRegistered(this.operatingSystem);
         }
 
         /// <summary>
@@ -1831,54 +1778,6 @@ namespace CalsaFen.Adapters
             return culture;
         }
 
-        public string GetString(string name)
-        {
-            return this.strings.Format(name);
-        }
-
-        public string GetFormattedString(string name, params string[] arguments)
-        {
-            return this.strings.FormatWithArgs(name, arguments);
-        }
-
-        public CalsaFen.ObjectModel.ElementTextBase Utils9
-        {
-            get
-            {
-                if (this.kindTexts == null)
-                {
-                    this.kindTexts = new CalsaFen.Adapters.ElementTextBase(this.strings);
-                }
-                return this.kindTexts;
-            }
-        }
-
-        /// <summary>
-        /// The messages of the add-in; a log file set on them makes the add-in quiet.
-        /// </summary>
-        internal DialogService Dialogs
-        {
-            get { return this.dialogs; }
-        }
-
-        public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
-        {
-            return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
-        }
-
-        /// <summary>
-        /// Report an error of the add-in: fatal errors go on, the others are shown with their message.
-        /// </summary>
-        public void HandleException(Exception exception, string message = "")
-        {
-            if (ExceptionFilter.IsFatal(exception))
-            {
-                throw exception;
-            }
-            string text = string.IsNullOrEmpty(message) ? exception.Message : message + "\r\n\r\n" + exception.Message;
-            this.dialogs.ShowMessage(this, text, MessageBoxIcon.Error);
-        }
-
         #endregion
 
         public void Dispose()
@@ -1907,24 +1806,6 @@ namespace CalsaFen.Adapters
             {
                 this.barInstance.ReleaseAll();
                 this.barInstance = null;
-            }
-        }
-
-        /// <summary>
-        /// A type library registered on the system.
-        /// </summary>
-        private sealed class RegisteredLibrary : ILibrary
-        {
-            private readonly string location;
-
-            internal RegisteredLibrary(string location)
-            {
-                this.location = location;
-            }
-
-            public string Location
-            {
-                get { return this.location; }
             }
         }
     }

@@ -19,29 +19,22 @@ namespace CalsaFen.HostExtensibility.Implementations
     /// The add-in's view of the VBA / VB6 editor: its projects and windows, the COM objects it hands out,
     /// the strings and messages of the add-in, and the state the add-in keeps for it.
     /// </summary>
-    internal class HostContext : HostExtension
+    internal class HostContext : HostContextBase, HostExtension
     {
         private const string RegistryKeyRoot = @"Software\CalsaFen Software\CalsaFen8\VBA";
 
-        private readonly IOperatingSystem operatingSystem;
         private readonly VBE vbe;
         private readonly AddIn addIn;
         private readonly ComObjectTracker comHelper = new ComObjectTracker();
-        private readonly StringResourceProvider strings = new StringResourceProvider();
-        private readonly DialogService dialogs;
-        private readonly CommandContextStore contexts = new CommandContextStore();
         private ProjectWatcher projectWatcher;
         private ProjectWindowHost projectWindow;
-        private CalsaFen.Adapters.ElementTextBase kindTexts;
-        private int fileOperations;
 
         internal HostContext(IOperatingSystem operatingSystem, VBE vbe, AddIn addIn)
+            : base(operatingSystem)
         {
-            this.operatingSystem = operatingSystem;
             this.vbe = vbe;
             this.addIn = addIn;
             this.strings.SetCulture(CultureInfo.CurrentUICulture);
-            this.dialogs = new DialogService(operatingSystem.FileSystem, ButtonImageMode.VisualStudio);
             this.Settings = new CommandSettings(this);
             this.ImageMode = ButtonImageMode.Default;
             this.currentPastedImageKey = "";
@@ -178,38 +171,15 @@ namespace CalsaFen.HostExtensibility.Implementations
             return project != null && project.Protection == vbext_ProjectProtection.vbext_pp_none;
         }
 
-        public void FileOperationNotification()
-        {
-            this.fileOperations++;
-        }
-
-        public void EndFileOperation()
-        {
-            if (this.fileOperations > 0)
-            {
-                this.fileOperations--;
-            }
-        }
-
-        internal bool IsInFileOperation
-        {
-            get { return this.fileOperations > 0; }
-        }
-
         public ExecutionState ExecutionState
         {
             get { return ExecutionState.Idle; }
         }
 
-        public IntPtr Handle
-        {
-            get { return this.MainWindowHandle; }
-        }
-
         /// <summary>
         /// The window handle of the editor's main window; none where the editor gives none.
         /// </summary>
-        internal IntPtr MainWindowHandle
+        internal override IntPtr MainWindowHandle
         {
             get
             {
@@ -275,11 +245,6 @@ namespace CalsaFen.HostExtensibility.Implementations
             get { return RegistryKeyRoot; }
         }
 
-        public CommandContextStore Contexts
-        {
-            get { return this.contexts; }
-        }
-
         public CommandSettings Settings { get; private set; }
 
         public ErrorMode2 ErrorMode { get; set; }
@@ -328,11 +293,6 @@ namespace CalsaFen.HostExtensibility.Implementations
         #endregion
 
         #region Types and values
-
-        public IOperatingSystem OperatingSystem
-        {
-            get { return this.operatingSystem; }
-        }
 
         public string CurrentFolderPath
         {
@@ -391,25 +351,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// </summary>
         public List<ILibrary> GetSummaries(ListFilter filter)
         {
-            List<ILibrary> libraries = new List<ILibrary>();
-            IRegistry registry = this.operatingSystem.Registry;
-            foreach (string guid in registry.GetSubkeys(RegistryHive.ClassesRoot, "TypeLib") ?? new string[0])
-            {
-                string guidKey = "TypeLib\\" + guid;
-                foreach (string version in registry.GetSubkeys(RegistryHive.ClassesRoot, guidKey) ?? new string[0])
-                {
-                    string path = registry.GetValue(RegistryHive.ClassesRoot, guidKey + "\\" + version + "\\0\\win32", "", "");
-                    if (!string.IsNullOrEmpty(path))
-                    {
-                        ILibrary library = TypeLibraryInfo.f(this.operatingSystem, this, guid, version, path);
-                        if (library != null)
-                        {
-                            libraries.Add(library);
-                        }
-                    }
-                }
-            }
-            return libraries;
+            return TypeLibraryInfo.FindRegistered(this.operatingSystem);
         }
 
         public object GetService(Type serviceType)
@@ -437,54 +379,6 @@ namespace CalsaFen.HostExtensibility.Implementations
         #endregion
 
         #region Strings and messages
-
-        public string GetString(string name)
-        {
-            return this.strings.Format(name);
-        }
-
-        public string GetFormattedString(string name, params string[] arguments)
-        {
-            return this.strings.FormatWithArgs(name, arguments);
-        }
-
-        public CalsaFen.ObjectModel.ElementTextBase Utils9
-        {
-            get
-            {
-                if (this.kindTexts == null)
-                {
-                    this.kindTexts = new CalsaFen.Adapters.ElementTextBase(this.strings);
-                }
-                return this.kindTexts;
-            }
-        }
-
-        /// <summary>
-        /// The messages of the add-in; a log file set on them makes the add-in quiet.
-        /// </summary>
-        internal DialogService Dialogs
-        {
-            get { return this.dialogs; }
-        }
-
-        public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
-        {
-            return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
-        }
-
-        /// <summary>
-        /// Report an error of the add-in: fatal errors go on, the others are shown with their message.
-        /// </summary>
-        public void HandleException(Exception exception, string message = "")
-        {
-            if (ExceptionFilter.IsFatal(exception))
-            {
-                throw exception;
-            }
-            string text = string.IsNullOrEmpty(message) ? exception.Message : message + "\r\n\r\n" + exception.Message;
-            this.dialogs.ShowMessage(this, text, MessageBoxIcon.Error);
-        }
 
         #endregion
 

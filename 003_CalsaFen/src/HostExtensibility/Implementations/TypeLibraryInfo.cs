@@ -1,5 +1,6 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
+using Microsoft.Win32;
 using CalsaFen.HostExtensibility.Abstractions;
 using OperatingSystemDependencies.Interfaces;
 
@@ -32,6 +33,32 @@ namespace CalsaFen.HostExtensibility.Implementations
             int libraryIndex;
             a(path, out libraryFile, out libraryIndex);
             return operatingSystem.FileSystem.ExistsFile(libraryFile) ? new TypeLibraryInfo(guid, version, path) : null;
+        }
+
+        /// <summary>
+        /// The type libraries registered on the system (HKEY_CLASSES_ROOT\TypeLib) whose files exist.
+        /// </summary>
+        internal static List<ILibrary> FindRegistered(IOperatingSystem operatingSystem)
+        {
+            List<ILibrary> libraries = new List<ILibrary>();
+            IRegistry registry = operatingSystem.Registry;
+            foreach (string guid in registry.GetSubkeys(RegistryHive.ClassesRoot, "TypeLib") ?? new string[0])
+            {
+                string guidKey = "TypeLib\\" + guid;
+                foreach (string version in registry.GetSubkeys(RegistryHive.ClassesRoot, guidKey) ?? new string[0])
+                {
+                    string path = registry.GetValue(RegistryHive.ClassesRoot, guidKey + "\\" + version + "\\0\\win32", "", "");
+                    if (!string.IsNullOrEmpty(path))
+                    {
+                        ILibrary library = f(operatingSystem, null, guid, version, path);
+                        if (library != null)
+                        {
+                            libraries.Add(library);
+                        }
+                    }
+                }
+            }
+            return libraries;
         }
 
         /// <summary>

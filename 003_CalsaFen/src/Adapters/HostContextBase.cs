@@ -1,0 +1,113 @@
+using System;
+using System.Windows.Forms;
+using CalsaFen.ObjectModel;
+using OperatingSystemDependencies.Interfaces;
+
+namespace CalsaFen.Adapters
+{
+    /// <summary>
+    /// What the two host contexts (the VBA editor's HostContext and Visual Studio's PackageHost) do alike: the OS layer,
+    /// the add-in's strings and messages, error reports, the commands' saved contexts and the count of file operations.
+    /// </summary>
+    internal abstract class HostContextBase : IWin32Window
+    {
+        protected readonly IOperatingSystem operatingSystem;
+        protected readonly StringResourceProvider strings = new StringResourceProvider();
+        protected readonly DialogService dialogs;
+        private readonly CommandContextStore contexts = new CommandContextStore();
+        private CalsaFen.Adapters.ElementTextBase kindTexts;
+        private int fileOperations;
+
+        protected HostContextBase(IOperatingSystem operatingSystem)
+        {
+            this.operatingSystem = operatingSystem;
+            this.dialogs = new DialogService(operatingSystem.FileSystem, ButtonImageMode.VisualStudio);
+        }
+
+        public IOperatingSystem OperatingSystem
+        {
+            get { return this.operatingSystem; }
+        }
+
+        public IntPtr Handle
+        {
+            get { return this.MainWindowHandle; }
+        }
+
+        /// <summary>
+        /// The window handle of the host's main window.
+        /// </summary>
+        internal abstract IntPtr MainWindowHandle { get; }
+
+        public CommandContextStore Contexts
+        {
+            get { return this.contexts; }
+        }
+
+        public void FileOperationNotification()
+        {
+            this.fileOperations++;
+        }
+
+        public void EndFileOperation()
+        {
+            if (this.fileOperations > 0)
+            {
+                this.fileOperations--;
+            }
+        }
+
+        internal bool IsInFileOperation
+        {
+            get { return this.fileOperations > 0; }
+        }
+
+        public string GetString(string name)
+        {
+            return this.strings.Format(name);
+        }
+
+        public string GetFormattedString(string name, params string[] arguments)
+        {
+            return this.strings.FormatWithArgs(name, arguments);
+        }
+
+        public CalsaFen.ObjectModel.ElementTextBase Utils9
+        {
+            get
+            {
+                if (this.kindTexts == null)
+                {
+                    this.kindTexts = new CalsaFen.Adapters.ElementTextBase(this.strings);
+                }
+                return this.kindTexts;
+            }
+        }
+
+        /// <summary>
+        /// The messages of the add-in; a log file set on them makes the add-in quiet.
+        /// </summary>
+        internal DialogService Dialogs
+        {
+            get { return this.dialogs; }
+        }
+
+        public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
+        }
+
+        /// <summary>
+        /// Report an error of the add-in: fatal errors go on, the others are shown with their message.
+        /// </summary>
+        public void HandleException(Exception exception, string message = "")
+        {
+            if (ExceptionFilter.IsFatal(exception))
+            {
+                throw exception;
+            }
+            string text = string.IsNullOrEmpty(message) ? exception.Message : message + "\r\n\r\n" + exception.Message;
+            this.dialogs.ShowMessage(this, text, MessageBoxIcon.Error);
+        }
+    }
+}
