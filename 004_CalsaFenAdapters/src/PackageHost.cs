@@ -1001,17 +1001,7 @@ namespace CalsaFen.Adapters
             }
             if (instance == null)
             {
-                Type type = Type.GetTypeFromCLSID(classId, false);
-                if (type != null)
-                {
-                    try
-                    {
-                        instance = Activator.CreateInstance(type);
-                    }
-                    catch (Exception ex) when (ex is COMException || ex is TargetInvocationException || ex is NotSupportedException)
-                    {
-                    }
-                }
+                instance = CreateComClass(classId);
             }
             return instance;
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CalsaFen.ObjectModel;
 using OperatingSystemDependencies.Interfaces;
@@ -95,6 +97,26 @@ namespace CalsaFen.Adapters
         public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
+        }
+
+        /// <summary>
+        /// A new instance of the COM class registered under the class id; null when none is registered or it cannot start.
+        /// </summary>
+        protected static object CreateComClass(Guid classId)
+        {
+            object instance = null;
+            Type type = Type.GetTypeFromCLSID(classId, false);
+            if (type != null)
+            {
+                try
+                {
+                    instance = Activator.CreateInstance(type);
+                }
+                catch (Exception ex) when (ex is COMException || ex is TargetInvocationException || ex is NotSupportedException)
+                {
+                }
+            }
+            return instance;
         }
 
         /// <summary>

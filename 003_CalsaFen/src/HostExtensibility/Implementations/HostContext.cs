@@ -361,19 +361,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public object CreateComObject(Guid classId, Guid interfaceId)
         {
-            object instance = null;
-            Type type = Type.GetTypeFromCLSID(classId, false);
-            if (type != null)
-            {
-                try
-                {
-                    instance = Activator.CreateInstance(type);
-                }
-                catch (Exception ex) when (ex is COMException || ex is TargetInvocationException || ex is NotSupportedException)
-                {
-                }
-            }
-            return instance;
+            return CreateComClass(classId);
         }
 
         #endregion
