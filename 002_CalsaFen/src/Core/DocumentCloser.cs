@@ -190,4 +190,16 @@ namespace CalsaFen.Core
             Cancel = 3,
         }
 	}
+
+	/// <summary>
+	/// A close command: the documents it closes are the ones its StageKind picks (Start: all, Middle: all but the
+	/// active one, Complete: designers, Finish: code windows).
+	/// </summary>
+	sealed class DocumentCloserCommand : DocumentCloser
+	{
+		internal DocumentCloserCommand(IOperatingSystem operatingSystem, IApplicationHost hostSustainer, IAddInServices actCfg, ProviderContext commandBarProvider, StageKind which, string name)
+			: base(operatingSystem, hostSustainer, actCfg, commandBarProvider, which, name, 0, CalsaFen.ObjectModel.CommandFlags.None)
+		{
+		}
+	}
 }

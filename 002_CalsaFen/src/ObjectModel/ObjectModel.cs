@@ -173,76 +173,20 @@ namespace CalsaFen.ObjectModel
 
     public interface AddinHost : IDisposable
     {
-        bool IsSupported(string name, string value);
-        IEditableOption GetOption(string name, string label);
         string HostName { get; }
         void ShowMessage(string text, MessageBoxIcon icon);
         DialogResult ShowQuestion(string text, MessageBoxButtons buttons, MessageBoxIcon icon);
-        void ReportException(Exception exception, string message);
-        void ReportError(Exception exception, string message);
-        ProjectEventBase Dialogs { get; }
-        IElementQuery Searches { get; }
         IStringResourceProvider Templates { get; }
         PropertyProviderBase Options { get; }
         ElementTextBase Commands { get; }
-        ProviderCatalogBase Menus { get; }
-        ImageListManager Toolbars { get; }
         IOptionsStore OptionsStore { get; }
         IOptionsPathProvider Folders { get; }
-        IElementContext Providers { get; }
-        ILogger Settings { get; }
-        ErrorReporter Shortcuts { get; }
-        IImageProvider Images { get; }
         CodeLocatorBase Icons { get; }
         ICommandTargetResolver Fonts { get; }
-        IDisposableResource Colors { get; }
-        IHelpHandler Help { get; }
-        IFormManager Tools { get; }
         TextTemplateCatalog Index { get; }
-        bool IsAvailable(FeatureKind feature);
-        IProjectNode GetDefinition(FeatureKind feature);
-        IScreenshotSession CreateResult(string name, string path, int count, bool visible, IClickHandler callback);
-        List<IScreenshotSession> Results { get; }
-        List<ResultGroup> ResultGroups { get; }
-        bool HasChanges { get; }
-        string Caption { get; }
-        string Description { get; }
-        string Note { get; }
-        string Summary { get; }
-        string GetCode(CodeKind codeKind);
-        string GetCodeFor(CodeSection codeSection);
-        string Title { get; }
-        string Subtitle { get; }
-        string FormatText(string format, object value);
-        string FormatValue(string format, object value);
-        string Tooltip { get; }
-        bool IsAllowed(int value);
-        bool IsEnabled { get; }
-        bool IsVisible { get; }
-        bool IsActive { get; }
         bool IsInstalledForAllUsers { get; }
-        bool IsValid(ValidationKind kind);
-        void Show(IProjectComponent folder);
-        void Hide(IProjectComponent folder);
-        void Open(ElementContainer project);
-        void Close(ElementContainer project);
-        bool IsOpen { get; }
-        string Path { get; }
-        string Folder { get; }
-        string GetPath(string name);
-        string Extension { get; }
-        string GetExtension(IProjectComponent folder);
-        string Version { get; }
-        int Count { get; }
-        int GetCount(string name);
         int GetCountFor(ElementImage kind);
-        int GetIconIndex(CodeElementInfo element);
-        int GetIconIndex(HostFeature flags, CodeElementKind projectKind, MemberFlags memberFlags, CalsaFen.HostExtensibility.Abstractions.CommandId commandId);
         bool Contains(string name, string value);
-        ScopeKind FindOrCreate(string name, IHostParent element);
-        int GetIndex(ValidationKind kind, MessageCode code);
-        string GetKind(HostFeature flags);
-        string GetKindFor(HostFeature flags, ReviewState state);
         bool ValidateSelection(HostFeature selectionType, HostFeature requiredSelection, string selectedText, MessageLevel level);
         void ShowInvalidSelectionMessage(HostFeature selectionType, HostFeature requiredSelection, string windowName);
     }
