@@ -63,6 +63,7 @@ namespace CalsaFen.Adapters
         };
 
         private readonly AddInController controller;
+        private ErrorMode2 errorMode;
         private readonly EnvDTE80.DTE2 dte;
         private readonly EnvDTE.AddIn addIn;
         private readonly Dictionary<ImageListKind, ImageList> imageLists = new Dictionary<ImageListKind, ImageList>();
@@ -700,11 +701,16 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// The command of the given name; null when Visual Studio has none, reported as the mode asks.
+        /// The command of the given name (an add-in command by its name without the add-in's prefix); null when Visual
+        /// Studio has none, reported as the mode asks (eeInformation: a first try, not reported).
         /// </summary>
         internal EnvDTE.Command GetDTECommand(string name, ErrorReportMode mode)
         {
             EnvDTE.Command command = null;
+            if (name.IndexOf('.') < 0)
+            {
+                name = this.CommandPrefix + "." + name;
+            }
             try
             {
                 command = this.dte.Commands.Item(name, -1);
@@ -716,9 +722,6 @@ namespace CalsaFen.Adapters
                     case ErrorReportMode.ShowMessage:
                     case ErrorReportMode.eeShowSevere:
                         this.ShowMessage(ex.Message + "\r\n" + name, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        break;
-                    case ErrorReportMode.eeInformation:
-                        this.ShowMessage(ex.Message + "\r\n" + name, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
                     case ErrorReportMode.ReportErrors:
                         this.HandleException(ex, name);
@@ -825,7 +828,21 @@ namespace CalsaFen.Adapters
 
         public CommandSettings Settings { get; private set; }
 
-        public ErrorMode2 ErrorMode { get; set; }
+        /// <summary>
+        /// How the add-in runs; while it keeps its messages to itself, they are written to CalsaFen8.log in the temporary folder.
+        /// </summary>
+        public ErrorMode2 ErrorMode
+        {
+            get
+            {
+                return this.errorMode;
+            }
+            set
+            {
+                this.errorMode = value;
+                this.dialogs.LogFilePath = this.NoMessages ? Path.Combine(Path.GetTempPath(), ProductInfo.ProductName + ".log") : "";
+            }
+        }
 
         /// <summary>
         /// Whether the add-in keeps its messages to itself (integration tests, silent runs).

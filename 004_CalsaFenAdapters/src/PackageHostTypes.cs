@@ -20,7 +20,7 @@ namespace CalsaFen.Adapters
         /// <summary>Errors go to the add-in's error report.</summary>
         ReportErrors,
 
-        /// <summary>A message box with the information icon tells the user.</summary>
+        /// <summary>A first try whose failure is expected: the caller reports it (DteCommandAdapter), or an information message tells the user.</summary>
         eeInformation,
 
         /// <summary>Only severe errors are shown.</summary>

@@ -1,0 +1,167 @@
+// Stand-in for Visual Studio: the driver that plays the host's part. It opens a folder as the solution of the
+// stand-in DTE, creates the add-in class registered under the ProgID CalsaFen8VS, connects it through its
+// IDTExtensibility2 interface (found by its interface id, called by slot as COM does), runs a command through
+// IDTCommandTarget.Exec, prints what the add-in did and disconnects it.
+//
+// The dialogs the add-in opens are printed and answered as a user would (--answer: Yes, No, OK or Cancel; by
+// default the dialog's own cancel).
+//
+//   StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]] [--command <Name> [--arg <value>]] [--list] [--answer <button>]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using EnvDTE;
+
+namespace StandInVs
+{
+    public static class Program
+    {
+        public const string ProgId = "CalsaFen8VS";
+        internal const string ExtensibilityInterfaceId = "B65AD801-ABAF-11D0-BB8B-00A0C90F2744";
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            Dictionary<string, string> options = new Dictionary<string, string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i].StartsWith("--"))
+                {
+                    options[args[i].Substring(2)] = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : "";
+                }
+            }
+            if (!options.ContainsKey("solution"))
+            {
+                Console.Error.WriteLine("StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]] [--command <Name> [--arg <value>]] [--list]");
+                return 2;
+            }
+
+            options.TryGetValue("answer", out string answer);
+            DialogWatcher.Start(string.IsNullOrEmpty(answer) ? DialogResult.None : (DialogResult)Enum.Parse(typeof(DialogResult), answer, true), Console.WriteLine);
+            StandInDte dte = new StandInDte(options["solution"]);
+            Connection addIn = Connection.Connect(dte);
+            Console.WriteLine("Connected " + ProgId + " to " + dte.SolutionObject.SolutionFile);
+            if (options.TryGetValue("open", out string open))
+            {
+                string[] parts = open.Split(':');
+                StandInWindow window = dte.OpenFile(Path.GetFullPath(parts[0]));
+                if (parts.Length > 1)
+                {
+                    int line = int.Parse(parts[1]);
+                    int column = parts.Length > 2 ? int.Parse(parts[2]) : 1;
+                    window.DocumentObject.TextDocumentObject.SelectionObject.MoveToLineAndOffset(line, column);
+                }
+            }
+            if (options.ContainsKey("list"))
+            {
+                foreach (StandInCommand command in dte.CommandsObject.All)
+                {
+                    Console.WriteLine("command " + command.Name + " \"" + command.Caption + "\" " + command.QueryStatus());
+                }
+                foreach (StandInCommandBar bar in dte.CommandBarsObject.Bars)
+                {
+                    foreach (StandInCommandBarButton button in bar.AllButtons)
+                    {
+                        Console.WriteLine("button " + bar.Name + " / " + button.Bar.Name + ": " + button.Caption);
+                    }
+                }
+            }
+            if (options.TryGetValue("command", out string name))
+            {
+                options.TryGetValue("arg", out string argument);
+                dte.ExecuteCommand(ProgId + "." + name, argument);
+                Console.WriteLine("Ran " + name + (string.IsNullOrEmpty(argument) ? "" : " " + argument));
+                if (!string.IsNullOrEmpty(argument) && File.Exists(argument))
+                {
+                    Console.WriteLine("wrote " + argument + " (" + new FileInfo(argument).Length + " bytes)");
+                }
+            }
+            foreach (StandInDocument document in dte.SolutionObject.ProjectList.SelectMany(p => p.AllItems).Select(i => i.DocumentObject).Where(d => !d.Saved))
+            {
+                Console.WriteLine("changed " + document.FullName + ":");
+                Console.WriteLine(document.Text);
+            }
+            foreach (string entry in dte.Log)
+            {
+                Console.WriteLine(entry);
+            }
+            addIn.Disconnect();
+            Console.WriteLine("Disconnected");
+            return 0;
+        }
+    }
+
+    /// <summary>The add-in as Visual Studio holds it: its class created by ProgID and called through its interfaces.</summary>
+    public sealed class Connection
+    {
+        readonly object instance;
+        readonly MethodInfo[] extensibility;
+
+        Connection(object instance)
+        {
+            this.instance = instance;
+            Type contract = instance.GetType().GetInterfaces().First(i => i.GUID == new Guid(Program.ExtensibilityInterfaceId));
+            extensibility = contract.GetMethods();
+        }
+
+        public object Instance => instance;
+
+        public IDTCommandTarget CommandTarget => (IDTCommandTarget)instance;
+
+        /// <summary>Create the add-in and connect it after startup (OnConnection with ext_cm_AfterStartup).</summary>
+        public static Connection Connect(StandInDte dte)
+        {
+            Type type = Assembly.Load("CalsaFen").GetTypes().First(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == Program.ProgId);
+            Connection connection = new Connection(Activator.CreateInstance(type));
+            StandInAddIn addIn = new StandInAddIn(Program.ProgId) { Instance = connection.instance };
+            Array custom = new object[0];
+            connection.Call(0, dte.Com, 0, addIn.Com, custom);
+            return connection;
+        }
+
+        /// <summary>OnDisconnection(ext_dm_UserClosed).</summary>
+        public void Disconnect()
+        {
+            Array custom = new object[0];
+            Call(1, 1, custom);
+        }
+
+        void Call(int slot, params object[] arguments)
+        {
+            ParameterInfo[] parameters = extensibility[slot].GetParameters();
+            object[] values = arguments.Select((a, i) => parameters[i].ParameterType.IsEnum ? Enum.ToObject(parameters[i].ParameterType, a) : a).ToArray();
+            extensibility[slot].Invoke(instance, values);
+        }
+    }
+
+    /// <summary>The user in front of the stand-in: prints each dialog the add-in opens and answers it.</summary>
+    public static class DialogWatcher
+    {
+        static Timer timer;
+
+        public static void Start(DialogResult answer, Action<string> print)
+        {
+            timer?.Dispose();
+            timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    print("dialog \"" + form.Text + "\": " + string.Join(" | ", Texts(form).Where(t => !string.IsNullOrWhiteSpace(t))));
+                    IButtonControl button = Controls(form).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer) ?? form.CancelButton;
+                    form.DialogResult = button?.DialogResult ?? DialogResult.Cancel;
+                    form.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+        static IEnumerable<string> Texts(Form form) => Controls(form).Where(c => c is Label || c is TextBoxBase).Select(c => c.Text);
+    }
+}
