@@ -625,7 +625,9 @@ namespace CalsaFen
 			writer.WriteAttributeString("Name", project.ProjectName ?? "");
 			writer.WriteAttributeString("FileName", project.GetName(NameKind.FilePath) ?? "");
 			bool wholeProject = IsSelected(selectedItems, project.ProjectName);
-			foreach (ElementContainer component in project.ChildItems)
+			List<ElementContainer> components = new List<ElementContainer>();
+			project.CollectProjectItems(components, HostFeature.All, CollectMode.None, ItemFilter.None, "");
+			foreach (ElementContainer component in components)
 			{
 				string name = ((HostSession)component).Name;
 				if (wholeProject || IsSelected(selectedItems, name))

@@ -16,7 +16,7 @@ namespace CalsaFen.Adapters
 
     /// <summary>Adapts a code model element of the IDE.</summary>
     [DebuggerDisplay("FullName = {FullName}")]
-    internal class CodeElementAdapter : CodeElement2
+    internal partial class CodeElementAdapter : CodeElement2
     {
         private const int UnsupportedElementKind = 41;
         private const int FunctionKindAddHandler = 131072;
@@ -4218,7 +4218,7 @@ namespace CalsaFen.Adapters
                 textPoint = this.element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes);
                 wholeStart = TextCursor.FromTextPoint(this.host, textPoint);
                 bodyStart = this.GetSpanFromElement(RangeEnd.Start, SearchMode.Body);
-                result = CodeSnippets.FindTrailingSpan(wholeStart, bodyStart);
+                result = CodeSnippets.FindTrailingSpan(bodyStart, wholeStart);
             }
 
             if (result == null)

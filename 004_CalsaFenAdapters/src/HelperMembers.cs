@@ -27,12 +27,12 @@ namespace CalsaFen
 
         /// <summary>
         /// The text after the delimiter: its last occurrence with SplitMode.Last, else its first; when the text holds
-        /// none, the whole text with SplitMode.WholeIfMissing (Collect), else "". TrimMode.IgnoreCase compares the
-        /// delimiter without case.
+        /// none, the whole text with SplitMode.WholeIfMissing (Collect) and SplitMode.Last (the name of "using A = B"
+        /// and of "using B" is B), else "". TrimMode.IgnoreCase compares the delimiter without case.
         /// </summary>
         internal static string GetTextAfter(string text, string delimiter, SplitMode mode, TrimMode trim)
         {
-            ReturnExpressionIfDelimiterNotFound missing = mode == SplitMode.WholeIfMissing ? ReturnExpressionIfDelimiterNotFound.Yes : ReturnExpressionIfDelimiterNotFound.No;
+            ReturnExpressionIfDelimiterNotFound missing = mode == SplitMode.WholeIfMissing || mode == SplitMode.Last ? ReturnExpressionIfDelimiterNotFound.Yes : ReturnExpressionIfDelimiterNotFound.No;
             if (mode == SplitMode.Last)
             {
                 return StringLibrary.GetStringAfterLastOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));

@@ -25,7 +25,7 @@ namespace CalsaFen.Adapters
     /// Represents a VS.NET project
     /// </summary>
     [DebuggerDisplay("Name = {Name}")]
-    internal class ProjectAdapter : HierarchyIconProvider, AssemblyFolder, IItemBase, IDisposable
+    internal partial class ProjectAdapter : HierarchyIconProvider, AssemblyFolder, IItemBase, IDisposable
     {
         // Constructor
         /// <summary>

@@ -12,7 +12,7 @@ using CountMode = CalsaFen.HostExtensibility.Abstractions.CountMode;
 namespace CalsaFen.Adapters
 {
     [System.Diagnostics.DebuggerDisplay("Name = {Name}")]
-    class ProjectItemAdapter : HierarchyIconProvider, IHierarchyNode, IItemBase, IDisposable
+    partial class ProjectItemAdapter : HierarchyIconProvider, IHierarchyNode, IItemBase, IDisposable
     {
         private enum ItemKind
         {

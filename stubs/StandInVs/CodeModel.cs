@@ -115,6 +115,9 @@ namespace StandInVs
         internal TextSpan Body { get; set; }
         internal TextSpan NameSpan { get; set; }
 
+        /// <summary>Where the declaration (the header) ends: before the body of a C# element, at the end of a VB block statement.</summary>
+        internal int HeaderEnd { get; set; } = -1;
+
         public string FullName => Kind == vsCMElement.vsCMElementParameter || Kind == vsCMElement.vsCMElementImportStmt || ParentElement == null
             ? Name : ParentElement.FullName + "." + Name;
 
@@ -177,6 +180,8 @@ namespace StandInVs
                     return Body;
                 case vsCMPart.vsCMPartName:
                     return NameSpan;
+                case vsCMPart.vsCMPartHeader:
+                    return HeaderEnd < 0 ? Whole : TextSpan.FromBounds(Whole.Start, HeaderEnd);
                 default:
                     return Whole;
             }
@@ -322,6 +327,7 @@ namespace StandInVs
                     if (ns is CSS.NamespaceDeclarationSyntax block)
                     {
                         nsElement.Body = TextSpan.FromBounds(block.OpenBraceToken.Span.End, block.CloseBraceToken.SpanStart);
+                        nsElement.HeaderEnd = block.OpenBraceToken.GetPreviousToken().Span.End;
                     }
                     nsElement.ChildList.AddRange(Read(node, nsElement).Where(e => e.Kind != vsCMElement.vsCMElementImportStmt));
                     elements.Add(nsElement);
@@ -332,6 +338,7 @@ namespace StandInVs
                         : type is CSS.EnumDeclarationSyntax ? vsCMElement.vsCMElementEnum : vsCMElement.vsCMElementClass;
                     StandInCodeElement typeElement = New(node, parent, typeKind, type.Identifier.Text, type.Identifier);
                     typeElement.Body = TextSpan.FromBounds(type.OpenBraceToken.Span.End, Math.Max(type.OpenBraceToken.Span.End, type.CloseBraceToken.SpanStart));
+                    typeElement.HeaderEnd = type.OpenBraceToken.GetPreviousToken().Span.End;
                     typeElement.Access = Access(type.Modifiers.Select(m => m.Text), parent?.Kind == vsCMElement.vsCMElementNamespace || parent == null ? vsCMAccess.vsCMAccessProject : vsCMAccess.vsCMAccessPrivate);
                     Flags(typeElement, type.Modifiers.Select(m => m.Text));
                     typeElement.IsGeneric = (type as CSS.TypeDeclarationSyntax)?.TypeParameterList != null;
@@ -380,6 +387,7 @@ namespace StandInVs
                     if (method.Body != null)
                     {
                         function.Body = TextSpan.FromBounds(method.Body.OpenBraceToken.Span.End, method.Body.CloseBraceToken.SpanStart);
+                        function.HeaderEnd = method.Body.OpenBraceToken.GetPreviousToken().Span.End;
                     }
                     function.Access = Access(method.Modifiers.Select(m => m.Text), memberDefault);
                     Flags(function, method.Modifiers.Select(m => m.Text));
@@ -399,6 +407,10 @@ namespace StandInVs
                     propertyElement.Access = Access(property.Modifiers.Select(m => m.Text), memberDefault);
                     Flags(propertyElement, property.Modifiers.Select(m => m.Text));
                     propertyElement.TypeName = property.Type.ToString();
+                    if (property.AccessorList != null)
+                    {
+                        propertyElement.HeaderEnd = property.AccessorList.OpenBraceToken.GetPreviousToken().Span.End;
+                    }
                     if (property is CSS.IndexerDeclarationSyntax indexer)
                     {
                         ReadParameters(indexer.ParameterList.Parameters, propertyElement);
@@ -502,6 +514,7 @@ namespace StandInVs
                 case VBS.NamespaceBlockSyntax ns:
                     StandInCodeElement nsElement = New(node, parent, vsCMElement.vsCMElementNamespace, ns.NamespaceStatement.Name.ToString(), ns.NamespaceStatement.Name.GetFirstToken());
                     nsElement.Body = TextSpan.FromBounds(ns.NamespaceStatement.FullSpan.End, ns.EndNamespaceStatement.SpanStart);
+                    nsElement.HeaderEnd = ns.NamespaceStatement.Span.End;
                     nsElement.ChildList.AddRange(Read(node, nsElement));
                     elements.Add(nsElement);
                     break;
@@ -512,6 +525,7 @@ namespace StandInVs
                         : type is VBS.StructureBlockSyntax ? vsCMElement.vsCMElementStruct : vsCMElement.vsCMElementClass;
                     StandInCodeElement typeElement = New(node, parent, typeKind, statement.Identifier.Text, statement.Identifier);
                     typeElement.Body = TextSpan.FromBounds(statement.FullSpan.End, type.EndBlockStatement.SpanStart);
+                    typeElement.HeaderEnd = (type.Implements.LastOrDefault() ?? type.Inherits.LastOrDefault() ?? (SyntaxNode)statement).Span.End;
                     typeElement.Access = Access(statement.Modifiers.Select(m => m.Text), vsCMAccess.vsCMAccessProject);
                     Flags(typeElement, statement.Modifiers.Select(m => m.Text));
                     typeElement.IsShared |= typeKind == vsCMElement.vsCMElementModule;
@@ -525,6 +539,7 @@ namespace StandInVs
                 case VBS.EnumBlockSyntax enumBlock:
                     StandInCodeElement enumElement = New(node, parent, vsCMElement.vsCMElementEnum, enumBlock.EnumStatement.Identifier.Text, enumBlock.EnumStatement.Identifier);
                     enumElement.Body = TextSpan.FromBounds(enumBlock.EnumStatement.FullSpan.End, enumBlock.EndEnumStatement.SpanStart);
+                    enumElement.HeaderEnd = enumBlock.EnumStatement.Span.End;
                     enumElement.Access = Access(enumBlock.EnumStatement.Modifiers.Select(m => m.Text), vsCMAccess.vsCMAccessPublic);
                     foreach (VBS.EnumMemberDeclarationSyntax member in enumBlock.Members.OfType<VBS.EnumMemberDeclarationSyntax>())
                     {
@@ -600,6 +615,7 @@ namespace StandInVs
             if (end != null)
             {
                 function.Body = TextSpan.FromBounds(statement.FullSpan.End, end.SpanStart);
+                function.HeaderEnd = statement.Span.End;
             }
             function.Access = Access(statement.Modifiers.Select(m => m.Text), memberDefault);
             Flags(function, statement.Modifiers.Select(m => m.Text));
@@ -617,6 +633,7 @@ namespace StandInVs
         void ReadVisualBasicProperty(SyntaxNode node, VBS.PropertyStatementSyntax statement, SyntaxList<VBS.AccessorBlockSyntax> accessors, StandInCodeElement parent, List<StandInCodeElement> elements, vsCMAccess memberDefault)
         {
             StandInCodeElement property = New(node, parent, vsCMElement.vsCMElementProperty, statement.Identifier.Text, statement.Identifier);
+            property.HeaderEnd = statement.Span.End;
             property.Access = Access(statement.Modifiers.Select(m => m.Text), memberDefault);
             Flags(property, statement.Modifiers.Select(m => m.Text));
             property.TypeName = (statement.AsClause as VBS.SimpleAsClauseSyntax)?.Type.ToString() ?? "Object";

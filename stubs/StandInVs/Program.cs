@@ -162,6 +162,8 @@ namespace StandInVs
 
         static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
-        static IEnumerable<string> Texts(Form form) => Controls(form).Where(c => c is Label || c is TextBoxBase).Select(c => c.Text);
+        /// <summary>The texts of a dialog: its labels and text boxes, or the text of a message box (which draws it itself).</summary>
+        static IEnumerable<string> Texts(Form form) => Controls(form).Where(c => c is Label || c is TextBoxBase).Select(c => c.Text)
+            .Concat(form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string) && f.Name.Contains("text")).Select(f => (string)f.GetValue(form)));
     }
 }

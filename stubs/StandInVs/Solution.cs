@@ -175,7 +175,7 @@ namespace StandInVs
         public ProjectItems get_ProjectItems() => new StandInProjectItems(this, null, items).Com;
         public ConfigurationManager get_ConfigurationManager() => new StandInConfigurationManager(FullName).Com;
         public object get_Object() => new StandInVsProject(this).Com;
-        public CodeModel get_CodeModel() => null;
+        public CodeModel get_CodeModel() => new StandInProjectCodeModel(this).Com;
 
         static string MakeRelative(string folder, string path)
         {
@@ -337,6 +337,8 @@ namespace StandInVs
             this.projectFile = projectFile;
         }
 
+        protected override Type[] MoreInterfaces => new[] { typeof(VSLangProj80.Reference3) };
+
         public string get_Name() => name;
         public string get_Identity() => name;
         public string get_Path() => projectFile ?? name + ".dll";
@@ -377,5 +379,20 @@ namespace StandInVs
         public string Item(int lIndex) => project.Imports[lIndex - 1];
         public void Add(string bstrImport) => project.Imports.Add(bstrImport);
         public void Remove(object index) => project.Imports.Remove(index as string ?? project.Imports[Convert.ToInt32(index) - 1]);
+    }
+
+    /// <summary>The code model of a project: its language and the top-level elements of its files.</summary>
+    public sealed class StandInProjectCodeModel : ComObject<CodeModel>
+    {
+        readonly StandInProject project;
+
+        internal StandInProjectCodeModel(StandInProject project)
+        {
+            this.project = project;
+        }
+
+        public string get_Language() => project.IsVisualBasic ? StandInFileCodeModel.VisualBasicLanguage : StandInFileCodeModel.CSharpLanguage;
+        public CodeElements get_CodeElements() => StandInFileCodeModel.Elements(project.AllItems.SelectMany(i => new StandInFileCodeModel(i).TopLevel()));
+        public Project get_Parent() => project.Com;
     }
 }

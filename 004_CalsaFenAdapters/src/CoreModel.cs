@@ -1,0 +1,869 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.HostExtensibility.Implementations;
+using CalsaFen.ObjectModel;
+using AccessKind = CalsaFen.ObjectModel.AccessKind;
+using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
+using CoreProjectEventArgs = CalsaFen.HostExtensibility.Abstractions.ProjectEventArgs;
+using ScopeKind = CalsaFen.HostExtensibility.Abstractions.ScopeKind;
+
+namespace CalsaFen.Adapters
+{
+    /// <summary>
+    /// The solution of Visual Studio as the core sees the host's projects (the twin of the VBA editor's ProjectWatcher).
+    /// </summary>
+    internal partial class SolutionAdapter : IHostItem2
+    {
+        event EventHandler IHostItem2.ProjectsLoaded
+        {
+            add { this.SolutionOpened += value; }
+            remove { this.SolutionOpened -= value; }
+        }
+
+        event EventHandler IHostItem2.ProjectsUnloaded
+        {
+            add { this.SolutionClosed += value; }
+            remove { this.SolutionClosed -= value; }
+        }
+
+        event EventHandler IHostItem2.SolutionChanged
+        {
+            add { this.SolutionOpened += value; }
+            remove { this.SolutionOpened -= value; }
+        }
+
+        event EventHandler IHostItem2.Refreshed
+        {
+            add { this.Refreshed += value; }
+            remove { this.Refreshed -= value; }
+        }
+
+        /// <summary>Visual Studio raises no event when a project's state changes.</summary>
+        event EventHandler<ProjectStateEventArgs> IHostItem2.ProjectStateChanged
+        {
+            add { }
+            remove { }
+        }
+
+        /// <summary>Visual Studio raises no event when a project becomes the active one.</summary>
+        event EventHandler<CoreProjectEventArgs> IHostItem2.ProjectActivated
+        {
+            add { }
+            remove { }
+        }
+
+        private readonly Dictionary<EventHandler<CoreProjectEventArgs>, EventHandler<ProjectEventArgs>> projectHandlers =
+            new Dictionary<EventHandler<CoreProjectEventArgs>, EventHandler<ProjectEventArgs>>();
+
+        event EventHandler<CoreProjectEventArgs> IHostItem2.ProjectAdded
+        {
+            add { this.ProjectAdded += this.ForCore(value); }
+            remove { this.ProjectAdded -= this.ForCore(value); }
+        }
+
+        event EventHandler<CoreProjectEventArgs> IHostItem2.ProjectRemoved
+        {
+            add { this.ProjectRemoved += this.ForCore(value); }
+            remove { this.ProjectRemoved -= this.ForCore(value); }
+        }
+
+        /// <summary>
+        /// The handler of the solution's project event that hands the project on to a core handler.
+        /// </summary>
+        private EventHandler<ProjectEventArgs> ForCore(EventHandler<CoreProjectEventArgs> handler)
+        {
+            EventHandler<ProjectEventArgs> adapted;
+            if (!this.projectHandlers.TryGetValue(handler, out adapted))
+            {
+                adapted = (sender, e) => handler(this, new CoreProjectEventArgs(e.Project));
+                this.projectHandlers.Add(handler, adapted);
+            }
+            return adapted;
+        }
+
+        public string DisplayName
+        {
+            get { return this.SolutionLabel; }
+        }
+
+        public object GetPropertyValue(PropertyKind kind, PropertyLookupOptions options)
+        {
+            return PropertyResult.NotSupported;
+        }
+
+        public HostSession FindChildProject(string projectFilePath)
+        {
+            return this.FindProject(projectFilePath, ProjectSearchKey.FullPath, LookupOptions2.Silent) as HostSession;
+        }
+
+        public IProjectComponent CreateProject(string name, string fileName, HostFeature feature, ProjectType projectType, string location)
+        {
+            AssemblyOrigin language = feature == HostFeature.VisualBasic ? AssemblyOrigin.VisualBasic : AssemblyOrigin.CSharp;
+            return this.CreateProject(name, location, language, ProjectTemplateKind.ClassLibrary, fileName) as IProjectComponent;
+        }
+
+        string IHostItem2.Refresh()
+        {
+            this.Refreshed?.Invoke(this, EventArgs.Empty);
+            return this.Name;
+        }
+
+        public void SetFlag(bool expandNodes)
+        {
+        }
+
+        public string ClearComponents(string firstValue, string secondValue)
+        {
+            return "";
+        }
+
+        public string GetFileName(NameKind nameKind, PathOption pathOption)
+        {
+            string path;
+            if (pathOption == PathOption.ActiveProject)
+            {
+                IProjectComponent project = this.ActiveProject;
+                path = project == null ? "" : project.GetName(NameKind.FullPath);
+            }
+            else
+            {
+                path = this.GetPath(PathFormat.FullPath, LookupOptions2.Silent, PathScope.Default);
+            }
+            return nameKind == NameKind.FileName ? PathHelper.GetFileName(path) : path;
+        }
+
+        /// <summary>
+        /// The project of the active document, else the first project the solution explorer has selected.
+        /// </summary>
+        private IProjectComponent ActiveProject
+        {
+            get
+            {
+                IProjectComponent project = null;
+                EnvDTE80.DTE2 dte = (EnvDTE80.DTE2)this.host.Application;
+                object[] active = dte.ActiveSolutionProjects as object[];
+                if (active != null && active.Length > 0 && active[0] is EnvDTE.Project)
+                {
+                    project = new ProjectAdapter(this.host, (EnvDTE.Project)active[0], null);
+                }
+                return project;
+            }
+        }
+
+        public List<IProjectComponent> CollectProjects(HostFeature sortType)
+        {
+            return this.GetProjects(AssemblyOrigin.All).Cast<IProjectComponent>().ToList();
+        }
+
+        public List<IProjectComponent> CollectProjectTree(HostFeature sortType)
+        {
+            return this.GetProjectTree(AssemblyOrigin.All).Cast<IProjectComponent>().ToList();
+        }
+
+        public IProjectComponent FindProject(string value, LoadMode loadMode)
+        {
+            ProjectSearchKey key = loadMode == LoadMode.FilePath ? ProjectSearchKey.FullPath
+                : loadMode == LoadMode.FileName ? ProjectSearchKey.BaseName : ProjectSearchKey.UniqueName;
+            if (key == ProjectSearchKey.BaseName)
+            {
+                value = PathHelper.GetFileNameWithoutExtension(value);
+            }
+            return this.FindProject(value, key, LookupOptions2.Silent) as IProjectComponent;
+        }
+
+        public object GetExtenderProperty(string name)
+        {
+            return this.GetProperty(name);
+        }
+
+        public IAddInState SelectedItem { get; set; }
+
+        public List<IAddInState> Items
+        {
+            get { return new List<IAddInState>(); }
+        }
+
+        public List<string> ReferenceNames
+        {
+            get { return this.CollectProjects(HostFeature.None).SelectMany(p => p.ReferenceNames).Distinct().ToList(); }
+        }
+
+        public List<string> ReferencePaths
+        {
+            get { return this.CollectProjects(HostFeature.None).SelectMany(p => p.References).Select(r => r.GetLibraryPath(NameKind.FullPath)).Distinct().ToList(); }
+        }
+
+        public List<IProjectComponent> ChildProjects
+        {
+            get { return this.CollectProjectTree(HostFeature.None); }
+        }
+
+        public bool HasProjects()
+        {
+            return this.ItemCount > 0;
+        }
+
+        public void OpenFile(string url)
+        {
+            this.host.OpenWindow(url, ActionKind.EditorWindow);
+        }
+
+        public void ConnectEvents()
+        {
+        }
+    }
+
+    /// <summary>
+    /// A project of Visual Studio as the core sees a project (the twin of the VBA editor's VbProjectNode).
+    /// </summary>
+    internal partial class ProjectAdapter : IProjectComponent
+    {
+        public object GetPropertyValue(PropertyKind kind, PropertyLookupOptions options)
+        {
+            return PropertyResult.NotSupported;
+        }
+
+        public HostSession FindChildProject(string projectFilePath)
+        {
+            return this.ChildProjects.OfType<ProjectAdapter>().FirstOrDefault(p => string.Equals(p.GetProjectPath(PathFormat.FullPath), projectFilePath, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public List<string> GetPendingFiles()
+        {
+            return new List<string>();
+        }
+
+        public ElementContainer AddComponent(string componentName, ComponentRequest request, string comment, string exportPath)
+        {
+            TemplateKind kind = request == ComponentRequest.Form ? TemplateKind.Form : request == ComponentRequest.Module ? TemplateKind.Module : TemplateKind.Class;
+            return this.AddTemplateItem(componentName, kind, "", "") as ElementContainer;
+        }
+
+        public ElementContainer GetComponentItem(string componentName, bool create)
+        {
+            return this.FindProjectItem(componentName, AddMode.ByName, LookupOptions2.Silent) as ElementContainer;
+        }
+
+        public void ImportFiles(List<string> files)
+        {
+            foreach (string file in files)
+            {
+                this.dteProject.ProjectItems.AddFromFile(file);
+            }
+        }
+
+        public void ExportToFolder(string folder)
+        {
+            foreach (ElementContainer item in this.ChildItems.OfType<ElementContainer>())
+            {
+                string path = item.GetName(NameKind.FullPath);
+                this.host.OperatingSystem.FileSystem.CopyFile(path, PathHelper.Combine(folder, PathHelper.GetFileName(path)), true);
+            }
+        }
+
+        public void ExportAndReimport()
+        {
+        }
+
+        public string BuildFileNameRelative
+        {
+            get { return this.OutputPath; }
+        }
+
+        public string BuildFileName
+        {
+            get { return this.OutputFileName; }
+            set { this.SetDteProperty("OutputFileName", value); }
+        }
+
+        private void SetDteProperty(string name, object value)
+        {
+            this.dteProject.Properties.Item(name).Value = value;
+        }
+
+        void IProjectComponent.Refresh()
+        {
+        }
+
+        public void AddReferenceProject(IProjectComponent project)
+        {
+            this.AddProjectReference((AssemblyFolder)project);
+        }
+
+        public void DetachFile(string filePath)
+        {
+        }
+
+        public void AddReferenceFile(string filePath)
+        {
+            this.AddAssemblyReference(filePath);
+        }
+
+        public void AttachFile(string filePath)
+        {
+            this.dteProject.ProjectItems.AddFromFile(filePath);
+        }
+
+        public void OnFileChanged(string filePath)
+        {
+        }
+
+        public void RemoveProjectReferences()
+        {
+            this.RemoveAllReferences();
+        }
+
+        public void ResetOutput(string outputPath)
+        {
+            this.dteProject.ConfigurationManager.ActiveConfiguration.Properties.Item("OutputPath").Value = outputPath;
+        }
+
+        public string BuildFileNameAbsolute
+        {
+            get { return this.FullOutputPath; }
+        }
+
+        public ElementContainer FindProjectItem(string fileName, ComponentLoadMode loadMode)
+        {
+            AddMode mode = loadMode == ComponentLoadMode.Name ? AddMode.ByName : loadMode == ComponentLoadMode.FileName ? AddMode.ByFileName : AddMode.ByFullPath;
+            return this.FindProjectItem(fileName, mode, LookupOptions2.Silent) as ElementContainer;
+        }
+
+        List<IProjectComponent> IProjectComponent.ChildProjects
+        {
+            get { return this.ChildProjects.Cast<IProjectComponent>().ToList(); }
+        }
+
+        List<ElementContainer> IProjectComponent.ChildItems
+        {
+            get { return this.ChildItems.Cast<ElementContainer>().ToList(); }
+        }
+
+        public void CollectProjectItems(List<ElementContainer> items, HostFeature filterProjectItem, CollectMode collectMode, ItemFilter itemFilter, string filter)
+        {
+            List<IHierarchyNode> nodes = new List<IHierarchyNode>();
+            items.Clear();
+            if (this.ScopeMatches(filterProjectItem))
+            {
+                this.CollectChildItems(nodes, AssemblyOrigin.All, ItemFlags.a, CheckMode.None, filter);
+                items.AddRange(nodes.Cast<ElementContainer>());
+            }
+        }
+
+        public IDocumentItem Document
+        {
+            get { return null; }
+        }
+
+        public string GetName(NameKind nameKind)
+        {
+            return this.GetProjectPath(nameKind == NameKind.FileName ? PathFormat.FileName : PathFormat.FullPath);
+        }
+
+        public int CountItems(CountMode countMode)
+        {
+            return this.CountAncestors(AncestorCountMode.IncludeWebSites);
+        }
+
+        public List<string> ReferenceNames
+        {
+            get { return this.References.Select(r => r.lr).ToList(); }
+        }
+
+        IProjectComponent IProjectComponent.Parent
+        {
+            get { return this.ParentProject as IProjectComponent; }
+        }
+
+        public List<string> Dependencies
+        {
+            get { return this.References.Where(r => !r.lo).Select(r => r.lr).ToList(); }
+        }
+
+        public List<IDocumentItem> Documents
+        {
+            get { return new List<IDocumentItem>(); }
+        }
+
+        public List<string> ExportedFiles
+        {
+            get { return new List<string>(); }
+        }
+
+        public object GetExtenderProperty(string propertyName)
+        {
+            return this.GetPropertyValue(propertyName);
+        }
+
+        public IProjectReference FindReferenceByName(string name)
+        {
+            IReference reference = this.FindReference(name);
+            return reference == null ? null : new ReferenceItem(reference);
+        }
+
+        public List<IProjectComponent> FindReferencingProjects(HostFeature feature)
+        {
+            string path = this.GetProjectPath(PathFormat.FullPath);
+            return this.host.Solution.CollectProjects(feature)
+                .Where(p => p.References.Any(r => string.Equals(r.ReferencedFile?.GetName(NameKind.FullPath), path, StringComparison.OrdinalIgnoreCase)))
+                .ToList();
+        }
+
+        public bool IsFileLocked(string fileName)
+        {
+            return false;
+        }
+
+        public List<string> SubItemNames
+        {
+            get { return this.ChildItems.Select(i => i.Name).ToList(); }
+        }
+
+        bool IProjectComponent.IsFolder
+        {
+            get { return this.Language == AssemblyOrigin.None; }
+        }
+
+        public bool ScopeMatches(HostFeature feature)
+        {
+            return feature == HostFeature.All || (this.Scope & feature) != 0;
+        }
+
+        /// <summary>
+        /// The language of the project as a host feature: C# or Visual Basic.
+        /// </summary>
+        public HostFeature Scope
+        {
+            get { return this.Language == AssemblyOrigin.VisualBasic ? HostFeature.VisualBasic : this.Language == AssemblyOrigin.CSharp ? HostFeature.CSharp : HostFeature.Project; }
+        }
+
+        CalsaFen.HostExtensibility.Abstractions.ProjectKind IProjectComponent.Kind
+        {
+            get { return CalsaFen.HostExtensibility.Abstractions.ProjectKind.StandardProject; }
+        }
+
+        public List<string> ExcludedFiles
+        {
+            get { return new List<string>(); }
+        }
+
+        List<IProjectReference> IProjectComponent.References
+        {
+            get { return this.References.Select(r => (IProjectReference)new ReferenceItem(r)).ToList(); }
+        }
+
+        public List<CodeElementInfo> ModuleItems
+        {
+            get { return this.ChildItems.OfType<ElementContainer>().SelectMany(i => i.CodeElements).ToList(); }
+        }
+
+        public string Identity
+        {
+            get { return this.UniqueName; }
+        }
+
+        public ElementContainer ProjectItem
+        {
+            get { return null; }
+        }
+
+        public string TransformText(string filePath, string delimiter)
+        {
+            return "";
+        }
+    }
+
+    /// <summary>
+    /// A reference of a Visual Studio project as the core sees a reference.
+    /// </summary>
+    internal sealed class ReferenceItem : IProjectReference
+    {
+        private readonly IReference reference;
+
+        internal ReferenceItem(IReference reference)
+        {
+            this.reference = reference;
+        }
+
+        private VSLangProj.Reference Native
+        {
+            get { return (this.reference as ProjectReferenceAdapter)?.c as VSLangProj.Reference; }
+        }
+
+        public ILibrary ResolveLibrary()
+        {
+            return null;
+        }
+
+        public IProjectComponent ReferencedFile
+        {
+            get { return this.reference.li as IProjectComponent; }
+        }
+
+        public bool IsNotProject
+        {
+            get { return this.reference.lo; }
+        }
+
+        public string Name
+        {
+            get { return this.reference.lr; }
+        }
+
+        public string GetLibraryPath(NameKind kind)
+        {
+            return this.reference.sx(kind == NameKind.FileName ? PathFormat.FileName : PathFormat.FullPath);
+        }
+
+        public int MajorVersion
+        {
+            get { return this.Native == null ? 0 : this.Native.MajorVersion; }
+        }
+
+        public int MinorVersion
+        {
+            get { return this.Native == null ? 0 : this.Native.MinorVersion; }
+        }
+
+        public string Description
+        {
+            get { return this.Native == null ? this.Name : this.Native.Description; }
+        }
+
+        public ReferenceCode ReferenceKind
+        {
+            get { return this.IsNotProject ? ReferenceCode.File : ReferenceCode.Project; }
+        }
+
+        public bool IsHidden
+        {
+            get { return false; }
+        }
+
+        public bool IsSystemReference
+        {
+            get { return (this.Name ?? "").StartsWith("System", StringComparison.Ordinal) || this.Name == "mscorlib"; }
+        }
+
+        public string Guid
+        {
+            get { return ""; }
+        }
+
+        public bool IsBroken
+        {
+            get { return string.IsNullOrEmpty(this.GetLibraryPath(NameKind.FullPath)); }
+        }
+
+        public object GetProperty(string name)
+        {
+            return name == "Name" ? this.Name : name == "Path" ? (object)this.GetLibraryPath(NameKind.FullPath) : null;
+        }
+
+        public void Remove3()
+        {
+            this.Native?.Remove();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>
+    /// A project item of Visual Studio as the core sees a component (the twin of the VBA editor's VbComponentItem).
+    /// </summary>
+    partial class ProjectItemAdapter : ElementContainer
+    {
+        public string DisplayName
+        {
+            get { return this.Name; }
+        }
+
+        public object GetPropertyValue(PropertyKind kind, PropertyLookupOptions options)
+        {
+            return PropertyResult.NotSupported;
+        }
+
+        public HostSession FindChildProject(string projectFilePath)
+        {
+            return null;
+        }
+
+        public void RemoveItem()
+        {
+            this.Delete();
+        }
+
+        public IProjectComponent Item
+        {
+            get { return this.DocumentModel as IProjectComponent; }
+        }
+
+        public string GetName(NameKind nameKind)
+        {
+            return this.GetFilePath(nameKind == NameKind.FileName ? PathFormat.FileName : PathFormat.FullPath);
+        }
+
+        public List<ElementContainer> GetChildren(ChildrenMode mode)
+        {
+            return this.GetChildren(ChildKind.All).Cast<ElementContainer>().ToList();
+        }
+
+        public object GetExtenderProperty(string name)
+        {
+            return this.ReadProperty(name);
+        }
+
+        /// <summary>
+        /// Whether the item is no longer in its project.
+        /// </summary>
+        public bool IsRemoved()
+        {
+            return string.IsNullOrEmpty(this.Name);
+        }
+
+        public void CheckRemovable()
+        {
+            if (this.IsReferencesNode)
+            {
+                throw new ArgumentException("The item cannot be removed: " + this.Name);
+            }
+        }
+
+        public string Identity
+        {
+            get { return this.GetFilePath(PathFormat.FullPath); }
+        }
+
+        /// <summary>
+        /// The language of the item's code: C# or Visual Basic.
+        /// </summary>
+        HostFeature ElementContainer.Kind
+        {
+            get { return this.Language == AssemblyOrigin.VisualBasic ? HostFeature.VisualBasic : this.Language == AssemblyOrigin.CSharp ? HostFeature.CSharp : HostFeature.None; }
+        }
+
+        List<CodeElementInfo> ElementContainer.CodeElements
+        {
+            get { return this.CodeElements.Cast<CodeElementInfo>().ToList(); }
+        }
+
+        public DocumentModel CodeModule
+        {
+            get { return this.CodeDocument as DocumentModel; }
+        }
+
+        public object Type
+        {
+            get { return this.TypeDescription; }
+        }
+    }
+
+    /// <summary>
+    /// A code element of Visual Studio's code model as the core sees one (the twin of the VBA editor's VbCodeModuleItem).
+    /// </summary>
+    internal partial class CodeElementAdapter : CodeElementInfo
+    {
+        public string Comment
+        {
+            get { return this.GetPropertyValue("Comment") as string ?? ""; }
+        }
+
+        public string DocComment
+        {
+            get { return this.GetPropertyValue("DocComment") as string ?? ""; }
+        }
+
+        public string Signature
+        {
+            get { return this.GetPropertyValue("Declaration") as string ?? ""; }
+        }
+
+        public string FullName
+        {
+            get { return this.QualifiedName; }
+        }
+
+        public MemberFlags Access
+        {
+            get
+            {
+                switch (this.AccessLevel)
+                {
+                    case AccessKind.Public:
+                        return MemberFlags.Public;
+                    case AccessKind.Protected:
+                        return MemberFlags.Protected;
+                    case AccessKind.Internal:
+                        return MemberFlags.Friend;
+                    case AccessKind.ProtectedInternal:
+                        return MemberFlags.ProtectedFriend;
+                    default:
+                        return MemberFlags.Private;
+                }
+            }
+        }
+
+        public HostFeature Feature
+        {
+            get { return this.Language == AssemblyOrigin.VisualBasic ? HostFeature.VisualBasic : HostFeature.CSharp; }
+        }
+
+        public CodeElementInfo Parent
+        {
+            get { return this.ParentElement as CodeElementInfo; }
+        }
+
+        public string ParentName
+        {
+            get { return this.ParentElement == null ? "" : this.ParentElement.Name; }
+        }
+
+        public CodeElementKind Kind
+        {
+            get { return this.ElementKind; }
+        }
+
+        CodeElementInfo CodeElementInfo.GetterElement
+        {
+            get { return this.GetterElement as CodeElementInfo; }
+        }
+
+        CodeElementInfo CodeElementInfo.SetterElement
+        {
+            get { return this.SetterElement as CodeElementInfo; }
+        }
+
+        public List<CodeElementInfo> GetChildren()
+        {
+            return this.GetChildren(ChildFilter.None).Cast<CodeElementInfo>().ToList();
+        }
+
+        public IEnumerable<CodeElementInfo> GetDescendants(EntryKind filter)
+        {
+            foreach (CodeElementInfo child in this.GetChildren())
+            {
+                yield return child;
+                foreach (CodeElementInfo descendant in child.GetDescendants(filter))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        public FunctionKind GetMethodKind()
+        {
+            switch (this.ElementKind)
+            {
+                case CodeElementKind.PropertyGet:
+                    return FunctionKind.PropertyGet;
+                case CodeElementKind.PropertySet:
+                    return FunctionKind.PropertySet;
+                case CodeElementKind.Property:
+                case CodeElementKind.Indexer:
+                    return FunctionKind.Property;
+                case CodeElementKind.Event:
+                    return FunctionKind.Event;
+                case CodeElementKind.Function:
+                case CodeElementKind.Method:
+                    return this.GetTypeName(TypeNameMode.Plain) == "void" || this.GetTypeName(TypeNameMode.Plain) == "Void" ? FunctionKind.Sub : FunctionKind.Function;
+                default:
+                    return FunctionKind.None;
+            }
+        }
+
+        /// <summary>
+        /// A point of the element: its declaration's start (with or without attributes) or its body's start or end.
+        /// </summary>
+        public CodeCursor GetPoint(PointKind kind, PointFlags flags)
+        {
+            SearchMode mode = flags == PointFlags.Inclusive ? SearchMode.WithAttributes : kind == PointKind.Body ? SearchMode.Body : SearchMode.Whole;
+            return this.GetSpan(kind == PointKind.Start ? RangeEnd.Start : RangeEnd.End, mode) as CodeCursor;
+        }
+
+        public bool IsWithinSpan(CodeCursor cursor, PointFlags startFlags, PointFlags endFlags)
+        {
+            EditSpan span = cursor as EditSpan;
+            return span != null && this.IsWithinSpan(span, startFlags == PointFlags.Inclusive ? SearchMode.WithAttributes : SearchMode.Whole,
+                endFlags == PointFlags.Inclusive ? SearchMode.WithAttributes : SearchMode.Whole);
+        }
+
+        public bool ContainsLine(int line)
+        {
+            return this.IsInLineRange(line);
+        }
+
+        public bool HasAttributes()
+        {
+            return this.GetAttributeValueText() != "";
+        }
+
+        public bool IsAbstract
+        {
+            get { return true.Equals(this.GetPropertyValue("IsAbstract")); }
+        }
+
+        public bool IsIndexer
+        {
+            get { return this.ElementKind == CodeElementKind.Indexer; }
+        }
+
+        public bool IsWriteOnly
+        {
+            get { return Convert.ToInt32(this.GetPropertyValue("ReadWrite") ?? 0) == (int)EnvDTE80.vsCMPropertyKind.vsCMPropertyKindWriteOnly; }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return this.HasReadonlyKeyword || Convert.ToInt32(this.GetPropertyValue("ReadWrite") ?? 0) == (int)EnvDTE80.vsCMPropertyKind.vsCMPropertyKindReadOnly; }
+        }
+
+        public bool IsOverloaded
+        {
+            get { return this.IsOverloadedMember; }
+        }
+
+        public bool IsShadowing
+        {
+            get { return Convert.ToInt32(this.GetPropertyValue("OverrideKind") ?? 0) == (int)EnvDTE80.vsCMOverrideKind.vsCMOverrideKindNew; }
+        }
+
+        public bool IsOverriding
+        {
+            get { return this.HasOverrideKeyword; }
+        }
+
+        public bool IsSealed
+        {
+            get { return this.IsNotOverridable; }
+        }
+
+        public bool IsShared
+        {
+            get { return this.IsSharedMember; }
+        }
+
+        public bool IsGeneric
+        {
+            get { return true.Equals(this.GetPropertyValue("IsGeneric")); }
+        }
+
+        public bool IsCodeType
+        {
+            get { return this.IsCodeTypeElement; }
+        }
+
+        public bool CanOverride(OverrideScope scope)
+        {
+            return true.Equals(this.GetPropertyValue("CanOverride"));
+        }
+
+        List<CodeElementInfo> CodeElementInfo.NestedMembers
+        {
+            get { return this.NestedMembers.Cast<CodeElementInfo>().ToList(); }
+        }
+    }
+}
