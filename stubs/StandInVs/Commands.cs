@@ -211,7 +211,7 @@ namespace StandInVs
         public StandInCommandBarPopup ParentPopup { get; internal set; }
         public List<ComObject<CommandBarControl>> ControlList => controls;
 
-        internal IEnumerable<StandInCommandBarButton> AllButtons =>
+        public IEnumerable<StandInCommandBarButton> AllButtons =>
             controls.OfType<StandInCommandBarButton>().Concat(controls.OfType<StandInCommandBarPopup>().SelectMany(p => p.SubBar.AllButtons));
 
         public int get_RowIndex() => 0;

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using CalsaFen.Adapters;
+using EnvDTE;
+using StandInVs;
+using Xunit;
+
+namespace CalsaFen.Tests
+{
+    /// <summary>
+    /// The Visual Studio add-in (CalsaFen8) connected as Visual Studio connects it, by the driver's Connection, to the
+    /// stand-in Visual Studio over a copy of tests/VsSolution (a C# and a VB project).
+    /// </summary>
+    public sealed class VsHostTests : IDisposable
+    {
+        private static readonly string[] CommandNames =
+        {
+            "GenerateXmlDocumentation", "GenerateHtmlDocumentation", "InsertCodeElementHeader", "AddSelectionToTeamCodeLibrary",
+            "AddSelectionToPersonalCodeLibrary", "CloseAllWindows", "CloseAllWindowsButActiveOne", "CloseAllDesignerWindows", "CloseAllCodeWindows"
+        };
+
+        private readonly string folder;
+        private readonly StandInDte dte;
+        private readonly Connection addIn;
+
+        public VsHostTests()
+        {
+            this.folder = Path.Combine(Path.GetTempPath(), "CalsaFenTests", Guid.NewGuid().ToString("N"));
+            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VsSolution");
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(this.folder, file.Substring(source.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            this.dte = new StandInDte(this.folder);
+            this.addIn = Connection.Connect(this.dte);
+            ((CalsaFen8)this.addIn.Instance).GetPlugInForIntegrationTests();
+            File.Delete(MessageLog);
+        }
+
+        public void Dispose()
+        {
+            this.addIn.Disconnect();
+            Directory.Delete(this.folder, true);
+        }
+
+        private static string MessageLog
+        {
+            get { return Path.Combine(Path.GetTempPath(), "CalsaFen8.log"); }
+        }
+
+        [Fact]
+        public void Connecting_registers_the_nine_commands_with_menu_and_toolbar_buttons_and_disconnecting_removes_the_buttons()
+        {
+            Assert.Equal(CommandNames.Select(n => "CalsaFen8VS." + n), this.dte.CommandsObject.All.Select(c => c.Name));
+            Assert.All(this.dte.CommandsObject.All, c => Assert.Equal(vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled, c.QueryStatus()));
+            StandInCommandBar toolbar = this.dte.CommandBarsObject.Bars.Single(b => b.Name == "CalsaFen");
+            Assert.Equal(9, toolbar.AllButtons.Count(b => b.Command != null));
+            Assert.Equal(18, this.dte.CommandBarsObject.AllButtons.Count());
+
+            this.addIn.Disconnect();
+
+            Assert.DoesNotContain(this.dte.CommandBarsObject.Bars, b => b.Name == "CalsaFen");
+            Assert.Empty(this.dte.CommandBarsObject.AllButtons);
+        }
+
+        [Fact]
+        public void An_unknown_command_reaches_the_error_report_which_the_test_mode_writes_to_its_log()
+        {
+            object argument = null;
+            object result = null;
+            bool handled = false;
+
+            this.addIn.CommandTarget.Exec("CalsaFen8VS.NoSuchCommand", vsCommandExecOption.vsCommandExecOptionDoDefault, ref argument, ref result, ref handled);
+
+            Assert.False(handled);
+            Assert.Contains("Unknown command: NoSuchCommand", File.ReadAllText(MessageLog));
+        }
+
+        [Fact]
+        public void GenerateXmlDocumentation_in_batch_mode_writes_the_projects_components_and_code_elements()
+        {
+            string output = Path.Combine(this.folder, "Sample.xml");
+
+            this.dte.ExecuteCommand("CalsaFen8VS.GenerateXmlDocumentation", output);
+
+            XDocument xml = XDocument.Load(output);
+            Assert.Equal(new[] { "Ledger", "Shapes" }, xml.Root.Elements("Project").Select(p => (string)p.Attribute("Name")));
+            Dictionary<string, XElement> elements = xml.Descendants("CodeElement").Where(e => (string)e.Attribute("Kind") != "Import").ToDictionary(e => (string)e.Attribute("Kind") + " " + (string)e.Attribute("FullName"));
+            Assert.Equal("public double Area()", (string)elements["Method Shapes.Circle.Area"].Element("Declaration"));
+            Assert.Equal("The area of the circle.", (string)elements["Method Shapes.Circle.Area"].Element("Comment"));
+            Assert.Equal("Public Function Balance() As Decimal", (string)elements["Method Account.Balance"].Element("Declaration"));
+            Assert.Contains("Module Books", elements.Keys);
+            Assert.Contains("EnumMember Shapes.Unit.Inch", elements.Keys);
+        }
+    }
+}
