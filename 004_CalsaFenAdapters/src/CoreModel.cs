@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
+using EnvDTE;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.HostExtensibility.Implementations;
 using CalsaFen.ObjectModel;
@@ -864,6 +866,625 @@ namespace CalsaFen.Adapters
         List<CodeElementInfo> CodeElementInfo.NestedMembers
         {
             get { return this.NestedMembers.Cast<CodeElementInfo>().ToList(); }
+        }
+    }
+
+    /// <summary>
+    /// A window of Visual Studio as the core sees a document window (the twin of the VBA editor's VbeDocumentWindow).
+    /// </summary>
+    internal partial class DteWindow : DocumentWindow, INamedItem
+    {
+        public string Name
+        {
+            get { return this.Caption; }
+        }
+
+        public bool HasCodeModule
+        {
+            get { return this.IsEditorWindow && this.TextDocument != null; }
+        }
+
+        public bool IsLoaded
+        {
+            get { return this.CurrentDocument != null; }
+        }
+
+        /// <summary>
+        /// Document windows are the documents (LayoutKind.Active); tool windows are not.
+        /// </summary>
+        public LayoutKind Document
+        {
+            get { return this.CurrentDocument != null ? LayoutKind.Active : LayoutKind.Explicit; }
+        }
+
+        public IWindowSelection Selection
+        {
+            get
+            {
+                EnvDTE.TextSelection selection = this.window.Selection as EnvDTE.TextSelection;
+                return selection == null ? null : new TextSelectionItem(this.LanguageFeature, selection.Text);
+            }
+        }
+
+        private HostFeature LanguageFeature
+        {
+            get
+            {
+                AssemblyOrigin language = this.TextDocument == null ? AssemblyOrigin.Unknown : this.TextDocument.Language;
+                return language == AssemblyOrigin.VisualBasic ? HostFeature.VisualBasic : language == AssemblyOrigin.CSharp ? HostFeature.CSharp : HostFeature.None;
+            }
+        }
+
+        /// <summary>
+        /// The text editor of Visual Studio shows every code window.
+        /// </summary>
+        public string EditorProgId
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Whether the window's document has changes not saved (IsDocumentOpen says it).
+        /// </summary>
+        bool DocumentWindow.IsDirty
+        {
+            get { return this.IsDocumentOpen; }
+        }
+
+        public bool IsTextEditor
+        {
+            get { return this.IsEditorWindow; }
+        }
+
+        public bool HasDesignerView
+        {
+            get { return this.HasDesignerHost; }
+        }
+
+        public bool IsDesigner
+        {
+            get { return this.IsDesignerItem && !this.IsEditorWindow; }
+        }
+
+        public bool IsReadOnlyContext
+        {
+            get { return !this.IsPersistable; }
+        }
+
+        public ViewKind ActiveView
+        {
+            get { return this.IsHtml && this.HtmlActiveTab != HtmlTab.Source ? ViewKind.Html : ViewKind.Text; }
+        }
+
+        public WindowActivation ActivationState
+        {
+            get
+            {
+                EnvDTE.Window active = ((EnvDTE.DTE)this.host.Application).ActiveWindow;
+                return active == this.window ? WindowActivation.Active : WindowActivation.Inactive;
+            }
+        }
+
+        DocumentModel DocumentWindow.TextDocument
+        {
+            get { return this.TextDocument as DocumentModel; }
+        }
+
+        /// <summary>
+        /// Closes the window, saving or discarding its changes as the mode says.
+        /// </summary>
+        public void Activate(ReadMode readMode)
+        {
+            this.Close(readMode == ReadMode.Save ? CloseOption.Yes : CloseOption.No);
+        }
+
+        public bool Equals(IBaseOptions other)
+        {
+            return this.IsSameWindow(other as ActionHandler);
+        }
+
+        /// <summary>
+        /// The text selected in a code window, with the language of the window.
+        /// </summary>
+        private sealed class TextSelectionItem : IWindowSelection
+        {
+            internal TextSelectionItem(HostFeature selectionType, string text)
+            {
+                this.SelectionType = selectionType;
+                this.Text = text;
+            }
+
+            public HostFeature SelectionType { get; }
+
+            public string Text { get; }
+        }
+    }
+
+    /// <summary>
+    /// The Solution Explorer as the core sees the host's project window.
+    /// </summary>
+    partial class SolutionTreeWindow : IProjectWindow
+    {
+        public void ShowWindow()
+        {
+            this.TryExpandTree();
+        }
+
+        public IProjectComponent ActiveProject
+        {
+            get { return this.PrimaryProject as IProjectComponent; }
+        }
+
+        public List<IProjectComponent> Projects
+        {
+            get { return this.SelectedProjects.Cast<IProjectComponent>().ToList(); }
+        }
+
+        public List<ElementContainer> Components
+        {
+            get { return this.SelectedItems.Cast<ElementContainer>().ToList(); }
+        }
+
+        public string Caption
+        {
+            get { return "Solution Explorer"; }
+        }
+
+        public bool TryRegister(string projectId, string itemName, RegistrationKind kind, RegistrationOptions options)
+        {
+            return this.FindAndSelect(itemName, projectId, SearchKind.File, CalsaFen.Adapters.SelectMode.Select);
+        }
+    }
+
+    /// <summary>
+    /// A Visual Studio text document as the core sees a code document (the twin of the VBA editor's ModuleEditor).
+    /// </summary>
+    partial class DocumentTextAccessor : DocumentModel
+    {
+        /// <summary>
+        /// Visual Studio documents have no declarations section.
+        /// </summary>
+        public int GetDeclarationLineCount()
+        {
+            return this.LineOffset();
+        }
+
+        public CodeCursor GetFirstRange()
+        {
+            return this.StartPoint as CodeCursor;
+        }
+
+        public CodeCursor GetRange(int line, int charOffset)
+        {
+            return this.EditPointAt(line, charOffset) as CodeCursor;
+        }
+
+        public CodeCursor DocumentStart
+        {
+            get { return this.StartPoint as CodeCursor; }
+        }
+
+        public CodeCursor DocumentEnd
+        {
+            get { return this.EndPoint as CodeCursor; }
+        }
+
+        CodeCursor DocumentModel.Selection
+        {
+            get { return this.ActivePoint as CodeCursor; }
+        }
+
+        public string GetWordAtSelection()
+        {
+            return this.WordAtCursor();
+        }
+
+        CodeCursor DocumentModel.SelectionStart
+        {
+            get { return this.SelectionStart as CodeCursor; }
+        }
+
+        CodeCursor DocumentModel.SelectionEnd
+        {
+            get { return this.SelectionEnd as CodeCursor; }
+        }
+
+        public string GetLine(int line)
+        {
+            return this.TextAt(line);
+        }
+
+        public string GetText(int startLine, int endLine)
+        {
+            return this.TextBetween(startLine, endLine);
+        }
+
+        public bool TryFindText(string text, string linesText, int startLine, int startCharOffset, int endLine, int endCharOffset, RangeMode rangeMode,
+            ref int foundStartLine, ref int foundStartCharOffset, ref int foundEndLine, ref int foundEndCharOffset)
+        {
+            return this.TryMatchText(text, linesText, startLine, startCharOffset, endLine, endCharOffset,
+                rangeMode == RangeMode.Lines ? TextComparison.CheckLines : TextComparison.RangeOnly, ref foundStartLine, ref foundStartCharOffset, ref foundEndLine, ref foundEndCharOffset);
+        }
+
+        public string GetSelectedText(TextScope textScope)
+        {
+            return this.SelectedText(textScope == TextScope.SingleLine ? SelectionTextMode.FirstLineOnly : SelectionTextMode.All);
+        }
+
+        public string GetTextBetween(int startLine, int startCharOffset, int endLine, int endCharOffset)
+        {
+            return this.TextBetweenPoints(startLine, startCharOffset, endLine, endCharOffset);
+        }
+
+        public string GetAllText()
+        {
+            return this.StartPoint.GetTextTo(this.EndPoint);
+        }
+
+        public int ConfigValue
+        {
+            get { return this.IndentSize; }
+        }
+
+        public bool MatchesRange(string pattern, string replacement)
+        {
+            return this.MatchesTextAround(pattern, replacement);
+        }
+
+        public HostFeature ComponentKind
+        {
+            get { return this.Language == AssemblyOrigin.VisualBasic ? HostFeature.VisualBasic : this.Language == AssemblyOrigin.CSharp ? HostFeature.CSharp : HostFeature.None; }
+        }
+
+        public ElementContainer HostComponent
+        {
+            get { return this.Node as ElementContainer; }
+        }
+
+        public void ValidateAndSelect(int startLine, int startCharOffset, int endLine, int endCharOffset, ChangeType change)
+        {
+            this.SelectRange(startLine, startCharOffset, endLine, endCharOffset, ShowOption.Default);
+        }
+
+        public void SetCaret(CodeCursor position)
+        {
+            this.MoveCursor(position.Line, position.CharOffset);
+        }
+
+        public void SetCaret(int line, int charOffset)
+        {
+            this.MoveCursor(line, charOffset);
+        }
+
+        public void SelectWithWaitCursor(int startLine, int startCharOffset, int endLine, int endCharOffset)
+        {
+            this.SelectRangeBusy(startLine, startCharOffset, endLine, endCharOffset);
+        }
+
+        public void ShowCodePane()
+        {
+            this.Activate();
+        }
+    }
+
+    /// <summary>
+    /// A position in a Visual Studio document as the core sees a code position (the twin of the VBA editor's TextCursor).
+    /// </summary>
+    internal partial class TextCursor : CodeCursor
+    {
+        public bool IsLineStart
+        {
+            get { return _point.AtStartOfLine; }
+        }
+
+        public bool IsLineEnd
+        {
+            get { return _point.AtEndOfLine; }
+        }
+
+        public bool IsDocumentStart
+        {
+            get { return _point.AtStartOfDocument; }
+        }
+
+        public bool IsDocumentEnd
+        {
+            get { return _point.AtEndOfDocument; }
+        }
+
+        DocumentModel CodeCursor.Document
+        {
+            get { return _document as DocumentModel; }
+        }
+
+        CodeCursor CodeCursor.Duplicate()
+        {
+            return (TextCursor)this.Duplicate();
+        }
+
+        public bool TryFindFirst(string pattern, SearchFlags flags, out CodeCursor matchEnd)
+        {
+            List<IMatchGroup> groups;
+            return this.TryFindFirstWithGroups(pattern, flags, out matchEnd, out groups);
+        }
+
+        /// <summary>
+        /// Searches the pattern from this position on and moves this position to the start of the match.
+        /// </summary>
+        public bool TryFindFirstWithGroups(string pattern, SearchFlags flags, out CodeCursor matchEnd, out List<IMatchGroup> groups)
+        {
+            CodeCursor matchStart;
+            bool found;
+            this.Search(null, pattern, flags, EscapeMode.None, out matchStart, out matchEnd, out found, out groups);
+            if (found)
+            {
+                this.TryMoveTo(matchStart.Line, matchStart.CharOffset);
+            }
+            return found;
+        }
+
+        public bool TryFindWithin(CodeCursor limit, string pattern, SearchFlags flags, NestingMode nesting, EscapeMode escape, out CodeCursor matchStart, out CodeCursor matchEnd, out bool found)
+        {
+            List<IMatchGroup> groups;
+            return this.TryFindWithinScope(limit, pattern, flags, nesting, escape, out matchStart, out matchEnd, out found, out groups);
+        }
+
+        /// <summary>
+        /// Searches the pattern between this position and the limit (forward, or backward with SearchFlags.Backwards);
+        /// the result says whether the search could run, found whether it matched.
+        /// </summary>
+        public bool TryFindWithinScope(CodeCursor limit, string pattern, SearchFlags flags, NestingMode nesting, EscapeMode escape, out CodeCursor matchStart, out CodeCursor matchEnd, out bool found, out List<IMatchGroup> groups)
+        {
+            this.Search(limit, pattern, flags, escape, out matchStart, out matchEnd, out found, out groups);
+            return !string.IsNullOrEmpty(pattern);
+        }
+
+        private void Search(CodeCursor limit, string pattern, SearchFlags flags, EscapeMode escape, out CodeCursor matchStart, out CodeCursor matchEnd, out bool found, out List<IMatchGroup> groups)
+        {
+            matchStart = null;
+            matchEnd = null;
+            found = false;
+            groups = new List<IMatchGroup>();
+            if (string.IsNullOrEmpty(pattern))
+            {
+                return;
+            }
+            bool backwards = (flags & SearchFlags.Backwards) != 0;
+            EditPoint bound = _point.CreateEditPoint();
+            if (limit != null)
+            {
+                bound.MoveToLineAndOffset(limit.Line, limit.CharOffset);
+            }
+            else if (backwards)
+            {
+                bound.StartOfDocument();
+            }
+            else
+            {
+                bound.EndOfDocument();
+            }
+            EditPoint first = backwards ? bound : _point.CreateEditPoint();
+            EditPoint last = backwards ? _point.CreateEditPoint() : bound;
+            string text = first.GetText(last);
+            string expression = (flags & SearchFlags.RegularExpression) != 0 ? pattern
+                : (flags & SearchFlags.Wildcards) != 0 ? Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") : Regex.Escape(pattern);
+            if ((flags & SearchFlags.WholeWord) != 0)
+            {
+                expression = "\\b" + expression + "\\b";
+            }
+            Regex regex = new Regex(expression, (flags & SearchFlags.MatchCase) != 0 ? RegexOptions.Multiline : RegexOptions.Multiline | RegexOptions.IgnoreCase);
+            IEnumerable<Match> matches = regex.Matches(text).Cast<Match>();
+            foreach (Match match in backwards ? matches.Reverse() : matches)
+            {
+                TextCursor start = this.At(first, text, match.Index);
+                if (escape == EscapeMode.ExcludeStrings && start.IsInsideStringLiteral())
+                {
+                    continue;
+                }
+                found = true;
+                matchStart = start;
+                matchEnd = this.At(first, text, match.Index + match.Length);
+                for (int index = 1; index < match.Groups.Count; index++)
+                {
+                    groups.Add(new MatchGroup(regex.GroupNameFromNumber(index), match.Groups[index].Value));
+                }
+                break;
+            }
+        }
+
+        /// <summary>
+        /// The position of a character of the text that starts at a point.
+        /// </summary>
+        private TextCursor At(EditPoint origin, string text, int index)
+        {
+            string before = text.Substring(0, index);
+            int lines = before.Split('\n').Length - 1;
+            int lineStart = before.LastIndexOf('\n') + 1;
+            TextCursor cursor = new TextCursor(_host, _document, origin.CreateEditPoint());
+            cursor.TryMoveTo(origin.Line + lines, lines == 0 ? origin.LineCharOffset + index : index - lineStart + 1);
+            return cursor;
+        }
+
+        public List<string> ReadPrecedingLines(ResultFormat format, int count)
+        {
+            return this.ReadLinesBackward(format, count);
+        }
+
+        public List<string> ReadFollowingLines(ResultFormat format, int count)
+        {
+            return this.ReadLinesForward(format, count);
+        }
+
+        public string ReadText(int lineCount)
+        {
+            return this.ReadLines(lineCount);
+        }
+
+        string CodeCursor.GetTextTo(CodeCursor other)
+        {
+            return this.GetTextTo((EditSpan)other);
+        }
+
+        public string GetTextAfterMove(CursorAction action)
+        {
+            TextCursor moved = (TextCursor)this.Duplicate();
+            return moved.Perform(action) ? this.GetTextTo((EditSpan)moved) : "";
+        }
+
+        public bool IsSamePosition(CodeCursor other)
+        {
+            return other != null && other.Line == this.Line && other.CharOffset == this.CharOffset;
+        }
+
+        bool CodeCursor.IsBefore(CodeCursor other)
+        {
+            return this.IsBefore((EditSpan)other);
+        }
+
+        public bool IsBeforeOrAt(CodeCursor other)
+        {
+            return !this.IsAfter((EditSpan)other);
+        }
+
+        bool CodeCursor.IsAfter(CodeCursor other)
+        {
+            return this.IsAfter((EditSpan)other);
+        }
+
+        public bool IsAfterOrAt(CodeCursor other)
+        {
+            return !this.IsBefore((EditSpan)other);
+        }
+
+        /// <summary>
+        /// Whether the line of the position opens or closes a block, or is a comment.
+        /// </summary>
+        public bool IsAtBlockBoundary()
+        {
+            string line = this.ReadLines(1).Trim();
+            return IsCommentLine(line) || line.StartsWith("{", StringComparison.Ordinal) || line.StartsWith("}", StringComparison.Ordinal)
+                || line.StartsWith("End ", StringComparison.OrdinalIgnoreCase);
+        }
+
+        public bool Perform(CursorAction action)
+        {
+            bool result;
+            switch (action)
+            {
+                case CursorAction.StartOfDocument:
+                    result = this.Move(CursorMove.DocumentStart);
+                    break;
+                case CursorAction.EndOfDocument:
+                    result = this.Move(CursorMove.DocumentEnd);
+                    break;
+                case CursorAction.StartOfLine:
+                    result = this.Move(CursorMove.LineStart);
+                    break;
+                case CursorAction.EndOfLine:
+                    result = this.Move(CursorMove.LineEnd);
+                    break;
+                case CursorAction.NextCharacter:
+                    result = this.Move(CursorMove.NextChar);
+                    break;
+                case CursorAction.PreviousCharacter:
+                    result = this.Move(CursorMove.PreviousChar);
+                    break;
+                case CursorAction.NextLine:
+                    result = this.Move(CursorMove.NextLine);
+                    break;
+                case CursorAction.PreviousLine:
+                    result = this.Move(CursorMove.PreviousLine);
+                    break;
+                case CursorAction.EndOfNextLine:
+                    result = this.Move(CursorMove.NextLine) && this.Move(CursorMove.LineEnd);
+                    break;
+                case CursorAction.EndOfPreviousLine:
+                    result = this.Move(CursorMove.PreviousLineEnd);
+                    break;
+                case CursorAction.StartOfWord:
+                    result = this.Move(CursorMove.WordLeft);
+                    break;
+                case CursorAction.SkipEmptyLines:
+                    result = true;
+                    while (this.ReadLines(1).Trim().Length == 0 && this.Move(CursorMove.NextLine))
+                    {
+                    }
+                    break;
+                case CursorAction.SkipWhitespaceRight:
+                    result = true;
+                    while (!this.IsLineEnd && char.IsWhiteSpace(this.GetTextMovedBy(CursorMove.NextChar), 0) && this.Move(CursorMove.NextChar))
+                    {
+                    }
+                    break;
+                case CursorAction.SkipWhitespaceLeft:
+                    result = true;
+                    while (!this.IsLineStart && char.IsWhiteSpace(this.GetTextMovedBy(CursorMove.PreviousChar), 0) && this.Move(CursorMove.PreviousChar))
+                    {
+                    }
+                    break;
+                default:
+                    result = false;
+                    break;
+            }
+            return result;
+        }
+
+        public void ApplyChange(ChangeType change)
+        {
+            if (change == ChangeType.ResetSelection)
+            {
+                _document.SelectRangeBusy(1, 1, 1, 1);
+            }
+        }
+
+        public bool TryInsert(string text)
+        {
+            _point.Insert(text);
+            return true;
+        }
+
+        public bool TryDeleteTo(CodeCursor other)
+        {
+            _point.Delete(((TextCursor)other)._point);
+            return true;
+        }
+
+        public bool TryDeleteLine()
+        {
+            _point.StartOfLine();
+            EditPoint next = _point.CreateEditPoint();
+            next.LineDown(1);
+            if (next.Line == _point.Line)
+            {
+                next.EndOfLine();
+            }
+            _point.Delete(next);
+            return true;
+        }
+
+        public bool TryReplaceLine(string text)
+        {
+            _point.StartOfLine();
+            EditPoint end = _point.CreateEditPoint();
+            end.EndOfLine();
+            _point.Delete(end);
+            _point.Insert(text);
+            return true;
+        }
+
+        public bool TryReplace(CodeCursor other, string text, ReplaceOptions options)
+        {
+            return this.TryDeleteTo(other) && this.TryInsert(text);
+        }
+
+        bool CodeCursor.TryReplacePattern(CodeCursor other, string pattern, string replacement)
+        {
+            return this.TryReplacePattern((EditSpan)other, pattern, replacement);
+        }
+
+        public bool TryValidate(CodeCursor other)
+        {
+            return other != null && other.Document == ((CodeCursor)this).Document;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace CalsaFen.Adapters
     /// <summary>
     /// .NET wrapper for the text of a code document, implemented by DTE.
     /// </summary>
-    class DocumentTextAccessor : ICodeDocument, IDisposable
+    partial class DocumentTextAccessor : ICodeDocument, IDisposable
     {
         #region Fields
 

@@ -193,7 +193,7 @@ namespace CalsaFen.Adapters
     /// <summary>
     /// A position in a Visual Studio text document, over an EnvDTE edit point.
     /// </summary>
-    internal class TextCursor : EditSpan
+    internal partial class TextCursor : EditSpan
     {
         #region Fields
 
@@ -663,7 +663,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Whether this position is inside a string literal of its line (an odd number of quotes before it).
         /// </summary>
-        private bool IsInsideStringLiteral()
+        public bool IsInsideStringLiteral()
         {
             string line = ReadLines(1);
             int end = Math.Min(CharOffset - 1, line.Length);

@@ -392,7 +392,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         public IHostItem2 FolderHost
         {
-            get { return this.Solution as IHostItem2; }
+            get { return this.Solution; }
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         public IProjectWindow Host
         {
-            get { return new SolutionTreeWindow(this) as IProjectWindow; }
+            get { return new SolutionTreeWindow(this); }
         }
 
         /// <summary>
@@ -551,7 +551,7 @@ namespace CalsaFen.Adapters
         public DocumentWindow GetActiveWindow(HostScopeKind kind)
         {
             EnvDTE.Window window = this.dte.ActiveWindow;
-            return window == null ? null : new DteWindow(this, window) as DocumentWindow;
+            return window == null ? null : new DteWindow(this, window);
         }
 
         public List<DocumentWindow> AllDocumentsInCoreList
@@ -563,11 +563,7 @@ namespace CalsaFen.Adapters
                 {
                     foreach (EnvDTE.Window window in document.Windows)
                     {
-                        DocumentWindow documentWindow = new DteWindow(this, window) as DocumentWindow;
-                        if (documentWindow != null)
-                        {
-                            windows.Add(documentWindow);
-                        }
+                        windows.Add(new DteWindow(this, window));
                     }
                 }
                 return windows;
@@ -940,14 +936,6 @@ namespace CalsaFen.Adapters
                 }
             }
             return value;
-        }
-
-        /// <summary>
-        /// Visual Studio's code model gives its types through code elements; it makes none by name.
-        /// </summary>
-        public IHostParent NewDataType(string name)
-        {
-            return null;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace CalsaFen.Adapters
     /// <summary>
     /// .NET wrapper of the Solution Explorer window.
     /// </summary>
-    class SolutionTreeWindow : NativeWindow, ISolutionTreeWindow
+    partial class SolutionTreeWindow : NativeWindow, ISolutionTreeWindow
     {
         #region Fields
 

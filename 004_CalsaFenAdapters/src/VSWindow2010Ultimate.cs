@@ -469,7 +469,7 @@ namespace CalsaFen.Adapters
         #endregion
     }
     [System.Diagnostics.DebuggerDisplay("Caption = {Caption}")]
-    internal class DteWindow : CalsaFen.ObjectModel.ActionRequest, CalsaFen.ObjectModel.ActionHandler, IDisposable, CalsaFen.ObjectModel.IExplorerPane
+    internal partial class DteWindow : CalsaFen.ObjectModel.ActionRequest, CalsaFen.ObjectModel.ActionHandler, IDisposable, CalsaFen.ObjectModel.IExplorerPane
     {
         #region Fields
 

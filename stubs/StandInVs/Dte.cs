@@ -136,7 +136,9 @@ namespace StandInVs
         public string get_ObjectKind() => DocumentObject == null ? "" : Constants.vsViewKindCode;
         public vsWindowState get_WindowState() => vsWindowState.vsWindowStateNormal;
         public object get_Selection() => DocumentObject?.TextDocumentObject.SelectionObject.Com;
-        public object get_Object() => DocumentObject?.TextDocumentObject.Com;
+        /// <summary>The window's own object: a TextWindow for a code window (its selection and parent are the window's).</summary>
+        public object get_Object() => DocumentObject == null ? null : ComStandIn.Create<TextWindow>(this);
+        public Window get_Parent() => Com;
         public bool get_Linkable() => DocumentObject == null;
         public bool get_IsFloating() => false;
         public bool get_AutoHides() => false;

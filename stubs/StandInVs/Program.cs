@@ -6,7 +6,7 @@
 // The dialogs the add-in opens are printed and answered as a user would (--answer: Yes, No, OK or Cancel; by
 // default the dialog's own cancel).
 //
-//   StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]] [--command <Name> [--arg <value>]] [--list] [--answer <button>]
+//   StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]]... [--command <Name> [--arg <value>]] [--list] [--answer <button>]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,11 +27,16 @@ namespace StandInVs
         public static int Main(string[] args)
         {
             Dictionary<string, string> options = new Dictionary<string, string>();
+            List<string> opened = new List<string>();
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i].StartsWith("--"))
                 {
                     options[args[i].Substring(2)] = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : "";
+                    if (args[i - 1] == "--open")
+                    {
+                        opened.Add(args[i]);
+                    }
                 }
             }
             if (!options.ContainsKey("solution"))
@@ -45,7 +50,7 @@ namespace StandInVs
             StandInDte dte = new StandInDte(options["solution"]);
             Connection addIn = Connection.Connect(dte);
             Console.WriteLine("Connected " + ProgId + " to " + dte.SolutionObject.SolutionFile);
-            if (options.TryGetValue("open", out string open))
+            foreach (string open in opened)
             {
                 string[] parts = open.Split(':');
                 StandInWindow window = dte.OpenFile(Path.GetFullPath(parts[0]));

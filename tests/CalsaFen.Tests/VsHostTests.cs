@@ -97,5 +97,16 @@ namespace CalsaFen.Tests
             Assert.Contains("Module Books", elements.Keys);
             Assert.Contains("EnumMember Shapes.Unit.Inch", elements.Keys);
         }
+
+        [Fact]
+        public void CloseAllWindowsButActiveOne_leaves_only_the_active_document_open()
+        {
+            this.dte.OpenFile(Path.Combine(this.folder, "Ledger", "Account.vb"));
+            this.dte.OpenFile(Path.Combine(this.folder, "Shapes", "Circle.cs"));
+
+            this.dte.ExecuteCommand("CalsaFen8VS.CloseAllWindowsButActiveOne", "");
+
+            Assert.Equal(new[] { "Circle.cs" }, this.dte.DocumentWindows.Select(w => w.Caption));
+        }
     }
 }

@@ -283,12 +283,12 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// Whether the selection (or the language of the window) is one the command accepts; when not, the message
-        /// is shown as the level asks.
+        /// Whether the selection (or the language of the window) is one the command accepts (NotRequired and Default
+        /// accept any); when not, the message is shown as the level asks.
         /// </summary>
         public bool ValidateSelection(HostFeature selectionType, HostFeature requiredSelection, string selectedText, MessageLevel level)
         {
-            bool valid = requiredSelection == HostFeature.NotRequired || (selectionType & requiredSelection) != 0;
+            bool valid = requiredSelection == HostFeature.NotRequired || requiredSelection == HostFeature.Default || (selectionType & requiredSelection) != 0;
             if (!valid && level == MessageLevel.Verbose)
             {
                 this.ShowInvalidSelectionMessage(selectionType, requiredSelection, selectedText);

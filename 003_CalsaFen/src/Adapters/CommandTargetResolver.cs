@@ -142,6 +142,8 @@ namespace CalsaFen.Adapters
             {
                 // Accept any designer
                 case LookupKind.Any:
+                case LookupKind.Active:
+                case LookupKind.ActiveDocument:
                     valid = true;
                     break;
 
@@ -208,10 +210,7 @@ namespace CalsaFen.Adapters
                 {
                     var selType = selection.SelectionType;
                     var selectedText = selection.Text;
-                    if (!string.IsNullOrEmpty(selectedText))
-                    {
-                        valid = host.ValidateSelection(selType, requiredSelection, selectedText, level);
-                    }
+                    valid = host.ValidateSelection(selType, requiredSelection, selectedText, level);
                 }
             }
 

@@ -1308,7 +1308,6 @@ namespace CalsaFen.HostExtensibility.Abstractions
         List<HostFeature> SupportedFlags { get; }
         DocumentWindow GetActiveWindow(ScopeKind kind);
         object Application { get; }
-        IHostParent NewDataType(string name);
         ErrorMode2 ErrorMode { get; set; }
         IOperatingSystem OperatingSystem { get; }
         string GetString(string name);
