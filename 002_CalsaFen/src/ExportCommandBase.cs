@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -654,10 +655,18 @@ namespace CalsaFen
 			writer.WriteEndElement();
 		}
 
+		/// <summary>
+		/// The name of a kind as CodeElementKind first declares it (the names declared after it for the same value are aliases).
+		/// </summary>
+		internal static string KindName(CodeElementKind kind)
+		{
+			return typeof(CodeElementKind).GetFields(BindingFlags.Public | BindingFlags.Static).First(field => kind.Equals(field.GetValue(null))).Name;
+		}
+
 		private static void WriteCodeElement(XmlWriter writer, CodeElementInfo element)
 		{
 			writer.WriteStartElement("CodeElement");
-			writer.WriteAttributeString("Kind", element.Kind.ToString());
+			writer.WriteAttributeString("Kind", KindName(element.Kind));
 			writer.WriteAttributeString("Name", element.Name ?? "");
 			writer.WriteAttributeString("FullName", element.FullName ?? "");
 			writer.WriteAttributeString("Access", element.Access.ToString());

@@ -1612,7 +1612,7 @@ namespace CalsaFen.Adapters
             {
                bRes = false;
             }
-            else if (sLine.StartsWith("do", StringComparison.Ordinal) == true)
+            else if (sLine == "do" || sLine.StartsWith("do ", StringComparison.Ordinal) || sLine.StartsWith("do{", StringComparison.Ordinal))
             {
                bRes = false;
             }

@@ -167,7 +167,7 @@ namespace CalsaFen.Adapters
         public IProjectComponent FindProject(string value, LoadMode loadMode)
         {
             ProjectSearchKey key = loadMode == LoadMode.FilePath ? ProjectSearchKey.FullPath
-                : loadMode == LoadMode.FileName ? ProjectSearchKey.BaseName : ProjectSearchKey.UniqueName;
+                : loadMode == LoadMode.FileName ? ProjectSearchKey.BaseName : loadMode == LoadMode.Name ? ProjectSearchKey.Name : ProjectSearchKey.UniqueName;
             if (key == ProjectSearchKey.BaseName)
             {
                 value = PathHelper.GetFileNameWithoutExtension(value);

@@ -80,12 +80,14 @@ namespace CalsaFen.ObjectModel
     internal enum SearchMode
     {
         Whole = 0,
-        WithAttributes,
         Declaration,
         Body,
         Name,
-        Contents,
-        WholeDocument
+
+        // the names CodeSnippets gives to the same parts: the whole element with its attributes, the contents of a type
+        WithAttributes = Whole,
+        WholeDocument = Whole,
+        Contents = Body
     }
 
     /// <summary>Which end of a code element's span is read.</summary>

@@ -451,11 +451,9 @@ namespace CalsaFen.Adapters
                     result = Pick(language, "Imports", "using");
                     break;
                 case CodeElementKind.Namespace:
-                case CodeElementKind.CodeNamespace:
                     result = bt(language);
                     break;
                 case CodeElementKind.Class:
-                case CodeElementKind.CodeClass:
                     result = GetClassKeyword(language);
                     break;
                 case CodeElementKind.Module:
@@ -463,26 +461,21 @@ namespace CalsaFen.Adapters
                     break;
                 case CodeElementKind.Struct:
                 case CodeElementKind.Structure:
-                case CodeElementKind.CodeStruct:
                     result = GetStructureKeyword(language);
                     break;
                 case CodeElementKind.Interface:
                     result = GetInterfaceKeyword(language);
                     break;
                 case CodeElementKind.Enum:
-                case CodeElementKind.CodeEnum:
                     result = GetEnumKeyword(language);
                     break;
                 case CodeElementKind.Delegate:
-                case CodeElementKind.CodeDelegate:
                     result = GetDelegateKeyword(language);
                     break;
                 case CodeElementKind.Event:
-                case CodeElementKind.CodeEvent:
                     result = Pick(language, "Event", "event");
                     break;
                 case CodeElementKind.Property:
-                case CodeElementKind.CodeProperty:
                     result = Pick(language, "Property", null);
                     break;
                 default:
@@ -660,7 +653,7 @@ namespace CalsaFen.Adapters
                     result = "EnumMember";
                     break;
                 default:
-                    result = kind.ToString();
+                    result = ExportCommandBase.KindName(kind);
                     break;
             }
 

@@ -1142,7 +1142,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.Method:
                 case CodeElementKind.Function:
                 case CodeElementKind.Procedure:
-                case CodeElementKind.CodeFunction:
                     keyword = "";
                     if (isVb)
                     {
@@ -1205,7 +1204,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.ClassConstant:
                 case CodeElementKind.StructConstant:
                 case CodeElementKind.ModuleConstant:
-                case CodeElementKind.CodeConstant:
                     keyword = KnownMarkers.bo(language) ?? "";
                     break;
                 case CodeElementKind.Field:
@@ -1213,12 +1211,10 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.StructField:
                 case CodeElementKind.ModuleField:
                 case CodeElementKind.Variable:
-                case CodeElementKind.CodeVariable:
                     keyword = isVb ? "Dim" : "";
                     break;
                 case CodeElementKind.Property:
                 case CodeElementKind.Indexer:
-                case CodeElementKind.CodeProperty:
                     keyword = isVb ? "Property" : "";
                     break;
                 default:
@@ -1238,19 +1234,16 @@ namespace CalsaFen.Adapters
             switch (kind)
             {
                 case CodeElementKind.Namespace:
-                case CodeElementKind.CodeNamespace:
                     elementImage = ElementImage.Namespace;
                     break;
                 case CodeElementKind.Module:
                     elementImage = ElementImage.Module;
                     break;
                 case CodeElementKind.Class:
-                case CodeElementKind.CodeClass:
                     elementImage = ElementImage.Class;
                     break;
                 case CodeElementKind.Struct:
                 case CodeElementKind.Structure:
-                case CodeElementKind.CodeStruct:
                 case CodeElementKind.UserDefinedType:
                     elementImage = ElementImage.Structure;
                     break;
@@ -1258,11 +1251,9 @@ namespace CalsaFen.Adapters
                     elementImage = ElementImage.Interface;
                     break;
                 case CodeElementKind.Enum:
-                case CodeElementKind.CodeEnum:
                     elementImage = ElementImage.Enum;
                     break;
                 case CodeElementKind.Delegate:
-                case CodeElementKind.CodeDelegate:
                     elementImage = ElementImage.Delegate;
                     break;
                 case CodeElementKind.CodeRegion:
@@ -1270,12 +1261,10 @@ namespace CalsaFen.Adapters
                     elementImage = ElementImage.CodeRegion;
                     break;
                 case CodeElementKind.Event:
-                case CodeElementKind.CodeEvent:
                     elementImage = ElementImage.Event;
                     break;
                 case CodeElementKind.Property:
                 case CodeElementKind.Indexer:
-                case CodeElementKind.CodeProperty:
                     elementImage = ElementImage.Property;
                     break;
                 case CodeElementKind.PropertyGet:
@@ -1299,7 +1288,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.Method:
                 case CodeElementKind.Function:
                 case CodeElementKind.Procedure:
-                case CodeElementKind.CodeFunction:
                     elementImage = image == ElementImage.None || image == ElementImage.Unknown ? ElementImage.Method : image;
                     break;
                 case CodeElementKind.Constructor:
@@ -1319,7 +1307,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.ClassConstant:
                 case CodeElementKind.StructConstant:
                 case CodeElementKind.ModuleConstant:
-                case CodeElementKind.CodeConstant:
                 case CodeElementKind.EnumItem:
                 case CodeElementKind.EnumMember:
                     elementImage = ElementImage.Constant;
@@ -1331,7 +1318,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.ModuleField:
                 case CodeElementKind.Variable:
                 case CodeElementKind.ModuleVariable:
-                case CodeElementKind.CodeVariable:
                     elementImage = ElementImage.Field;
                     break;
                 default:

@@ -112,6 +112,7 @@ namespace StandInVs
         public List<string> InterfaceNames { get; } = new List<string>();
         internal TextSpan WholeWithAttributes { get; set; }
         internal TextSpan Whole { get; set; }
+        /// <summary>The body: in C# from after its opening brace to after its closing brace, in VB the lines between the block's statements.</summary>
         internal TextSpan Body { get; set; }
         internal TextSpan NameSpan { get; set; }
 
@@ -326,7 +327,7 @@ namespace StandInVs
                     StandInCodeElement nsElement = New(node, parent, vsCMElement.vsCMElementNamespace, ns.Name.ToString(), ns.Name.GetFirstToken());
                     if (ns is CSS.NamespaceDeclarationSyntax block)
                     {
-                        nsElement.Body = TextSpan.FromBounds(block.OpenBraceToken.Span.End, block.CloseBraceToken.SpanStart);
+                        nsElement.Body = TextSpan.FromBounds(block.OpenBraceToken.Span.End, block.CloseBraceToken.Span.End);
                         nsElement.HeaderEnd = block.OpenBraceToken.GetPreviousToken().Span.End;
                     }
                     nsElement.ChildList.AddRange(Read(node, nsElement).Where(e => e.Kind != vsCMElement.vsCMElementImportStmt));
@@ -337,7 +338,7 @@ namespace StandInVs
                         : type is CSS.StructDeclarationSyntax ? vsCMElement.vsCMElementStruct
                         : type is CSS.EnumDeclarationSyntax ? vsCMElement.vsCMElementEnum : vsCMElement.vsCMElementClass;
                     StandInCodeElement typeElement = New(node, parent, typeKind, type.Identifier.Text, type.Identifier);
-                    typeElement.Body = TextSpan.FromBounds(type.OpenBraceToken.Span.End, Math.Max(type.OpenBraceToken.Span.End, type.CloseBraceToken.SpanStart));
+                    typeElement.Body = TextSpan.FromBounds(type.OpenBraceToken.Span.End, Math.Max(type.OpenBraceToken.Span.End, type.CloseBraceToken.Span.End));
                     typeElement.HeaderEnd = type.OpenBraceToken.GetPreviousToken().Span.End;
                     typeElement.Access = Access(type.Modifiers.Select(m => m.Text), parent?.Kind == vsCMElement.vsCMElementNamespace || parent == null ? vsCMAccess.vsCMAccessProject : vsCMAccess.vsCMAccessPrivate);
                     Flags(typeElement, type.Modifiers.Select(m => m.Text));
@@ -386,7 +387,7 @@ namespace StandInVs
                     StandInCodeElement function = New(node, parent, vsCMElement.vsCMElementFunction, name, methodName);
                     if (method.Body != null)
                     {
-                        function.Body = TextSpan.FromBounds(method.Body.OpenBraceToken.Span.End, method.Body.CloseBraceToken.SpanStart);
+                        function.Body = TextSpan.FromBounds(method.Body.OpenBraceToken.Span.End, method.Body.CloseBraceToken.Span.End);
                         function.HeaderEnd = method.Body.OpenBraceToken.GetPreviousToken().Span.End;
                     }
                     function.Access = Access(method.Modifiers.Select(m => m.Text), memberDefault);
@@ -452,7 +453,7 @@ namespace StandInVs
                 StandInCodeElement function = New(accessor, owner, vsCMElement.vsCMElementFunction, owner.Name, accessor.Keyword);
                 if (accessor.Body != null)
                 {
-                    function.Body = TextSpan.FromBounds(accessor.Body.OpenBraceToken.Span.End, accessor.Body.CloseBraceToken.SpanStart);
+                    function.Body = TextSpan.FromBounds(accessor.Body.OpenBraceToken.Span.End, accessor.Body.CloseBraceToken.Span.End);
                 }
                 function.Access = owner.Access;
                 function.TypeName = owner.TypeName;

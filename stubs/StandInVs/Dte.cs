@@ -55,7 +55,9 @@ namespace StandInVs
         public Windows get_Windows() => new Collection<Windows, Window>(windows.Select(w => w.Com)).Com;
         public Documents get_Documents() => new Collection<Documents, Document>(windows.Select(w => w.DocumentObject).Where(d => d != null).Distinct().Select(d => d.Com)).Com;
         public ItemOperations get_ItemOperations() => new StandInItemOperations(this).Com;
-        public object get_ActiveSolutionProjects() => SolutionObject.ProjectList.Take(1).Select(p => (object)p.Com).ToArray();
+        /// <summary>The project of the active document, else the first project (what Solution Explorer has selected).</summary>
+        public object get_ActiveSolutionProjects() => new[] { ActiveWindowObject?.DocumentObject?.ProjectItemObject?.ProjectObject ?? SolutionObject.ProjectList.FirstOrDefault() }
+            .Where(p => p != null).Select(p => (object)p.Com).ToArray();
         public Properties get_Properties(string Category, string Page) => new StandInProperties(new Dictionary<string, object>
         {
             { "TabSize", 4 }, { "IndentStyle", (int)vsIndentStyle.vsIndentStyleSmart }

@@ -120,7 +120,8 @@ namespace StandInVs
             if (document.Root.Attribute("Sdk") != null)
             {
                 sources = Directory.GetFiles(folder, "*" + extension, SearchOption.AllDirectories)
-                    .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar) && !f.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))
+                    .Where(f => !f.Substring(folder.Length).Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar)
+                        && !f.Substring(folder.Length).Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar))
                     .OrderBy(f => f).ToList();
             }
             foreach (string source in sources)

@@ -90,7 +90,7 @@ namespace CalsaFen.Tests
 
             XDocument xml = XDocument.Load(output);
             Assert.Equal(new[] { "Ledger", "Shapes" }, xml.Root.Elements("Project").Select(p => (string)p.Attribute("Name")));
-            Dictionary<string, XElement> elements = xml.Descendants("CodeElement").Where(e => (string)e.Attribute("Kind") != "Import").ToDictionary(e => (string)e.Attribute("Kind") + " " + (string)e.Attribute("FullName"));
+            Dictionary<string, XElement> elements = xml.Descendants("CodeElement").GroupBy(e => (string)e.Attribute("Kind") + " " + (string)e.Attribute("FullName")).ToDictionary(g => g.Key, g => g.First());
             Assert.Equal("public double Area()", (string)elements["Method Shapes.Circle.Area"].Element("Declaration"));
             Assert.Equal("The area of the circle.", (string)elements["Method Shapes.Circle.Area"].Element("Comment"));
             Assert.Equal("Public Function Balance() As Decimal", (string)elements["Method Account.Balance"].Element("Declaration"));

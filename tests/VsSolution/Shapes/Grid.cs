@@ -1,0 +1,11 @@
+namespace Shapes
+{
+    public class Grid
+    {
+        private class Cell
+        {
+            double size = 2;
+            const int Corners = 4;
+        }
+    }
+}
