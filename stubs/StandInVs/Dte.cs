@@ -66,14 +66,19 @@ namespace StandInVs
         public void ExecuteCommand(string CommandName, string CommandArgs = "") => CommandsObject.Raise(CommandName, CommandArgs);
 
         /// <summary>Open a file of the solution in a document window and make it the active window.</summary>
-        public StandInWindow OpenFile(string fileName)
+        public StandInWindow OpenFile(string fileName, string viewKind = Constants.vsViewKindCode)
         {
-            StandInWindow window = windows.FirstOrDefault(w => w.DocumentObject != null && string.Equals(w.DocumentObject.FullName, fileName, StringComparison.OrdinalIgnoreCase));
+            bool designer = viewKind == Constants.vsViewKindDesigner;
+            StandInWindow window = windows.FirstOrDefault(w => w.DocumentObject != null && string.Equals(w.DocumentObject.FullName, fileName, StringComparison.OrdinalIgnoreCase)
+                && (w.Designer != null) == designer);
             if (window == null)
             {
                 StandInProjectItem item = SolutionObject.FindItem(fileName);
                 StandInDocument document = item?.DocumentObject ?? new StandInDocument(this, null, fileName);
-                window = new StandInWindow(this, Path.GetFileName(fileName), vsWindowType.vsWindowTypeDocument, document);
+                window = new StandInWindow(this, Path.GetFileName(fileName) + (designer ? " [Design]" : ""), vsWindowType.vsWindowTypeDocument, document)
+                {
+                    Designer = designer ? new StandInDesigner(fileName) : null
+                };
                 windows.Add(window);
             }
             ActiveWindowObject = window;
@@ -135,11 +140,14 @@ namespace StandInVs
         public IntPtr get_HWnd() => dte.MainForm.Handle;
         public bool get_Visible() => true;
         public void set_Visible(bool value) { }
-        public string get_ObjectKind() => DocumentObject == null ? "" : Constants.vsViewKindCode;
+        public string get_ObjectKind() => DocumentObject == null ? "" : Designer != null ? Constants.vsViewKindDesigner : Constants.vsViewKindCode;
         public vsWindowState get_WindowState() => vsWindowState.vsWindowStateNormal;
         public object get_Selection() => DocumentObject?.TextDocumentObject.SelectionObject.Com;
-        /// <summary>The window's own object: a TextWindow for a code window (its selection and parent are the window's).</summary>
-        public object get_Object() => DocumentObject == null ? null : ComStandIn.Create<TextWindow>(this);
+        /// <summary>The designer of a form opened in the designer view; null for a code window.</summary>
+        public StandInDesigner Designer { get; internal set; }
+
+        /// <summary>The window's own object: the designer host of a designer window, a TextWindow for a code window.</summary>
+        public object get_Object() => Designer != null ? Designer.Host : DocumentObject == null ? null : (object)ComStandIn.Create<TextWindow>(this);
         public Window get_Parent() => Com;
         public bool get_Linkable() => DocumentObject == null;
         public bool get_IsFloating() => false;
@@ -171,6 +179,7 @@ namespace StandInVs
                     DocumentObject.Discard();
                 }
                 dte.Log.Add("closed " + Caption);
+                Designer?.Dispose();
                 dte.Closed(this);
             }
         }
@@ -185,7 +194,7 @@ namespace StandInVs
             this.dte = dte;
         }
 
-        public Window OpenFile(string FileName, string ViewKind = Constants.vsViewKindPrimary) => dte.OpenFile(FileName).Com;
+        public Window OpenFile(string FileName, string ViewKind = Constants.vsViewKindPrimary) => dte.OpenFile(FileName, ViewKind).Com;
     }
 
     /// <summary>A collection of COM objects served as an EnvDTE collection interface (Count, Item, enumeration).</summary>
