@@ -24,7 +24,29 @@ namespace StandInVs
             EventsObject = new StandInEvents(this);
         }
 
-        protected override Type[] MoreInterfaces => new[] { typeof(_DTE) };
+        protected override Type[] MoreInterfaces => new[] { typeof(_DTE), typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider) };
+
+        public StandInShell Shell { get; } = new StandInShell();
+        public StandInUIShell UIShell { get; } = new StandInUIShell();
+
+        /// <summary>The shell services by their service id; others are not served (E_NOINTERFACE).</summary>
+        public int QueryService(ref Guid guidService, ref Guid riid, out IntPtr ppvObject)
+        {
+            object service = guidService == typeof(Microsoft.VisualStudio.Shell.Interop.SVsShell).GUID ? Shell.Com
+                : guidService == typeof(Microsoft.VisualStudio.Shell.Interop.SVsUIShell).GUID ? (object)UIShell.Com : null;
+            ppvObject = service == null ? IntPtr.Zero : System.Runtime.InteropServices.Marshal.GetIUnknownForObject(service);
+            return service == null ? unchecked((int)0x80004002) : 0;
+        }
+
+        /// <summary>Change the colours of the theme and tell the listeners, as switching the theme in Tools, Options does.</summary>
+        public void ChangeTheme(System.Collections.Generic.IDictionary<int, System.Drawing.Color> systemColors)
+        {
+            foreach (System.Collections.Generic.KeyValuePair<int, System.Drawing.Color> color in systemColors)
+            {
+                UIShell.SystemColors[color.Key] = color.Value;
+            }
+            Shell.Broadcast();
+        }
 
         public StandInWindow MainWindowObject { get; }
 
