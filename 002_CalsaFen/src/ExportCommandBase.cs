@@ -605,7 +605,7 @@ namespace CalsaFen
 				}
 				else
 				{
-					projects.AddRange(solution.ChildProjects);
+					projects.AddRange(solution.CollectProjects(HostFeature.All));
 				}
 			}
 
@@ -644,7 +644,7 @@ namespace CalsaFen
 					writer.WriteEndElement();
 				}
 			}
-			foreach (IProjectReference reference in project.References)
+			foreach (IProjectReference reference in project.References ?? new List<IProjectReference>())
 			{
 				writer.WriteStartElement("Reference");
 				writer.WriteAttributeString("Name", reference.Name ?? "");

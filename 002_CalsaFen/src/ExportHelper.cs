@@ -182,7 +182,7 @@ namespace CalsaFen
 			{
 				return GetShortPathName(path, shortPath, shortPath.Capacity) > 0 ? shortPath.ToString() : path;
 			}
-			catch (DllNotFoundException)
+			catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
 			{
 				return path;
 			}

@@ -63,7 +63,6 @@ namespace CalsaFen.Adapters
         };
 
         private readonly AddInController controller;
-        private ErrorMode2 errorMode;
         private readonly EnvDTE80.DTE2 dte;
         private readonly EnvDTE.AddIn addIn;
         private readonly Dictionary<ImageListKind, ImageList> imageLists = new Dictionary<ImageListKind, ImageList>();
@@ -823,22 +822,6 @@ namespace CalsaFen.Adapters
         }
 
         public CommandSettings Settings { get; private set; }
-
-        /// <summary>
-        /// How the add-in runs; while it keeps its messages to itself, they are written to CalsaFen8.log in the temporary folder.
-        /// </summary>
-        public ErrorMode2 ErrorMode
-        {
-            get
-            {
-                return this.errorMode;
-            }
-            set
-            {
-                this.errorMode = value;
-                this.dialogs.LogFilePath = this.NoMessages ? Path.Combine(Path.GetTempPath(), ProductInfo.ProductName + ".log") : "";
-            }
-        }
 
         /// <summary>
         /// Whether the add-in keeps its messages to itself (integration tests, silent runs).

@@ -50,10 +50,15 @@ namespace StandInVbe
             }
             MsoBarPosition position = Lookup.IsMissing(Position) ? MsoBarPosition.msoBarFloating
                 : (MsoBarPosition)Convert.ToInt32(Position, CultureInfo.InvariantCulture);
-            StandInCommandBar bar = new StandInCommandBar(name, position, application);
+            StandInCommandBar bar = new StandInCommandBar(name, position, application) { Owner = this };
             bars.Add(bar);
             return bar;
         }
+
+        internal void Remove(StandInCommandBar bar) => bars.Remove(bar);
+
+        /// <summary>The bars by name, as the driver lists them.</summary>
+        public IEnumerable<StandInCommandBar> Bars => bars;
 
         internal StandInCommandBarButton FindButton(string caption)
         {
@@ -92,6 +97,15 @@ namespace StandInVbe
         public CommandBarControls Controls => ControlList;
 
         public object Parent { get; }
+
+        /// <summary>The collection a top-level bar belongs to; null for a popup's bar.</summary>
+        internal StandInCommandBars Owner { get; set; }
+
+        /// <summary>Removes a bar an add-in added from the editor's bars.</summary>
+        public void Delete()
+        {
+            Owner?.Remove(this);
+        }
 
         internal StandInCommandBarButton FindButton(string caption)
         {

@@ -39,14 +39,19 @@ namespace StandInVs
                     }
                 }
             }
-            if (!options.ContainsKey("solution"))
+            if (!options.ContainsKey("solution") && !options.ContainsKey("vba"))
             {
-                Console.Error.WriteLine("StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]] [--command <Name> [--arg <value>]] [--list]");
+                Console.Error.WriteLine("StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]]... [--command <Name> [--arg <value>]] [--list] [--answer <button>]");
+                Console.Error.WriteLine("StandInVs --vba <folder> [--open <component>[:<line>[:<column>]]] [--command <Name>] [--list] [--answer <button>]");
                 return 2;
             }
 
             options.TryGetValue("answer", out string answer);
             DialogWatcher.Start(string.IsNullOrEmpty(answer) ? DialogResult.None : (DialogResult)Enum.Parse(typeof(DialogResult), answer, true), Console.WriteLine);
+            if (options.ContainsKey("vba"))
+            {
+                return VbaEditor.Run(options, opened);
+            }
             StandInDte dte = new StandInDte(options["solution"]);
             Connection addIn = Connection.Connect(dte);
             Console.WriteLine("Connected " + ProgId + " to " + dte.SolutionObject.SolutionFile);
@@ -120,12 +125,25 @@ namespace StandInVs
         /// <summary>Create the add-in and connect it after startup (OnConnection with ext_cm_AfterStartup).</summary>
         public static Connection Connect(StandInDte dte)
         {
-            Type type = Assembly.Load("CalsaFen").GetTypes().First(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == Program.ProgId);
-            Connection connection = new Connection(Activator.CreateInstance(type));
+            Connection connection = Create(Program.ProgId);
             StandInAddIn addIn = new StandInAddIn(Program.ProgId) { Instance = connection.instance };
             Array custom = new object[0];
             connection.Call(0, dte.Com, 0, addIn.Com, custom);
             return connection;
+        }
+
+        /// <summary>Create the add-in class registered under a ProgID, as COM does.</summary>
+        public static Connection Create(string progId)
+        {
+            Type type = Assembly.Load("CalsaFen").GetTypes().First(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == progId);
+            return new Connection(Activator.CreateInstance(type));
+        }
+
+        /// <summary>OnConnection with ext_cm_AfterStartup, for the host and AddIn object given.</summary>
+        public void Connect(object application, object addIn)
+        {
+            Array custom = new object[0];
+            Call(0, application, 0, addIn, custom);
         }
 
         /// <summary>OnDisconnection(ext_dm_UserClosed).</summary>

@@ -16,7 +16,7 @@ namespace CalsaFen.Tests
     /// </summary>
     public sealed class VsHostTests : IDisposable
     {
-        private static readonly string[] CommandNames =
+        internal static readonly string[] CommandNames =
         {
             "GenerateXmlDocumentation", "GenerateHtmlDocumentation", "InsertCodeElementHeader", "AddSelectionToTeamCodeLibrary",
             "AddSelectionToPersonalCodeLibrary", "CloseAllWindows", "CloseAllWindowsButActiveOne", "CloseAllDesignerWindows", "CloseAllCodeWindows"
@@ -89,7 +89,7 @@ namespace CalsaFen.Tests
             this.dte.ExecuteCommand("CalsaFen8VS.GenerateXmlDocumentation", output);
 
             XDocument xml = XDocument.Load(output);
-            Assert.Equal(new[] { "Ledger", "Shapes" }, xml.Root.Elements("Project").Select(p => (string)p.Attribute("Name")));
+            Assert.Equal(new[] { "Shapes", "Ledger" }, xml.Root.Elements("Project").Select(p => (string)p.Attribute("Name")));
             Dictionary<string, XElement> elements = xml.Descendants("CodeElement").GroupBy(e => (string)e.Attribute("Kind") + " " + (string)e.Attribute("FullName")).ToDictionary(g => g.Key, g => g.First());
             Assert.Equal("public double Area()", (string)elements["Method Shapes.Circle.Area"].Element("Declaration"));
             Assert.Equal("The area of the circle.", (string)elements["Method Shapes.Circle.Area"].Element("Comment"));

@@ -4,10 +4,13 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Windows.Forms;
 using CalsaFen.Core;
+using System.Drawing;
 using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.HostExtensibility.Implementations;
 using CalsaFen.ObjectModel;
 using Microsoft.Win32;
 using OperatingSystemDependencies.Interfaces;
+using Office = Microsoft.Office.Core;
 using StageKind = CalsaFen.ObjectModel.StageKind;
 
 namespace CalsaFen.Adapters
@@ -75,9 +78,14 @@ namespace CalsaFen.Adapters
             this.AddDocumentCommand(new DocumentCloserCommand(this.operatingSystem, application, this, context, StageKind.Finish, CommandNames.CloseAllCodeWindows));
 
             PackageHost package = application as PackageHost;
+            HostContext editor = application as HostContext;
             if (package != null)
             {
                 this.RegisterCommands(package);
+            }
+            else if (editor != null && this.createCommandBars)
+            {
+                this.RegisterCommands(editor);
             }
             this.Initialized = true;
         }
@@ -124,6 +132,52 @@ namespace CalsaFen.Adapters
                     dteCommand.AddButton(menu, -1);
                     dteCommand.AddButton(toolbar, -1);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The VBA editor: the add-in's toolbar with a button for each command (its image a blank placeholder: the
+        /// art is not part of the sources), whose click runs the command.
+        /// </summary>
+        private void RegisterCommands(HostContext editor)
+        {
+            ComHandle<Office.CommandBars> bars = editor.ComHelper.GetCommandBars(editor.CalsafenContainer);
+            ComHandle<Office.CommandBar> bar = editor.ComHelper.AddCommandBar(bars.Target, ProductInfo.ShortProductName, Office.MsoBarPosition.msoBarTop);
+            bars.Release();
+            ComHandle<Office.CommandBarControls> controls = editor.ComHelper.GetControls(bar.Target);
+            foreach (KeyValuePair<string, string> command in this.captions)
+            {
+                string name = command.Key;
+                CommandBarButtonItem button = new CommandBarButtonItem(this.operatingSystem.Clipboard, editor,
+                    editor.ComHelper.AddControl(controls.Target, Office.MsoControlType.msoControlButton, controls.Target.Count + 1), name);
+                using (Bitmap image = new Bitmap(16, 16))
+                {
+                    button.ApplyProperties(command.Value, SaveMode.image_and_caption, false, image, Color.Magenta);
+                }
+                button.SetClickHandler(() => this.RunClicked(editor, name));
+                this.commandBarRemovals.Add(button.Delete2);
+            }
+            controls.Release();
+            this.commandBarRemovals.Add(() =>
+            {
+                bar.Target.Delete();
+                bar.Release();
+            });
+        }
+
+        private void RunClicked(HostContext editor, string name)
+        {
+            try
+            {
+                this.ExecuteInternalCommand(name);
+            }
+            catch (Exception ex)
+            {
+                if (ExceptionFilter.IsFatal(ex))
+                {
+                    throw;
+                }
+                LogUnhandledException(editor, ex, "", "");
             }
         }
 

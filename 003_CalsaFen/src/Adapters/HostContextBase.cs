@@ -19,6 +19,7 @@ namespace CalsaFen.Adapters
         private readonly CommandContextStore contexts = new CommandContextStore();
         private CalsaFen.Adapters.ElementTextBase kindTexts;
         private int fileOperations;
+        private ErrorMode2 errorMode;
 
         protected HostContextBase(IOperatingSystem operatingSystem)
         {
@@ -64,6 +65,23 @@ namespace CalsaFen.Adapters
             get { return this.fileOperations > 0; }
         }
 
+        /// <summary>
+        /// How the add-in runs; while it keeps its messages to itself (integration tests, silent runs), they are
+        /// written to CalsaFen8.log in the temporary folder.
+        /// </summary>
+        public ErrorMode2 ErrorMode
+        {
+            get
+            {
+                return this.errorMode;
+            }
+            set
+            {
+                this.errorMode = value;
+                this.dialogs.LogFilePath = value == ErrorMode2.Test || value == ErrorMode2.Silent ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), ProductInfo.ProductName + ".log") : "";
+            }
+        }
+
         public string GetString(string name)
         {
             return this.strings.Format(name);
@@ -96,7 +114,15 @@ namespace CalsaFen.Adapters
 
         public DialogResult ShowMessage(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            return this.dialogs.ShowMessageAndGetResult(this, text, buttons, icon);
+            return this.dialogs.ShowMessageAndGetResult(this.Owner, text, buttons, icon);
+        }
+
+        /// <summary>
+        /// The owner of the add-in's message boxes: the host's main window, none when the host gives no window handle.
+        /// </summary>
+        private IWin32Window Owner
+        {
+            get { return this.MainWindowHandle == IntPtr.Zero ? null : this; }
         }
 
         /// <summary>
@@ -129,7 +155,7 @@ namespace CalsaFen.Adapters
                 throw exception;
             }
             string text = string.IsNullOrEmpty(message) ? exception.Message : message + "\r\n\r\n" + exception.Message;
-            this.dialogs.ShowMessage(this, text, MessageBoxIcon.Error);
+            this.dialogs.ShowMessage(this.Owner, text, MessageBoxIcon.Error);
         }
     }
 }

@@ -54,6 +54,7 @@ namespace Microsoft.Office.Core
         CommandBarControls Controls { get; }
         /// <summary>The owning application, or the CommandBarPopup for a popup's bar.</summary>
         object Parent { get; }
+        void Delete();
     }
 
     public interface CommandBarControls

@@ -247,8 +247,6 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public CommandSettings Settings { get; private set; }
 
-        public ErrorMode2 ErrorMode { get; set; }
-
         /// <summary>
         /// How the add-in shows its button images in the editor's command bars.
         /// </summary>

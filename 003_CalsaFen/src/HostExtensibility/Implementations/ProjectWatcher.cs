@@ -215,6 +215,10 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     returnFileName = PathHelper.GetShortPath(returnFileName);
                 }
+                else if (nConvertType == Abstractions.NameKind.FileName)
+                {
+                    returnFileName = PathHelper.GetFileName(returnFileName);
+                }
             }
 
             return returnFileName;
@@ -393,7 +397,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 Abstractions.IProjectComponent activeProject = this._calsaFenInstance.Host.ActiveProject;
                 if (activeProject != null)
                 {
-                    returnValue = activeProject.GetName(Abstractions.NameKind.FileName);
+                    returnValue = activeProject.GetName(Abstractions.NameKind.FullPath);
                 }
             }
 

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using CalsaFen.Adapters;
+using CalsaFen.HostExtensibility.Implementations;
+using OperatingSystemDependencies;
+using OperatingSystemDependencies.Interfaces;
+using StandInVbe;
+using StandInVs;
+using Xunit;
+
+namespace CalsaFen.Tests
+{
+    /// <summary>
+    /// The add-in on the stand-in VBA editor holding a copy of tests/CalsaFen.Tests/VbeProject: its add-in class
+    /// (CalsaFen8VBClassic) connected as the editor connects it, and the controller on the editor's host context.
+    /// </summary>
+    public sealed class VbeStartTests : IDisposable
+    {
+        private readonly string folder;
+        private readonly Vbe vbe;
+
+        public VbeStartTests()
+        {
+            this.folder = Path.Combine(Path.GetTempPath(), "CalsaFenTests", Guid.NewGuid().ToString("N"), "VbeProject");
+            Directory.CreateDirectory(this.folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VbeProject")))
+            {
+                File.Copy(file, Path.Combine(this.folder, Path.GetFileName(file)));
+            }
+            this.vbe = Vbe.OpenFolder(this.folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Path.GetDirectoryName(this.folder), true);
+        }
+
+        [Fact]
+        public void The_controller_puts_a_button_for_each_command_on_the_editor_and_disconnecting_releases_them_all()
+        {
+            IOperatingSystem operatingSystem = Factory.CreateRealOperatingSystem();
+            HostContext host = (HostContext)AddInHostFactory.CreateAddInHost(operatingSystem, this.vbe, this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen"));
+            AddInController controller = new AddInController(operatingSystem, null, true);
+
+            controller.Initialize(host, ConnectionStage.AfterStartup);
+
+            Assert.Equal(VsHostTests.CommandNames, VbaEditor.Buttons(this.vbe).Select(b => b.Tag));
+            Assert.Equal("Close All Code Windows", VbaEditor.Buttons(this.vbe).Last().Caption);
+
+            controller.Dispose();
+            host.Dispose();
+
+            Assert.Empty(VbaEditor.Buttons(this.vbe));
+            host.ComHelper.CheckAllReleased();
+        }
+
+        [Fact]
+        public void Clicking_a_button_of_the_connected_add_in_runs_its_command()
+        {
+            VbeAddIn addInObject = this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen");
+            Connection addIn = Connection.Create(VbaEditor.ProgId);
+            addInObject.Object = addIn.Instance;
+            addIn.Connect(this.vbe, addInObject);
+            VbeCodePane pane = this.vbe.ActivateCodePane("Orders");
+
+            Assert.True(VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "CloseAllCodeWindows")));
+
+            Assert.False(pane.Window.Visible);
+            addIn.Disconnect();
+        }
+    }
+}
