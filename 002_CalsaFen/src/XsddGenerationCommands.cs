@@ -46,7 +46,7 @@ namespace CalsaFen
 			this.xslFilePath = this.GetXslFilePath(context);
 			if (string.IsNullOrEmpty(this.xslFilePath))
 			{
-				Host.ShowMessage(Host.GetString(""), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				Host.ShowMessage(Host.GetString("MsgNoXslFile"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				cancel = true;
 			}
 			else if (!ExportHelper.FileExists(Host, this.xslFilePath, FileCheckFlags.ReportMissing))

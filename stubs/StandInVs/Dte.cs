@@ -77,6 +77,7 @@ namespace StandInVs
         public Windows get_Windows() => new Collection<Windows, Window>(windows.Select(w => w.Com)).Com;
         public Documents get_Documents() => new Collection<Documents, Document>(windows.Select(w => w.DocumentObject).Where(d => d != null).Distinct().Select(d => d.Com)).Com;
         public ItemOperations get_ItemOperations() => new StandInItemOperations(this).Com;
+        public Debugger get_Debugger() => new StandInDebugger().Com;
         /// <summary>The project of the active document, else the first project (what Solution Explorer has selected).</summary>
         public object get_ActiveSolutionProjects() => new[] { ActiveWindowObject?.DocumentObject?.ProjectItemObject?.ProjectObject ?? SolutionObject.ProjectList.FirstOrDefault() }
             .Where(p => p != null).Select(p => (object)p.Com).ToArray();
@@ -115,6 +116,12 @@ namespace StandInVs
                 ActiveWindowObject = windows.LastOrDefault();
             }
         }
+    }
+
+    /// <summary>The debugger: nothing is debugged here, Visual Studio is always in design mode.</summary>
+    public sealed class StandInDebugger : ComObject<Debugger>
+    {
+        public dbgDebugMode get_CurrentMode() => dbgDebugMode.dbgDesignMode;
     }
 
     /// <summary>The AddIn object Visual Studio hands to the add-in it connects.</summary>

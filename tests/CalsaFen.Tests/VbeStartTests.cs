@@ -69,5 +69,23 @@ namespace CalsaFen.Tests
             Assert.False(pane.Window.Visible);
             addIn.Disconnect();
         }
+
+        [Fact]
+        public void GenerateXmlDocumentation_in_batch_mode_writes_the_components_and_procedures_of_the_editor_project()
+        {
+            IOperatingSystem operatingSystem = Factory.CreateRealOperatingSystem();
+            HostContext host = (HostContext)AddInHostFactory.CreateAddInHost(operatingSystem, this.vbe, this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen"));
+            AddInController controller = new AddInController(operatingSystem, null, true);
+            controller.Initialize(host, ConnectionStage.AfterStartup);
+            string output = Path.Combine(this.folder, "VbeProject.xml");
+
+            controller.ExecuteInternalCommand("GenerateXmlDocumentation", output);
+
+            System.Xml.Linq.XDocument xml = System.Xml.Linq.XDocument.Load(output);
+            Assert.Equal(new[] { "Customer", "Orders" }, xml.Descendants("Component").Select(c => (string)c.Attribute("Name")));
+            Assert.Contains(xml.Descendants("CodeElement"), e => (string)e.Attribute("FullName") == "Customer.Rename" && (string)e.Element("Declaration") == "Public Sub Rename(ByVal newName As String)");
+            controller.Dispose();
+            host.Dispose();
+        }
     }
 }

@@ -108,5 +108,41 @@ namespace CalsaFen.Tests
 
             Assert.Equal(new[] { "Circle.cs" }, this.dte.DocumentWindows.Select(w => w.Caption));
         }
+
+        [Fact]
+        public void GenerateHtmlDocumentation_in_batch_mode_writes_html_that_lists_the_code_elements_and_deletes_its_xml()
+        {
+            string output = Path.Combine(this.folder, "Sample.htm");
+
+            this.dte.ExecuteCommand("CalsaFen8VS.GenerateHtmlDocumentation", output);
+
+            string html = File.ReadAllText(output);
+            Assert.Contains("<h2>Project Shapes</h2>", html);
+            Assert.Contains("Shapes.Circle.Area", html);
+            Assert.Contains("Public Function Balance() As Decimal", html);
+            Assert.Empty(Directory.GetFiles(Path.GetTempPath(), "CalsaFen*.xml"));
+        }
+
+        [Fact]
+        public void An_xsl_file_that_does_not_exist_is_reported_and_nothing_is_written()
+        {
+            string output = Path.Combine(this.folder, "Sample.htm");
+            string key = @"Software\CalsaFen Software\CalsaFen8\VS\Commands\HtmlExportCommand";
+            using (Microsoft.Win32.RegistryKey settings = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+            {
+                settings.SetValue("XslFile", Path.Combine(this.folder, "Missing.xsl"));
+            }
+            try
+            {
+                this.dte.ExecuteCommand("CalsaFen8VS.GenerateHtmlDocumentation", output);
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key);
+            }
+
+            Assert.Contains("Missing.xsl' was not found", File.ReadAllText(MessageLog));
+            Assert.False(File.Exists(output));
+        }
     }
 }
