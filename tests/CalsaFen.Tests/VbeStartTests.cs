@@ -36,14 +36,23 @@ namespace CalsaFen.Tests
             Directory.Delete(Path.GetDirectoryName(this.folder), true);
         }
 
+        /// <summary>
+        /// The controller on the editor's host context, initialized as the add-in class does it.
+        /// </summary>
+        private AddInController Start(out HostContext host)
+        {
+            IOperatingSystem operatingSystem = Factory.CreateRealOperatingSystem();
+            host = (HostContext)AddInHostFactory.CreateAddInHost(operatingSystem, this.vbe, this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen"));
+            AddInController controller = new AddInController(operatingSystem, null, true);
+            controller.Initialize(host, ConnectionStage.AfterStartup);
+            return controller;
+        }
+
         [Fact]
         public void The_controller_puts_a_button_for_each_command_on_the_editor_and_disconnecting_releases_them_all()
         {
-            IOperatingSystem operatingSystem = Factory.CreateRealOperatingSystem();
-            HostContext host = (HostContext)AddInHostFactory.CreateAddInHost(operatingSystem, this.vbe, this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen"));
-            AddInController controller = new AddInController(operatingSystem, null, true);
-
-            controller.Initialize(host, ConnectionStage.AfterStartup);
+            HostContext host;
+            AddInController controller = this.Start(out host);
 
             Assert.Equal(VsHostTests.CommandNames, VbaEditor.Buttons(this.vbe).Select(b => b.Tag));
             Assert.Equal("Close All Code Windows", VbaEditor.Buttons(this.vbe).Last().Caption);
@@ -73,10 +82,8 @@ namespace CalsaFen.Tests
         [Fact]
         public void GenerateXmlDocumentation_in_batch_mode_writes_the_components_and_procedures_of_the_editor_project()
         {
-            IOperatingSystem operatingSystem = Factory.CreateRealOperatingSystem();
-            HostContext host = (HostContext)AddInHostFactory.CreateAddInHost(operatingSystem, this.vbe, this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen"));
-            AddInController controller = new AddInController(operatingSystem, null, true);
-            controller.Initialize(host, ConnectionStage.AfterStartup);
+            HostContext host;
+            AddInController controller = this.Start(out host);
             string output = Path.Combine(this.folder, "VbeProject.xml");
 
             controller.ExecuteInternalCommand("GenerateXmlDocumentation", output);
