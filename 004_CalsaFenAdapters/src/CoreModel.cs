@@ -778,19 +778,24 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// A point of the element: its declaration's start (with or without attributes) or its body's start or end.
+        /// A point of the element: the start of its declaration (with the attributes and comments above it when
+        /// Inclusive), or its end (the end of its declaration with Header).
         /// </summary>
         public CodeCursor GetPoint(PointKind kind, PointFlags flags)
         {
-            SearchMode mode = flags == PointFlags.Inclusive ? SearchMode.WithAttributes : kind == PointKind.Body ? SearchMode.Body : SearchMode.Whole;
-            return this.GetSpan(kind == PointKind.Start ? RangeEnd.Start : RangeEnd.End, mode) as CodeCursor;
+            return this.GetSpan(kind == PointKind.Start ? RangeEnd.Start : RangeEnd.End, ToSearchMode(kind, flags)) as CodeCursor;
         }
 
         public bool IsWithinSpan(CodeCursor cursor, PointFlags startFlags, PointFlags endFlags)
         {
             EditSpan span = cursor as EditSpan;
-            return span != null && this.IsWithinSpan(span, startFlags == PointFlags.Inclusive ? SearchMode.WithAttributes : SearchMode.Whole,
-                endFlags == PointFlags.Inclusive ? SearchMode.WithAttributes : SearchMode.Whole);
+            return span != null && this.IsWithinSpan(span, ToSearchMode(PointKind.Start, startFlags), ToSearchMode(PointKind.End, endFlags));
+        }
+
+        private static SearchMode ToSearchMode(PointKind kind, PointFlags flags)
+        {
+            return kind == PointKind.Start ? ((flags & PointFlags.Inclusive) != 0 ? SearchMode.Whole : SearchMode.Declaration)
+                : ((flags & PointFlags.Header) != 0 ? SearchMode.Declaration : SearchMode.Whole);
         }
 
         public bool ContainsLine(int line)

@@ -4,7 +4,7 @@
 // IDTCommandTarget.Exec, prints what the add-in did and disconnects it.
 //
 // The dialogs the add-in opens are printed and answered as a user would (--answer: Yes, No, OK or Cancel; by
-// default the dialog's own cancel).
+// default the dialog's own cancel; --fill types a text into their empty text boxes first).
 //
 //   StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]]... [--command <Name> [--arg <value>]] [--list] [--answer <button>]
 using System;
@@ -47,7 +47,8 @@ namespace StandInVs
             }
 
             options.TryGetValue("answer", out string answer);
-            DialogWatcher.Start(string.IsNullOrEmpty(answer) ? DialogResult.None : (DialogResult)Enum.Parse(typeof(DialogResult), answer, true), Console.WriteLine);
+            options.TryGetValue("fill", out string fill);
+            DialogWatcher.Start(string.IsNullOrEmpty(answer) ? DialogResult.None : (DialogResult)Enum.Parse(typeof(DialogResult), answer, true), Console.WriteLine, fill);
             if (options.ContainsKey("vba"))
             {
                 return VbaEditor.Run(options, opened);
@@ -166,7 +167,9 @@ namespace StandInVs
     {
         static Timer timer;
 
-        public static void Start(DialogResult answer, Action<string> print)
+        /// <summary>Watch for dialogs: print each, type the text to fill into its empty text boxes, and press the button of the answer
+        /// (OK: the dialog's default button; none given: its cancel button).</summary>
+        public static void Start(DialogResult answer, Action<string> print, string fill = null)
         {
             timer?.Dispose();
             timer = new Timer { Interval = 100 };
@@ -175,12 +178,31 @@ namespace StandInVs
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
                 {
                     print("dialog \"" + form.Text + "\": " + string.Join(" | ", Texts(form).Where(t => !string.IsNullOrWhiteSpace(t))));
-                    IButtonControl button = Controls(form).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer) ?? form.CancelButton;
-                    form.DialogResult = button?.DialogResult ?? DialogResult.Cancel;
-                    form.Close();
+                    foreach (TextBox box in Controls(form).OfType<TextBox>().Where(b => fill != null && b.Text.Length == 0))
+                    {
+                        box.Text = fill;
+                    }
+                    IButtonControl button = (answer == DialogResult.OK ? form.AcceptButton : null)
+                        ?? Controls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == answer.ToString())
+                        ?? Controls(form).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer) ?? form.CancelButton;
+                    if (button != null)
+                    {
+                        button.PerformClick();
+                    }
+                    if (form.Visible)
+                    {
+                        form.DialogResult = DialogResult.Cancel;
+                        form.Close();
+                    }
                 }
             };
             timer.Start();
+        }
+
+        public static void Stop()
+        {
+            timer?.Dispose();
+            timer = null;
         }
 
         static IEnumerable<Control> Controls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));

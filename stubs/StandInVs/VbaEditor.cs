@@ -46,6 +46,7 @@ namespace StandInVs
             }
             if (options.TryGetValue("command", out string name))
             {
+                Dictionary<string, string> code = Modules(vbe);
                 string[] before = Directory.GetFiles(options["vba"]);
                 VbeButton button = Buttons(vbe).FirstOrDefault(b => b.Tag == name);
                 Console.WriteLine(button != null && Click(button) ? "Clicked " + name : "No button " + name);
@@ -53,10 +54,31 @@ namespace StandInVs
                 {
                     Console.WriteLine("wrote " + file + " (" + new FileInfo(file).Length + " bytes)");
                 }
+                foreach (KeyValuePair<string, string> module in Modules(vbe).Where(m => !code.TryGetValue(m.Key, out string text) || text != m.Value))
+                {
+                    Console.WriteLine("changed " + module.Key + ":");
+                    Console.WriteLine(module.Value);
+                }
             }
             addIn.Disconnect();
             Console.WriteLine("Disconnected; buttons left: " + Buttons(vbe).Count());
             return 0;
+        }
+
+        /// <summary>The code of each module of the editor's projects, by component name.</summary>
+        static Dictionary<string, string> Modules(Vbe vbe)
+        {
+            Dictionary<string, string> modules = new Dictionary<string, string>();
+            for (int p = 1; p <= vbe.VBProjects.Count; p++)
+            {
+                VBClassicExtensibility.VBComponents components = vbe.VBProjects.Item(p).VBComponents;
+                for (int c = 1; c <= components.Count; c++)
+                {
+                    VBClassicExtensibility.CodeModule module = components.Item(c).CodeModule;
+                    modules[components.Item(c).Name] = module.CountOfLines == 0 ? "" : module.get_Lines(1, module.CountOfLines);
+                }
+            }
+            return modules;
         }
 
         /// <summary>The buttons of the add-in's toolbar.</summary>

@@ -144,5 +144,50 @@ namespace CalsaFen.Tests
             Assert.Contains("Missing.xsl' was not found", File.ReadAllText(MessageLog));
             Assert.False(File.Exists(output));
         }
+
+        private string RunAt(string file, int line, int column, string command)
+        {
+            StandInWindow window = this.dte.OpenFile(Path.Combine(this.folder, file));
+            window.DocumentObject.TextDocumentObject.SelectionObject.MoveToLineAndOffset(line, column);
+            this.dte.ExecuteCommand("CalsaFen8VS." + command, "");
+            return window.DocumentObject.Text;
+        }
+
+        [Fact]
+        public void InsertCodeElementHeader_puts_the_language_header_above_the_declaration_of_the_cursor_with_its_name_filled()
+        {
+            string csharp = this.RunAt(Path.Combine("Shapes", "Circle.cs"), 23, 20, "InsertCodeElementHeader");
+            Assert.Contains("        // The area of the circle.\r\n        /// <summary>\r\n        /// Area\r\n        /// </summary>\r\n        public double Area()", csharp);
+
+            string basic = this.RunAt(Path.Combine("Ledger", "Account.vb"), 13, 25, "InsertCodeElementHeader");
+            Assert.Contains("    \'\'\' <summary>\r\n    \'\'\' Balance\r\n    \'\'\' </summary>\r\n    Public Function Balance() As Decimal", basic);
+        }
+
+        [Fact]
+        public void InsertCodeElementHeader_outside_any_declaration_reports_it_and_changes_nothing()
+        {
+            string text = this.RunAt(Path.Combine("Ledger", "Account.vb"), 2, 1, "InsertCodeElementHeader");
+
+            Assert.Equal(File.ReadAllText(Path.Combine(this.folder, "Ledger", "Account.vb")).Replace("\r\n", "\n"), text.Replace("\r\n", "\n"));
+            Assert.Contains("The cursor position (2, 1) does not belong to the declaration of a code element", File.ReadAllText(MessageLog));
+        }
+
+        [Fact]
+        public void Closing_all_windows_but_the_active_one_asks_for_unsaved_changes_and_the_cancel_answer_closes_nothing()
+        {
+            StandInDte interactive = new StandInDte(this.folder);
+            Connection user = Connection.Connect(interactive);
+            List<string> dialogs = new List<string>();
+            DialogWatcher.Start(System.Windows.Forms.DialogResult.Cancel, dialogs.Add);
+            interactive.OpenFile(Path.Combine(this.folder, "Ledger", "Account.vb")).DocumentObject.Text = "' changed";
+            interactive.OpenFile(Path.Combine(this.folder, "Shapes", "Circle.cs"));
+
+            interactive.ExecuteCommand("CalsaFen8VS.CloseAllWindowsButActiveOne", "");
+
+            DialogWatcher.Stop();
+            user.Disconnect();
+            Assert.Equal(2, interactive.DocumentWindows.Count());
+            Assert.Contains(dialogs, d => d.Contains("save"));
+        }
     }
 }

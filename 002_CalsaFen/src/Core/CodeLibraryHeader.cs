@@ -80,7 +80,7 @@ namespace CalsaFen.Core
                         if (string.IsNullOrEmpty(firstLineText))
                         {
                             IFilterSet nextLinePosition = cursorPosition.Duplicate();
-                            nextLinePosition.Perform(StatementRef.DocumentStart);
+                            nextLinePosition.Perform(StatementRef.LineStart);
                             nextLinePosition.Perform(StatementRef.NextLine);
                             CodeElementTarget result2 = CreateTarget(window, nextLinePosition);
                             if (result2 != null)
@@ -235,7 +235,7 @@ namespace CalsaFen.Core
             List<CodeElementHeader> headers = null;
             if (target != null)
             {
-                if (Services.ValidateSelection(target.Options, OptionFlags.CSharp | OptionFlags.VisualBasic | OptionFlags.VisualBasicClassic, target.Window.HostComponent.Name, MessageDisplay.Show))
+                if (Services.ValidateSelection(target.Options, OptionFlags.CSharp | OptionFlags.VisualBasic | OptionFlags.VisualBasicClassic | OptionFlags.Vba, target.Window.HostComponent.Name, MessageDisplay.Show))
                 {
                     while (true)
                     {

@@ -572,6 +572,18 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                 if (Array.IndexOf(kinds, CodeElementKind.EnumMember) >= 0)
                     result = true;
                 break;
+            case CodeElementKind.Namespace:
+                if (Array.IndexOf(kinds, CodeElementKind.Class) >= 0)
+                    result = true;
+                else if (Array.IndexOf(kinds, CodeElementKind.Module) >= 0)
+                    result = true;
+                else if (Array.IndexOf(kinds, CodeElementKind.Structure) >= 0)
+                    result = true;
+                else if (Array.IndexOf(kinds, CodeElementKind.Interface) >= 0)
+                    result = true;
+                else if (Array.IndexOf(kinds, CodeElementKind.Enum) >= 0)
+                    result = true;
+                break;
             case CodeElementKind.Interface:
                 if (Array.IndexOf(kinds, CodeElementKind.Method) >= 0)
                     result = true;
