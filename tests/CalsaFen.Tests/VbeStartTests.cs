@@ -94,5 +94,49 @@ namespace CalsaFen.Tests
             controller.Dispose();
             host.Dispose();
         }
+
+        private string ModuleText(string name)
+        {
+            VBClassicExtensibility.CodeModule module = this.vbe.FindComponent(name).CodeModule;
+            return module.get_Lines(1, module.CountOfLines);
+        }
+
+        [Fact]
+        public void Clicking_InsertCodeElementHeader_puts_the_VBA_header_above_the_procedure_of_the_cursor()
+        {
+            HostContext host;
+            AddInController controller = this.Start(out host);
+            this.vbe.ActivateCodePane("Orders");
+            this.vbe.SetSelection(18, 12, 18, 12);
+
+            VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "InsertCodeElementHeader"));
+
+            Assert.Contains("\r\n' Sub AddOrder\r\n", this.ModuleText("Orders"));
+            Assert.Contains("'--------------------------------------------------------------------------------\r\nPublic Sub AddOrder(ByVal amount As Currency)", this.ModuleText("Orders"));
+            controller.Dispose();
+            host.Dispose();
+        }
+
+        [Fact]
+        public void The_selection_added_to_the_personal_code_library_is_saved_in_its_folder()
+        {
+            HostContext host;
+            AddInController controller = this.Start(out host);
+            string library = Path.Combine(Path.GetDirectoryName(this.folder), "Personal");
+            ((CalsaFen.ObjectModel.AddinHost)controller).OptionsStore.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, library);
+            this.vbe.ActivateCodePane("Orders");
+            this.vbe.SetSelection(19, 1, 20, 100);
+            DialogWatcher.Start(System.Windows.Forms.DialogResult.OK, text => { }, "Count orders");
+
+            VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "AddSelectionToPersonalCodeLibrary"));
+
+            DialogWatcher.Stop();
+            ((CalsaFen.ObjectModel.AddinHost)controller).OptionsStore.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, "");
+            controller.Dispose();
+            host.Dispose();
+            System.Xml.Linq.XElement item = System.Xml.Linq.XDocument.Load(Path.Combine(library, "CodeLibrary.xml")).Root.Element("CodeTemplate");
+            Assert.Equal("Count orders", (string)item.Attribute("Name"));
+            Assert.Equal("    OrderCount = OrderCount + 1\n    mTotal = mTotal + amount", item.Value.Replace("\r\n", "\n"));
+        }
     }
 }
