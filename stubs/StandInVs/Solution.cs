@@ -61,6 +61,10 @@ namespace StandInVs
 
         public void Close(bool SaveFirst = false)
         {
+            if (dte.EventsObject.SolutionEventsObject.RaiseQueryClose())
+            {
+                return;
+            }
             dte.EventsObject.SolutionEventsObject.RaiseBeforeClosing();
             foreach (StandInWindow window in dte.DocumentWindows.ToList())
             {
@@ -68,6 +72,13 @@ namespace StandInVs
             }
             IsOpen = false;
             dte.EventsObject.SolutionEventsObject.RaiseAfterClosing();
+        }
+
+        /// <summary>Open the solution again after it was closed, as File > Open > Project/Solution does.</summary>
+        public void Open(string FileName)
+        {
+            IsOpen = true;
+            dte.EventsObject.SolutionEventsObject.RaiseOpened();
         }
 
         /// <summary>Add a project file to the solution, as File > Add > Existing Project does.</summary>
@@ -128,6 +139,17 @@ namespace StandInVs
             {
                 items.Add(new StandInProjectItem(dte, this, Path.GetFullPath(source)));
             }
+            // X.Designer.cs stands under X.cs, as the Solution Explorer nests it.
+            foreach (StandInProjectItem item in items.ToList())
+            {
+                string main = item.FullPath.Replace(".Designer" + extension, extension);
+                StandInProjectItem parent = items.FirstOrDefault(i => i != item && i.FullPath == main);
+                if (parent != null)
+                {
+                    items.Remove(item);
+                    parent.Children.Add(item);
+                }
+            }
             References = includes("Reference").Select(r => r.Split(',')[0]).Concat(new[] { "mscorlib", "System" }).Distinct().ToList();
             ProjectReferences = includes("ProjectReference").Select(r => Path.GetFullPath(Path.Combine(folder, r.Replace('\\', Path.DirectorySeparatorChar)))).ToList();
             Imports = includes("Import").ToList();
@@ -156,7 +178,7 @@ namespace StandInVs
         public List<string> References { get; }
         public List<string> ProjectReferences { get; }
         public List<string> Imports { get; }
-        public IEnumerable<StandInProjectItem> AllItems => items;
+        public IEnumerable<StandInProjectItem> AllItems => items.Concat(items.SelectMany(i => i.Children));
 
         public void set_Name(string value)
         {
@@ -222,6 +244,7 @@ namespace StandInVs
         public StandInProject ProjectObject { get; }
         public string FullPath { get; }
         public StandInDocument DocumentObject { get; }
+        public List<StandInProjectItem> Children { get; } = new List<StandInProjectItem>();
 
         public string get_Name() => Path.GetFileName(FullPath);
         public string get_FileNames(short index) => FullPath;
@@ -229,7 +252,7 @@ namespace StandInVs
         public string get_Kind() => PhysicalFileKind;
         public Project get_ContainingProject() => ProjectObject.Com;
         public ProjectItems get_Collection() => ProjectObject.get_ProjectItems();
-        public ProjectItems get_ProjectItems() => new StandInProjectItems(ProjectObject, this, new List<StandInProjectItem>()).Com;
+        public ProjectItems get_ProjectItems() => new StandInProjectItems(ProjectObject, this, Children).Com;
         public Project get_SubProject() => null;
         public object get_Object() => null;
         public bool get_Saved() => DocumentObject.Saved;

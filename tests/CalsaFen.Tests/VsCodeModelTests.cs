@@ -10,6 +10,7 @@ using OperatingSystemDependencies.Interfaces;
 using StandInVs;
 using Xunit;
 using AssemblyOrigin = CalsaFen.ObjectModel.AssemblyOrigin;
+using AccessKind = CalsaFen.ObjectModel.AccessKind;
 
 namespace CalsaFen.Tests
 {
@@ -33,6 +34,25 @@ namespace CalsaFen.Tests
         {
             ElementContainer item = this.host.Solution.FindProject(project, LoadMode.Name).FindProjectItem(file, ComponentLoadMode.FileName);
             return (CodeElementAdapter)item.CodeElements.SelectMany(e => new[] { e }.Concat(e.GetDescendants(EntryKind.All))).First(e => e.FullName == fullName);
+        }
+
+        [Fact]
+        public void A_class_gives_its_kind_access_spans_members_parameters_and_properties()
+        {
+            CodeElementAdapter circle = this.Element("Shapes", "Circle.cs", "Shapes.Circle");
+            Assert.Equal(CodeElementKind.Class, circle.ElementKind);
+            Assert.Equal(AccessKind.Public, circle.AccessLevel);
+            Assert.Equal(8, circle.GetSpan(RangeEnd.Start, SearchMode.Declaration).Line);
+            Assert.Equal(27, circle.GetSpan(RangeEnd.End, SearchMode.Whole).Line);
+            Assert.Equal(9, circle.GetSpan(RangeEnd.Start, SearchMode.Body).Line);
+
+            List<CodeElement2> members = circle.GetChildren(ChildFilter.None);
+            Assert.Equal(new[] { "radius Private", "Circle Public", "Radius Public", "Area Public" }, members.Cast<CodeElementAdapter>().Select(m => m.Name + " " + m.AccessLevel));
+            Assert.Equal(new List<CodeElementKind> { CodeElementKind.ClassField, CodeElementKind.Method, CodeElementKind.Property, CodeElementKind.Method }, members.Select(m => m.ElementKind).ToList());
+            Assert.Equal(new[] { "radius double" }, members[1].Parameters.Select(p => p.Name + " " + p.GetTypeName(TypeNameMode.Plain)));
+            Assert.Equal("public class Circle : IShape", circle.GetPropertyValue("Declaration"));
+            Assert.Equal("Class", circle.GetPropertyValue("CodeElementKind"));
+            Assert.Equal(new[] { "Metre", "Inch" }, this.Element("Shapes", "Circle.cs", "Shapes.Unit").GetChildren(ChildFilter.None).Select(m => m.Name));
         }
 
         [Fact]
