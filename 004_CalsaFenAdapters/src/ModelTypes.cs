@@ -6,8 +6,9 @@ using ReferenceSet = CalsaFen.ObjectModel.SymbolScope;
 
 namespace CalsaFen.ObjectModel
 {
-    /// <summary>A component on a form designer surface of Visual Studio (ComponentAdapter implements it).</summary>
-    internal interface ComponentItem
+    /// <summary>A component on a form designer surface of Visual Studio (ComponentAdapter implements it); two items are
+    /// equal when they wrap the same component (lists of them are compared by Contains).</summary>
+    internal interface ComponentItem : System.IEquatable<ComponentItem>
     {
         List<ComponentItem> Children { get; }
         object Component { get; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CalsaFen.Adapters;
@@ -36,6 +37,10 @@ namespace CalsaFen.Tests
 
         public void Dispose()
         {
+            foreach (StandInWindow window in this.dte.DocumentWindows.ToList())
+            {
+                window.Close();
+            }
             this.controller.Dispose();
             this.host.Dispose();
             Directory.Delete(this.folder, true);
@@ -113,6 +118,42 @@ namespace CalsaFen.Tests
             Assert.Equal(new[] { form, designer }, this.dte.DocumentWindows.Select(w => w.DocumentObject.FullName).OrderBy(f => f));
             Assert.True(this.dte.DocumentWindows.All(w => w.DocumentObject.Saved));
             Assert.Equal(File.ReadAllText(designer).Replace("\r\n", "\n"), this.Item("Shapes", "ShapeForm.Designer.cs").Document.TextDocumentAdapter.TextBetween(1, 1000).Replace("\r\n", "\n"));
+        }
+
+        [Fact]
+        public void A_form_in_the_designer_selects_renames_and_sets_its_controls_orders_them_by_position_and_commits_or_cancels_its_transactions()
+        {
+            DteWindow window = (DteWindow)this.host.OpenWindow(Path.Combine(this.folder, "Shapes", "ShapeForm.cs"), ActionKind.DesignerHost);
+            DesignSurfaceAdapter designer = (DesignSurfaceAdapter)window.CreateDesigner(DesignMode.Editable);
+
+            ComponentAdapter box = (ComponentAdapter)designer.SelectControl("nameBox", LookupOptions2.ShowMessage);
+            Assert.Equal(new[] { "nameBox" }, designer.SelectedComponents.Select(c => c.GetComponentName()));
+            Assert.Null(designer.SelectControl("noSuchBox", LookupOptions2.Silent));
+            Assert.False(box.TryRename("okButton", ErrorDisplayMode.DisplayOnError));
+            Assert.Contains("okButton", File.ReadAllText(Path.Combine(Path.GetTempPath(), "CalsaFen8.log")));
+            Assert.True(box.TryRename("shapeName", ErrorDisplayMode.DisplayOnError));
+            Assert.Same(box.Component, designer.FindComponent("shapeName").Component);
+            Assert.True(box.SetProperty("Location.X", 90, CultureInfo.InvariantCulture, ErrorDisplayMode.DisplayOnError));
+            Assert.Equal(new System.Drawing.Point(90, 12), ((System.Windows.Forms.Control)box.Component).Location);
+
+            List<ComponentItem> ordered = new List<ComponentItem>();
+            int tabOrder = -1;
+            ((ComponentAdapter)designer.RootNode).CollectItems(null, null, ChildSource.Flat, ItemFilterFlags.None, SortMode.TabIndexComputed, ChildMode.Recursive, "", 0, ordered, ref tabOrder);
+            Assert.Equal(new[] { "shapeName 0", "nameLabel 2", "okButton 1" }, ordered.Cast<ComponentAdapter>().Select(c => c.GetComponentName() + " " + c.IndexPath));
+
+            System.ComponentModel.Design.IDesignerHost designerHost = this.dte.DocumentWindows.Single(w => w.Designer != null).Designer.Host;
+            List<bool> closed = new List<bool>();
+            designerHost.TransactionClosed += (sender, e) => closed.Add(e.TransactionCommitted);
+            designer.CreateTransaction("Rename").Commit();
+            designer.CreateTransaction("Move").Cancel();
+            Assert.Equal(new[] { true, false }, closed);
+            Assert.False(designerHost.InTransaction);
+
+            SortedList<string, IPropertyEntry> properties = ((ComponentTypeInfo)box.TypeInfo).GetBrowsableProperties(default(BrowseFilter), NameFilter.pcStandardPropertiesOnly, TabIndexFilter.pTaborderOnly, default(ExpandMode));
+            Assert.Contains("Text", properties.Keys);
+            Assert.DoesNotContain("Name", properties.Keys);
+            Assert.DoesNotContain("TabIndex", properties.Keys);
+            Assert.DoesNotContain("Handle", properties.Keys);
         }
     }
 }
