@@ -98,10 +98,11 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
-        public void CodePageCannotBeSetAndRuntimeDirectoryEndsWithBackslash()
+        public void CodePageCannotBeSetAndRuntimeDirectoryEndsWithASeparator()
         {
             Assert.Throws<NotSupportedException>(() => this.os.CodePage = 1252);
-            Assert.EndsWith("\\", this.os.NetRuntimeDirectory);
+            Assert.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), this.os.NetRuntimeDirectory);
+            Assert.True(System.IO.Directory.Exists(this.os.NetRuntimeDirectory));
         }
     }
 }

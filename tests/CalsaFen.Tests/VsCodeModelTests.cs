@@ -91,12 +91,14 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
-        public void An_assembly_finds_its_types_by_name_and_not_others()
+        public void The_installed_assemblies_but_the_filtered_ones_are_found_and_one_finds_its_types_by_name_and_not_others()
         {
-            AssemblyAdapter assembly = new AssemblyAdapter(this.host, typeof(System.Xml.XmlDocument).Assembly);
+            List<AssemblyReference2> installed = AssemblyAdapter.DiscoverAssemblies(this.host, ScanFilter.Filtered);
+            Assert.DoesNotContain(installed.Cast<AssemblyAdapter>(), a => a.ShortName == "System.Xml");
+            AssemblyAdapter assembly = installed.Cast<AssemblyAdapter>().Single(a => a.ShortName == "System.Windows.Forms");
 
-            Assert.NotNull(assembly.GetTypeReference("System.Xml.XmlDocument"));
-            Assert.Null(assembly.GetTypeReference("System.Xml.NoSuchType"));
+            Assert.NotNull(assembly.GetTypeReference("System.Windows.Forms.Form"));
+            Assert.Null(assembly.GetTypeReference("System.Windows.Forms.NoSuchType"));
         }
     }
 }

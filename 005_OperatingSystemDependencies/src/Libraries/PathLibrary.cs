@@ -46,8 +46,10 @@ namespace OperatingSystemDependencies.Libraries
         {
             string folderFixedFullName;
 
+            string separator = Path.DirectorySeparatorChar.ToString();
+
             folderFixedFullName = String.IsNullOrEmpty(folderFullName)
-                || !folderFullName.EndsWith("\\", StringComparison.Ordinal) ? folderFullName + "\\" : folderFullName;
+                || !folderFullName.EndsWith(separator, StringComparison.Ordinal) ? folderFullName + separator : folderFullName;
 
             return folderFixedFullName;
         }
