@@ -271,8 +271,6 @@ namespace CalsaFen.Adapters
         private const uint SHGFI_SMALLICON = 0x000000001;
         private const uint SHGFI_USEFILEATTRIBUTES = 0x000000010;
         private const uint FILE_ATTRIBUTE_NORMAL = 0x00000080;
-        private const int LOGPIXELSX = 88;
-        private const int LOGPIXELSY = 90;
 
         /// <summary>
         /// Called for each child window by EnumChildWindows; returns 0 to stop.
@@ -330,15 +328,6 @@ namespace CalsaFen.Adapters
             [DllImport("user32.dll")]
             [return: MarshalAs(UnmanagedType.Bool)]
             internal static extern bool DestroyIcon(IntPtr hIcon);
-
-            [DllImport("user32.dll")]
-            internal static extern IntPtr GetDC(IntPtr hWnd);
-
-            [DllImport("user32.dll")]
-            internal static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
-
-            [DllImport("gdi32.dll")]
-            internal static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
 
             [DllImport("uxtheme.dll", CharSet = CharSet.Unicode)]
             internal static extern int SetWindowTheme(IntPtr hWnd, string pszSubAppName, string pszSubIdList);
@@ -470,30 +459,18 @@ namespace CalsaFen.Adapters
 
         internal static int GetDpiX()
         {
-            return GetScreenDeviceCaps(LOGPIXELSX);
+            using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+            {
+                return (int)screen.DpiX;
+            }
         }
 
         internal static int GetDpiY()
         {
-            return GetScreenDeviceCaps(LOGPIXELSY);
-        }
-
-        private static int GetScreenDeviceCaps(int index)
-        {
-            int value = 96;
-            IntPtr hdc = NativeMethods.GetDC(IntPtr.Zero);
-            if (hdc != IntPtr.Zero)
+            using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
             {
-                try
-                {
-                    value = NativeMethods.GetDeviceCaps(hdc, index);
-                }
-                finally
-                {
-                    NativeMethods.ReleaseDC(IntPtr.Zero, hdc);
-                }
+                return (int)screen.DpiY;
             }
-            return value;
         }
 
         #endregion

@@ -155,5 +155,29 @@ namespace CalsaFen.Tests
             Assert.DoesNotContain("TabIndex", properties.Keys);
             Assert.DoesNotContain("Handle", properties.Keys);
         }
+
+        [Fact]
+        public void The_theme_takes_the_dark_colours_of_Visual_Studio_when_they_change_and_themes_a_form_with_them()
+        {
+            int changes = 0;
+            this.host.ThemeChanged += (sender, e) => changes++;
+            VsThemeAdapter theme = this.host.Theme;
+            Assert.False(theme.UsesVsColors);
+
+            System.Drawing.Color dark = System.Drawing.Color.FromArgb(37, 37, 38);
+            System.Drawing.Color light = System.Drawing.Color.FromArgb(241, 241, 241);
+            this.dte.ChangeTheme(new Dictionary<int, System.Drawing.Color> { { -162, dark }, { -170, light }, { -173, System.Drawing.Color.FromArgb(51, 51, 55) } });
+
+            Assert.Equal(1, changes);
+            Assert.True(theme.UsesVsColors);
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                System.Windows.Forms.GroupBox group = new System.Windows.Forms.GroupBox();
+                form.Controls.Add(group);
+                theme.ThemeForm(form);
+                Assert.Equal(dark.ToArgb(), form.BackColor.ToArgb());
+                Assert.Equal(light.ToArgb(), group.ForeColor.ToArgb());
+            }
+        }
     }
 }
