@@ -84,11 +84,14 @@ namespace StandInVs
             if (options.TryGetValue("command", out string name))
             {
                 options.TryGetValue("arg", out string argument);
+                DateTime started = DateTime.Now;
                 dte.ExecuteCommand(ProgId + "." + name, argument);
                 Console.WriteLine("Ran " + name + (string.IsNullOrEmpty(argument) ? "" : " " + argument));
-                if (!string.IsNullOrEmpty(argument) && File.Exists(argument))
+                IEnumerable<string> written = Directory.GetFiles(Path.GetDirectoryName(dte.SolutionObject.SolutionFile), "*", SearchOption.AllDirectories)
+                    .Concat(!string.IsNullOrEmpty(argument) && File.Exists(argument) ? new[] { Path.GetFullPath(argument) } : new string[0]);
+                foreach (string file in written.Distinct().Where(f => File.GetLastWriteTime(f) >= started))
                 {
-                    Console.WriteLine("wrote " + argument + " (" + new FileInfo(argument).Length + " bytes)");
+                    Console.WriteLine("wrote " + file + " (" + new FileInfo(file).Length + " bytes)");
                 }
             }
             foreach (StandInDocument document in dte.SolutionObject.ProjectList.SelectMany(p => p.AllItems).Select(i => i.DocumentObject).Where(d => !d.Saved))
@@ -189,7 +192,7 @@ namespace StandInVs
                     {
                         button.PerformClick();
                     }
-                    if (form.Visible)
+                    if (form.Visible && form.DialogResult == DialogResult.None)
                     {
                         form.DialogResult = DialogResult.Cancel;
                         form.Close();
