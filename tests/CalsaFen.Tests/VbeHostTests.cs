@@ -25,13 +25,7 @@ namespace CalsaFen.Tests
 
         public VbeHostTests()
         {
-            this.folder = Path.Combine(Path.GetTempPath(), "CalsaFenTests", Guid.NewGuid().ToString("N"), "VbeProject");
-            Directory.CreateDirectory(this.folder);
-            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VbeProject");
-            foreach (string file in Directory.GetFiles(source))
-            {
-                File.Copy(file, Path.Combine(this.folder, Path.GetFileName(file)));
-            }
+            this.folder = SampleFolder.Copy("VbeProject");
             this.vbe = Vbe.OpenFolder(this.folder);
             this.host = (HostContext)AddInHostFactory.CreateAddInHost(this.operatingSystem, this.vbe, this.vbe.AddAddIn("CalsaFen.Tests", "tests"));
         }

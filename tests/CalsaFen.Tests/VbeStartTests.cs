@@ -22,12 +22,7 @@ namespace CalsaFen.Tests
 
         public VbeStartTests()
         {
-            this.folder = Path.Combine(Path.GetTempPath(), "CalsaFenTests", Guid.NewGuid().ToString("N"), "VbeProject");
-            Directory.CreateDirectory(this.folder);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VbeProject")))
-            {
-                File.Copy(file, Path.Combine(this.folder, Path.GetFileName(file)));
-            }
+            this.folder = SampleFolder.Copy("VbeProject");
             this.vbe = Vbe.OpenFolder(this.folder);
         }
 

@@ -26,7 +26,7 @@ namespace CalsaFen.Tests
 
         public VsHostJobsTests()
         {
-            this.folder = VsHostTests.CopySolution();
+            this.folder = SampleFolder.Copy("VsSolution");
             IOperatingSystem operatingSystem = Factory.CreateRealOperatingSystem();
             this.dte = new StandInDte(this.folder);
             this.controller = new AddInController(operatingSystem, null, false);
@@ -43,7 +43,7 @@ namespace CalsaFen.Tests
             }
             this.controller.Dispose();
             this.host.Dispose();
-            Directory.Delete(this.folder, true);
+            Directory.Delete(Path.GetDirectoryName(this.folder), true);
         }
 
         private ProjectItemAdapter Item(string project, string file)

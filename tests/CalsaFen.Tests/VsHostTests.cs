@@ -28,7 +28,7 @@ namespace CalsaFen.Tests
 
         public VsHostTests()
         {
-            this.folder = CopySolution();
+            this.folder = SampleFolder.Copy("VsSolution");
             this.dte = new StandInDte(this.folder);
             this.addIn = Connection.Connect(this.dte);
             ((CalsaFen8)this.addIn.Instance).GetPlugInForIntegrationTests();
@@ -38,21 +38,7 @@ namespace CalsaFen.Tests
         public void Dispose()
         {
             this.addIn.Disconnect();
-            Directory.Delete(this.folder, true);
-        }
-
-        /// <summary>A copy of tests/VsSolution in a folder of its own, which the test deletes.</summary>
-        internal static string CopySolution()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "CalsaFenTests", Guid.NewGuid().ToString("N"));
-            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VsSolution");
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(folder, file.Substring(source.Length + 1));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            return folder;
+            Directory.Delete(Path.GetDirectoryName(this.folder), true);
         }
 
         private static string MessageLog
