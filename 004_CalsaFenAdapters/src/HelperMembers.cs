@@ -18,11 +18,7 @@ namespace CalsaFen
         internal static string GetTextBefore(string text, string delimiter, SplitMode mode, TrimMode trim)
         {
             ReturnExpressionIfDelimiterNotFound missing = mode == SplitMode.EmptyIfMissing ? ReturnExpressionIfDelimiterNotFound.No : ReturnExpressionIfDelimiterNotFound.Yes;
-            if (mode == SplitMode.Last)
-            {
-                return StringLibrary.GetStringBeforeLastOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
-            }
-            return StringLibrary.GetStringBeforeFirstOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
+            return Before(text, delimiter, mode, missing, trim);
         }
 
         /// <summary>
@@ -33,11 +29,7 @@ namespace CalsaFen
         internal static string GetTextAfter(string text, string delimiter, SplitMode mode, TrimMode trim)
         {
             ReturnExpressionIfDelimiterNotFound missing = mode == SplitMode.WholeIfMissing || mode == SplitMode.Last ? ReturnExpressionIfDelimiterNotFound.Yes : ReturnExpressionIfDelimiterNotFound.No;
-            if (mode == SplitMode.Last)
-            {
-                return StringLibrary.GetStringAfterLastOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
-            }
-            return StringLibrary.GetStringAfterFirstOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
+            return After(text, delimiter, mode, missing, trim);
         }
 
         /// <summary>
@@ -46,11 +38,7 @@ namespace CalsaFen
         /// </summary>
         internal static string Left(string text, string delimiter, SplitMode mode, TrimMode trim)
         {
-            if (mode == SplitMode.Last)
-            {
-                return StringLibrary.GetStringBeforeLastOccurrenceOfString(text, delimiter, ReturnExpressionIfDelimiterNotFound.No, ToIgnoreCase(trim));
-            }
-            return StringLibrary.GetStringBeforeFirstOccurrenceOfString(text, delimiter, ReturnExpressionIfDelimiterNotFound.No, ToIgnoreCase(trim));
+            return Before(text, delimiter, mode, ReturnExpressionIfDelimiterNotFound.No, trim);
         }
 
         /// <summary>
@@ -59,11 +47,7 @@ namespace CalsaFen
         /// </summary>
         internal static string SuffixAfter(string text, string delimiter, SplitMode mode, TrimMode trim)
         {
-            if (mode == SplitMode.Last)
-            {
-                return StringLibrary.GetStringAfterLastOccurrenceOfString(text, delimiter, ReturnExpressionIfDelimiterNotFound.Yes, ToIgnoreCase(trim));
-            }
-            return StringLibrary.GetStringAfterFirstOccurrenceOfString(text, delimiter, ReturnExpressionIfDelimiterNotFound.Yes, ToIgnoreCase(trim));
+            return After(text, delimiter, mode, ReturnExpressionIfDelimiterNotFound.Yes, trim);
         }
 
         /// <summary>
@@ -120,6 +104,26 @@ namespace CalsaFen
         internal static string GetInternalCommandName(string commandFullName, AssemblyOrigin origin)
         {
             return CaptionFormatter.GetPart(commandFullName, ".", JoinMode.Last, NameCasing.CaseSensitive);
+        }
+
+        /// <summary>The text before the last (SplitMode.Last) or the first occurrence of the delimiter.</summary>
+        private static string Before(string text, string delimiter, SplitMode mode, ReturnExpressionIfDelimiterNotFound missing, TrimMode trim)
+        {
+            if (mode == SplitMode.Last)
+            {
+                return StringLibrary.GetStringBeforeLastOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
+            }
+            return StringLibrary.GetStringBeforeFirstOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
+        }
+
+        /// <summary>The text after the last (SplitMode.Last) or the first occurrence of the delimiter.</summary>
+        private static string After(string text, string delimiter, SplitMode mode, ReturnExpressionIfDelimiterNotFound missing, TrimMode trim)
+        {
+            if (mode == SplitMode.Last)
+            {
+                return StringLibrary.GetStringAfterLastOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
+            }
+            return StringLibrary.GetStringAfterFirstOccurrenceOfString(text, delimiter, missing, ToIgnoreCase(trim));
         }
 
         private static IgnoreCase ToIgnoreCase(TrimMode trim)
