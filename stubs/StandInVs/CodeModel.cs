@@ -269,6 +269,18 @@ namespace StandInVs
             return element;
         }
 
+        /// <summary>A member of an enum: a public shared constant of the enum's type.</summary>
+        StandInCodeElement EnumValue(SyntaxNode member, StandInCodeElement enumElement, SyntaxToken identifier, string valueText)
+        {
+            StandInCodeElement value = New(member, enumElement, vsCMElement.vsCMElementVariable, identifier.Text, identifier);
+            value.Access = vsCMAccess.vsCMAccessPublic;
+            value.IsConstant = true;
+            value.IsShared = true;
+            value.TypeName = enumElement.Name;
+            value.ValueText = valueText;
+            return value;
+        }
+
         void ReadComments(SyntaxNode node, StandInCodeElement element)
         {
             List<string> doc = new List<string>();
@@ -355,13 +367,7 @@ namespace StandInVs
                     {
                         foreach (CSS.EnumMemberDeclarationSyntax member in enumType.Members)
                         {
-                            StandInCodeElement value = New(member, typeElement, vsCMElement.vsCMElementVariable, member.Identifier.Text, member.Identifier);
-                            value.Access = vsCMAccess.vsCMAccessPublic;
-                            value.IsConstant = true;
-                            value.IsShared = true;
-                            value.TypeName = typeElement.Name;
-                            value.ValueText = member.EqualsValue?.Value.ToString();
-                            typeElement.ChildList.Add(value);
+                            typeElement.ChildList.Add(EnumValue(member, typeElement, member.Identifier, member.EqualsValue?.Value.ToString()));
                         }
                     }
                     else
@@ -544,13 +550,7 @@ namespace StandInVs
                     enumElement.Access = Access(enumBlock.EnumStatement.Modifiers.Select(m => m.Text), vsCMAccess.vsCMAccessPublic);
                     foreach (VBS.EnumMemberDeclarationSyntax member in enumBlock.Members.OfType<VBS.EnumMemberDeclarationSyntax>())
                     {
-                        StandInCodeElement value = New(member, enumElement, vsCMElement.vsCMElementVariable, member.Identifier.Text, member.Identifier);
-                        value.Access = vsCMAccess.vsCMAccessPublic;
-                        value.IsConstant = true;
-                        value.IsShared = true;
-                        value.TypeName = enumElement.Name;
-                        value.ValueText = member.Initializer?.Value.ToString();
-                        enumElement.ChildList.Add(value);
+                        enumElement.ChildList.Add(EnumValue(member, enumElement, member.Identifier, member.Initializer?.Value.ToString()));
                     }
                     elements.Add(enumElement);
                     break;
