@@ -948,7 +948,7 @@ namespace CalsaFen.Adapters
 
         public bool IsDesigner
         {
-            get { return this.IsDesignerItem && !this.IsEditorWindow; }
+            get { return this.HasDesignerHost; }
         }
 
         public bool IsReadOnlyContext

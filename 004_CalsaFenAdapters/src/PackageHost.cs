@@ -596,7 +596,7 @@ namespace CalsaFen.Adapters
         internal ActionRequest OpenWindow(string fileName, ActionKind kind)
         {
             ActionRequest request = null;
-            string viewKind = kind == ActionKind.EditorWindow ? EnvDTE.Constants.vsViewKindCode : EnvDTE.Constants.vsViewKindDesigner;
+            string viewKind = kind == ActionKind.DesignerHost ? EnvDTE.Constants.vsViewKindDesigner : EnvDTE.Constants.vsViewKindCode;
             try
             {
                 EnvDTE.Window window = this.dte.ItemOperations.OpenFile(fileName, viewKind);

@@ -108,6 +108,7 @@ namespace CalsaFen.Tests
         {
             string form = Path.Combine(this.folder, "Shapes", "ShapeForm.cs");
             string designer = Path.Combine(this.folder, "Shapes", "ShapeForm.Designer.cs");
+            this.dte.OpenFile(form, EnvDTE.Constants.vsViewKindDesigner);
             this.dte.OpenFile(form);
             this.dte.OpenFile(designer);
             DocumentTextAccessor designerText = this.Item("Shapes", "ShapeForm.Designer.cs").Document.TextDocumentAdapter;
@@ -115,7 +116,8 @@ namespace CalsaFen.Tests
 
             Assert.True(this.Item("Shapes", "ShapeForm.cs").Document.CloseDocuments());
 
-            Assert.Equal(new[] { form, designer }, this.dte.DocumentWindows.Select(w => w.DocumentObject.FullName).OrderBy(f => f));
+            Assert.Equal(new[] { form, form, designer }, this.dte.DocumentWindows.Select(w => w.DocumentObject.FullName).OrderBy(f => f));
+            Assert.Equal(new[] { "ShapeForm.cs", "ShapeForm.cs [Design]", "ShapeForm.Designer.cs" }, this.dte.DocumentWindows.Select(w => w.Caption).OrderBy(c => c));
             Assert.True(this.dte.DocumentWindows.All(w => w.DocumentObject.Saved));
             Assert.Equal(File.ReadAllText(designer).Replace("\r\n", "\n"), this.Item("Shapes", "ShapeForm.Designer.cs").Document.TextDocumentAdapter.TextBetween(1, 1000).Replace("\r\n", "\n"));
         }

@@ -103,6 +103,17 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
+        public void CloseAllDesignerWindows_closes_the_designer_view_and_leaves_the_code_window_open()
+        {
+            this.dte.OpenFile(Path.Combine(this.folder, "Shapes", "ShapeForm.cs"), Constants.vsViewKindDesigner);
+            this.dte.OpenFile(Path.Combine(this.folder, "Shapes", "Circle.cs"));
+
+            this.dte.ExecuteCommand("CalsaFen8VS.CloseAllDesignerWindows", "");
+
+            Assert.Equal(new[] { "Circle.cs" }, this.dte.DocumentWindows.Select(w => w.Caption));
+        }
+
+        [Fact]
         public void GenerateHtmlDocumentation_in_batch_mode_writes_html_that_lists_the_code_elements_and_deletes_its_xml()
         {
             string output = Path.Combine(this.folder, "Sample.htm");
