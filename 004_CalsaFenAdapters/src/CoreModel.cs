@@ -258,7 +258,7 @@ namespace CalsaFen.Adapters
 
         public void ExportToFolder(string folder)
         {
-            foreach (ElementContainer item in this.ChildItems.OfType<ElementContainer>())
+            foreach (ElementContainer item in this.TopLevelItems.OfType<ElementContainer>())
             {
                 string path = item.GetName(NameKind.FullPath);
                 this.host.OperatingSystem.FileSystem.CopyFile(path, PathHelper.Combine(folder, PathHelper.GetFileName(path)), true);
@@ -338,9 +338,17 @@ namespace CalsaFen.Adapters
             get { return this.ChildProjects.Cast<IProjectComponent>().ToList(); }
         }
 
+        /// <summary>
+        /// The project's items (ChildItems is a list that nothing fills).
+        /// </summary>
+        private List<IHierarchyNode> TopLevelItems
+        {
+            get { return this.GetTopLevelItems(ItemSource.a) ?? new List<IHierarchyNode>(); }
+        }
+
         List<ElementContainer> IProjectComponent.ChildItems
         {
-            get { return this.ChildItems.Cast<ElementContainer>().ToList(); }
+            get { return this.TopLevelItems.Cast<ElementContainer>().ToList(); }
         }
 
         public void CollectProjectItems(List<ElementContainer> items, HostFeature filterProjectItem, CollectMode collectMode, ItemFilter itemFilter, string filter)
@@ -420,7 +428,7 @@ namespace CalsaFen.Adapters
 
         public List<string> SubItemNames
         {
-            get { return this.ChildItems.Select(i => i.Name).ToList(); }
+            get { return this.TopLevelItems.Select(i => i.Name).ToList(); }
         }
 
         bool IProjectComponent.IsFolder
@@ -458,7 +466,7 @@ namespace CalsaFen.Adapters
 
         public List<CodeElementInfo> ModuleItems
         {
-            get { return this.ChildItems.OfType<ElementContainer>().SelectMany(i => i.CodeElements).ToList(); }
+            get { return this.TopLevelItems.OfType<ElementContainer>().SelectMany(i => i.CodeElements).ToList(); }
         }
 
         public string Identity
@@ -729,14 +737,17 @@ namespace CalsaFen.Adapters
             get { return this.ElementKind; }
         }
 
+        /// <summary>
+        /// The get accessor, which this class names SetterElement (its two accessor names are crossed).
+        /// </summary>
         CodeElementInfo CodeElementInfo.GetterElement
         {
-            get { return this.GetterElement as CodeElementInfo; }
+            get { return this.SetterElement as CodeElementInfo; }
         }
 
         CodeElementInfo CodeElementInfo.SetterElement
         {
-            get { return this.SetterElement as CodeElementInfo; }
+            get { return this.GetterElement as CodeElementInfo; }
         }
 
         public List<CodeElementInfo> GetChildren()
