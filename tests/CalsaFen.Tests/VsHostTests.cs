@@ -168,6 +168,21 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
+        public void InsertCodeElementHeader_puts_the_header_above_a_struct_a_field_and_a_constant_of_either_language()
+        {
+            this.RunAt(Path.Combine("Shapes", "Grid.cs"), 12, 20, "InsertCodeElementHeader");
+            string grid = this.RunAt(Path.Combine("Shapes", "Grid.cs"), 8, 24, "InsertCodeElementHeader");
+            Assert.Contains("            /// <summary>\r\n            /// Corners\r\n            /// </summary>\r\n            const int Corners = 4;", grid);
+            Assert.Contains("    /// <summary>\r\n    /// Shelf\r\n    /// </summary>\r\n    public struct Shelf", grid);
+
+            string circle = this.RunAt(Path.Combine("Shapes", "Circle.cs"), 10, 30, "InsertCodeElementHeader");
+            Assert.Contains("        /// <summary>\r\n        /// radius\r\n        /// </summary>\r\n        private readonly double radius;", circle);
+
+            string books = this.RunAt(Path.Combine("Ledger", "Account.vb"), 29, 20, "InsertCodeElementHeader");
+            Assert.Contains("    \'\'\' <summary>\r\n    \'\'\' Currency\r\n    \'\'\' </summary>\r\n    Public Const Currency", books);
+        }
+
+        [Fact]
         public void InsertCodeElementHeader_outside_any_declaration_reports_it_and_changes_nothing()
         {
             string text = this.RunAt(Path.Combine("Ledger", "Account.vb"), 2, 1, "InsertCodeElementHeader");

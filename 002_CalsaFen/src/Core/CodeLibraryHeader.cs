@@ -442,6 +442,7 @@ namespace CalsaFen.Core
                         result = CodeElementFlags.Class;
                         break;
                     case ProjectKind.Structure:
+                    case ProjectKind.Struct:
                         result = CodeElementFlags.Structure;
                         break;
                     case ProjectKind.Enum:
@@ -467,11 +468,16 @@ namespace CalsaFen.Core
                         break;
                     case ProjectKind.Constant:
                     case ProjectKind.ModuleConstant:
+                    case ProjectKind.ClassConstant:
+                    case ProjectKind.StructConstant:
                     case ProjectKind.LocalConstant:
                         result = CodeElementFlags.Comment;
                         break;
                     case ProjectKind.Variable:
                     case ProjectKind.ModuleVariable:
+                    case ProjectKind.ClassField:
+                    case ProjectKind.ModuleField:
+                    case ProjectKind.StructField:
                     case ProjectKind.LocalVariable:
                         result = CodeElementFlags.Parameter;
                         break;

@@ -122,7 +122,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
     /// </summary>
     public CodeElementInfo FindElementAtCursor(CodeCursor cursor, EntryKind entryKind)
     {
-        var result = FindCodeElementOfKinds(cursor, MessageLevel.Silent, entryKind, CodeElementKind.Module, CodeElementKind.Form, CodeElementKind.Class, CodeElementKind.Structure, CodeElementKind.Enum, CodeElementKind.Interface, CodeElementKind.Event, CodeElementKind.UserDefinedType, CodeElementKind.TypeMember, CodeElementKind.Namespace, CodeElementKind.Variable, CodeElementKind.Constant, CodeElementKind.StructureField, CodeElementKind.StructureProperty, CodeElementKind.DeclareStatement, CodeElementKind.EnumMember, CodeElementKind.Property, CodeElementKind.Method);
+        var result = FindCodeElementOfKinds(cursor, MessageLevel.Silent, entryKind, CodeElementKind.Module, CodeElementKind.Form, CodeElementKind.Class, CodeElementKind.Structure, CodeElementKind.Enum, CodeElementKind.Interface, CodeElementKind.Event, CodeElementKind.UserDefinedType, CodeElementKind.TypeMember, CodeElementKind.Namespace, CodeElementKind.Variable, CodeElementKind.Constant, CodeElementKind.Struct, CodeElementKind.ClassField, CodeElementKind.ModuleField, CodeElementKind.StructField, CodeElementKind.ClassConstant, CodeElementKind.ModuleConstant, CodeElementKind.StructConstant, CodeElementKind.StructureField, CodeElementKind.StructureProperty, CodeElementKind.DeclareStatement, CodeElementKind.EnumMember, CodeElementKind.Property, CodeElementKind.Method);
         return result;
     }
 
@@ -541,6 +541,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         var result = false;
         switch (parentKind)
         {
+            case CodeElementKind.Module:
             case CodeElementKind.Class:
                 if (Array.IndexOf(kinds, CodeElementKind.Variable) >= 0)
                     result = true;
@@ -556,6 +557,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                     result = true;
 
                 break;
+            case CodeElementKind.Struct:
             case CodeElementKind.Structure:
                 if (Array.IndexOf(kinds, CodeElementKind.StructureField) >= 0)
                     result = true;

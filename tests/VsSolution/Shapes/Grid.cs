@@ -8,4 +8,9 @@ namespace Shapes
             const int Corners = 4;
         }
     }
+
+    public struct Shelf
+    {
+        public int Width;
+    }
 }
