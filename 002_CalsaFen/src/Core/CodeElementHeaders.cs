@@ -50,7 +50,8 @@ namespace CalsaFen.Core
         }
 
         /// <summary>
-        /// The header text with the tags of the template catalog and the property tags filled for the target.
+        /// The header text with the tags of the template catalog and the property tags filled for the target (for the
+        /// component when the target is its module header, outside any code element).
         /// </summary>
         internal string BuildText(CodeElementTarget target, HostExtension host, AddinHost services)
         {
@@ -95,16 +96,16 @@ namespace CalsaFen.Core
             switch (kind)
             {
                 case TemplateKind.CodeElementName:
-                    value = element == null ? "" : element.Name;
+                    value = element != null ? element.Name : component == null ? "" : component.Name;
                     break;
                 case TemplateKind.CodeElementFullName:
-                    value = element == null ? "" : element.FullName;
+                    value = element != null ? element.FullName : component == null ? "" : component.Name;
                     break;
                 case TemplateKind.CodeElementDeclaration:
                     value = element == null ? "" : element.Signature;
                     break;
                 case TemplateKind.CodeElementKindDescription:
-                    value = element == null ? "" : services.Commands.GetKindName(element.Kind, language, element.GetMethodKind());
+                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.Commands, services.Templates, CodeElementFlags.Module, language) : services.Commands.GetKindName(element.Kind, language, element.GetMethodKind());
                     break;
                 case TemplateKind.CodeElementAccessKeyword:
                     value = element == null ? "" : LanguageKeywords.GetAccessKeyword(element.Access, language);
