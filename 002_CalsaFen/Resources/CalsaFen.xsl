@@ -40,7 +40,7 @@
   <xsl:template match="Component">
     <h3><xsl:value-of select="@Name"/></h3>
     <table>
-      <tr><th>Kind</th><th>Name</th><th>Access</th><th>Declaration</th><th>Comment</th></tr>
+      <tr><th>Kind</th><th>Name</th><th>Access</th><th>Declaration</th><th>Comment</th><th>Documentation</th></tr>
       <xsl:apply-templates select="CodeElement"/>
     </table>
   </xsl:template>
@@ -52,6 +52,7 @@
       <td><xsl:value-of select="@Access"/></td>
       <td><pre><xsl:value-of select="Declaration"/></pre></td>
       <td><xsl:value-of select="Comment"/></td>
+      <td><pre><xsl:value-of select="DocComment"/></pre></td>
     </tr>
     <xsl:apply-templates select="CodeElement"/>
   </xsl:template>

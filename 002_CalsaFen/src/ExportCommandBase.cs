@@ -672,6 +672,7 @@ namespace CalsaFen
 			writer.WriteAttributeString("Access", element.Access.ToString());
 			writer.WriteElementString("Declaration", element.Signature ?? "");
 			writer.WriteElementString("Comment", element.Comment ?? "");
+			writer.WriteElementString("DocComment", element.DocComment ?? "");
 			List<CodeElementInfo> children = element.GetChildren();
 			if (children != null)
 			{

@@ -86,6 +86,7 @@ namespace CalsaFen.Tests
             Dictionary<string, XElement> elements = xml.Descendants("CodeElement").GroupBy(e => (string)e.Attribute("Kind") + " " + (string)e.Attribute("FullName")).ToDictionary(g => g.Key, g => g.First());
             Assert.Equal("public double Area()", (string)elements["Method Shapes.Circle.Area"].Element("Declaration"));
             Assert.Equal("The area of the circle.", (string)elements["Method Shapes.Circle.Area"].Element("Comment"));
+            Assert.Contains("An account and its entries.", (string)elements["Class Account"].Element("DocComment"));
             Assert.Equal("Public Function Balance() As Decimal", (string)elements["Method Account.Balance"].Element("Declaration"));
             Assert.Contains("Module Books", elements.Keys);
             Assert.Contains("EnumMember Shapes.Unit.Inch", elements.Keys);
@@ -124,6 +125,7 @@ namespace CalsaFen.Tests
             Assert.Contains("<h2>Project Shapes</h2>", html);
             Assert.Contains("Shapes.Circle.Area", html);
             Assert.Contains("Public Function Balance() As Decimal", html);
+            Assert.Contains("A circle given by its radius.", html);
             Assert.Empty(Directory.GetFiles(Path.GetTempPath(), "CalsaFen*.xml"));
         }
 
