@@ -95,6 +95,13 @@ namespace CalsaFen.Tests
 
             Assert.Contains("    mTotal = mTotal - amount\r\n", CodeOf("Orders"));
             Assert.False(document.DocumentStart.TryFindFirst("NoSuchText", SearchFlags.None, out matchEnd));
+
+            this.vbe.FindComponent("Orders").CodeModule.InsertLines(21, "    msg = \"Grüße\": total = 1");
+            cursor = document.DocumentStart;
+            Assert.True(cursor.TryFindFirst("total = 1", SearchFlags.None, out matchEnd));
+            Assert.Equal(new[] { 21, 20, 29 }, new[] { cursor.Line, cursor.CharOffset, matchEnd.CharOffset });
+            Assert.True(cursor.TryReplace(matchEnd, "total = 2", ReplaceOptions.None));
+            Assert.Contains("    msg = \"Grüße\": total = 2\r\n", CodeOf("Orders"));
         }
 
         [Fact]

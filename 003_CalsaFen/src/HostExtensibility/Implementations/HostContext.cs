@@ -298,11 +298,12 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// Whether text in the encoding takes more than one byte a character (the editor counts columns in bytes then).
+        /// Whether the encoding is a double-byte ANSI code page, where the editor counts columns in bytes (UTF-8, the code
+        /// page Mono reports, is none: the editor never uses it).
         /// </summary>
         internal bool IsMultibyte(Encoding encoding)
         {
-            return !encoding.IsSingleByte;
+            return !encoding.IsSingleByte && encoding.CodePage != Encoding.UTF8.CodePage;
         }
 
         /// <summary>
