@@ -458,12 +458,14 @@ namespace CalsaFen.HostExtensibility.Abstractions
         Read,
         Write,
         ReadWrite,
-        Default,
         FileName,
         FilePath,
         Name,
         Identity,
-        Existing
+        Existing,
+
+        // the name ReferenceAdapter gives the file path it looks a project up by
+        Default = FilePath
     }
 
     public enum ComponentLoadMode
