@@ -1162,9 +1162,11 @@ namespace CalsaFen.HostExtensibility.Implementations
                 string probe = text.Trim();
                 string firstWord = FirstWord(probe);
                 Regex wordPattern = firstWord.Length > 0 ? new Regex(@"\b" + Regex.Escape(firstWord) + @"\b") : null;
+                Regex probePattern = new Regex(@"(?<!\w)" + Regex.Escape(probe));
                 for (int index = 0; index < this.lines.Count; index++)
                 {
-                    int position = probe.Length > firstWord.Length ? this.lines[index].IndexOf(probe, StringComparison.Ordinal) : -1;
+                    Match whole = probePattern.Match(this.lines[index]);
+                    int position = probe.Length > firstWord.Length && whole.Success ? whole.Index : -1;
                     if (position < 0 && wordPattern != null)
                     {
                         Match match = wordPattern.Match(this.lines[index]);
