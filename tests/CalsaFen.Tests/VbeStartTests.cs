@@ -113,25 +113,39 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
-        public void The_selection_added_to_the_personal_code_library_is_saved_in_its_folder()
+        public void The_selections_added_to_the_personal_code_library_are_saved_in_its_default_folder()
         {
+            string configuration = Path.Combine(Path.GetDirectoryName(this.folder), "config");
+            string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configuration);
             HostContext host;
             AddInController controller = this.Start(out host);
-            string library = Path.Combine(Path.GetDirectoryName(this.folder), "Personal");
-            ((CalsaFen.ObjectModel.AddinHost)controller).OptionsStore.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, library);
+            CalsaFen.ObjectModel.IOptionsStore options = ((CalsaFen.ObjectModel.AddinHost)controller).OptionsStore;
+            options.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, "");
             this.vbe.ActivateCodePane("Orders");
-            this.vbe.SetSelection(19, 1, 20, 100);
-            DialogWatcher.Start(System.Windows.Forms.DialogResult.OK, text => { }, "Count orders");
+            try
+            {
+                this.vbe.SetSelection(19, 1, 20, 100);
+                DialogWatcher.Start(System.Windows.Forms.DialogResult.OK, text => { }, "Count orders");
+                VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "AddSelectionToPersonalCodeLibrary"));
+                this.vbe.SetSelection(24, 1, 24, 100);
+                DialogWatcher.Start(System.Windows.Forms.DialogResult.OK, text => { }, "Read total");
+                VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "AddSelectionToPersonalCodeLibrary"));
+            }
+            finally
+            {
+                DialogWatcher.Stop();
+                options.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, "");
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+                controller.Dispose();
+                host.Dispose();
+            }
 
-            VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "AddSelectionToPersonalCodeLibrary"));
-
-            DialogWatcher.Stop();
-            ((CalsaFen.ObjectModel.AddinHost)controller).OptionsStore.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, "");
-            controller.Dispose();
-            host.Dispose();
-            System.Xml.Linq.XElement item = System.Xml.Linq.XDocument.Load(Path.Combine(library, "CodeLibrary.xml")).Root.Element("CodeTemplate");
-            Assert.Equal("Count orders", (string)item.Attribute("Name"));
-            Assert.Equal("    OrderCount = OrderCount + 1\n    mTotal = mTotal + amount", item.Value.Replace("\r\n", "\n"));
+            string library = Path.Combine(configuration, "CalsaFen Software", "CalsaFen8", "VBA", "PersonalOptions", "CodeLibrary.xml");
+            System.Xml.Linq.XElement[] items = System.Xml.Linq.XDocument.Load(library).Root.Elements("CodeTemplate").ToArray();
+            Assert.Equal(new[] { "Count orders", "Read total" }, items.Select(i => (string)i.Attribute("Name")));
+            Assert.Equal("    OrderCount = OrderCount + 1\n    mTotal = mTotal + amount", items[0].Value.Replace("\r\n", "\n"));
+            Assert.Equal("    Total = mTotal", items[1].Value.Replace("\r\n", "\n"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.ObjectModel;
 
@@ -11,6 +12,9 @@ namespace CalsaFen.Adapters
         private readonly AddinHost host;
         private readonly IOptionsStore optionsStore;
         private readonly string installationFolder;
+
+        // the platform's separator: a backslash on Windows
+        private static readonly string Separator = Path.DirectorySeparatorChar.ToString();
 
         #endregion
 
@@ -74,11 +78,11 @@ namespace CalsaFen.Adapters
             var folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             if (!string.IsNullOrEmpty(folder))
             {
-                if (!folder.EndsWith("\\", StringComparison.Ordinal))
+                if (!folder.EndsWith(Separator, StringComparison.Ordinal))
                 {
-                    folder += "\\";
+                    folder += Separator;
                 }
-                folder += @"CalsaFen Software\CalsaFen8\";
+                folder += Path.Combine("CalsaFen Software", "CalsaFen8") + Separator;
             }
 
             return folder;
@@ -117,10 +121,10 @@ namespace CalsaFen.Adapters
                 switch (scope)
                 {
                     case OptionsScope.Personal:
-                        path = @"Options\PersonalOptions";
+                        path = Path.Combine("Options", "PersonalOptions");
                         break;
                     case OptionsScope.Team:
-                        path = @"Options\TeamOptions";
+                        path = Path.Combine("Options", "TeamOptions");
                         break;
                 }
 
@@ -134,10 +138,10 @@ namespace CalsaFen.Adapters
                     switch (scope)
                     {
                         case OptionsScope.Personal:
-                            path = host.HostName + @"\PersonalOptions\";
+                            path = Path.Combine(host.HostName, "PersonalOptions") + Separator;
                             break;
                         case OptionsScope.Team:
-                            path = host.HostName + @"\TeamOptions\";
+                            path = Path.Combine(host.HostName, "TeamOptions") + Separator;
                             break;
                     }
 
