@@ -79,7 +79,7 @@ namespace CalsaFen.Tests
 
             string personal = paths.GetFolder(OptionsScope.Personal);
 
-            Assert.EndsWith("VS2022\\PersonalOptions\\", personal);
+            Assert.EndsWith(Path.Combine("VS2022", "PersonalOptions") + Path.DirectorySeparatorChar, personal);
             Assert.Equal(personal, store.GetOption(OptionKey.PersonalOptionsFolder, ""));
             paths.SaveFolder(OptionsScope.Personal, this.folder);
             Assert.Equal(this.folder, paths.GetFolder(OptionsScope.Personal));
