@@ -248,7 +248,7 @@ namespace CalsaFen
 			filePath = context.XslFile;
 			if (!string.IsNullOrEmpty(filePath))
 			{
-				if (!filePath.Contains("\\"))
+				if (!filePath.Contains(System.IO.Path.DirectorySeparatorChar.ToString()))
 				{
 					// The path is relative.
 					// Make it an absolute path.

@@ -130,17 +130,26 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
-        public void An_xsl_file_that_does_not_exist_is_reported_and_nothing_is_written()
+        public void A_custom_xsl_file_given_by_its_full_path_is_used_and_one_that_does_not_exist_is_reported_and_nothing_is_written()
         {
             string output = Path.Combine(this.folder, "Sample.htm");
+            string custom = Path.Combine(this.folder, "Custom.xsl");
+            File.WriteAllText(custom, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalsaFen.xsl")).Replace("<h1>Documentation</h1>", "<h1>Custom</h1>"));
             string key = @"Software\CalsaFen Software\CalsaFen8\VS\Commands\HtmlExportCommand";
-            using (Microsoft.Win32.RegistryKey settings = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+            Action<string> exportWith = xsl =>
             {
-                settings.SetValue("XslFile", Path.Combine(this.folder, "Missing.xsl"));
-            }
+                using (Microsoft.Win32.RegistryKey settings = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+                {
+                    settings.SetValue("XslFile", xsl);
+                }
+                this.dte.ExecuteCommand("CalsaFen8VS.GenerateHtmlDocumentation", output);
+            };
             try
             {
-                this.dte.ExecuteCommand("CalsaFen8VS.GenerateHtmlDocumentation", output);
+                exportWith(custom);
+                Assert.Contains("<h1>Custom</h1>", File.ReadAllText(output));
+                File.Delete(output);
+                exportWith(Path.Combine(this.folder, "Missing.xsl"));
             }
             finally
             {
