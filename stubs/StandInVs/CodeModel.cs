@@ -416,6 +416,7 @@ namespace StandInVs
                     propertyElement.TypeName = property.Type.ToString();
                     if (property.AccessorList != null)
                     {
+                        propertyElement.Body = TextSpan.FromBounds(property.AccessorList.OpenBraceToken.Span.End, property.AccessorList.CloseBraceToken.Span.End);
                         propertyElement.HeaderEnd = property.AccessorList.OpenBraceToken.GetPreviousToken().Span.End;
                     }
                     if (property is CSS.IndexerDeclarationSyntax indexer)

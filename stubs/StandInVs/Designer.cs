@@ -18,6 +18,10 @@ namespace StandInVs
     {
         readonly DesignSurface surface = new DesignSurface(typeof(Form));
 
+        // Mono has no GroupBoxDesigner and gives a group box a plain ControlDesigner: it gets the parent-control designer
+        // that Visual Studio's designer derives from, as a panel does.
+        static StandInDesigner() => TypeDescriptor.AddAttributes(typeof(GroupBox), new DesignerAttribute(typeof(System.Windows.Forms.Design.ParentControlDesigner)));
+
         /// <summary>Load the form whose code file is given, from its .Designer.cs file beside it.</summary>
         public StandInDesigner(string codeFile)
         {

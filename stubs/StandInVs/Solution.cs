@@ -148,6 +148,7 @@ namespace StandInVs
                 {
                     items.Remove(item);
                     parent.Children.Add(item);
+                    item.ParentItem = parent;
                 }
             }
             References = includes("Reference").Select(r => r.Split(',')[0]).Concat(new[] { "mscorlib", "System" }).Distinct().ToList();
@@ -160,7 +161,7 @@ namespace StandInVs
                 { "AssemblyName", property("AssemblyName") ?? ProjectName },
                 { "FullPath", folder + Path.DirectorySeparatorChar },
                 { "OutputFileName", (property("AssemblyName") ?? ProjectName) + ((property("OutputType") ?? "Library") == "Library" ? ".dll" : ".exe") },
-                { "OutputType", (property("OutputType") ?? "Library") == "Library" ? 2 : 1 },
+                { "OutputType", Array.IndexOf(new[] { "winexe", "exe", "library" }, (property("OutputType") ?? "Library").ToLowerInvariant()) },
                 { "TargetFrameworkMoniker", ".NETFramework,Version=v4.8" },
                 { "AssemblyVersion", "1.0.0.0" },
                 { "AssemblyFileVersion", "1.0.0.0" },
@@ -173,6 +174,7 @@ namespace StandInVs
         string name;
 
         public string ProjectName => name;
+        internal StandInSolution SolutionObject => solution;
         public string get_Name() => name;
         public bool IsVisualBasic { get; }
         public List<string> References { get; }
@@ -245,13 +247,15 @@ namespace StandInVs
         public string FullPath { get; }
         public StandInDocument DocumentObject { get; }
         public List<StandInProjectItem> Children { get; } = new List<StandInProjectItem>();
+        /// <summary>The item this one is nested under (X.cs for X.Designer.cs); null for a top-level item.</summary>
+        internal StandInProjectItem ParentItem { get; set; }
 
         public string get_Name() => Path.GetFileName(FullPath);
         public string get_FileNames(short index) => FullPath;
         public short get_FileCount() => 1;
         public string get_Kind() => PhysicalFileKind;
         public Project get_ContainingProject() => ProjectObject.Com;
-        public ProjectItems get_Collection() => ProjectObject.get_ProjectItems();
+        public ProjectItems get_Collection() => ParentItem == null ? ProjectObject.get_ProjectItems() : ParentItem.get_ProjectItems();
         public ProjectItems get_ProjectItems() => new StandInProjectItems(ProjectObject, this, Children).Com;
         public Project get_SubProject() => null;
         public object get_Object() => null;
@@ -373,7 +377,8 @@ namespace StandInVs
         public string get_Culture() => "";
         public string get_PublicKeyToken() => "";
         public prjReferenceType get_Type() => prjReferenceType.prjReferenceTypeAssembly;
-        public Project get_SourceProject() => null;
+        public Project get_SourceProject() => projectFile == null ? null
+            : project.SolutionObject.ProjectList.FirstOrDefault(p => string.Equals(p.FullName, projectFile, StringComparison.OrdinalIgnoreCase))?.Com;
         public Project get_ContainingProject() => project.Com;
 
         public void Remove()
