@@ -4,9 +4,11 @@
 // IDTCommandTarget.Exec, prints what the add-in did and disconnects it.
 //
 // The dialogs the add-in opens are printed and answered as a user would (--answer: Yes, No, OK or Cancel; by
-// default the dialog's own cancel; --fill types a text into their empty text boxes first).
+// default the dialog's own cancel; --fill types a text into their empty text boxes first). --open places the cursor,
+// or selects from the first position to the second; --design opens a form in the designer view.
 //
-//   StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]]... [--command <Name> [--arg <value>]] [--list] [--answer <button>]
+//   StandInVs --solution <folder> [--open <file>[:<line>[:<column>[:<endLine>:<endColumn>]]]]... [--design <file>]
+//             [--command <Name> [--arg <value>]] [--list] [--answer <button>] [--fill <text>]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,17 +34,18 @@ namespace StandInVs
             {
                 if (args[i].StartsWith("--"))
                 {
-                    options[args[i].Substring(2)] = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : "";
-                    if (args[i - 1] == "--open")
+                    string option = args[i].Substring(2);
+                    options[option] = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : "";
+                    if (option == "open")
                     {
-                        opened.Add(args[i]);
+                        opened.Add(options[option]);
                     }
                 }
             }
             if (!options.ContainsKey("solution") && !options.ContainsKey("vba"))
             {
-                Console.Error.WriteLine("StandInVs --solution <folder> [--open <file>[:<line>[:<column>]]]... [--command <Name> [--arg <value>]] [--list] [--answer <button>]");
-                Console.Error.WriteLine("StandInVs --vba <folder> [--open <component>[:<line>[:<column>]]] [--command <Name>] [--list] [--answer <button>]");
+                Console.Error.WriteLine("StandInVs --solution <folder> [--open <file>[:<line>[:<column>[:<endLine>:<endColumn>]]]]... [--design <file>] [--command <Name> [--arg <value>]] [--list] [--answer <button>] [--fill <text>]");
+                Console.Error.WriteLine("StandInVs --vba <folder> [--open <component>[:<line>[:<column>[:<endLine>:<endColumn>]]]] [--design <component>] [--command <Name>] [--list] [--answer <button>] [--fill <text>]");
                 return 2;
             }
 
@@ -62,10 +65,13 @@ namespace StandInVs
                 StandInWindow window = dte.OpenFile(Path.GetFullPath(parts[0]));
                 if (parts.Length > 1)
                 {
-                    int line = int.Parse(parts[1]);
-                    int column = parts.Length > 2 ? int.Parse(parts[2]) : 1;
-                    window.DocumentObject.TextDocumentObject.SelectionObject.MoveToLineAndOffset(line, column);
+                    int[] range = Range(parts);
+                    window.DocumentObject.TextDocumentObject.SelectionObject.Select(range[0], range[1], range[2], range[3]);
                 }
+            }
+            if (options.TryGetValue("design", out string form))
+            {
+                dte.OpenFile(Path.GetFullPath(form), Constants.vsViewKindDesigner);
             }
             if (options.ContainsKey("list"))
             {
@@ -85,8 +91,15 @@ namespace StandInVs
             {
                 options.TryGetValue("arg", out string argument);
                 DateTime started = DateTime.Now;
-                dte.ExecuteCommand(ProgId + "." + name, argument);
-                Console.WriteLine("Ran " + name + (string.IsNullOrEmpty(argument) ? "" : " " + argument));
+                try
+                {
+                    dte.ExecuteCommand(ProgId + "." + name, argument);
+                    Console.WriteLine("Ran " + name + (string.IsNullOrEmpty(argument) ? "" : " " + argument));
+                }
+                catch (ArgumentException e)
+                {
+                    Console.WriteLine(e.Message);
+                }
                 IEnumerable<string> written = Directory.GetFiles(Path.GetDirectoryName(dte.SolutionObject.SolutionFile), "*", SearchOption.AllDirectories)
                     .Concat(!string.IsNullOrEmpty(argument) && File.Exists(argument) ? new[] { Path.GetFullPath(argument) } : new string[0]);
                 foreach (string file in written.Distinct().Where(f => File.GetLastWriteTime(f) >= started))
@@ -106,6 +119,14 @@ namespace StandInVs
             addIn.Disconnect();
             Console.WriteLine("Disconnected");
             return 0;
+        }
+
+        /// <summary>The line and column of --open's position, and of the end of its selection (the position when none is given).</summary>
+        internal static int[] Range(string[] parts)
+        {
+            int line = int.Parse(parts[1]);
+            int column = parts.Length > 2 ? int.Parse(parts[2]) : 1;
+            return parts.Length > 4 ? new[] { line, column, int.Parse(parts[3]), int.Parse(parts[4]) } : new[] { line, column, line, column };
         }
     }
 
@@ -169,16 +190,18 @@ namespace StandInVs
     public static class DialogWatcher
     {
         static Timer timer;
+        static readonly HashSet<Form> answering = new HashSet<Form>();
 
         /// <summary>Watch for dialogs: print each, type the text to fill into its empty text boxes, and press the button of the answer
-        /// (OK: the dialog's default button; none given: its cancel button).</summary>
+        /// (OK: the dialog's default button; none given: its cancel button). The press is posted, so that a dialog it opens is
+        /// answered in turn.</summary>
         public static void Start(DialogResult answer, Action<string> print, string fill = null)
         {
             timer?.Dispose();
             timer = new Timer { Interval = 100 };
             timer.Tick += (sender, e) =>
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !answering.Contains(f)).ToList())
                 {
                     print("dialog \"" + form.Text + "\": " + string.Join(" | ", Texts(form).Where(t => !string.IsNullOrWhiteSpace(t))));
                     foreach (TextBox box in Controls(form).OfType<TextBox>().Where(b => fill != null && b.Text.Length == 0))
@@ -187,16 +210,19 @@ namespace StandInVs
                     }
                     IButtonControl button = (answer == DialogResult.OK ? form.AcceptButton : null)
                         ?? Controls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == answer.ToString())
-                        ?? Controls(form).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer) ?? form.CancelButton;
-                    if (button != null)
+                        ?? (answer == DialogResult.None ? null : Controls(form).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer))
+                        ?? form.CancelButton;
+                    answering.Add(form);
+                    form.BeginInvoke((Action)(() =>
                     {
-                        button.PerformClick();
-                    }
-                    if (form.Visible && form.DialogResult == DialogResult.None)
-                    {
-                        form.DialogResult = DialogResult.Cancel;
-                        form.Close();
-                    }
+                        button?.PerformClick();
+                        if (form.Visible && form.DialogResult == DialogResult.None)
+                        {
+                            form.DialogResult = DialogResult.Cancel;
+                            form.Close();
+                        }
+                        answering.Remove(form);
+                    }));
                 }
             };
             timer.Start();

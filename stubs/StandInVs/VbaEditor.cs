@@ -1,6 +1,7 @@
 // Stand-in for the VBA editor's part in the driver: it opens a folder of .bas / .cls / .frm files in the stand-in
-// editor, connects the add-in class registered as CalsaFen8VBClassic as the editor does, clicks the button of a
-// command on the add-in's toolbar, prints what the add-in did and disconnects it.
+// editor, connects the add-in class registered as CalsaFen8VBClassic as the editor does, opens code panes (with a
+// cursor or a selection) and a form's designer, clicks the button of a command on the add-in's toolbar, prints what the
+// add-in did (files written, modules changed, windows closed) and disconnects it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,10 +33,13 @@ namespace StandInVs
                 vbe.ActivateCodePane(parts[0]);
                 if (parts.Length > 1)
                 {
-                    int line = int.Parse(parts[1]);
-                    int column = parts.Length > 2 ? int.Parse(parts[2]) : 1;
-                    vbe.SetSelection(line, column, line, column);
+                    int[] range = Program.Range(parts);
+                    vbe.SetSelection(range[0], range[1], range[2], range[3]);
                 }
+            }
+            if (options.TryGetValue("design", out string form))
+            {
+                (vbe.FindComponent(form) ?? throw new ArgumentException("No component named " + form)).Activate();
             }
             if (options.ContainsKey("list"))
             {
@@ -48,6 +52,7 @@ namespace StandInVs
             {
                 Dictionary<string, string> code = Modules(vbe);
                 string[] before = Directory.GetFiles(options["vba"]);
+                List<VbeWindow> shown = Windows(vbe).Where(w => w.Visible).ToList();
                 VbeButton button = Buttons(vbe).FirstOrDefault(b => b.Tag == name);
                 Console.WriteLine(button != null && Click(button) ? "Clicked " + name : "No button " + name);
                 foreach (string file in Directory.GetFiles(options["vba"]).Except(before))
@@ -58,6 +63,10 @@ namespace StandInVs
                 {
                     Console.WriteLine("changed " + module.Key + ":");
                     Console.WriteLine(module.Value);
+                }
+                foreach (VbeWindow window in shown.Where(w => !w.Visible))
+                {
+                    Console.WriteLine("closed " + window.Caption);
                 }
             }
             addIn.Disconnect();
@@ -80,6 +89,9 @@ namespace StandInVs
             }
             return modules;
         }
+
+        /// <summary>The windows of the editor.</summary>
+        static IEnumerable<VbeWindow> Windows(Vbe vbe) => Enumerable.Range(1, vbe.Windows.Count).Select(i => (VbeWindow)vbe.Windows.Item(i));
 
         /// <summary>The buttons of the add-in's toolbar.</summary>
         public static IEnumerable<VbeButton> Buttons(Vbe vbe)
