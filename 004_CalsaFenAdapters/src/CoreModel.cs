@@ -913,10 +913,17 @@ namespace CalsaFen.Adapters
             get { return this.CurrentDocument != null ? LayoutKind.Active : LayoutKind.Explicit; }
         }
 
+        /// <summary>
+        /// The text selected in a code window; a designer window has a selection of components, without text.
+        /// </summary>
         public IWindowSelection Selection
         {
             get
             {
+                if (this.IsDesigner)
+                {
+                    return new TextSelectionItem(HostFeature.FormsDesigner, "");
+                }
                 EnvDTE.TextSelection selection = this.window.Selection as EnvDTE.TextSelection;
                 return selection == null ? null : new TextSelectionItem(this.LanguageFeature, selection.Text);
             }
@@ -1000,7 +1007,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// The text selected in a code window, with the language of the window.
+        /// The text selected in a code window, with the language of the window, or a designer's selection.
         /// </summary>
         private sealed class TextSelectionItem : IWindowSelection
         {

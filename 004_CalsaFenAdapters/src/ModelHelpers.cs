@@ -254,10 +254,10 @@ namespace CalsaFen.Adapters
             return IsCStyle(language) ? "}" : null;
         }
 
-        /// <summary>The marker of a body in a C-style declaration.</summary>
+        /// <summary>The marker of an expression body in a C-style declaration (a property with it has no accessors).</summary>
         public static string ay(AssemblyOrigin language)
         {
-            return GetBlockStart(language);
+            return IsCStyle(language) ? "=>" : null;
         }
 
         /// <summary>The last character of a C-style body.</summary>
@@ -648,7 +648,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.StructConstant:
                     result = "Constant";
                     break;
-                case CodeElementKind.EnumItem:
                 case CodeElementKind.EnumMember:
                     result = "EnumMember";
                     break;

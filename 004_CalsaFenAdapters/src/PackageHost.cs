@@ -1282,7 +1282,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.Operator:
                     elementImage = ElementImage.Operator;
                     break;
-                case CodeElementKind.Declare:
                 case CodeElementKind.DeclareStatement:
                     elementImage = image == ElementImage.DeclareFunction ? ElementImage.DeclareFunction : ElementImage.DeclareSub;
                     break;
@@ -1290,7 +1289,6 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.ClassConstant:
                 case CodeElementKind.StructConstant:
                 case CodeElementKind.ModuleConstant:
-                case CodeElementKind.EnumItem:
                 case CodeElementKind.EnumMember:
                     elementImage = ElementImage.Constant;
                     break;

@@ -171,7 +171,10 @@ namespace StandInVs
         public void set_Visible(bool value) { }
         public string get_ObjectKind() => DocumentObject == null ? "" : Designer != null ? Constants.vsViewKindDesigner : Constants.vsViewKindCode;
         public vsWindowState get_WindowState() => vsWindowState.vsWindowStateNormal;
-        public object get_Selection() => DocumentObject?.TextDocumentObject.SelectionObject.Com;
+        /// <summary>The text selection of a code window; the components selected in a designer window.</summary>
+        public object get_Selection() => Designer != null
+            ? ((System.ComponentModel.Design.ISelectionService)Designer.Host.GetService(typeof(System.ComponentModel.Design.ISelectionService))).GetSelectedComponents()
+            : DocumentObject?.TextDocumentObject.SelectionObject.Com;
         /// <summary>The designer of a form opened in the designer view; null for a code window.</summary>
         public StandInDesigner Designer { get; internal set; }
 

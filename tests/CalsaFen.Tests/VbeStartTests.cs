@@ -60,7 +60,7 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
-        public void Clicking_a_button_of_the_connected_add_in_runs_its_command()
+        public void Clicking_a_button_of_the_connected_add_in_runs_its_command_and_the_active_designer_stays_open()
         {
             VbeAddIn addInObject = this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen");
             Connection addIn = Connection.Create(VbaEditor.ProgId);
@@ -71,6 +71,15 @@ namespace CalsaFen.Tests
             Assert.True(VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "CloseAllCodeWindows")));
 
             Assert.False(pane.Window.Visible);
+
+            VbeCodePane customer = this.vbe.ActivateCodePane("Customer");
+            VBClassicExtensibility.VBComponent form = this.vbe.VBProjects.Item(1).VBComponents.Add(VBClassicExtensibility.vbext_ComponentType.vbext_ct_MSForm);
+            form.Activate();
+
+            VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "CloseAllWindowsButActiveOne"));
+
+            Assert.False(customer.Window.Visible);
+            Assert.True(form.DesignerWindow().Visible);
             addIn.Disconnect();
         }
 
@@ -97,17 +106,37 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
-        public void Clicking_InsertCodeElementHeader_puts_the_VBA_header_above_the_procedure_of_the_cursor()
+        public void Clicking_InsertCodeElementHeader_puts_the_VBA_header_above_the_code_element_of_the_cursor_with_its_kind()
         {
             HostContext host;
             AddInController controller = this.Start(out host);
             this.vbe.ActivateCodePane("Orders");
-            this.vbe.SetSelection(18, 12, 18, 12);
+            System.Collections.Generic.List<string> dialogs = new System.Collections.Generic.List<string>();
+            DialogWatcher.Start(System.Windows.Forms.DialogResult.None, dialogs.Add);
+            try
+            {
+                // From the bottom up, so that each header leaves the lines above it in place: a procedure, a Type member, a module variable.
+                foreach (int[] cursor in new[] { new[] { 18, 12 }, new[] { 14, 7 }, new[] { 5, 12 } })
+                {
+                    this.vbe.SetSelection(cursor[0], cursor[1], cursor[0], cursor[1]);
+                    VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "InsertCodeElementHeader"));
+                }
+            }
+            finally
+            {
+                DialogWatcher.Stop();
+            }
 
-            VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "InsertCodeElementHeader"));
+            Assert.Empty(dialogs);
 
-            Assert.Contains("\r\n' Sub AddOrder\r\n", this.ModuleText("Orders"));
-            Assert.Contains("'--------------------------------------------------------------------------------\r\nPublic Sub AddOrder(ByVal amount As Currency)", this.ModuleText("Orders"));
+            string rule = "'--------------------------------------------------------------------------------\r\n";
+            string text = this.ModuleText("Orders");
+            Assert.Contains("\r\n' Sub AddOrder\r\n", text);
+            Assert.Contains(rule + "Public Sub AddOrder(ByVal amount As Currency)", text);
+            Assert.Contains("\r\n' User-Defined Type Field Item\r\n", text);
+            Assert.Contains(rule + "    Item As String", text);
+            Assert.Contains("\r\n' Module Field mTotal\r\n", text);
+            Assert.Contains(rule + "Private mTotal As Currency", text);
             controller.Dispose();
             host.Dispose();
         }

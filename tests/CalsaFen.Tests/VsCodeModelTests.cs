@@ -50,6 +50,7 @@ namespace CalsaFen.Tests
             Assert.Equal(new[] { "radius Private", "Circle Public", "Radius Public", "Area Public" }, members.Cast<CodeElementAdapter>().Select(m => m.Name + " " + m.AccessLevel));
             Assert.Equal(new List<CodeElementKind> { CodeElementKind.ClassField, CodeElementKind.Method, CodeElementKind.Property, CodeElementKind.Method }, members.Select(m => m.ElementKind).ToList());
             Assert.Equal(new[] { "radius double" }, members[1].Parameters.Select(p => p.Name + " " + p.GetTypeName(TypeNameMode.Plain)));
+            Assert.NotNull(((CodeElementInfo)members[2]).GetterElement);
             Assert.Equal("public class Circle : IShape", circle.GetPropertyValue("Declaration"));
             Assert.Equal("Class", circle.GetPropertyValue("CodeElementKind"));
             Assert.Equal(new[] { "Metre", "Inch" }, this.Element("Shapes", "Circle.cs", "Shapes.Unit").GetChildren(ChildFilter.None).Select(m => m.Name));

@@ -105,7 +105,7 @@ namespace CalsaFen.Core
                     value = element == null ? "" : element.Signature;
                     break;
                 case TemplateKind.CodeElementKindDescription:
-                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.Commands, services.Templates, CodeElementFlags.Module, language) : services.Commands.GetKindName(element.Kind, language, element.GetMethodKind());
+                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.Commands, services.Templates, CodeElementFlags.Module, language) : services.Commands.GetKindName(GetDescribedKind(element, component), language, element.GetMethodKind());
                     break;
                 case TemplateKind.CodeElementAccessKeyword:
                     value = element == null ? "" : LanguageKeywords.GetAccessKeyword(element.Access, language);
@@ -143,6 +143,26 @@ namespace CalsaFen.Core
             }
 
             return value ?? "";
+        }
+
+        /// <summary>
+        /// The kind a header describes: a variable or constant of a VBA module (Variable and Constant in the VBA code model)
+        /// is a field or constant of a standard module, or of a class when the module is a class, form or document module.
+        /// </summary>
+        private static CodeElementKind GetDescribedKind(CodeElementInfo element, ElementContainer component)
+        {
+            bool standardModule = component != null && Equals(component.Type, VBClassicExtensibility.vbext_ComponentType.vbext_ct_StdModule);
+            CodeElementKind kind = element.Kind;
+            switch (kind)
+            {
+                case CodeElementKind.Variable:
+                    kind = standardModule ? CodeElementKind.ModuleField : CodeElementKind.ClassField;
+                    break;
+                case CodeElementKind.Constant:
+                    kind = standardModule ? CodeElementKind.ModuleConstant : CodeElementKind.ClassConstant;
+                    break;
+            }
+            return kind;
         }
     }
 

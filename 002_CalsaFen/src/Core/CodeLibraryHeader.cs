@@ -443,6 +443,7 @@ namespace CalsaFen.Core
                         break;
                     case ProjectKind.Structure:
                     case ProjectKind.Struct:
+                    case ProjectKind.Type:
                         result = CodeElementFlags.Structure;
                         break;
                     case ProjectKind.Enum:
@@ -471,6 +472,7 @@ namespace CalsaFen.Core
                     case ProjectKind.ClassConstant:
                     case ProjectKind.StructConstant:
                     case ProjectKind.LocalConstant:
+                    case ProjectKind.EnumMember:
                         result = CodeElementFlags.Comment;
                         break;
                     case ProjectKind.Variable:
@@ -478,6 +480,7 @@ namespace CalsaFen.Core
                     case ProjectKind.ClassField:
                     case ProjectKind.ModuleField:
                     case ProjectKind.StructField:
+                    case ProjectKind.TypeMember:
                     case ProjectKind.LocalVariable:
                         result = CodeElementFlags.Parameter;
                         break;

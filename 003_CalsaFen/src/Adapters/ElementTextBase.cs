@@ -199,6 +199,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case CodeElementKind.Struct:
+                case CodeElementKind.Type:
                     switch (hostFeature)
                     {
                         case HostFeature.Vba:
@@ -249,6 +250,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case CodeElementKind.StructField:
+                case CodeElementKind.TypeMember:
                     switch (hostFeature)
                     {
                         case HostFeature.Vba:
@@ -267,6 +269,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case CodeElementKind.Method:
+                case CodeElementKind.Declare:
                     s = ResolveName(functionKind, hostFeature);
                     break;
 

@@ -94,10 +94,17 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
+        /// <summary>
+        /// The text selected in a code window; a designer window has a selection of controls, without text.
+        /// </summary>
         public IWindowSelection Selection
         {
             get
             {
+                if (this.IsDesigner)
+                {
+                    return new CodeSelection(HostFeature.FormsDesigner, "");
+                }
                 CodePane pane = this.FindCodePane();
                 if (pane == null)
                 {
@@ -108,7 +115,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 int last = lines.Length - 1;
                 lines[last] = lines[last].Substring(0, Math.Min(endColumn - 1, lines[last].Length));
                 lines[0] = lines[0].Substring(Math.Min(startColumn - 1, lines[0].Length));
-                return new CodeSelection(string.Join("\r\n", lines));
+                return new CodeSelection(HostFeature.VisualBasicClassic, string.Join("\r\n", lines));
             }
         }
 
@@ -168,19 +175,17 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// The text selected in a code window.
+        /// The selection of a window: the text selected in a code window, or a designer's selection.
         /// </summary>
         private class CodeSelection : IWindowSelection
         {
-            internal CodeSelection(string text)
+            internal CodeSelection(HostFeature selectionType, string text)
             {
+                this.SelectionType = selectionType;
                 this.Text = text;
             }
 
-            public HostFeature SelectionType
-            {
-                get { return HostFeature.VisualBasicClassic; }
-            }
+            public HostFeature SelectionType { get; }
 
             public string Text { get; }
         }
