@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using VBClassicExtensibility;
@@ -15,7 +16,7 @@ namespace StandInVbe
     {
         const string FormDesignerClsid = "{C62A69F0-16DC-11CE-9E98-00AA00574A4F}";
         static readonly Regex AttributeLine = new Regex(@"^Attribute\s+(?<key>[\w.]+)\s*=\s*(?<value>.*)$");
-        static readonly Regex MemberAttributeLine = new Regex(@"^\s*Attribute\s+\w+\.VB_\w+\s*=");
+        static readonly Regex MemberAttributeLine = new Regex(@"^\s*Attribute\s+(?<member>\w+)\.VB_\w+\s*=");
 
         /// <summary>A new, empty component.</summary>
         internal ComponentFile(vbext_ComponentType type, string name)
@@ -42,6 +43,9 @@ namespace StandInVbe
 
         /// <summary>Attribute lines of the header other than VB_Name, as "VB_Key = value".</summary>
         internal List<string> Attributes { get; } = new List<string>();
+
+        /// <summary>The member attribute lines (Attribute Item.VB_UserMemId = 0 ...), which the code module does not show.</summary>
+        internal List<string> MemberAttributes { get; } = new List<string>();
 
         /// <summary>The lines inside a class file's BEGIN ... END block.</summary>
         internal List<string> ClassBlock { get; } = new List<string>();
@@ -83,8 +87,9 @@ namespace StandInVbe
 
             for (; index < lines.Count; index++)
             {
-                // Member attributes (Attribute Item.VB_UserMemId = 0 ...) are hidden by the editor as well.
-                if (!MemberAttributeLine.IsMatch(lines[index])) file.Code.Add(lines[index]);
+                // Member attributes (Attribute Item.VB_UserMemId = 0 ...) are hidden by the editor as well, and kept for export.
+                if (MemberAttributeLine.IsMatch(lines[index])) file.MemberAttributes.Add(lines[index]);
+                else file.Code.Add(lines[index]);
             }
             return file;
         }
@@ -187,7 +192,18 @@ namespace StandInVbe
             }
             lines.Add("Attribute VB_Name = " + Quote(Name));
             foreach (string attribute in attributes) lines.Add("Attribute " + attribute);
+            int codeStart = lines.Count;
             lines.AddRange(Code);
+            // Each member attribute goes back after the statement that declares its member (one of a deleted member is lost).
+            foreach (string attribute in Enumerable.Reverse(MemberAttributes))
+            {
+                Regex declaration = new Regex(@"^\s*(?:(?:Public|Private|Friend|Global|Static)\s+)*(?:Sub|Function|Property\s+(?:Get|Let|Set)|Dim|Public|Private|Global)\s+(?:WithEvents\s+)?"
+                    + MemberAttributeLine.Match(attribute).Groups["member"].Value + @"\b", RegexOptions.IgnoreCase);
+                int index = lines.FindIndex(codeStart, declaration.IsMatch);
+                if (index < 0) continue;
+                while (index + 1 < lines.Count && lines[index].EndsWith(" _", StringComparison.Ordinal)) index++;
+                lines.Insert(index + 1, attribute);
+            }
 
             StringBuilder builder = new StringBuilder();
             foreach (string line in lines) builder.Append(line).Append("\r\n");

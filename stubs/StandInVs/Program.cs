@@ -117,6 +117,11 @@ namespace StandInVs
                 Console.WriteLine(entry);
             }
             addIn.Disconnect();
+            // The designers still open are closed before the driver ends, not left for the finalizer to dispose.
+            foreach (StandInWindow window in dte.DocumentWindows.Where(w => w.Designer != null).ToList())
+            {
+                window.Close();
+            }
             Console.WriteLine("Disconnected");
             return 0;
         }
