@@ -115,12 +115,15 @@ namespace CalsaFen.Tests
             DialogWatcher.Start(System.Windows.Forms.DialogResult.None, dialogs.Add);
             try
             {
-                // From the bottom up, so that each header leaves the lines above it in place: a procedure, a Type member, a module variable.
+                // From the bottom up, so that each header leaves the lines above it in place: a procedure, a Type member, a module variable; then a class's event.
                 foreach (int[] cursor in new[] { new[] { 18, 12 }, new[] { 14, 7 }, new[] { 5, 12 } })
                 {
                     this.vbe.SetSelection(cursor[0], cursor[1], cursor[0], cursor[1]);
                     VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "InsertCodeElementHeader"));
                 }
+                this.vbe.ActivateCodePane("Customer");
+                this.vbe.SetSelection(4, 15, 4, 15);
+                VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "InsertCodeElementHeader"));
             }
             finally
             {
@@ -137,6 +140,8 @@ namespace CalsaFen.Tests
             Assert.Contains(rule + "    Item As String", text);
             Assert.Contains("\r\n' Module Field mTotal\r\n", text);
             Assert.Contains(rule + "Private mTotal As Currency", text);
+            Assert.Contains("\r\n' Event Renamed\r\n", this.ModuleText("Customer"));
+            Assert.Contains(rule + "Public Event Renamed(ByVal newName As String)", this.ModuleText("Customer"));
             controller.Dispose();
             host.Dispose();
         }

@@ -194,6 +194,18 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
+        public void InsertCodeElementHeader_puts_the_header_above_an_event_a_delegate_and_a_Visual_Basic_module()
+        {
+            this.RunAt(Path.Combine("Shapes", "Grid.cs"), 18, 30, "InsertCodeElementHeader");
+            string grid = this.RunAt(Path.Combine("Shapes", "Grid.cs"), 15, 40, "InsertCodeElementHeader");
+            Assert.Contains("        /// <summary>\r\n        /// Moved\r\n        /// </summary>\r\n        public event System.EventHandler Moved;", grid);
+            Assert.Contains("    /// <summary>\r\n    /// Resized\r\n    /// </summary>\r\n    public delegate void Resized", grid);
+
+            string books = this.RunAt(Path.Combine("Ledger", "Account.vb"), 28, 20, "InsertCodeElementHeader");
+            Assert.Contains("\r\n\r\n\'\'\' <summary>\r\n\'\'\' Books\r\n\'\'\' </summary>\r\nPublic Module Books", books);
+        }
+
+        [Fact]
         public void InsertCodeElementHeader_outside_any_declaration_reports_it_and_changes_nothing()
         {
             string text = this.RunAt(Path.Combine("Ledger", "Account.vb"), 2, 1, "InsertCodeElementHeader");

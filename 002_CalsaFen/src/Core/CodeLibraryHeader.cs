@@ -360,10 +360,10 @@ namespace CalsaFen.Core
                     result = nameResolver.GetKindName(ProjectKind.Method);
                     break;
                 case CodeElementFlags.Other:
-                    result = nameResolver.GetKindName(ProjectKind.Other);
+                    result = nameResolver.GetKindName(ProjectKind.Module);
                     break;
                 case CodeElementFlags.Field:
-                    result = nameResolver.GetKindName(ProjectKind.Field);
+                    result = nameResolver.GetKindName(ProjectKind.Event);
                     break;
                 case CodeElementFlags.Comment:
                     result = formatter.Format("TextCodeElementKindConstant");
@@ -458,10 +458,10 @@ namespace CalsaFen.Core
                     case ProjectKind.Method:
                         result = CodeElementFlags.Method;
                         break;
-                    case ProjectKind.Other:
+                    case ProjectKind.Module:
                         result = CodeElementFlags.Other;
                         break;
-                    case ProjectKind.Field:
+                    case ProjectKind.Event:
                         result = CodeElementFlags.Field;
                         break;
                     case ProjectKind.Declare:

@@ -12,5 +12,8 @@ namespace Shapes
     public struct Shelf
     {
         public int Width;
+        public event System.EventHandler Moved;
     }
+
+    public delegate void Resized(Shelf shelf);
 }
