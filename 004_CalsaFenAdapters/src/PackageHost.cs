@@ -8,14 +8,11 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using OperatingSystemDependencies.Interfaces;
 using CalsaFen.ObjectModel;
-using TypeLibraryInfo = CalsaFen.HostExtensibility.Implementations.TypeLibraryInfo;
 
 using HostExtension = CalsaFen.HostExtensibility.Abstractions.HostExtension;
 using HostKind = CalsaFen.HostExtensibility.Abstractions.HostKind;
 using HostFeature = CalsaFen.HostExtensibility.Abstractions.HostFeature;
 using SettingKind = CalsaFen.HostExtensibility.Abstractions.SettingKind;
-using ListFilter = CalsaFen.HostExtensibility.Abstractions.ListFilter;
-using ILibrary = CalsaFen.HostExtensibility.Abstractions.ILibrary;
 using DocumentWindow = CalsaFen.HostExtensibility.Abstractions.DocumentWindow;
 using IHostItem2 = CalsaFen.HostExtensibility.Abstractions.IHostItem2;
 using IProjectWindow = CalsaFen.HostExtensibility.Abstractions.IProjectWindow;
@@ -62,7 +59,6 @@ namespace CalsaFen.Adapters
             { typeof(DateTime), new[] { "Date", null } }
         };
 
-        private readonly AddInController controller;
         private readonly EnvDTE80.DTE2 dte;
         private readonly EnvDTE.AddIn addIn;
         private readonly Dictionary<ImageListKind, ImageList> imageLists = new Dictionary<ImageListKind, ImageList>();
@@ -81,7 +77,6 @@ namespace CalsaFen.Adapters
         internal PackageHost(AddInController controller, IOperatingSystem operatingSystem, EnvDTE80.DTE2 dte, EnvDTE.AddIn addIn)
             : base(operatingSystem)
         {
-            this.controller = controller;
             this.dte = dte;
             this.addIn = addIn;
             this.strings.SetCulture(this.GetUserInterfaceCulture());
@@ -96,14 +91,6 @@ namespace CalsaFen.Adapters
         internal AssemblyFolderRegistry AssemblyFolderRegistry { get; }
 
         #region Visual Studio
-
-        /// <summary>
-        /// The controller of the add-in this host serves.
-        /// </summary>
-        internal AddInController Controller
-        {
-            get { return this.controller; }
-        }
 
         /// <summary>
         /// The DTE of Visual Studio (callers cast it to EnvDTE.DTE or EnvDTE80.DTE2).
@@ -731,14 +718,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         internal CommandItemBase GetCommand(CommandKind kind)
         {
-            string name = BuildSolutionCommand;
-            switch (kind)
-            {
-                case CommandKind.BuildSolution:
-                    name = BuildSolutionCommand;
-                    break;
-            }
-            return new VsCommandItem(this, name);
+            return new VsCommandItem(this, BuildSolutionCommand);
         }
 
         /// <summary>
@@ -889,44 +869,12 @@ namespace CalsaFen.Adapters
 
         #region Types and values
 
-        public string CurrentFolderPath
-        {
-            get { return Path.GetDirectoryName(typeof(PackageHost).Assembly.Location); }
-        }
-
         /// <summary>
         /// The name-resolution scope of a project (its references and imports), kept in the cache per project.
         /// </summary>
         internal SymbolScope af(Dictionary<string, SymbolScope> cache, AssemblyFolder project)
         {
             return SymbolScope.GetOrCreate(this, cache, project);
-        }
-
-        /// <summary>
-        /// A property of a COM object of Visual Studio, by name; null when the object has none.
-        /// </summary>
-        internal object ReadProperty(object target, string name)
-        {
-            object value = null;
-            if (target != null)
-            {
-                try
-                {
-                    value = target.GetType().InvokeMember(name, BindingFlags.GetProperty, null, target, null, CultureInfo.InvariantCulture);
-                }
-                catch (Exception ex) when (ex is MissingMemberException || ex is TargetInvocationException || ex is COMException)
-                {
-                }
-            }
-            return value;
-        }
-
-        /// <summary>
-        /// The type libraries registered on the system (HKEY_CLASSES_ROOT\TypeLib) whose files exist.
-        /// </summary>
-        public List<ILibrary> GetSummaries(ListFilter filter)
-        {
-            return TypeLibraryInfo.FindRegistered(this.operatingSystem);
         }
 
         /// <summary>

@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using CalsaFen.HostExtensibility.Abstractions;
+using CalsaFen.HostExtensibility.Implementations;
 using CalsaFen.ObjectModel;
 using OperatingSystemDependencies.Interfaces;
 
@@ -9,7 +14,8 @@ namespace CalsaFen.Adapters
 {
     /// <summary>
     /// What the two host contexts (the VBA editor's HostContext and Visual Studio's PackageHost) do alike: the OS layer,
-    /// the add-in's strings and messages, error reports, the commands' saved contexts and the count of file operations.
+    /// the add-in's strings and messages, error reports, the commands' saved contexts, the
+    /// add-in's folder, the properties of the host's COM objects and the registered type libraries.
     /// </summary>
     internal abstract class HostContextBase : IWin32Window
     {
@@ -18,7 +24,6 @@ namespace CalsaFen.Adapters
         protected readonly DialogService dialogs;
         private readonly CommandContextStore contexts = new CommandContextStore();
         private CalsaFen.Adapters.ElementTextBase kindTexts;
-        private int fileOperations;
         private ErrorMode2 errorMode;
 
         protected HostContextBase(IOperatingSystem operatingSystem)
@@ -49,20 +54,42 @@ namespace CalsaFen.Adapters
 
         public void FileOperationNotification()
         {
-            this.fileOperations++;
         }
 
         public void EndFileOperation()
         {
-            if (this.fileOperations > 0)
-            {
-                this.fileOperations--;
-            }
         }
 
-        internal bool IsInFileOperation
+        public string CurrentFolderPath
         {
-            get { return this.fileOperations > 0; }
+            get { return Path.GetDirectoryName(typeof(HostContextBase).Assembly.Location); }
+        }
+
+        /// <summary>
+        /// A property of a COM object of the host, by name; null when the object has none.
+        /// </summary>
+        internal object ReadProperty(object target, string name)
+        {
+            object value = null;
+            if (target != null)
+            {
+                try
+                {
+                    value = target.GetType().InvokeMember(name, BindingFlags.GetProperty, null, target, null, CultureInfo.InvariantCulture);
+                }
+                catch (Exception ex) when (ex is MissingMemberException || ex is TargetInvocationException || ex is COMException)
+                {
+                }
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// The type libraries registered on the system (HKEY_CLASSES_ROOT\TypeLib) whose files exist.
+        /// </summary>
+        public List<ILibrary> GetSummaries(ListFilter filter)
+        {
+            return TypeLibraryInfo.FindRegistered(this.operatingSystem);
         }
 
         /// <summary>

@@ -292,11 +292,6 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         #region Types and values
 
-        public string CurrentFolderPath
-        {
-            get { return Path.GetDirectoryName(typeof(HostContext).Assembly.Location); }
-        }
-
         /// <summary>
         /// Whether the encoding is a double-byte ANSI code page, where the editor counts columns in bytes (UTF-8, the code
         /// page Mono reports, is none: the editor never uses it).
@@ -304,22 +299,6 @@ namespace CalsaFen.HostExtensibility.Implementations
         internal bool IsMultibyte(Encoding encoding)
         {
             return !encoding.IsSingleByte && encoding.CodePage != Encoding.UTF8.CodePage;
-        }
-
-        /// <summary>
-        /// A property of a COM object of the editor, by name; null when the object has none.
-        /// </summary>
-        internal object ReadProperty(object target, string name)
-        {
-            object value = null;
-            try
-            {
-                value = target.GetType().InvokeMember(name, BindingFlags.GetProperty, null, target, null, CultureInfo.InvariantCulture);
-            }
-            catch (Exception ex) when (ex is MissingMemberException || ex is TargetInvocationException || ex is COMException)
-            {
-            }
-            return value;
         }
 
         /// <summary>
@@ -343,14 +322,6 @@ namespace CalsaFen.HostExtensibility.Implementations
                 result = "\"" + text.Replace("\"", "\"\"") + "\"";
             }
             return result;
-        }
-
-        /// <summary>
-        /// The type libraries registered on the system (HKEY_CLASSES_ROOT\TypeLib) whose files exist.
-        /// </summary>
-        public List<ILibrary> GetSummaries(ListFilter filter)
-        {
-            return TypeLibraryInfo.FindRegistered(this.operatingSystem);
         }
 
         public object GetService(Type serviceType)
