@@ -65,14 +65,6 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// The last part of a qualified name ("Type" of "Library.Type").
-        /// </summary>
-        internal static string GetUnqualifiedName(string name, HostFeature feature)
-        {
-            return StringLibrary.GetStringAfterLastOccurrenceOfString(name, ".", ReturnExpressionIfDelimiterNotFound.Yes);
-        }
-
-        /// <summary>
         /// The rest of a name after the prefix, or "" when the name does not start with it.
         /// </summary>
         internal static string RemovePrefix(string name, string prefix, JoinMode mode, NameCasing casing)
@@ -88,16 +80,6 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             string hint = Regex.Replace(caption ?? "", "&(&?)", "$1");
             return hint.EndsWith("...", StringComparison.Ordinal) ? hint.Substring(0, hint.Length - 3) : hint;
-        }
-
-        internal static int CountOccurrences(string text, string value)
-        {
-            int count = 0;
-            for (int index = text.IndexOf(value, StringComparison.Ordinal); index >= 0; index = text.IndexOf(value, index + value.Length, StringComparison.Ordinal))
-            {
-                count++;
-            }
-            return count;
         }
 
         /// <summary>

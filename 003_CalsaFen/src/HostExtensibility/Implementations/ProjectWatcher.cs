@@ -416,7 +416,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
             try
             {
-                VbFileHelper.ShellExecute(launchURL, "open", "", System.Diagnostics.ProcessWindowStyle.Normal, ShellOptions.Default);
+                this._operatingSystem.ProcessManager.ShellExecute(launchURL, "open", "");
             }
             catch (InvalidOperationException e)
             {

@@ -1549,7 +1549,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     start++;
                 }
 
-                int p = CaptionFormatter.CountOccurrences(s2, "\r\n");
+                int p = StringHelper.CountOccurrences(s2, "\r\n");
                 if (p == 0)
                 {
                     linecnt = 0;
@@ -1975,7 +1975,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         private void MoveAfterInsertedText(string text, string rest)
         {
-            int lineBreaks = CaptionFormatter.CountOccurrences(text, "\r\n");
+            int lineBreaks = StringHelper.CountOccurrences(text, "\r\n");
             string lastPart, counted;
 
             if (lineBreaks == 0)

@@ -161,7 +161,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             moVBInstance = oVbe;
             msName = sName;
             msModuleName = CaptionFormatter.GetQualifier(sName, ".", JoinMode.None, NameCasing.None);
-            msShortName = CaptionFormatter.GetUnqualifiedName(sName, HostFeature.None);
+            msShortName = PathHelper.GetClassSimpleName(sName);
             mmnType = eType;
             mmeTypeCode = eTypeCode;
         }

@@ -462,7 +462,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 bool readOnly = false;
                 if (GetMethodKind() == FunctionKind.PropertyGet)
                 {
-                    readOnly = !HasPropertyProcedure(FunctionKind.PropertyLet) && !HasPropertyProcedure(FunctionKind.PropertySet);
+                    readOnly = !HasPropertyProcedure(FunctionKind.PropertyLet, FunctionKind.PropertySet);
                 }
                 else if (this.kind == CodeElementKind.Constant || this.kind == CodeElementKind.LocalConstant)
                 {
@@ -727,7 +727,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                 string code = comment ? String.Empty : TextQueries.t(HostFeature.Vba, lineText);
                 string trimmed = (comment ? lineText : code).TrimEnd();
-                bool continued = trimmed == "_" || trimmed.EndsWith(" _", StringComparison.Ordinal);
+                bool continued = TextQueries.IsLineContinuation(null, HostFeature.Vba, trimmed, null);
                 if (continued && !comment)
                 {
                     code = trimmed.Substring(0, trimmed.Length - 1).TrimEnd();
@@ -1014,8 +1014,8 @@ namespace CalsaFen.HostExtensibility.Implementations
             int count = ((_CodeModule)codeModule).CountOfLines;
             while (line < count && line < this.h_)
             {
-                string code = TextQueries.t(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty).TrimEnd();
-                if (!(code == "_" || code.EndsWith(" _", StringComparison.Ordinal)))
+                string code = TextQueries.t(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty);
+                if (!TextQueries.IsLineContinuation(null, HostFeature.Vba, code, null))
                 {
                     break;
                 }
@@ -1053,14 +1053,14 @@ namespace CalsaFen.HostExtensibility.Implementations
             bool continued = false;
             if (line >= 1)
             {
-                string lineText = (((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty).TrimEnd();
-                if (lineText == "_" || lineText.EndsWith(" _", StringComparison.Ordinal))
+                string lineText = ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty;
+                if (TextQueries.IsLineContinuation(null, HostFeature.Vba, lineText, null))
                 {
                     int start = line;
                     while (start > 1)
                     {
-                        string previous = (((_CodeModule)codeModule).get_Lines(start - 1, 1) ?? String.Empty).TrimEnd();
-                        if (!(previous == "_" || previous.EndsWith(" _", StringComparison.Ordinal)))
+                        string previous = ((_CodeModule)codeModule).get_Lines(start - 1, 1) ?? String.Empty;
+                        if (!TextQueries.IsLineContinuation(null, HostFeature.Vba, previous, null))
                         {
                             break;
                         }
@@ -1081,7 +1081,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             return parentItem == null || parentItem.j_ != this.j_ || this.kind != CodeElementKind.Parameter;
         }
 
-        private bool HasPropertyProcedure(FunctionKind accessor)
+        private bool HasPropertyProcedure(params FunctionKind[] accessors)
         {
             bool found = false;
             ComHandle<CodeModule> module = au();
@@ -1093,7 +1093,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     int count = ((_CodeModule)codeModule).CountOfLines;
                     foreach (Statement statement in ReadStatements(codeModule, 1, count))
                     {
-                        if (ParseFunctionKind(statement.Code) == accessor)
+                        if (Array.IndexOf(accessors, ParseFunctionKind(statement.Code)) >= 0)
                         {
                             string declaredName, lowerName;
                             MemberFlags access;

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using OperatingSystemDependencies.Interfaces;
 
 namespace CalsaFen.HostExtensibility.Implementations
@@ -7,14 +6,6 @@ namespace CalsaFen.HostExtensibility.Implementations
     /// How a file is deleted.
     /// </summary>
     internal enum DeleteMode
-    {
-        Default = 0
-    }
-
-    /// <summary>
-    /// How a file or URL is opened by the shell.
-    /// </summary>
-    internal enum ShellOptions
     {
         Default = 0
     }
@@ -61,18 +52,6 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 fileSystem.DeleteFile(fileName);
             }
-        }
-
-        /// <summary>
-        /// Opens a file or URL with the program the system associates with it.
-        /// </summary>
-        internal static void ShellExecute(string fileName, string verb, string arguments, ProcessWindowStyle windowStyle, ShellOptions options)
-        {
-            ProcessStartInfo startInfo = new ProcessStartInfo(fileName, arguments);
-            startInfo.UseShellExecute = true;
-            startInfo.Verb = verb;
-            startInfo.WindowStyle = windowStyle;
-            Process.Start(startInfo);
         }
     }
 }
