@@ -782,7 +782,8 @@ namespace CalsaFen.Adapters
                     return FunctionKind.Event;
                 case CodeElementKind.Function:
                 case CodeElementKind.Method:
-                    return this.GetTypeName(TypeNameMode.Plain) == "void" || this.GetTypeName(TypeNameMode.Plain) == "Void" ? FunctionKind.Sub : FunctionKind.Function;
+                    string typeName = this.GetTypeName(TypeNameMode.Plain);
+                    return typeName == "void" || typeName == "Void" ? FunctionKind.Sub : FunctionKind.Function;
                 default:
                     return FunctionKind.None;
             }

@@ -153,14 +153,12 @@ namespace CalsaFen.ObjectModel
     }
 
     /// <summary>
-    /// The direction of a text search.
+    /// The direction of a text search (the callers search down).
     /// </summary>
     internal enum FindScope
     {
         Down = 0,
-        Forward = Down,
-        Up,
-        Backward = Up
+        Forward = Down
     }
 
     /// <summary>
@@ -458,8 +456,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// Searches the pattern between this position and the limit (or the end, or for an upward search the start, of
-        /// the document); the result tells whether it was found, with its start and end. Both targets give the first
+        /// Searches the pattern between this position and the limit (or the end of the document); the result tells whether it was found, with its start and end. Both targets give the first
         /// match in the range (the callers pass First or All with a single out pair).
         /// </summary>
         public bool FindPattern(EditSpan limit, string pattern, FindOptions options, FindScope scope, FindTarget target, out EditSpan foundStart, out EditSpan foundEnd, out bool found)
@@ -467,8 +464,7 @@ namespace CalsaFen.Adapters
             found = false;
             foundStart = null;
             foundEnd = null;
-            bool backwards = scope == FindScope.Up;
-            int dteOptions = ToDteOptions(options, backwards);
+            int dteOptions = ToDteOptions(options);
             EditPoint searchPoint = _point.CreateEditPoint();
 
             try
@@ -485,14 +481,7 @@ namespace CalsaFen.Adapters
                     // A match must lie between this position and the limit.
                     var start = new TextCursor(_host, _document, searchPoint.CreateEditPoint());
                     var end = new TextCursor(_host, _document, matchEnd.CreateEditPoint());
-                    if (!backwards)
-                    {
-                        if (limit != null && end.IsAfter(limit))
-                        {
-                            break;
-                        }
-                    }
-                    else if (limit != null && start.IsBefore(limit))
+                    if (limit != null && end.IsAfter(limit))
                     {
                         break;
                     }
@@ -500,24 +489,14 @@ namespace CalsaFen.Adapters
                     if ((options & FindOptions.SkipStrings) != 0 && start.IsInsideStringLiteral())
                     {
                         // go on past this match
-                        if (backwards)
+                        if (matchEnd.AtEndOfDocument)
                         {
-                            if (searchPoint.AtStartOfDocument)
-                            {
-                                break;
-                            }
+                            break;
                         }
-                        else
+                        searchPoint = matchEnd.CreateEditPoint();
+                        if (end.Line == start.Line && end.CharOffset == start.CharOffset)
                         {
-                            if (matchEnd.AtEndOfDocument)
-                            {
-                                break;
-                            }
-                            searchPoint = matchEnd.CreateEditPoint();
-                            if (end.Line == start.Line && end.CharOffset == start.CharOffset)
-                            {
-                                searchPoint.CharRight(1);
-                            }
+                            searchPoint.CharRight(1);
                         }
                         continue;
                     }
@@ -553,7 +532,7 @@ namespace CalsaFen.Adapters
 
             try
             {
-                if (searchPoint.FindPattern(pattern, ToDteOptions(options, false), ref matchEnd, ref tags))
+                if (searchPoint.FindPattern(pattern, ToDteOptions(options), ref matchEnd, ref tags))
                 {
                     result = true;
                     foundEnd = new TextCursor(_host, _document, matchEnd.CreateEditPoint());
@@ -636,7 +615,7 @@ namespace CalsaFen.Adapters
             get { return _point.Parent.EndPoint.Line; }
         }
 
-        private static int ToDteOptions(FindOptions options, bool backwards)
+        private static int ToDteOptions(FindOptions options)
         {
             // FromStart is not passed on: for EnvDTE it means the start of the document, while the search here always
             // starts at the edit point, a match there included.
@@ -652,10 +631,6 @@ namespace CalsaFen.Adapters
             if ((options & FindOptions.UseRegularExpression) != 0)
             {
                 result |= vsFindOptions.vsFindOptionsRegularExpression;
-            }
-            if (backwards)
-            {
-                result |= vsFindOptions.vsFindOptionsBackwards;
             }
             return (int)result;
         }

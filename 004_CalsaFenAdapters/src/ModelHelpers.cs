@@ -763,42 +763,14 @@ namespace CalsaFen.Adapters
         /// <summary>Whether the folder exists and can be listed.</summary>
         public static bool HasValidContent(string directoryName)
         {
-            bool result = false;
-            if (!string.IsNullOrEmpty(directoryName))
-            {
-                try
-                {
-                    result = Directory.Exists(directoryName) && Directory.GetFileSystemEntries(directoryName).Length > 0;
-                }
-                catch (Exception ex)
-                {
-                    if (FileUtilities.IsFatalException(ex))
-                    {
-                        throw;
-                    }
-                }
-            }
-
-            return result;
+            return !string.IsNullOrEmpty(directoryName)
+                && ReferenceReader.Read(() => Directory.Exists(directoryName) && Directory.GetFileSystemEntries(directoryName).Length > 0);
         }
 
         /// <summary>The files of the folder (not its subfolders) matching the pattern; empty when unreadable.</summary>
         public static string[] GetFiles(string directoryName, string searchPattern)
         {
-            string[] result = new string[0];
-            try
-            {
-                result = Directory.GetFiles(directoryName, searchPattern, System.IO.SearchOption.TopDirectoryOnly);
-            }
-            catch (Exception ex)
-            {
-                if (FileUtilities.IsFatalException(ex))
-                {
-                    throw;
-                }
-            }
-
-            return result;
+            return ReferenceReader.Read(() => Directory.GetFiles(directoryName, searchPattern, System.IO.SearchOption.TopDirectoryOnly)) ?? new string[0];
         }
     }
 
@@ -819,11 +791,10 @@ namespace CalsaFen.Adapters
         public string DirectoryPath { get; private set; }
     }
 
-    /// <summary>The folders of installed assemblies listed under the AssemblyFolders registry keys.</summary>
+    /// <summary>The folders of installed assemblies listed under Visual Studio's AssemblyFolders registry key (the .NET
+    /// Framework's own AssemblyFolders key is read by AssemblyAdapter).</summary>
     internal sealed class AssemblyFolderRegistry
     {
-        private const string FrameworkKey = @"SOFTWARE\Microsoft\.NETFramework\AssemblyFolders";
-
         private readonly IRegistry registry;
         private readonly string visualStudioKey;
 
@@ -834,27 +805,13 @@ namespace CalsaFen.Adapters
             this.visualStudioKey = string.IsNullOrEmpty(visualStudioRoot) ? null : visualStudioRoot.TrimEnd('\\') + @"\AssemblyFolders";
         }
 
-        /// <summary>The folders for the language (.NET languages and Default/All/Any); empty for the others.</summary>
+        /// <summary>The folders of Visual Studio's key.</summary>
         public List<AssemblyFolderEntry> GetAssemblyFolders(AssemblyOrigin origin)
         {
             List<AssemblyFolderEntry> result = new List<AssemblyFolderEntry>();
-            switch (origin)
+            if (this.visualStudioKey != null)
             {
-                case AssemblyOrigin.Unknown:
-                case AssemblyOrigin.VisualBasic:
-                case AssemblyOrigin.CSharp:
-                case AssemblyOrigin.CPlusPlusCLI:
-                case AssemblyOrigin.FSharp:
-                case AssemblyOrigin.Default:
-                case AssemblyOrigin.All:
-                case AssemblyOrigin.Any:
-                    this.AddFolders(FrameworkKey, result);
-                    if (this.visualStudioKey != null)
-                    {
-                        this.AddFolders(this.visualStudioKey, result);
-                    }
-
-                    break;
+                this.AddFolders(this.visualStudioKey, result);
             }
 
             return result;
@@ -871,19 +828,7 @@ namespace CalsaFen.Adapters
             RegistryHive[] hives = new RegistryHive[] { RegistryHive.LocalMachine, RegistryHive.CurrentUser };
             foreach (RegistryHive hive in hives)
             {
-                string[] subkeys = null;
-                try
-                {
-                    subkeys = this.registry.GetSubkeys(hive, key);
-                }
-                catch (Exception ex)
-                {
-                    if (FileUtilities.IsFatalException(ex))
-                    {
-                        throw;
-                    }
-                }
-
+                string[] subkeys = ReferenceReader.Read(() => this.registry.GetSubkeys(hive, key));
                 if (subkeys == null)
                 {
                     continue;

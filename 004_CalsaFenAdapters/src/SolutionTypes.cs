@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Windows.Forms;
 using CalsaFen.ObjectModel;
+using WindowMethods = CalsaFen.HostExtensibility.Implementations.NativeMethods;
 
 namespace CalsaFen.Adapters
 {
@@ -295,21 +295,6 @@ namespace CalsaFen.Adapters
             [return: MarshalAs(UnmanagedType.Bool)]
             internal static extern bool EnumChildWindows(IntPtr hwndParent, EnumChildProc lpEnumFunc, IntPtr lParam);
 
-            [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-            internal static extern IntPtr FindWindowEx(IntPtr hwndParent, IntPtr hwndChildAfter, string lpszClass, string lpszWindow);
-
-            [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-            internal static extern int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount);
-
-            [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-            internal static extern int GetWindowText(IntPtr hWnd, StringBuilder lpString, int nMaxCount);
-
-            [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-            internal static extern int GetWindowTextLength(IntPtr hWnd);
-
-            [DllImport("user32.dll")]
-            internal static extern IntPtr GetParent(IntPtr hWnd);
-
             [DllImport("user32.dll")]
             internal static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
@@ -351,27 +336,22 @@ namespace CalsaFen.Adapters
         /// </summary>
         internal static IntPtr FindWindow(IntPtr parent, string caption)
         {
-            return NativeMethods.FindWindowEx(parent, IntPtr.Zero, null, caption);
+            return WindowMethods.FindWindowEx(parent, IntPtr.Zero, null, caption);
         }
 
         internal static string GetClassName(IntPtr hwnd)
         {
-            StringBuilder name = new StringBuilder(256);
-            int length = NativeMethods.GetClassName(hwnd, name, name.Capacity);
-            return length > 0 ? name.ToString(0, length) : "";
+            return WindowMethods.GetClassName(hwnd);
         }
 
         internal static string GetWindowCaption(IntPtr hwnd)
         {
-            int length = NativeMethods.GetWindowTextLength(hwnd);
-            StringBuilder caption = new StringBuilder(length + 1);
-            length = NativeMethods.GetWindowText(hwnd, caption, caption.Capacity);
-            return length > 0 ? caption.ToString(0, length) : "";
+            return WindowMethods.GetWindowText(hwnd);
         }
 
         internal static IntPtr GetParentWindow(IntPtr hwnd)
         {
-            return NativeMethods.GetParent(hwnd);
+            return WindowMethods.GetParent(hwnd);
         }
 
         /// <summary>
@@ -583,10 +563,10 @@ namespace CalsaFen.Adapters
                     {
                         this.solutionEvents.Opened += this.SolutionEvents_Opened;
                         this.solutionEvents.AfterClosing += this.SolutionEvents_AfterClosing;
-                        this.solutionEvents.QueryCloseSolution += this.SolutionEvents_QueryCloseSolution;
+                        this.solutionEvents.QueryCloseSolution += this.RaiseBeforeClose;
                         this.solutionEvents.Renamed += this.SolutionEvents_Renamed;
-                        this.solutionEvents.ProjectAdded += this.SolutionEvents_ProjectAdded;
-                        this.solutionEvents.ProjectRemoved += this.SolutionEvents_ProjectRemoved;
+                        this.solutionEvents.ProjectAdded += this.RaiseProjectAdded;
+                        this.solutionEvents.ProjectRemoved += this.RaiseProjectRemoved;
                         this.solutionEvents.ProjectRenamed += this.SolutionEvents_ProjectRenamed;
                     }
                     this.buildEvents = events.BuildEvents;
@@ -616,10 +596,10 @@ namespace CalsaFen.Adapters
                 {
                     this.solutionEvents.Opened -= this.SolutionEvents_Opened;
                     this.solutionEvents.AfterClosing -= this.SolutionEvents_AfterClosing;
-                    this.solutionEvents.QueryCloseSolution -= this.SolutionEvents_QueryCloseSolution;
+                    this.solutionEvents.QueryCloseSolution -= this.RaiseBeforeClose;
                     this.solutionEvents.Renamed -= this.SolutionEvents_Renamed;
-                    this.solutionEvents.ProjectAdded -= this.SolutionEvents_ProjectAdded;
-                    this.solutionEvents.ProjectRemoved -= this.SolutionEvents_ProjectRemoved;
+                    this.solutionEvents.ProjectAdded -= this.RaiseProjectAdded;
+                    this.solutionEvents.ProjectRemoved -= this.RaiseProjectRemoved;
                     this.solutionEvents.ProjectRenamed -= this.SolutionEvents_ProjectRenamed;
                 }
                 if (this.buildEvents != null)
@@ -670,24 +650,9 @@ namespace CalsaFen.Adapters
             this.RaiseSettingsChanged();
         }
 
-        private void SolutionEvents_QueryCloseSolution(ref bool cancel)
-        {
-            this.RaiseBeforeClose(ref cancel);
-        }
-
         private void SolutionEvents_Renamed(string oldName)
         {
             this.RaiseRefreshed();
-        }
-
-        private void SolutionEvents_ProjectAdded(EnvDTE.Project project)
-        {
-            this.RaiseProjectAdded(project);
-        }
-
-        private void SolutionEvents_ProjectRemoved(EnvDTE.Project project)
-        {
-            this.RaiseProjectRemoved(project);
         }
 
         private void SolutionEvents_ProjectRenamed(EnvDTE.Project dteProject, string oldName)
