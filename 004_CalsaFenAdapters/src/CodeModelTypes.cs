@@ -177,22 +177,6 @@ namespace CalsaFen.ObjectModel
     /// <summary>Resolves type names against a project: its own code, its referenced projects and assemblies, and its imports; results are cached.</summary>
     internal class SymbolScope
     {
-        private static readonly string[] CSharpKeywords =
-        {
-            "bool", "System.Boolean", "byte", "System.Byte", "sbyte", "System.SByte", "char", "System.Char",
-            "short", "System.Int16", "ushort", "System.UInt16", "int", "System.Int32", "uint", "System.UInt32",
-            "long", "System.Int64", "ulong", "System.UInt64", "float", "System.Single", "double", "System.Double",
-            "decimal", "System.Decimal", "string", "System.String", "object", "System.Object"
-        };
-
-        private static readonly string[] VisualBasicKeywords =
-        {
-            "Boolean", "System.Boolean", "Byte", "System.Byte", "SByte", "System.SByte", "Char", "System.Char",
-            "Short", "System.Int16", "UShort", "System.UInt16", "Integer", "System.Int32", "UInteger", "System.UInt32",
-            "Long", "System.Int64", "ULong", "System.UInt64", "Single", "System.Single", "Double", "System.Double",
-            "Decimal", "System.Decimal", "Date", "System.DateTime", "String", "System.String", "Object", "System.Object"
-        };
-
         private readonly PackageHost host;
         private readonly AssemblyFolder project;
         private readonly Dictionary<string, SymbolScope> scopes;
@@ -518,44 +502,23 @@ namespace CalsaFen.ObjectModel
             }
         }
 
-        /// <summary>Gets the .NET type a language keyword (int, Integer, ...) stands for, or null.</summary>
+        /// <summary>Gets the .NET type a language keyword (int, Integer, ...) of Visual Basic or C# stands for, or null.</summary>
         private string GetKeywordType(string typeName, IHierarchyNode document)
         {
             string result = null;
             AssemblyOrigin documentLanguage = this.language;
-            string[] table;
-            StringComparison comparison;
 
             if (document != null)
             {
                 documentLanguage = document.Language;
             }
 
-            switch (documentLanguage)
+            if (documentLanguage == AssemblyOrigin.VisualBasic || documentLanguage == AssemblyOrigin.CSharp)
             {
-                case AssemblyOrigin.VisualBasic:
-                    table = VisualBasicKeywords;
-                    comparison = StringComparison.OrdinalIgnoreCase;
-                    break;
-                case AssemblyOrigin.CSharp:
-                    table = CSharpKeywords;
-                    comparison = StringComparison.Ordinal;
-                    break;
-                default:
-                    table = null;
-                    comparison = StringComparison.Ordinal;
-                    break;
-            }
-
-            if (table != null)
-            {
-                for (int i = 0; i + 1 < table.Length; i += 2)
+                Type keywordType = PackageHost.GetKeywordType(typeName, documentLanguage);
+                if (keywordType != null)
                 {
-                    if (string.Equals(table[i], typeName, comparison))
-                    {
-                        result = table[i + 1];
-                        break;
-                    }
+                    result = keywordType.FullName;
                 }
             }
 

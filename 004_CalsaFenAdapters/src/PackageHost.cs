@@ -1376,7 +1376,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// The .NET type a keyword of the language names (VB Integer, C# int, ...); null for the other names.
         /// </summary>
-        private static Type GetKeywordType(string name, AssemblyOrigin language)
+        internal static Type GetKeywordType(string name, AssemblyOrigin language)
         {
             Type type = null;
             bool isVb = language == AssemblyOrigin.VisualBasic || language == AssemblyOrigin.VisualBasicForApplications;
