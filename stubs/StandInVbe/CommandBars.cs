@@ -59,16 +59,6 @@ namespace StandInVbe
 
         /// <summary>The bars by name, as the driver lists them.</summary>
         public IEnumerable<StandInCommandBar> Bars => bars;
-
-        internal StandInCommandBarButton FindButton(string caption)
-        {
-            foreach (StandInCommandBar bar in bars)
-            {
-                StandInCommandBarButton button = bar.FindButton(caption);
-                if (button != null) return button;
-            }
-            return null;
-        }
     }
 
     public sealed class StandInCommandBar : CommandBar
@@ -105,20 +95,6 @@ namespace StandInVbe
         public void Delete()
         {
             Owner?.Remove(this);
-        }
-
-        internal StandInCommandBarButton FindButton(string caption)
-        {
-            foreach (StandInCommandBarControl control in ControlList.Items)
-            {
-                if (control is StandInCommandBarButton button && SameCaption(button.Caption, caption)) return button;
-                if (control is StandInCommandBarPopup popup)
-                {
-                    StandInCommandBarButton inside = popup.Bar.FindButton(caption);
-                    if (inside != null) return inside;
-                }
-            }
-            return null;
         }
 
         internal static bool SameCaption(string a, string b)

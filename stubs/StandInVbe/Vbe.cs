@@ -99,12 +99,6 @@ namespace StandInVbe
             activeCodePane.SetSelection(startLine, startColumn, endLine, endColumn);
         }
 
-        /// <summary>The command bar button with that caption (access-key ampersands ignored), on any bar or popup; null if none.</summary>
-        public StandInCommandBarButton FindButton(string caption)
-        {
-            return commandBars.FindButton(caption);
-        }
-
         #endregion
 
         #region VBE

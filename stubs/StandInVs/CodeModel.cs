@@ -126,7 +126,6 @@ namespace StandInVs
 
         public bool get_IsCodeType() => KindInterfaces.TryGetValue(Kind, out Type[] types) && types.Contains(typeof(CodeType));
         public string get_Language() => IsVisualBasic ? StandInFileCodeModel.VisualBasicLanguage : StandInFileCodeModel.CSharpLanguage;
-        public vsCMInfoLocation get_InfoLocation() => vsCMInfoLocation.vsCMInfoLocationProject;
         public ProjectItem get_ProjectItem() => Item.Com;
         public object get_Parent() => ParentElement == null ? (object)Item.get_FileCodeModel() : ParentElement.Com;
         public CodeElement get_Parent2() => ParentElement?.Com;

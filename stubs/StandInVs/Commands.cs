@@ -65,11 +65,6 @@ namespace StandInVs
             ID = button?.Command?.Id ?? 0;
         }
 
-        public void Raise(string Guid, int ID, ref object CustomIn, ref object CustomOut)
-        {
-            commands.First(c => c.Id == ID).Exec(CustomIn);
-        }
-
         /// <summary>Run a command by its full name, as the Command window does ("CalsaFen8VS.Name argument").</summary>
         internal void Raise(string name, string argument)
         {

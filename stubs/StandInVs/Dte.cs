@@ -341,7 +341,6 @@ namespace StandInVs
         internal void RaiseProjectAdded(Project project) => ProjectAdded?.Invoke(project);
         internal void RaiseProjectRemoved(Project project) => ProjectRemoved?.Invoke(project);
         internal void RaiseProjectRenamed(Project project, string oldName) => ProjectRenamed?.Invoke(project, oldName);
-        internal void RaiseRenamed(string oldName) => Renamed?.Invoke(oldName);
 
         internal bool RaiseQueryClose()
         {

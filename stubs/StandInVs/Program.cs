@@ -157,8 +157,7 @@ namespace StandInVs
         {
             Connection connection = Create(Program.ProgId);
             StandInAddIn addIn = new StandInAddIn(Program.ProgId) { Instance = connection.instance };
-            Array custom = new object[0];
-            connection.Call(0, dte.Com, 0, addIn.Com, custom);
+            connection.Connect(dte.Com, addIn.Com);
             return connection;
         }
 

@@ -32,8 +32,6 @@ namespace StandInVs
             return unchecked((int)0x80004005);
         }
 
-        public int Listeners => sinks.Count;
-
         internal void Broadcast()
         {
             foreach (IVsBroadcastMessageEvents sink in new List<IVsBroadcastMessageEvents>(sinks.Values))

@@ -76,8 +76,6 @@ namespace StandInVs
             lines = null;
             Saved = true;
         }
-
-        internal void Changed() => Saved = false;
     }
 
     public sealed class StandInTextDocument : ComObject<TextDocument>
@@ -326,12 +324,6 @@ namespace StandInVs
         public void StartOfLine(vsStartOfLineOptions Where = vsStartOfLineOptions.vsStartOfLineOptionsFirstColumn, bool Extend = false)
         {
             MoveToLineAndOffset(Active.Line, 1, Extend);
-        }
-
-        public void SelectAll()
-        {
-            Anchor = new StandInEditPoint(document, 1, 1);
-            Active = new StandInEditPoint(document, int.MaxValue, int.MaxValue);
         }
 
         public void Insert(string Text, int Action = 0)

@@ -22,10 +22,7 @@ namespace StandInVs
         internal static int Run(Dictionary<string, string> options, List<string> opened)
         {
             Vbe vbe = Vbe.OpenFolder(options["vba"]);
-            VbeAddIn addInObject = vbe.AddAddIn(ProgId, "CalsaFen");
-            Connection addIn = Connection.Create(ProgId);
-            addInObject.Object = addIn.Instance;
-            addIn.Connect(vbe, addInObject);
+            Connection addIn = Connect(vbe);
             Console.WriteLine("Connected " + ProgId + " to " + options["vba"]);
             foreach (string open in opened)
             {
@@ -72,6 +69,16 @@ namespace StandInVs
             addIn.Disconnect();
             Console.WriteLine("Disconnected; buttons left: " + Buttons(vbe).Count());
             return 0;
+        }
+
+        /// <summary>Create the add-in, add it to the editor's add-ins and connect it (OnConnection with ext_cm_AfterStartup).</summary>
+        public static Connection Connect(Vbe vbe)
+        {
+            VbeAddIn addInObject = vbe.AddAddIn(ProgId, "CalsaFen");
+            Connection addIn = Connection.Create(ProgId);
+            addInObject.Object = addIn.Instance;
+            addIn.Connect(vbe, addInObject);
+            return addIn;
         }
 
         /// <summary>The code of each module of the editor's projects, by component name.</summary>

@@ -45,9 +45,9 @@ namespace CalsaFen.Tests
             return (VbComponentItem)this.Project.FindProjectItem(name, ComponentLoadMode.ByName);
         }
 
-        private string CodeOf(string componentName)
+        internal static string CodeOf(Vbe vbe, string componentName)
         {
-            CodeModule module = this.vbe.FindComponent(componentName).CodeModule;
+            CodeModule module = vbe.FindComponent(componentName).CodeModule;
             return module.get_Lines(1, module.CountOfLines);
         }
 
@@ -93,7 +93,7 @@ namespace CalsaFen.Tests
             Assert.Equal(20, cursor.Line);
             Assert.True(cursor.TryReplace(matchEnd, "mTotal - amount", ReplaceOptions.None));
 
-            Assert.Contains("    mTotal = mTotal - amount\r\n", CodeOf("Orders"));
+            Assert.Contains("    mTotal = mTotal - amount\r\n", CodeOf(this.vbe, "Orders"));
             Assert.False(document.DocumentStart.TryFindFirst("NoSuchText", SearchFlags.None, out matchEnd));
 
             this.vbe.FindComponent("Orders").CodeModule.InsertLines(21, "    msg = \"Grüße\": total = 1");
@@ -101,7 +101,7 @@ namespace CalsaFen.Tests
             Assert.True(cursor.TryFindFirst("total = 1", SearchFlags.None, out matchEnd));
             Assert.Equal(new[] { 21, 20, 29 }, new[] { cursor.Line, cursor.CharOffset, matchEnd.CharOffset });
             Assert.True(cursor.TryReplace(matchEnd, "total = 2", ReplaceOptions.None));
-            Assert.Contains("    msg = \"Grüße\": total = 2\r\n", CodeOf("Orders"));
+            Assert.Contains("    msg = \"Grüße\": total = 2\r\n", CodeOf(this.vbe, "Orders"));
         }
 
         [Fact]
@@ -112,18 +112,18 @@ namespace CalsaFen.Tests
             VbProjectNode project = this.Project;
 
             project.ImportFiles(new List<string> { extra });
-            Assert.Contains("Twice = 2 * x", CodeOf("Helpers"));
+            Assert.Contains("Twice = 2 * x", CodeOf(this.vbe, "Helpers"));
 
             string exportFolder = Path.Combine(Path.GetDirectoryName(this.folder), "Export");
             Directory.CreateDirectory(exportFolder);
             project.ExportToFolder(exportFolder);
             Assert.Equal(new[] { "Customer.cls", "Helpers.bas", "Orders.bas" }, Directory.GetFiles(exportFolder).Select(Path.GetFileName).OrderBy(n => n));
 
-            string orders = CodeOf("Orders");
-            string customer = CodeOf("Customer");
+            string orders = CodeOf(this.vbe, "Orders");
+            string customer = CodeOf(this.vbe, "Customer");
             project.ExportAndReimport();
-            Assert.Equal(orders, CodeOf("Orders"));
-            Assert.Equal(customer, CodeOf("Customer"));
+            Assert.Equal(orders, CodeOf(this.vbe, "Orders"));
+            Assert.Equal(customer, CodeOf(this.vbe, "Customer"));
         }
 
         [Fact]

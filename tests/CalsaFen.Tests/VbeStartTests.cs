@@ -62,10 +62,7 @@ namespace CalsaFen.Tests
         [Fact]
         public void Clicking_a_button_of_the_connected_add_in_runs_its_command_and_the_active_designer_stays_open()
         {
-            VbeAddIn addInObject = this.vbe.AddAddIn(VbaEditor.ProgId, "CalsaFen");
-            Connection addIn = Connection.Create(VbaEditor.ProgId);
-            addInObject.Object = addIn.Instance;
-            addIn.Connect(this.vbe, addInObject);
+            Connection addIn = VbaEditor.Connect(this.vbe);
             VbeCodePane pane = this.vbe.ActivateCodePane("Orders");
 
             Assert.True(VbaEditor.Click(VbaEditor.Buttons(this.vbe).Single(b => b.Tag == "CloseAllCodeWindows")));
@@ -99,12 +96,6 @@ namespace CalsaFen.Tests
             host.Dispose();
         }
 
-        private string ModuleText(string name)
-        {
-            VBClassicExtensibility.CodeModule module = this.vbe.FindComponent(name).CodeModule;
-            return module.get_Lines(1, module.CountOfLines);
-        }
-
         [Fact]
         public void Clicking_InsertCodeElementHeader_puts_the_VBA_header_above_the_code_element_of_the_cursor_with_its_kind()
         {
@@ -133,15 +124,15 @@ namespace CalsaFen.Tests
             Assert.Empty(dialogs);
 
             string rule = "'--------------------------------------------------------------------------------\r\n";
-            string text = this.ModuleText("Orders");
+            string text = VbeHostTests.CodeOf(this.vbe, "Orders");
             Assert.Contains("\r\n' Sub AddOrder\r\n", text);
             Assert.Contains(rule + "Public Sub AddOrder(ByVal amount As Currency)", text);
             Assert.Contains("\r\n' User-Defined Type Field Item\r\n", text);
             Assert.Contains(rule + "    Item As String", text);
             Assert.Contains("\r\n' Module Field mTotal\r\n", text);
             Assert.Contains(rule + "Private mTotal As Currency", text);
-            Assert.Contains("\r\n' Event Renamed\r\n", this.ModuleText("Customer"));
-            Assert.Contains(rule + "Public Event Renamed(ByVal newName As String)", this.ModuleText("Customer"));
+            Assert.Contains("\r\n' Event Renamed\r\n", VbeHostTests.CodeOf(this.vbe, "Customer"));
+            Assert.Contains(rule + "Public Event Renamed(ByVal newName As String)", VbeHostTests.CodeOf(this.vbe, "Customer"));
             controller.Dispose();
             host.Dispose();
         }
