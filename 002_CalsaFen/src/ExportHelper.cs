@@ -225,11 +225,6 @@ namespace CalsaFen
 			return PathLibrary.AddBackslash(path);
 		}
 
-		internal static string ToLowerCase(string path)
-		{
-			return StringHelper.c(path);
-		}
-
 		/// <summary>
 		/// The dotted name with its last part replaced: "Images.SuffixOpen" for ("Images.Open", "SuffixOpen").
 		/// </summary>
@@ -427,11 +422,6 @@ namespace CalsaFen
 		internal static string p(object value)
 		{
 			return CaptionFormatter.ToText(value);
-		}
-
-		internal static string GetFileName(string path)
-		{
-			return PathLibrary.GetFileNameFromPath(path);
 		}
 	}
 }

@@ -415,7 +415,7 @@ namespace CalsaFen.Adapters
                                 {
                                     try
                                     {
-                                        lowerCasePath = PathHelper.ToLowerCase(assemblyPath);
+                                        lowerCasePath = StringHelper.c(assemblyPath);
                                         mustAdd = false;
                                         if (IsValidCandidateNameForAll(lowerCasePath))
                                         {
@@ -522,7 +522,7 @@ namespace CalsaFen.Adapters
         {
             bool result = true;
 
-            assemblyPath = StringHelper.GetFileName(assemblyPath);
+            assemblyPath = PathHelper.GetFileName(assemblyPath);
             switch (assemblyPath)
             {
                 case "_sfsweeper.dll":
@@ -612,7 +612,7 @@ namespace CalsaFen.Adapters
         {
             bool result = true;
 
-            assemblyPath = StringHelper.GetFileName(assemblyPath);
+            assemblyPath = PathHelper.GetFileName(assemblyPath);
             switch (assemblyPath)
             {
                 case "crystaldecisions.data.adodotnetinterop.dll":
