@@ -782,8 +782,16 @@ namespace CalsaFen.Adapters
                     return FunctionKind.Event;
                 case CodeElementKind.Function:
                 case CodeElementKind.Method:
-                    string typeName = this.GetTypeName(TypeNameMode.Plain);
-                    return typeName == "void" || typeName == "Void" ? FunctionKind.Sub : FunctionKind.Function;
+                    switch (this.GetFunctionKind())
+                    {
+                        case (int)vsCMFunction.vsCMFunctionConstructor:
+                            return FunctionKind.Constructor;
+                        case (int)vsCMFunction.vsCMFunctionDestructor:
+                            return FunctionKind.Destructor;
+                        case (int)vsCMFunction.vsCMFunctionOperator:
+                            return FunctionKind.Operator;
+                    }
+                    return this.GetTypeKind() == vsCMTypeRef.vsCMTypeRefVoid ? FunctionKind.Sub : FunctionKind.Function;
                 default:
                     return FunctionKind.None;
             }

@@ -206,6 +206,33 @@ namespace CalsaFen.Tests
         }
 
         [Fact]
+        public void InsertCodeElementHeader_describes_a_void_method_a_constructor_and_a_Visual_Basic_Sub_and_Function_by_their_kind()
+        {
+            string personal = Path.Combine(Path.GetDirectoryName(this.folder), "PersonalOptions");
+            string header = "<Header><Name>Kind</Name><Language>{0}</Language><Kinds>All</Kinds><Active>true</Active><Text>// $(CODE_ELEMENT_KIND_DESCRIPTION) $(CODE_ELEMENT_NAME)</Text></Header>";
+            Directory.CreateDirectory(personal);
+            File.WriteAllText(Path.Combine(personal, "CodeElementHeaders.xml"), "<CodeElementHeaders>" + string.Format(header, "CSharp") + string.Format(header, "VisualBasic") + "</CodeElementHeaders>");
+            CalsaFen.ObjectModel.IOptionsStore options = ((CalsaFen.ObjectModel.AddinHost)((CalsaFen8)this.addIn.Instance).GetPlugInForIntegrationTests()).OptionsStore;
+            options.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, personal);
+            try
+            {
+                string form = this.RunAt(Path.Combine("Shapes", "ShapeForm.Designer.cs"), 5, 25, "InsertCodeElementHeader");
+                Assert.Contains("        // Sub InitializeComponent\r\n        private void InitializeComponent()", form);
+                string circle = this.RunAt(Path.Combine("Shapes", "Circle.cs"), 12, 20, "InsertCodeElementHeader");
+                Assert.Contains("        // Constructor Circle\r\n        public Circle(double radius)", circle);
+
+                this.RunAt(Path.Combine("Ledger", "Account.vb"), 13, 25, "InsertCodeElementHeader");
+                string account = this.RunAt(Path.Combine("Ledger", "Account.vb"), 9, 20, "InsertCodeElementHeader");
+                Assert.Contains("    // Sub Post\r\n    Public Sub Post", account);
+                Assert.Contains("    // Function Balance\r\n    Public Function Balance", account);
+            }
+            finally
+            {
+                options.SetOption(CalsaFen.ObjectModel.OptionKey.PersonalOptionsFolder, "");
+            }
+        }
+
+        [Fact]
         public void InsertCodeElementHeader_outside_any_declaration_reports_it_and_changes_nothing()
         {
             string text = this.RunAt(Path.Combine("Ledger", "Account.vb"), 2, 1, "InsertCodeElementHeader");

@@ -74,28 +74,56 @@ namespace CalsaFen.HostExtensibility.Implementations
         }
 
         /// <summary>
-        /// The Office application the editor belongs to, as the file of its first project tells.
+        /// The Office application the editor belongs to, as the files of its projects tell.
         /// </summary>
         internal HostAppKind HostApp
         {
             get
             {
                 HostAppKind kind = HostAppKind.Other;
-                IProjectComponent project = this.FolderHost.ChildProjects.Count > 0 ? this.FolderHost.ChildProjects[0] : null;
-                string extension = project == null ? "" : (Path.GetExtension(project.GetName(NameKind.FullPath)) ?? "").ToLowerInvariant();
-                switch (extension)
+                ComHandle<VBProjects> projectsHolder = this.comHelper.GetVBProjects(this.vbe);
+                if (projectsHolder != null)
                 {
-                    case ".docm":
-                    case ".dotm":
-                    case ".doc":
-                    case ".dot":
-                        kind = HostAppKind.Word;
-                        break;
-                    case ".xlsm":
-                    case ".xlam":
-                    case ".xls":
-                        kind = HostAppKind.Excel;
-                        break;
+                    try
+                    {
+                        for (int index = 1; index <= projectsHolder.Target.Count && kind == HostAppKind.Other; index++)
+                        {
+                            ComHandle<VBProject> holder = this.comHelper.GetVBProjectByIndex(projectsHolder.Target, index);
+                            if (holder != null)
+                            {
+                                string extension = "";
+                                try
+                                {
+                                    extension = (Path.GetExtension(holder.Target.FileName) ?? "").ToLowerInvariant();
+                                }
+                                catch (COMException)
+                                {
+                                }
+                                finally
+                                {
+                                    holder.Release();
+                                }
+                                switch (extension)
+                                {
+                                    case ".docm":
+                                    case ".dotm":
+                                    case ".doc":
+                                    case ".dot":
+                                        kind = HostAppKind.Word;
+                                        break;
+                                    case ".xlsm":
+                                    case ".xlam":
+                                    case ".xls":
+                                        kind = HostAppKind.Excel;
+                                        break;
+                                }
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        projectsHolder.Release();
+                    }
                 }
                 return kind;
             }
