@@ -1008,9 +1008,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             try
             {
                 result = mProject.FileName;
-                if (mClient.HostApp == HostAppKind.Word)
+                if (mProject.Name == "Normal")
                 {
-                    if (mProject.Name == "Normal")
+                    if (mClient.HostApp == HostAppKind.Word)
                     {
                         result += ".dotm";
                     }
