@@ -375,7 +375,7 @@ namespace CalsaFen.Adapters
                     }
                 }
             }
-            if(numLines == 0)
+            if(numLines == 0 && lineType == LineCategory.Total)
             {
                 numLines = 1;
             }
