@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Data.OleDb;
 using System.Windows.Forms;
 using CalsaFen.ObjectModel;
 
@@ -39,17 +40,17 @@ namespace CalsaFen.Adapters
     }
 
     /// <summary>
-    /// The data providers of the .NET Framework installation.
+    /// The OLE DB data providers installed on this machine.
     /// </summary>
     internal static class ProviderSource
     {
         internal static List<ProviderEntry> GetProviders()
         {
             var providers = new List<ProviderEntry>();
-            DataTable table = DbProviderFactories.GetFactoryClasses();
+            DataTable table = new OleDbEnumerator().GetElements();
             foreach (DataRow row in table.Rows)
             {
-                providers.Add(new OleDbProviderEntry(Convert.ToString(row["InvariantName"]), Convert.ToString(row["Name"])));
+                providers.Add(new OleDbProviderEntry(Convert.ToString(row["SOURCES_NAME"]), Convert.ToString(row["SOURCES_DESCRIPTION"])));
             }
             return providers;
         }
