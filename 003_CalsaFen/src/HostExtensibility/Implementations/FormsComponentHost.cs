@@ -799,7 +799,20 @@ namespace CalsaFen.HostExtensibility.Implementations
 			MultiPage multiPage = parentControlObject as MultiPage;
 			if (multiPage != null)
 			{
-				return m_context.ComHelper.GetSelectedControlsFromUserForm((object)multiPage as UserForm);
+				ComHandle<Page> selectedPageHandle = m_context.ComHelper.GetSelectedItemFromMultiPage(multiPage);
+				if (selectedPageHandle == null)
+				{
+					return null;
+				}
+				try
+				{
+					return m_context.ComHelper.GetSelectedControlsFromPage(selectedPageHandle.Target);
+				}
+				finally
+				{
+					selectedPageHandle.Release();
+					selectedPageHandle = null;
+				}
 			}
 
 			UserForm userForm = parentControlObject as UserForm;
