@@ -670,6 +670,8 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     if (this.ProjectRemoved != null)
                     {
+                        this.eventItemRemovedDelay.Stop();
+                        this.eventItemRemovedDelay_Tick();
                         this.eventItemRemoved = new VbProjectNode(this._operatingSystem, this._calsaFenInstance, projectHolder);
                         if (this._calsaFenInstance.ImageMode == CalsaFen.ObjectModel.ButtonImageMode.Default)
                         {
