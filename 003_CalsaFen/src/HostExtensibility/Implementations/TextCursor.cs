@@ -305,7 +305,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     if (documentStart.Perform(CursorAction.StartOfDocument))
                     {
-                        if (TryFindWithin(documentStart, closePattern, SearchFlags.Keyword, NestingMode.None, EscapeMode.ExcludeStrings, out closeStart, out closeEnd, out found))
+                        if (documentStart.TryFindWithin(this, closePattern, SearchFlags.Keyword, NestingMode.None, EscapeMode.ExcludeStrings, out closeStart, out closeEnd, out found))
                         {
                             if (found)
                             {
@@ -2117,7 +2117,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             bool returnValue = true;
 
             currentLine = m_editor.GetLines(Line, 1);
-            if (!string.IsNullOrEmpty(currentLine))
+            if (currentLine != null)
             {
                 before = currentLine.Substring(0, CharOffset - 1);
                 after = currentLine.Substring(other.CharOffset - 1);
