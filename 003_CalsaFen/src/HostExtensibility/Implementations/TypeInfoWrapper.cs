@@ -48,6 +48,8 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         private Dictionary<string, TypeMember>? moMembers;
 
+        private readonly Dictionary<LookupScope, Dictionary<string, TypeMember>> moMembersByScope = new();
+
         private TypeOptions meControlType;
 
         private bool msbHasDataMembers;
@@ -305,21 +307,24 @@ namespace CalsaFen.HostExtensibility.Implementations
             // The reason we're caching the members is that they are constructed from
             // several typelib structures, which is a relatively costly operation
 
+            moMembersByScope.TryGetValue(eMemberType, out moMembers);
             if (moMembers is null)
             {
                 if (moControlAlias is not null)
                 {
                     moMembers = moControlAlias.GetMembers(eMemberType);
+                    moMembersByScope[eMemberType] = moMembers;
                 }
                 else
                 {
-                    moMembers = [];
+                    var oMembers = new Dictionary<string, TypeMember>();
+                    moMembersByScope[eMemberType] = moMembers = oMembers;
                     switch (GetTypeKind(moTypeInfo))
                     {
                         case TYPEKIND.TKIND_MODULE:
                         case TYPEKIND.TKIND_INTERFACE:
                         case TYPEKIND.TKIND_DISPATCH:
-                            AddMembersToList(moTypeInfo, msName, moMembers, eMemberType);
+                            AddMembersToList(moTypeInfo, msName, oMembers, eMemberType);
                             break;
                         case TYPEKIND.TKIND_COCLASS:
                             var aImplementingTypes = ImplementingTypes;
@@ -327,7 +332,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                             {
                                 foreach (var oImplementingType in aImplementingTypes)
                                 {
-                                    AddMembersToList(oImplementingType, msName, moMembers, eMemberType);
+                                    AddMembersToList(oImplementingType, msName, oMembers, eMemberType);
                                 }
                             }
 
@@ -336,7 +341,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 }
             }
 
-            functionReturnValue = moMembers;
+            functionReturnValue = moMembersByScope[eMemberType];
             return functionReturnValue;
         }
 
@@ -634,7 +639,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         // that actually have a type library they can jump to.
                         var oType = oMember.ReturnType;
                         if (oType is null)
-                            throw new InvalidOperationException("Return type is null for member " + sName + " of type " + msName);
+                            continue;
                         var bIsStandard = IsStandardType(oType);
                         switch (eTypeSort)
                         {
@@ -827,7 +832,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                                         oVarType = RedirectDataMemberType(sOwner, sName, oVarType);
                                     }
 
-                                    if (oVarType is not null)
+                                    if (oVarType is not null && !oMembers.ContainsKey(sName))
                                     {
                                         var oMemberEntry = new TypeMember(sName, oVarDesc.memid, oVarType, true);
                                         oMemberEntry.Flags = MemberFlags.Getter | MemberFlags.Setter | MemberFlags.SetterRef;
@@ -2513,11 +2518,9 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                     case CodeElementKind.Property:
                         {
-                            switch (oFuncDesc.Flags)
+                            switch (oFuncDesc.Flags & (MemberFlags.Getter | MemberFlags.Setter | MemberFlags.SetterRef))
                             {
-                                case MemberFlags.Getter:
-                                case MemberFlags.Setter:
-                                case MemberFlags.SetterRef:
+                                case not MemberFlags.None:
                                     {
                                         functionReturnValue = true;
                                         break;
