@@ -270,7 +270,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             IProjectReference result = null;
 
-            foreach (IProjectReference rfi in References)
+            foreach (IProjectReference rfi in References ?? new List<IProjectReference>())
             {
                 if (rfi.Name == referenceName)
                 {
