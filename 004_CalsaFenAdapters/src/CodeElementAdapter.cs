@@ -124,7 +124,7 @@ namespace CalsaFen.Adapters
             List<SymbolRef> baseRefs)
             : this(host, name, kind, accessLevel, parent, referenceSymbol, definitionSymbol, typeName, rawTypeName,
                    arrayKind, arrayRank, imageKind, declaration, document, isShared,
-                   false, false, false, false, false, false, false, null)
+                   false, false, false, false, false, false, false, baseRefs)
         {
             this.wholeStartLine = wholeStartLine;
             this.wholeStartColumn = wholeStartColumn;
@@ -1227,7 +1227,11 @@ namespace CalsaFen.Adapters
 
             startPoint = this.GetSpan(RangeEnd.Start, SearchMode.Declaration);
             endPoint = this.GetSpan(RangeEnd.End, SearchMode.Whole);
-            result = startPoint.GetTextTo(endPoint);
+            if (startPoint != null && endPoint != null)
+            {
+                result = startPoint.GetTextTo(endPoint);
+            }
+
             return result;
         }
 
@@ -2487,7 +2491,7 @@ namespace CalsaFen.Adapters
                                     {
                                         if (markerIndex > 1)
                                         {
-                                            result = result.Substring(markerIndex - 1);
+                                            result = result.Substring(0, markerIndex);
                                         }
                                     }
                                 }
@@ -3174,7 +3178,7 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.Method:
                     if (this.element != null)
                     {
-                        switch (this.language)
+                        switch (this.Language)
                         {
                             case AssemblyOrigin.VisualBasic:
                                 result = this.GetVisualBasicRelations(scope, typeRelation);
@@ -7058,7 +7062,7 @@ namespace CalsaFen.Adapters
                     {
                         result = true;
                     }
-                    else if (this.language == AssemblyOrigin.VisualBasic)
+                    else if (this.Language == AssemblyOrigin.VisualBasic)
                     {
                         if (this.DeclaredNamespace.Contains("Declare Sub"))
                         {
@@ -7102,7 +7106,7 @@ namespace CalsaFen.Adapters
                         {
                             result = true;
                         }
-                        else if (this.language == AssemblyOrigin.VisualBasic)
+                        else if (this.Language == AssemblyOrigin.VisualBasic)
                         {
                             string elementDeclaration = this.DeclaredNamespace;
                             string keyword = KnownMarkers.bv(AssemblyOrigin.VisualBasic);
@@ -7158,7 +7162,7 @@ namespace CalsaFen.Adapters
                         {
                             result = true;
                         }
-                        else if (this.language == AssemblyOrigin.VisualBasic)
+                        else if (this.Language == AssemblyOrigin.VisualBasic)
                         {
                             string elementDeclaration = this.DeclaredNamespace;
                             string keyword = KnownMarkers.bw(AssemblyOrigin.VisualBasic);
@@ -7210,7 +7214,7 @@ namespace CalsaFen.Adapters
                     property2 = this.AsCodeProperty2();
                     if (property2 != null)
                     {
-                        if (this.language == AssemblyOrigin.VisualBasic)
+                        if (this.Language == AssemblyOrigin.VisualBasic)
                         {
                             string elementDeclaration = this.DeclaredNamespace;
                             string readOnlyKeyword = KnownMarkers.bv(AssemblyOrigin.VisualBasic);
