@@ -518,7 +518,7 @@ namespace CalsaFen.Adapters
                {
                   if (oWindow != null)
                   {
-                     bRes = oWindow.CloseWithPolicy(oItem, bWasOpen, CloseMode.NoSave);
+                     oWindow.CloseWithPolicy(oItem, bWasOpen, CloseMode.NoSave);
                   }
                }
             }
