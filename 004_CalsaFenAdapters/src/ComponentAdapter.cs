@@ -1295,7 +1295,8 @@ namespace CalsaFen.Adapters
                 Control control;
 
                 v = 0;
-                parentControl = this._Parent.RootNode.Component as Control;
+                control = this.Component as Control;
+                parentControl = (control != null) ? control.Parent : null;
                 if ((parentControl != null))
                 {
                     control = this.Component as Control;
