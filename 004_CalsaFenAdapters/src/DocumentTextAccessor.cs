@@ -254,7 +254,7 @@ namespace CalsaFen.Adapters
         public string TextUpToCursor()
         {
             string text = null;
-            text = TextBetween(1, EndPoint.Line);
+            text = TextBetween(1, ActivePoint.Line);
             return text;
         }
 
