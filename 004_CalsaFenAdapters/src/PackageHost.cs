@@ -339,7 +339,7 @@ namespace CalsaFen.Adapters
             string kind = null;
             try
             {
-                kind = project.Kind;
+                kind = project == null ? null : project.Kind;
             }
             catch (COMException)
             {
