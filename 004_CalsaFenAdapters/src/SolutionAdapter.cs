@@ -99,7 +99,7 @@ namespace CalsaFen.Adapters
         {
             get
             {
-                int count = this.GetDefaultIcon();
+                int count = this.solution.Count;
                 return count;
             }
         }
@@ -269,7 +269,7 @@ namespace CalsaFen.Adapters
                         {
                             dteProject = dteProjects.Item(index);
                             project = new ProjectAdapter(host, dteProject, null);
-                            if (project.IsWebSite)
+                            if (project != null)
                             {
                                 projects.Add(project);
                             }
