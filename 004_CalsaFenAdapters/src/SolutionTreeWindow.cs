@@ -336,7 +336,7 @@ namespace CalsaFen.Adapters
                             break;
 
                         case SearchKind.References:
-                            isFound = IsReferences(itemObject, name);
+                            isFound = IsReferences(item, name);
                             break;
 
                         case SearchKind.File:
