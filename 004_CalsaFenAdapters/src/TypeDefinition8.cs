@@ -369,7 +369,14 @@ namespace CalsaFen.Adapters
             {
                 case CodeElementKind.mtLookForMethods:
                     {
-                        if (_type.GetMethod(memberName) != null) matchFilter = true;
+                        try
+                        {
+                            if (_type.GetMethod(memberName) != null) matchFilter = true;
+                        }
+                        catch (AmbiguousMatchException)
+                        {
+                            matchFilter = true;
+                        }
                         break;
                     }
                 case CodeElementKind.mtLookForProperties:
