@@ -861,7 +861,7 @@ namespace CalsaFen.Adapters
             DocumentAdapter currentDocument = CurrentDocument;
             if (currentDocument != null)
             {
-                isDirty = currentDocument.CloseDocuments();
+                isDirty = !currentDocument.IsSaved;
             }
 
             return isDirty;
