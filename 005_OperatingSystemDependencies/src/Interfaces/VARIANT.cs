@@ -140,7 +140,7 @@ namespace OperatingSystemDependencies.Interfaces
 
                 case TypeCode.String:
                     this.vt = 8;
-                    this.bstrVal = (IntPtr)value;
+                    this.bstrVal = value is string ? System.Runtime.InteropServices.Marshal.StringToBSTR((string)value) : (IntPtr)value;
                     break;
             }
         }
