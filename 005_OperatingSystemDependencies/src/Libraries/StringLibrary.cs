@@ -46,6 +46,7 @@ namespace OperatingSystemDependencies.Libraries
                 result = value.Trim();
 
                 if (true
+                    && result.Length > 1
                     && result.StartsWith(character1.ToString(CultureInfo.InvariantCulture), StringComparison.Ordinal)
                     && result.EndsWith(character2.ToString(CultureInfo.InvariantCulture), StringComparison.Ordinal))
                 {
@@ -59,7 +60,8 @@ namespace OperatingSystemDependencies.Libraries
                             break;
                         }
                     }
-                    while (result.StartsWith(character1.ToString(CultureInfo.InvariantCulture), StringComparison.Ordinal)
+                    while (result.Length > 1
+                    && result.StartsWith(character1.ToString(CultureInfo.InvariantCulture), StringComparison.Ordinal)
                     && result.EndsWith(character2.ToString(CultureInfo.InvariantCulture), StringComparison.Ordinal));
                 }
             }
