@@ -355,7 +355,7 @@ namespace CalsaFen.Adapters
                   break;
             }
          }
-         if (iCount == 0)
+         if (iCount == 0 && oKind == CountKind.All)
          {
             // Some wrong values, just return 1
             iCount = 1;
