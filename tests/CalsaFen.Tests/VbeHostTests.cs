@@ -102,6 +102,11 @@ namespace CalsaFen.Tests
             Assert.Equal(new[] { 21, 20, 29 }, new[] { cursor.Line, cursor.CharOffset, matchEnd.CharOffset });
             Assert.True(cursor.TryReplace(matchEnd, "total = 2", ReplaceOptions.None));
             Assert.Contains("    msg = \"Grüße\": total = 2\r\n", CodeOf(this.vbe, "Orders"));
+
+            cursor = document.DocumentStart;
+            Assert.True(cursor.TryMoveTo(23, 1));
+            Assert.True(cursor.TryReplace(cursor.Duplicate(), "Private Const Rate As Long = 3", ReplaceOptions.None));
+            Assert.Contains("End Sub\r\nPrivate Const Rate As Long = 3\r\nPublic Function Total", CodeOf(this.vbe, "Orders"));
         }
 
         [Fact]
@@ -139,6 +144,7 @@ namespace CalsaFen.Tests
 
             project.FindReferenceByName("Library").Remove3();
             Assert.Empty(this.Project.ReferenceNames);
+            Assert.Null(project.FindReferenceByName("Library"));
         }
 
         [Fact]

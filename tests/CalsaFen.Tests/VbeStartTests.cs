@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using CalsaFen.Adapters;
+using CalsaFen.HostExtensibility.Abstractions;
 using CalsaFen.HostExtensibility.Implementations;
 using OperatingSystemDependencies;
 using OperatingSystemDependencies.Interfaces;
@@ -133,6 +134,8 @@ namespace CalsaFen.Tests
             Assert.Contains(rule + "Private mTotal As Currency", text);
             Assert.Contains("\r\n' Event Renamed\r\n", VbeHostTests.CodeOf(this.vbe, "Customer"));
             Assert.Contains(rule + "Public Event Renamed(ByVal newName As String)", VbeHostTests.CodeOf(this.vbe, "Customer"));
+            CodeElementInfo total = host.FolderHost.FindProject("VbeProject.vbp", LoadMode.FileName).FindProjectItem("Orders", ComponentLoadMode.ByName).CodeElements.Single(e => e.Name == "Total");
+            Assert.Equal(0, ((CalsaFen.ObjectModel.AddinHost)controller).Options.GetCodeElementProperty(total, "CommentLineCount"));
             controller.Dispose();
             host.Dispose();
         }

@@ -67,6 +67,7 @@ namespace CalsaFen.Tests
 
             CodeElementAdapter balance = this.Element("Ledger", "Account.vb", "Account.Balance");
             Assert.Equal(7, balance.GetPropertyValue("CodeLineCount"));
+            Assert.Equal(0, balance.GetPropertyValue("CommentLineCount"));
         }
 
         [Fact]
