@@ -6,17 +6,17 @@ namespace CalsaFen.Adapters {
     
     [ComImport()]
     [Guid("B65AD801-ABAF-11D0-BB8B-00A0C90F2744")]
-    internal interface IComInvoker {
+    internal interface IDTExtensibility2 {
         
-        void InvokeMember([In()] [MarshalAs(UnmanagedType.IDispatch)] object big, [In()] ConnectMode bih, [In()] [MarshalAs(UnmanagedType.IDispatch)] object bii, [In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array bij);
+        void OnConnection([In()] [MarshalAs(UnmanagedType.IDispatch)] object application, [In()] ConnectMode connectMode, [In()] [MarshalAs(UnmanagedType.IDispatch)] object addInInst, [In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array custom);
         
-        void GetMembers([In()] DisconnectMode biq, [In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array bir);
+        void OnDisconnection([In()] DisconnectMode removeMode, [In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array custom);
         
-        void GetNames([In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array bit);
+        void OnAddInsUpdate([In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array custom);
         
-        void GetFields([In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array bil);
+        void OnStartupComplete([In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array custom);
         
-        void GetEvents([In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array bin);
+        void OnBeginShutdown([In()] [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType=VarEnum.VT_VARIANT)] ref Array custom);
     }
     
     internal enum ArgumentKind {

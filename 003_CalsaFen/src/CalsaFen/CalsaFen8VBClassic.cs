@@ -14,7 +14,7 @@ namespace CalsaFen
     /// </summary>
     [ProgId("CalsaFen8VBClassic"), Guid("AA4E9F5C-D3B6-412D-9ED8-416127D15BC6")]
     [ComVisible(true)]
-    public sealed class CalsaFen8VBClassic : IDisposable, IComInvoker
+    public sealed class CalsaFen8VBClassic : IDisposable, IDTExtensibility2
     {
         private HostContext _host = null;
         private AddInController _plugin = null;
@@ -33,9 +33,9 @@ namespace CalsaFen
             }
         }
 
-        #region IComInvoker interface
+        #region IDTExtensibility2 interface
 
-        void IComInvoker.InvokeMember(object application, ConnectMode connectMode, object addInInst, ref Array custom)
+        void IDTExtensibility2.OnConnection(object application, ConnectMode connectMode, object addInInst, ref Array custom)
         {
             try
             {
@@ -50,11 +50,11 @@ namespace CalsaFen
             }
         }
 
-        void IComInvoker.GetFields(ref Array custom)
+        void IDTExtensibility2.OnStartupComplete(ref Array custom)
         {
         }
 
-        void IComInvoker.GetMembers(DisconnectMode removeMode, ref Array custom)
+        void IDTExtensibility2.OnDisconnection(DisconnectMode removeMode, ref Array custom)
         {
             if (removeMode == DisconnectMode.ext_dm_UserClosed)
             {
@@ -62,12 +62,12 @@ namespace CalsaFen
             }
         }
 
-        void IComInvoker.GetEvents(ref Array custom)
+        void IDTExtensibility2.OnBeginShutdown(ref Array custom)
         {
             Dispose();
         }
 
-        void IComInvoker.GetNames(ref Array custom)
+        void IDTExtensibility2.OnAddInsUpdate(ref Array custom)
         {
         }
 

@@ -20,7 +20,7 @@ namespace CalsaFen
 {
     [ProgId("CalsaFen8VS"), Guid("DBC80F22-BABD-48B1-BACE-47EDD8437E45")]
     [ComVisible(true)]
-    public sealed class CalsaFen8: IDisposable, IComInvoker, EnvDTE.IDTCommandTarget
+    public sealed class CalsaFen8: IDisposable, IDTExtensibility2, EnvDTE.IDTCommandTarget
     {
         private PackageHost _adapter = null;
         private AddInController _plugin = null;
@@ -144,9 +144,9 @@ namespace CalsaFen
             }
         }
 
-        #region IComInvoker interface
+        #region IDTExtensibility2 interface
 
-        void IComInvoker.InvokeMember(object application, ConnectMode connectMode, object addInInst, ref Array custom)
+        void IDTExtensibility2.OnConnection(object application, ConnectMode connectMode, object addInInst, ref Array custom)
         {
             try
             {
@@ -174,7 +174,7 @@ namespace CalsaFen
             }
         }
 
-        void IComInvoker.GetFields(ref Array custom)
+        void IDTExtensibility2.OnStartupComplete(ref Array custom)
         {
             try
             {
@@ -186,7 +186,7 @@ namespace CalsaFen
             }
         }
 
-        void IComInvoker.GetMembers(DisconnectMode removeMode, ref Array custom)
+        void IDTExtensibility2.OnDisconnection(DisconnectMode removeMode, ref Array custom)
         {
             switch (removeMode)
             {   // Unload
@@ -196,12 +196,12 @@ namespace CalsaFen
             }
         }
 
-        void IComInvoker.GetEvents(ref Array custom)
+        void IDTExtensibility2.OnBeginShutdown(ref Array custom)
         {
             Disconnect();
         }
 
-        void IComInvoker.GetNames(ref Array custom)
+        void IDTExtensibility2.OnAddInsUpdate(ref Array custom)
         {
         }
 
