@@ -375,7 +375,7 @@ namespace CalsaFen.Adapters
                         break;
                 }
 
-                result = this.host.ag(elementKind, this.Language, image);
+                result = this.host.GetDeclarationKeyword(elementKind, this.Language, image);
                 return result;
             }
         }
@@ -520,7 +520,7 @@ namespace CalsaFen.Adapters
 
                 if (model != null)
                 {
-                    scope = this.host.af(fullQualificationCache, model);
+                    scope = this.host.GetProjectSymbolScope(fullQualificationCache, model);
                     container = this.FindEnclosingType();
                     result = scope.FindSymbol(aliasOrName, typeRelation, this.ContextRecord, container);
                 }
@@ -564,7 +564,7 @@ namespace CalsaFen.Adapters
                 {
                     if (mode == abq.Scoped)
                     {
-                        scope = this.host.af(fullQualificationCache, model);
+                        scope = this.host.GetProjectSymbolScope(fullQualificationCache, model);
                     }
 
                     result = CodeSnippets.CollectMatches(this.host, this, mode, "", scope, typeRelation, null);
@@ -607,7 +607,7 @@ namespace CalsaFen.Adapters
                         count = containerParameters.Count;
                     }
 
-                    SymbolRef containerType = container.ResolveRelatedSymbol(references.b, RelationKind.Definition);
+                    SymbolRef containerType = container.ResolveRelatedSymbol(references.ScopeCache, RelationKind.Definition);
                     result = new NamedValue(containerName, containerType, count);
                 }
                 else
@@ -615,14 +615,14 @@ namespace CalsaFen.Adapters
                     baseType = source.FirstRelation(references);
                     if (baseType != null)
                     {
-                        baseElement = baseType.c;
+                        baseElement = baseType.CompiledType;
                         if (baseElement != null)
                         {
                             result = baseElement.DefaultMember;
                         }
                         else
                         {
-                            baseCodeType = baseType.d;
+                            baseCodeType = baseType.SourceElement;
                             if (baseCodeType != null)
                             {
                                 result = baseCodeType.BuildSymbolFor(references);
@@ -867,8 +867,8 @@ namespace CalsaFen.Adapters
                 int result;
                 ElementImage image = this.GetImageKind();
 
-                result = this.host.pf(this.Language, this.ElementKind, this.AccessLevel, image);
-                if (result == this.host.ph(abc.None))
+                result = this.host.GetCodeElementImageIndex(this.Language, this.ElementKind, this.AccessLevel, image);
+                if (result == this.host.GetMarkerImageIndex(abc.None))
                 {
                     this.host.HandleException(new InvalidOperationException("Image Index not returned for code element " + this.QualifiedName), "");
                 }
@@ -1834,7 +1834,7 @@ namespace CalsaFen.Adapters
                     interfaceBaseName = StringHelper.n(interfacePrefix, genericStart, SplitMode.First, TrimMode.None);
                     foreach (SymbolRef interfaceRef in interfaces)
                     {
-                        candidateName = StringHelper.cgz(interfaceRef.e, this.Language);
+                        candidateName = StringHelper.cgz(interfaceRef.FullName, this.Language);
                         if (!string.IsNullOrEmpty(candidateName))
                         {
                             if (candidateName.Contains("`"))
@@ -1867,14 +1867,14 @@ namespace CalsaFen.Adapters
                     {
                         foreach (SymbolRef interfaceRef in interfaces)
                         {
-                            interfaceElement = interfaceRef.d;
+                            interfaceElement = interfaceRef.SourceElement;
                             if (interfaceElement != null)
                             {
                                 result = HasChildNamed(interfaceElement, memberName, ignoreCase);
                             }
                             else
                             {
-                                interfaceType = interfaceRef.c;
+                                interfaceType = interfaceRef.CompiledType;
                                 if (interfaceType != null)
                                 {
                                     memberKind = this.ElementKind;
@@ -2463,7 +2463,7 @@ namespace CalsaFen.Adapters
                             {
                                 if (result.IndexOf(".", StringComparison.OrdinalIgnoreCase) == -1)
                                 {
-                                    resolvedType = this.host.qu(result, this.Language);
+                                    resolvedType = this.host.ResolveUnqualifiedType(result, this.Language);
                                     if (resolvedType != null)
                                     {
                                         result = resolvedType.ResolvedName;
@@ -3262,7 +3262,7 @@ namespace CalsaFen.Adapters
                 foreach (SymbolRef typeDecl in declarations)
                 {
                     found = false;
-                    cleanName = typeDecl.e;
+                    cleanName = typeDecl.FullName;
                     shortName = StringHelper.cgz(cleanName, AssemblyOrigin.CSharp);
 
                     if (fullName.StartsWith(shortName + ".", StringComparison.Ordinal))
@@ -3277,7 +3277,7 @@ namespace CalsaFen.Adapters
                     }
                     else
                     {
-                        innerType = typeDecl.d;
+                        innerType = typeDecl.SourceElement;
                         if (innerType != null)
                         {
                             innerMembers = innerType.GetChildren(ChildFilter.Accessors);
@@ -3292,7 +3292,7 @@ namespace CalsaFen.Adapters
                         }
                         else
                         {
-                            innerType2 = typeDecl.c;
+                            innerType2 = typeDecl.CompiledType;
                             if (innerType2 != null)
                             {
                                 line = fullName;
@@ -3459,7 +3459,7 @@ namespace CalsaFen.Adapters
                         function = this.AsCodeFunction();
                         if (function != null)
                         {
-                            result = this.host.ge(function.Parameters, this.document, this);
+                            result = this.host.WrapCodeElements(function.Parameters, this.document, this);
                             this.ApplyParameterModifiers(result);
                         }
                     }
@@ -3469,7 +3469,7 @@ namespace CalsaFen.Adapters
                     codeDelegate = this.AsCodeDelegate();
                     if (codeDelegate != null)
                     {
-                        result = this.host.ge(codeDelegate.Parameters, this.document, this);
+                        result = this.host.WrapCodeElements(codeDelegate.Parameters, this.document, this);
                         this.ApplyParameterModifiers(result);
                     }
                 }
@@ -3478,7 +3478,7 @@ namespace CalsaFen.Adapters
                     property2 = this.AsCodeProperty2();
                     if (property2 != null)
                     {
-                        result = this.host.ge(property2.Parameters, this.document, this);
+                        result = this.host.WrapCodeElements(property2.Parameters, this.document, this);
                         this.ApplyParameterModifiers(result);
                     }
                 }
@@ -3500,7 +3500,7 @@ namespace CalsaFen.Adapters
                         }
                         else
                         {
-                            result = this.host.ge(function.Parameters, this.document, this);
+                            result = this.host.WrapCodeElements(function.Parameters, this.document, this);
                             this.ApplyParameterModifiers(result);
                         }
                     }
@@ -3701,7 +3701,7 @@ namespace CalsaFen.Adapters
                     partClass = partAdapter.NativeElement as CodeClass;
                     if (partClass != null)
                     {
-                        children = this.host.ge(partClass.Members, partAdapter.ContextRecord, this);
+                        children = this.host.WrapCodeElements(partClass.Members, partAdapter.ContextRecord, this);
                         if (children != null)
                         {
                             foreach (CodeElement2 child in children)
@@ -3724,7 +3724,7 @@ namespace CalsaFen.Adapters
 
             if (type != null)
             {
-                result = this.host.ge(type.Members, this.document, this);
+                result = this.host.WrapCodeElements(type.Members, this.document, this);
             }
 
             return result;
@@ -3799,7 +3799,7 @@ namespace CalsaFen.Adapters
                 }
                 else
                 {
-                    result = this.host.ge(ns.Members, this.document, this);
+                    result = this.host.WrapCodeElements(ns.Members, this.document, this);
                     if (result != null)
                     {
                         if (result.Count == 0)
@@ -4966,7 +4966,7 @@ namespace CalsaFen.Adapters
                     {
                         partDocument = null;
                         partParent = null;
-                        result = this.host.ge(parts, partDocument, partParent);
+                        result = this.host.WrapCodeElements(parts, partDocument, partParent);
                     }
                 }
             }
@@ -5845,7 +5845,7 @@ namespace CalsaFen.Adapters
                             type = this.AsCodeType();
                             if (type != null)
                             {
-                                result = this.host.ge(type.Attributes, this.document, this);
+                                result = this.host.WrapCodeElements(type.Attributes, this.document, this);
                             }
                         }
                         else if (this.element is CodeFunction)
@@ -5853,7 +5853,7 @@ namespace CalsaFen.Adapters
                             function = this.AsCodeFunction();
                             if (function != null)
                             {
-                                result = this.host.ge(function.Attributes, this.document, this);
+                                result = this.host.WrapCodeElements(function.Attributes, this.document, this);
                             }
                         }
                         else if (this.element is CodeProperty)
@@ -5861,7 +5861,7 @@ namespace CalsaFen.Adapters
                             property = this.AsCodeProperty();
                             if (property != null)
                             {
-                                result = this.host.ge(property.Attributes, this.document, this);
+                                result = this.host.WrapCodeElements(property.Attributes, this.document, this);
                             }
                         }
                         else if (this.element is EnvDTE80.CodeEvent)
@@ -5869,7 +5869,7 @@ namespace CalsaFen.Adapters
                             codeEvent = this.AsCodeEvent();
                             if (codeEvent != null)
                             {
-                                result = this.host.ge(codeEvent.Attributes, this.document, this);
+                                result = this.host.WrapCodeElements(codeEvent.Attributes, this.document, this);
                             }
                         }
                         else if (this.element is CodeVariable)
@@ -5877,7 +5877,7 @@ namespace CalsaFen.Adapters
                             variable = this.AsCodeVariable();
                             if (variable != null)
                             {
-                                result = this.host.ge(variable.Attributes, this.document, this);
+                                result = this.host.WrapCodeElements(variable.Attributes, this.document, this);
                             }
                         }
                         else if (this.element is CodeParameter)
@@ -5885,7 +5885,7 @@ namespace CalsaFen.Adapters
                             parameter = this.AsCodeParameter();
                             if (parameter != null)
                             {
-                                result = this.host.ge(parameter.Attributes, this.document, this);
+                                result = this.host.WrapCodeElements(parameter.Attributes, this.document, this);
                             }
                         }
                     }
@@ -6833,7 +6833,7 @@ namespace CalsaFen.Adapters
                 switch (elementKind)
                 {
                     case CodeElementKind.Class:
-                        result = this.host.pm(result);
+                        result = this.host.NormalizeTypeFullName(result);
                         break;
                     case CodeElementKind.Method:
                         if (!string.IsNullOrEmpty(result))

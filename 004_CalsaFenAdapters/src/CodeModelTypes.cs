@@ -26,7 +26,7 @@ namespace CalsaFen.ObjectModel
         }
 
         /// <summary>Gets the compiled type; null when the type is declared in source code.</summary>
-        public ElementBase c
+        public ElementBase CompiledType
         {
             get
             {
@@ -35,7 +35,7 @@ namespace CalsaFen.ObjectModel
         }
 
         /// <summary>Gets the source code declaration of the type; null when the type is compiled.</summary>
-        public CodeElement2 d
+        public CodeElement2 SourceElement
         {
             get
             {
@@ -44,7 +44,7 @@ namespace CalsaFen.ObjectModel
         }
 
         /// <summary>Gets the full name of the type (CLR form, with the `n generic arity, for a compiled type).</summary>
-        public string e
+        public string FullName
         {
             get
             {
@@ -156,7 +156,7 @@ namespace CalsaFen.ObjectModel
         }
 
         /// <summary>Gets the imported namespace (or type).</summary>
-        public string c
+        public string Namespace
         {
             get
             {
@@ -205,7 +205,7 @@ namespace CalsaFen.ObjectModel
         }
 
         /// <summary>Gets the cache of scopes by project unique name that this scope shares (the cache passed to host.af).</summary>
-        public Dictionary<string, SymbolScope> b
+        public Dictionary<string, SymbolScope> ScopeCache
         {
             get
             {
@@ -437,7 +437,7 @@ namespace CalsaFen.ObjectModel
             {
                 if (!string.IsNullOrEmpty(import.Alias) && this.nameComparer.Equals(import.Alias, firstPart))
                 {
-                    this.AddCandidate(result, NormalizeName(import.c) + rest);
+                    this.AddCandidate(result, NormalizeName(import.Namespace) + rest);
                 }
             }
 
@@ -465,9 +465,9 @@ namespace CalsaFen.ObjectModel
 
             foreach (AttributeInfo import in documentImports)
             {
-                if (string.IsNullOrEmpty(import.Alias) && !string.IsNullOrEmpty(import.c))
+                if (string.IsNullOrEmpty(import.Alias) && !string.IsNullOrEmpty(import.Namespace))
                 {
-                    this.AddCandidate(result, NormalizeName(import.c) + "." + typeName);
+                    this.AddCandidate(result, NormalizeName(import.Namespace) + "." + typeName);
                 }
             }
 
@@ -619,15 +619,15 @@ namespace CalsaFen.ObjectModel
                             continue;
                         }
 
-                        if (!reference.lo && reference.li != null)
+                        if (!reference.IsComponent && reference.ReferencedProject != null)
                         {
-                            this.referencedProjects.Add(reference.li);
+                            this.referencedProjects.Add(reference.ReferencedProject);
                         }
                         else
                         {
                             try
                             {
-                                path = reference.sx(PathFormat.FullPath);
+                                path = reference.GetPath(PathFormat.FullPath);
                                 if (!string.IsNullOrEmpty(path) && !seen.ContainsKey(path) && System.IO.File.Exists(path))
                                 {
                                     seen.Add(path, true);

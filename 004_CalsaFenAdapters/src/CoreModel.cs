@@ -379,7 +379,7 @@ namespace CalsaFen.Adapters
 
         public List<string> ReferenceNames
         {
-            get { return this.References.Select(r => r.lr).ToList(); }
+            get { return this.References.Select(r => r.Name).ToList(); }
         }
 
         IProjectComponent IProjectComponent.Parent
@@ -389,7 +389,7 @@ namespace CalsaFen.Adapters
 
         public List<string> Dependencies
         {
-            get { return this.References.Where(r => !r.lo).Select(r => r.lr).ToList(); }
+            get { return this.References.Where(r => !r.IsComponent).Select(r => r.Name).ToList(); }
         }
 
         public List<IDocumentItem> Documents
@@ -499,7 +499,7 @@ namespace CalsaFen.Adapters
 
         private VSLangProj.Reference Native
         {
-            get { return (this.reference as ProjectReferenceAdapter)?.c as VSLangProj.Reference; }
+            get { return (this.reference as ProjectReferenceAdapter)?.NativeReference as VSLangProj.Reference; }
         }
 
         public ILibrary ResolveLibrary()
@@ -509,22 +509,22 @@ namespace CalsaFen.Adapters
 
         public IProjectComponent ReferencedFile
         {
-            get { return this.reference.li as IProjectComponent; }
+            get { return this.reference.ReferencedProject as IProjectComponent; }
         }
 
         public bool IsNotProject
         {
-            get { return this.reference.lo; }
+            get { return this.reference.IsComponent; }
         }
 
         public string Name
         {
-            get { return this.reference.lr; }
+            get { return this.reference.Name; }
         }
 
         public string GetLibraryPath(NameKind kind)
         {
-            return this.reference.sx(kind == NameKind.FileName ? PathFormat.FileName : PathFormat.FullPath);
+            return this.reference.GetPath(kind == NameKind.FileName ? PathFormat.FileName : PathFormat.FullPath);
         }
 
         public int MajorVersion

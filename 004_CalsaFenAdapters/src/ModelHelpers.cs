@@ -886,13 +886,13 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The wrapped VSLangProj reference.</summary>
-        public object c
+        public object NativeReference
         {
             get { return this.reference; }
         }
 
         /// <summary>The referenced project; null when the reference is not a project.</summary>
-        public AssemblyFolder li
+        public AssemblyFolder ReferencedProject
         {
             get
             {
@@ -908,19 +908,19 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Whether the reference is a component (not a project).</summary>
-        public bool lo
+        public bool IsComponent
         {
             get { return ReferenceReader.Read(() => this.reference.SourceProject) == null; }
         }
 
         /// <summary>The name of the reference.</summary>
-        public string lr
+        public string Name
         {
             get { return ReferenceReader.Read(() => this.reference.Name); }
         }
 
         /// <summary>The path of the referenced file, full or file name only.</summary>
-        public string sx(PathFormat format)
+        public string GetPath(PathFormat format)
         {
             return ReferenceReader.FormatPath(ReferenceReader.Read(() => this.reference.Path), format);
         }
@@ -940,13 +940,13 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The wrapped web site reference.</summary>
-        public object c
+        public object NativeReference
         {
             get { return this.reference; }
         }
 
         /// <summary>The referenced project (late-bound ReferencedProject); null when the reference is not a project.</summary>
-        public AssemblyFolder li
+        public AssemblyFolder ReferencedProject
         {
             get
             {
@@ -962,19 +962,19 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Whether the reference is a component (not a project).</summary>
-        public bool lo
+        public bool IsComponent
         {
             get { return ReferenceReader.Read(() => ReferenceReader.GetProperty(this.reference, "ReferencedProject")) == null; }
         }
 
         /// <summary>The name of the reference.</summary>
-        public string lr
+        public string Name
         {
             get { return ReferenceReader.Read(() => this.reference.Name); }
         }
 
         /// <summary>The path of the referenced file (late-bound FullPath), full or file name only.</summary>
-        public string sx(PathFormat format)
+        public string GetPath(PathFormat format)
         {
             return ReferenceReader.FormatPath(ReferenceReader.Read(() => ReferenceReader.GetProperty(this.reference, "FullPath") as string), format);
         }

@@ -102,16 +102,16 @@ namespace CalsaFen.ObjectModel
     internal interface IReference
     {
         /// <summary>The referenced project; null when the reference is not a project.</summary>
-        AssemblyFolder li { get; }
+        AssemblyFolder ReferencedProject { get; }
 
         /// <summary>Whether the reference is a component (not a project).</summary>
-        bool lo { get; }
+        bool IsComponent { get; }
 
         /// <summary>The name of the reference.</summary>
-        string lr { get; }
+        string Name { get; }
 
         /// <summary>The path of the referenced file, full or file name only.</summary>
-        string sx(PathFormat format);
+        string GetPath(PathFormat format);
     }
 
     /// <summary>A code element of Visual Studio as the add-in sees it (CodeElementAdapter implements it).</summary>

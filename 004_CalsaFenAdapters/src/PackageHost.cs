@@ -872,7 +872,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// The name-resolution scope of a project (its references and imports), kept in the cache per project.
         /// </summary>
-        internal SymbolScope af(Dictionary<string, SymbolScope> cache, AssemblyFolder project)
+        internal SymbolScope GetProjectSymbolScope(Dictionary<string, SymbolScope> cache, AssemblyFolder project)
         {
             return SymbolScope.GetOrCreate(this, cache, project);
         }
@@ -950,7 +950,7 @@ namespace CalsaFen.Adapters
         /// The code elements of a collection of Visual Studio's code model (members, parameters, attributes, parts), each wrapped
         /// as a code element of the add-in; null when there is no collection.
         /// </summary>
-        internal List<CodeElement2> ge(EnvDTE.CodeElements items, IHierarchyNode document, CodeElementAdapter parent)
+        internal List<CodeElement2> WrapCodeElements(EnvDTE.CodeElements items, IHierarchyNode document, CodeElementAdapter parent)
         {
             List<CodeElement2> elements = null;
             if (items != null)
@@ -971,7 +971,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// The active window of Visual Studio; null when none is active.
         /// </summary>
-        internal ActionRequest gm
+        internal ActionRequest ActiveWindow
         {
             get { return this.WrapWindow(() => this.dte.ActiveWindow); }
         }
@@ -999,7 +999,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Open a file in a view of Visual Studio (EnvDTE.Constants.vsViewKind*); null when Visual Studio shows no window for it.
         /// </summary>
-        internal ActionRequest ck(string fileName, string viewKind)
+        internal ActionRequest OpenFileInView(string fileName, string viewKind)
         {
             ActionRequest request = null;
             EnvDTE.Window window = this.dte.ItemOperations.OpenFile(fileName, string.IsNullOrEmpty(viewKind) ? EnvDTE.Constants.vsViewKindPrimary : viewKind);
@@ -1014,7 +1014,7 @@ namespace CalsaFen.Adapters
         /// Whether an item or a project written in a language is one an operation on the target language (or kind) applies to;
         /// when not, the user is told as the mode asks.
         /// </summary>
-        internal bool ah(AssemblyOrigin current, AssemblyOrigin target, string name, ErrorReportMode mode)
+        internal bool CheckLanguageSupported(AssemblyOrigin current, AssemblyOrigin target, string name, ErrorReportMode mode)
         {
             bool supported;
             switch (target)
@@ -1055,7 +1055,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// The permission the project items are checked against when the caller asks for none in particular.
         /// </summary>
-        internal PermissionKind je
+        internal PermissionKind DefaultPermission
         {
             get { return PermissionKind.a; }
         }
@@ -1064,7 +1064,7 @@ namespace CalsaFen.Adapters
         /// The keyword that declares a code element of the kind in the language ("Sub", "Function", "Class", "struct", ...);
         /// for methods the image tells the kind of procedure. Empty when the language writes none.
         /// </summary>
-        internal string ag(CodeElementKind kind, AssemblyOrigin language, ElementImage image)
+        internal string GetDeclarationKeyword(CodeElementKind kind, AssemblyOrigin language, ElementImage image)
         {
             string keyword;
             bool isVb = language == AssemblyOrigin.VisualBasic || language == AssemblyOrigin.VisualBasicForApplications;
@@ -1157,9 +1157,9 @@ namespace CalsaFen.Adapters
 
         /// <summary>
         /// The index, in the add-in's code element images, of the image of an element of the kind; for methods and
-        /// accessors the element's own image. The index of <see cref="ph"/>(abc.None) when the kind has no image.
+        /// accessors the element's own image. The index of <see cref="GetMarkerImageIndex"/>(abc.None) when the kind has no image.
         /// </summary>
-        internal int pf(AssemblyOrigin language, CodeElementKind kind, AccessKind access, ElementImage image)
+        internal int GetCodeElementImageIndex(AssemblyOrigin language, CodeElementKind kind, AccessKind access, ElementImage image)
         {
             ElementImage elementImage;
             switch (kind)
@@ -1259,7 +1259,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// The index of a marker image in the add-in's code element images (abc.None: the element has no image).
         /// </summary>
-        internal int ph(abc kind)
+        internal int GetMarkerImageIndex(abc kind)
         {
             return (int)ElementImage.None;
         }
@@ -1268,7 +1268,7 @@ namespace CalsaFen.Adapters
         /// A type named without its namespace ("Form", "Integer", "int"), looked up in the system assemblies of the language
         /// and the references of the active project; null when none of them holds it.
         /// </summary>
-        internal ElementBase qu(string typeName, AssemblyOrigin language)
+        internal ElementBase ResolveUnqualifiedType(string typeName, AssemblyOrigin language)
         {
             ElementBase type = null;
             if (!string.IsNullOrEmpty(typeName))
@@ -1396,7 +1396,7 @@ namespace CalsaFen.Adapters
         /// The full name of a class as the code model of older Visual Studio versions gives it, written as in source: nested
         /// classes joined by '.', no generic arity ("`1"), no global prefix.
         /// </summary>
-        internal string pm(string name)
+        internal string NormalizeTypeFullName(string name)
         {
             string result = name ?? "";
             if (result.StartsWith("global::", StringComparison.Ordinal))
@@ -1516,7 +1516,7 @@ namespace CalsaFen.Adapters
                         }
                     }
                 }
-                result = keyword ?? this.pm(typeName);
+                result = keyword ?? this.NormalizeTypeFullName(typeName);
             }
             return result;
         }

@@ -231,12 +231,12 @@ namespace CalsaFen.Adapters
                             found = false;
                             foreach (IReference reference in references)
                             {
-                                if (reference.lo)
+                                if (reference.IsComponent)
                                 {
                                     // Reference is a component, compare the file name
                                     if (!string.IsNullOrEmpty(projectName))
                                     {
-                                        if (string.Compare(reference.sx(PathFormat.FileName), projectName, StringComparison.OrdinalIgnoreCase) == 0)
+                                        if (string.Compare(reference.GetPath(PathFormat.FileName), projectName, StringComparison.OrdinalIgnoreCase) == 0)
                                         {
                                             found = true;
                                             break;
@@ -246,7 +246,7 @@ namespace CalsaFen.Adapters
                                 else
                                 {
                                     // Reference is a project
-                                    project1 = reference.li;
+                                    project1 = reference.ReferencedProject;
                                     if (project1 != null)
                                     {
                                         if (project1.UniqueName == this.UniqueName)
@@ -330,7 +330,7 @@ namespace CalsaFen.Adapters
 
             foreach (IReference reference in this.References)
             {
-                if (reference.lr == referenceName)
+                if (reference.Name == referenceName)
                 {
                     result = reference;
                     break;
@@ -592,7 +592,7 @@ namespace CalsaFen.Adapters
                     // 2) Then show files
                     foreach (ProjectItemAdapter file in listOfFiles.Values)
                     {
-                        projectItemIsIncluded = file.HasPermission(this.host.je, throwOnError);
+                        projectItemIsIncluded = file.HasPermission(this.host.DefaultPermission, throwOnError);
                         if (projectItemIsIncluded)
                         {
                             if (file.CanAccessWithFlags(projectItemOptions, projectItemContentType, throwOnError))
@@ -1420,10 +1420,10 @@ namespace CalsaFen.Adapters
                 {
                     foreach (IReference reference1 in references)
                     {
-                        if (reference1.li != null)
+                        if (reference1.ReferencedProject != null)
                         {
                             reference = (ProjectReferenceAdapter) reference1;
-                            vsdReference = (Reference) reference.c;
+                            vsdReference = (Reference) reference.NativeReference;
                             vsdReference.Remove();
                         }
                     }
@@ -2043,7 +2043,7 @@ namespace CalsaFen.Adapters
                                 result = true;
                         }
                         else
-                            result = this.host.ah(projectType, action, projectName, ErrorMode.None);
+                            result = this.host.CheckLanguageSupported(projectType, action, projectName, ErrorMode.None);
 
                         break;
                 }

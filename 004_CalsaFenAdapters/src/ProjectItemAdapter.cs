@@ -149,7 +149,7 @@ namespace CalsaFen.Adapters
             {
                 foreach (AttributeInfo attribute in attributes)
                 {
-                    if (string.Compare(attribute.c, attributeName, comparison) == 0)
+                    if (string.Compare(attribute.Namespace, attributeName, comparison) == 0)
                     {
                         found = true;
                         break;
@@ -207,7 +207,7 @@ namespace CalsaFen.Adapters
             name = this.Name;
             if (!string.IsNullOrEmpty(name))
             {
-                result = host.ah(currentLanguage, targetLanguage, name, errorMode);
+                result = host.CheckLanguageSupported(currentLanguage, targetLanguage, name, errorMode);
             }
             return result;
         }
@@ -245,7 +245,7 @@ namespace CalsaFen.Adapters
         {
             bool result = false;
             result = false;
-            if (this.HasPermission(host.je, options))
+            if (this.HasPermission(host.DefaultPermission, options))
             {
                 if (checkMode != CheckMode.b || !this.IsGenerated())
                 {
@@ -827,9 +827,9 @@ namespace CalsaFen.Adapters
                     }
                     try
                     {
-                        ActionRequest previousWindow = this.host.gm;
+                        ActionRequest previousWindow = this.host.ActiveWindow;
                         window = this.projectItem.Open(viewKind);
-                        ActionRequest currentWindow = this.host.gm;
+                        ActionRequest currentWindow = this.host.ActiveWindow;
                         if (previousWindow != (ActionRequest) null)
                         {
                             if (!((ActionHandler) previousWindow).IsSameWindow((ActionHandler) currentWindow))
@@ -846,7 +846,7 @@ namespace CalsaFen.Adapters
                     {
                         try
                         {
-                            result = host.ck(this.projectItem.get_FileNames((short) 1), viewKind);
+                            result = host.OpenFileInView(this.projectItem.get_FileNames((short) 1), viewKind);
                         }
                         catch (Exception)
                         {
@@ -1994,7 +1994,7 @@ namespace CalsaFen.Adapters
                         codeElements = codeModel.CodeElements;
                         if (codeElements != (EnvDTE.CodeElements) null)
                         {
-                            elements = this.host.ge(codeElements, this, null);
+                            elements = this.host.WrapCodeElements(codeElements, this, null);
                         }
                     }
                 }

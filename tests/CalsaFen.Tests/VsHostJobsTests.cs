@@ -66,7 +66,7 @@ namespace CalsaFen.Tests
             Assert.Equal(new[] { "Shapes", "Ledger" }, solution.GetProjects(AssemblyOrigin.All).Cast<ProjectAdapter>().Select(p => p.Name));
             ProjectAdapter ledger = (ProjectAdapter)solution.FindProject("Ledger", ProjectSearchKey.Name, LookupOptions2.Silent);
             Assert.Equal(new[] { "System.Collections.Generic" }, ledger.Imports);
-            Assert.Contains("System", ledger.References.Select(r => r.lr));
+            Assert.Contains("System", ledger.References.Select(r => r.Name));
             Assert.Equal(new[] { "Debug", "Release" }, ledger.ConfigurationNames);
             Assert.Equal(Path.Combine(this.folder, "Ledger", "bin", "Debug") + Path.DirectorySeparatorChar, ledger.OutputPath);
             ProjectItemAdapter account = this.Item("Ledger", "Account.vb");

@@ -15,7 +15,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         // アプリケーション固有実装クラス
         private readonly IOperatingSystem _operatingSystem;
         // ホストコンテキスト
-        private readonly HostContext dyl;
+        private readonly HostContext _hostContext;
 
         // 保存情報
         private IntPtr _SysTreeView32;
@@ -32,17 +32,17 @@ namespace CalsaFen.HostExtensibility.Implementations
         public ProjectWindowHost(IOperatingSystem operatingSystem, HostContext context)
         {
             _operatingSystem = operatingSystem;
-            dyl = context;
+            _hostContext = context;
             //   (1) SysTreeView32ウィンドウを特定する
             _SysTreeView32 = IntPtr.Zero;
-            _projectNode = dyl.GetProject(ProjectScope.Current);
+            _projectNode = _hostContext.GetProject(ProjectScope.Current);
             if (_projectNode is object)
             {
                 // プロジェクト名をゲットする
                 string projectName = ((HostSession)_projectNode).Name;
                 if (!string.IsNullOrEmpty(projectName))
                 {
-                    if (dyl.MainWindowHandle != IntPtr.Zero)
+                    if (_hostContext.MainWindowHandle != IntPtr.Zero)
                     {
                         _SysTreeView32 = this.FindProjectWindow(projectName);
                     }
@@ -167,7 +167,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 case RegistrationKind.Project:
                     {
-                        IProjectComponent project = dyl.FolderHost.FindProject(projectId, LoadMode.Existing);
+                        IProjectComponent project = _hostContext.FolderHost.FindProject(projectId, LoadMode.Existing);
                         if (project is object)
                         {
                             result = true;
@@ -178,7 +178,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 case RegistrationKind.Object:
                     {
                         ElementContainer component;
-                        ProjectWatcher watcher = dyl.FolderHost as ProjectWatcher;
+                        ProjectWatcher watcher = _hostContext.FolderHost as ProjectWatcher;
                         foreach (IProjectComponent project in watcher.ProjectList)
                         {
                             if (string.Compare(project.Identity, projectId, StringComparison.OrdinalIgnoreCase) == 0)
@@ -219,7 +219,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 if (ExceptionFilter.IsFatal(ex))
                     throw;
-                dyl.HandleException(ex, "");
+                _hostContext.HandleException(ex, "");
             }
             finally
             {
@@ -257,14 +257,14 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBProject> projectHandle;
                 IProjectComponent project = null;
                 //   (1) VBE をゲットする
-                VBE vbe = dyl.CalsafenContainer;
+                VBE vbe = _hostContext.CalsafenContainer;
                 if (vbe is object)
                 {
                     //   (2) アクティブな VBプロジェクトをゲットする
-                    projectHandle = dyl.ComHelper.GetActiveVBProject(vbe);
+                    projectHandle = _hostContext.ComHelper.GetActiveVBProject(vbe);
                     if (projectHandle is object)
                     {
-                        project = new VbProjectNode(_operatingSystem, dyl, projectHandle);
+                        project = new VbProjectNode(_operatingSystem, _hostContext, projectHandle);
                     }
                 }
                 return project;
@@ -330,16 +330,16 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBProject> projectHandle;
                 ComHandle<VBComponent> componentHandle;
                 IProjectComponent project = null;
-                VBE vbe = dyl.CalsafenContainer;
+                VBE vbe = _hostContext.CalsafenContainer;
                 if (vbe is object)
                 {
-                    componentHandle = dyl.ComHelper.GetSelectedVBComponent(vbe);
+                    componentHandle = _hostContext.ComHelper.GetSelectedVBComponent(vbe);
                     if (componentHandle == null)
                     {
-                        projectHandle = dyl.ComHelper.GetActiveVBProject(vbe);
+                        projectHandle = _hostContext.ComHelper.GetActiveVBProject(vbe);
                         if (projectHandle is object)
                         {
-                            project = new VbProjectNode(_operatingSystem, dyl, projectHandle);
+                            project = new VbProjectNode(_operatingSystem, _hostContext, projectHandle);
                         }
                     }
                     else
@@ -351,7 +351,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
             set
             {
-                VBE vbe = dyl.CalsafenContainer;
+                VBE vbe = _hostContext.CalsafenContainer;
                 if (vbe is object)
                 {
                     VBProject vbp;
@@ -363,7 +363,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     }
                     catch (Exception ex)
                     {
-                        dyl.HandleException(ex, "");
+                        _hostContext.HandleException(ex, "");
                     }
                 }
             }
@@ -384,14 +384,14 @@ namespace CalsaFen.HostExtensibility.Implementations
                 ComHandle<VBComponent> componentHandle;
                 VbComponentItem component = null;
                 //   (1) VBE をゲットする
-                VBE vbe = dyl.CalsafenContainer;
+                VBE vbe = _hostContext.CalsafenContainer;
                 if (vbe is object)
                 {
                     //   (2) アクティブな VBコンポーネントをゲットする
-                    componentHandle = dyl.ComHelper.GetSelectedVBComponent(vbe);
+                    componentHandle = _hostContext.ComHelper.GetSelectedVBComponent(vbe);
                     if (componentHandle is object)
                     {
-                        component = new VbComponentItem(_operatingSystem, dyl, componentHandle);
+                        component = new VbComponentItem(_operatingSystem, _hostContext, componentHandle);
                     }
                 }
                 return component;
@@ -418,25 +418,25 @@ namespace CalsaFen.HostExtensibility.Implementations
         private IntPtr FindProjectWindow(string projectName)
         {
             IntPtr treeView = IntPtr.Zero;
-            treeView = FindProjectTree(dyl.MainWindowHandle, projectName);
+            treeView = FindProjectTree(_hostContext.MainWindowHandle, projectName);
             PaletteSearch search;
             if (treeView == IntPtr.Zero)
             {
                 // フローティングパレットから探す
-                search = new PaletteSearch(projectName, dyl.MainWindowHandle, "VBFloatingPalette");
+                search = new PaletteSearch(projectName, _hostContext.MainWindowHandle, "VBFloatingPalette");
                 NativeMethods.EnumWindows(new NativeMethods.WindowEnumProc(search.MatchChild), IntPtr.Zero);
                 treeView = search.Result;
             }
             if (treeView == IntPtr.Zero)
             {
                 // MDIClient からプロジェクトウィンドウを探す
-                treeView = FindInMdiClient(dyl.MainWindowHandle, projectName);
+                treeView = FindInMdiClient(_hostContext.MainWindowHandle, projectName);
             }
             if (treeView == IntPtr.Zero)
             {
                 // 親ウィンドウをゲットする
                 IntPtr parentWindow;
-                parentWindow = NativeMethods.GetParent(dyl.MainWindowHandle);
+                parentWindow = NativeMethods.GetParent(_hostContext.MainWindowHandle);
                 // 親ウィンドウ配下のフローティングパレットから探す
                 search = new PaletteSearch(projectName, parentWindow, "VBFloatingPalette");
                 NativeMethods.EnumWindows(new NativeMethods.WindowEnumProc(search.MatchChild), IntPtr.Zero);
@@ -446,7 +446,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 // 親ウィンドウをゲットする
                 IntPtr parentWindow;
-                parentWindow = NativeMethods.GetParent(dyl.MainWindowHandle);
+                parentWindow = NativeMethods.GetParent(_hostContext.MainWindowHandle);
                 // 親ウィンドウ配下の DockingView から探す
                 search = new PaletteSearch(projectName, parentWindow, "DockingView");
                 NativeMethods.EnumWindows(new NativeMethods.WindowEnumProc(search.MatchChild), IntPtr.Zero);

@@ -15,7 +15,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         // アプリケーション固有実装クラス
         private readonly IOperatingSystem _operatingSystem;
         // ホストコンテキスト
-        private readonly HostContext dxr;
+        private readonly HostContext _hostContext;
 
         // オブジェクトライフサイクル
         private ComHandle<Reference> _expired_reference;
@@ -35,7 +35,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             ComHandle<Reference> handle)
         {
             _operatingSystem = operatingSystem;
-            dxr = context;
+            _hostContext = context;
             _expired_reference = handle;
             _reference = handle.Target;
             vb_style_guid = _reference.Guid;
@@ -54,7 +54,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             string path = GetLibraryPath(NameKind.Absolute);
             if (!string.IsNullOrEmpty(path))
             {
-                library = TypeLibraryInfo.f(_operatingSystem, dxr,
+                library = TypeLibraryInfo.f(_operatingSystem, _hostContext,
                     Guid,
                     $"{MajorVersion}.{MinorVersion}",
                     path);
@@ -110,7 +110,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 IProjectComponent component = null;
                 try
                 {
-                    component = dxr.FolderHost.FindProject(
+                    component = _hostContext.FolderHost.FindProject(
                         _reference.FullPath,
                         LoadMode.Default);
                 }
@@ -396,7 +396,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         private string FindGuid(string path)
         {
             string guid = "";
-            List<ILibrary> libraries = dxr.GetSummaries(ListFilter.Global);
+            List<ILibrary> libraries = _hostContext.GetSummaries(ListFilter.Global);
             if (libraries is object)
             {
                 TypeLibraryInfo library;
@@ -484,7 +484,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
         public object GetProperty(string propertyName)
         {
-            object value = dxr.ReadProperty(_reference, propertyName);
+            object value = _hostContext.ReadProperty(_reference, propertyName);
             return value;
         }
 
