@@ -212,7 +212,7 @@ namespace CalsaFen
 		/// <summary>
 		/// The extension of a file name, with its dot (".vb"), or "" when it has none.
 		/// </summary>
-		internal static string g(string path)
+		internal static string GetExtension(string path)
 		{
 			return string.IsNullOrEmpty(path) ? "" : Path.GetExtension(path);
 		}
@@ -220,7 +220,7 @@ namespace CalsaFen
 		/// <summary>
 		/// The folder path ending with a backslash, ready for a file name to be appended.
 		/// </summary>
-		internal static string i(string path)
+		internal static string EnsureTrailingBackslash(string path)
 		{
 			return PathLibrary.AddBackslash(path);
 		}
@@ -403,7 +403,7 @@ namespace CalsaFen
 		/// <summary>
 		/// The text in lower case, "" for none.
 		/// </summary>
-		internal static string c(string text)
+		internal static string ToLowerInvariant(string text)
 		{
 			return text == null ? "" : text.ToLowerInvariant();
 		}
@@ -411,7 +411,7 @@ namespace CalsaFen
 		/// <summary>
 		/// A text to show, "" where there is none.
 		/// </summary>
-		internal static string i(string text)
+		internal static string NullToEmpty(string text)
 		{
 			return CaptionFormatter.EncodeText(text);
 		}
@@ -419,7 +419,7 @@ namespace CalsaFen
 		/// <summary>
 		/// The text of a value (a property value), "" for none.
 		/// </summary>
-		internal static string p(object value)
+		internal static string ToText(object value)
 		{
 			return CaptionFormatter.ToText(value);
 		}

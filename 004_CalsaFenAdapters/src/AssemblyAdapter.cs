@@ -415,7 +415,7 @@ namespace CalsaFen.Adapters
                                 {
                                     try
                                     {
-                                        lowerCasePath = StringHelper.c(assemblyPath);
+                                        lowerCasePath = StringHelper.ToLowerInvariant(assemblyPath);
                                         mustAdd = false;
                                         if (IsValidCandidateNameForAll(lowerCasePath))
                                         {

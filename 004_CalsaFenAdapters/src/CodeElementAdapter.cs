@@ -1753,7 +1753,7 @@ namespace CalsaFen.Adapters
                 if (parameterInfo != null)
                 {
                     parameterTypeName = parameter.GetTypeName(TypeNameMode.Plain);
-                    shortName = StringHelper.cgz(parameterTypeName, AssemblyOrigin.CSharp);
+                    shortName = StringHelper.GetUnqualifiedTypeName(parameterTypeName, AssemblyOrigin.CSharp);
                     if (shortName == parameterInfo.ParameterType.Name)
                     {
                         result = true;
@@ -1831,17 +1831,17 @@ namespace CalsaFen.Adapters
                 if (!string.IsNullOrEmpty(interfacePrefix))
                 {
                     genericStart = KnownMarkers.@as(AssemblyOrigin.CSharp);
-                    interfaceBaseName = StringHelper.n(interfacePrefix, genericStart, SplitMode.First, TrimMode.None);
+                    interfaceBaseName = StringHelper.GetFirstOrLastPart(interfacePrefix, genericStart, SplitMode.First, TrimMode.None);
                     foreach (SymbolRef interfaceRef in interfaces)
                     {
-                        candidateName = StringHelper.cgz(interfaceRef.FullName, this.Language);
+                        candidateName = StringHelper.GetUnqualifiedTypeName(interfaceRef.FullName, this.Language);
                         if (!string.IsNullOrEmpty(candidateName))
                         {
                             if (candidateName.Contains("`"))
                             {
                                 if (!string.IsNullOrEmpty(interfaceBaseName))
                                 {
-                                    candidateBaseName = StringHelper.n(candidateName, "`", SplitMode.Last, TrimMode.None);
+                                    candidateBaseName = StringHelper.GetFirstOrLastPart(candidateName, "`", SplitMode.Last, TrimMode.None);
                                     if (string.Compare(interfaceBaseName, candidateBaseName, comparison) == 0)
                                     {
                                         result = true;
@@ -2685,7 +2685,7 @@ namespace CalsaFen.Adapters
                             result = this.QualifyMemberName(result);
                             break;
                         case CodeElementKind.Attribute:
-                            result = StringHelper.cgz(result, this.Language);
+                            result = StringHelper.GetUnqualifiedTypeName(result, this.Language);
                             break;
                     }
                 }
@@ -3217,13 +3217,13 @@ namespace CalsaFen.Adapters
                 {
                     while (!string.IsNullOrEmpty(implementsLine))
                     {
-                        impl = StringHelper.n(implementsLine, ",", SplitMode.Last, TrimMode.None);
+                        impl = StringHelper.GetFirstOrLastPart(implementsLine, ",", SplitMode.Last, TrimMode.None);
                         if (!string.IsNullOrEmpty(impl))
                         {
                             implementsLine = StringHelper.GetTextAfter(implementsLine, ",", SplitMode.First, TrimMode.None);
                             implementsLine = implementsLine.Trim();
                             it = impl.Trim();
-                            implName = StringHelper.cgz(it, AssemblyOrigin.VisualBasic);
+                            implName = StringHelper.GetUnqualifiedTypeName(it, AssemblyOrigin.VisualBasic);
                             location = StringHelper.Left(it, ".", SplitMode.First, TrimMode.None);
                             SymbolRef symbol = scope.FindSymbol(location, typeRelation, this.ContextRecord, this.ParentElement);
                             if (symbol != null)
@@ -3263,7 +3263,7 @@ namespace CalsaFen.Adapters
                 {
                     found = false;
                     cleanName = typeDecl.FullName;
-                    shortName = StringHelper.cgz(cleanName, AssemblyOrigin.CSharp);
+                    shortName = StringHelper.GetUnqualifiedTypeName(cleanName, AssemblyOrigin.CSharp);
 
                     if (fullName.StartsWith(shortName + ".", StringComparison.Ordinal))
                     {
@@ -3337,7 +3337,7 @@ namespace CalsaFen.Adapters
                                 result = new List<string>();
                                 while (!string.IsNullOrEmpty(implementsLine))
                                 {
-                                    impl = StringHelper.n(implementsLine, ",", SplitMode.Last, TrimMode.None);
+                                    impl = StringHelper.GetFirstOrLastPart(implementsLine, ",", SplitMode.Last, TrimMode.None);
                                     if (!string.IsNullOrEmpty(impl))
                                     {
                                         implementsLine = StringHelper.GetTextAfter(implementsLine, ",", SplitMode.First, TrimMode.None);
@@ -3416,7 +3416,7 @@ namespace CalsaFen.Adapters
                             foreach (string item in items)
                             {
                                 part = item.Trim();
-                                parameterName = StringHelper.n(part, " ", SplitMode.Last, TrimMode.None);
+                                parameterName = StringHelper.GetFirstOrLastPart(part, " ", SplitMode.Last, TrimMode.None);
                                 genericParameter = new CodeElementAdapter(this.host, parameterName, CodeElementKind.None, AccessKind.Default, null, null, null, "", "", ArrayFlag.None, 0, ImageKind.Unknown, part, this.ContextRecord, false, false, false, false, false, false, false, false, null);
                                 result.Add(genericParameter);
                             }
@@ -5945,7 +5945,7 @@ namespace CalsaFen.Adapters
                         if (textPoint != null)
                         {
                             line = textPoint.CreateEditPoint().GetLines(textPoint.Line, textPoint.Line + 1).TrimStart();
-                            line = StringHelper.n(line, result, SplitMode.First, TrimMode.None);
+                            line = StringHelper.GetFirstOrLastPart(line, result, SplitMode.First, TrimMode.None);
                             if (!string.IsNullOrEmpty(line))
                             {
                                 if (line.EndsWith(".", StringComparison.OrdinalIgnoreCase))

@@ -204,7 +204,7 @@ namespace CalsaFen.ObjectModel
             this.resolved = new Dictionary<string, SymbolRef>(StringComparer.Ordinal);
         }
 
-        /// <summary>Gets the cache of scopes by project unique name that this scope shares (the cache passed to host.af).</summary>
+        /// <summary>Gets the cache of scopes by project unique name that this scope shares (the cache passed to host.GetProjectSymbolScope).</summary>
         public Dictionary<string, SymbolScope> ScopeCache
         {
             get

@@ -54,7 +54,7 @@ namespace CalsaFen
         /// The part after the last delimiter (SplitMode.Last) or before the first one; the whole text when it holds
         /// none: "IList" of "IList&lt;T&gt;" with "&lt;", "T" of "in T" with " " and SplitMode.Last.
         /// </summary>
-        internal static string n(string text, string delimiter, SplitMode mode, TrimMode trim)
+        internal static string GetFirstOrLastPart(string text, string delimiter, SplitMode mode, TrimMode trim)
         {
             return CaptionFormatter.GetPart(text, delimiter, mode == SplitMode.Last ? JoinMode.Last : JoinMode.First, ToNameCasing(trim));
         }
@@ -64,7 +64,7 @@ namespace CalsaFen
         /// "System.Collections.Generic.List&lt;System.String&gt;" (C#), "List(Of System.String)" (VB); dots inside
         /// brackets do not count.
         /// </summary>
-        internal static string cgz(string name, AssemblyOrigin language)
+        internal static string GetUnqualifiedTypeName(string name, AssemblyOrigin language)
         {
             if (string.IsNullOrEmpty(name))
             {

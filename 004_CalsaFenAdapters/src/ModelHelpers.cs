@@ -116,10 +116,10 @@ namespace CalsaFen.Adapters
             return TextQueries.IsLineContinuation(null, ToFeature(language), previousLine, line);
         }
 
-        /// <summary>The text of a line before its comment (TextQueries.t).</summary>
+        /// <summary>The text of a line before its comment (TextQueries.GetCodePart).</summary>
         public static string RemoveComment(AssemblyOrigin language, string text)
         {
-            return TextQueries.t(ToFeature(language), text);
+            return TextQueries.GetCodePart(ToFeature(language), text);
         }
 
         /// <summary>The token that starts a comment (TextQueries.GetCommentToken).</summary>
@@ -534,10 +534,10 @@ namespace CalsaFen.Adapters
             return Pick(language, "As", null);
         }
 
-        /// <summary>The keyword of a parameter passed by reference (TextQueries.k for VB).</summary>
+        /// <summary>The keyword of a parameter passed by reference (TextQueries.GetByRefKeyword for VB).</summary>
         public static string GetRefKeyword(AssemblyOrigin language)
         {
-            return IsVb(language) ? TextQueries.k(ToFeature(language)) : Pick(language, null, "ref");
+            return IsVb(language) ? TextQueries.GetByRefKeyword(ToFeature(language)) : Pick(language, null, "ref");
         }
 
         /// <summary>The keyword of an output parameter (C# out).</summary>
@@ -546,10 +546,10 @@ namespace CalsaFen.Adapters
             return Pick(language, null, "out");
         }
 
-        /// <summary>The keyword of a parameter array (TextQueries.m for VB).</summary>
+        /// <summary>The keyword of a parameter array (TextQueries.GetParamArrayKeyword for VB).</summary>
         public static string GetParamsKeyword(AssemblyOrigin language)
         {
-            return IsVb(language) ? TextQueries.m(ToFeature(language)) : Pick(language, null, "params");
+            return IsVb(language) ? TextQueries.GetParamArrayKeyword(ToFeature(language)) : Pick(language, null, "params");
         }
 
         /// <summary>The text that follows a parameter name in a declaration.</summary>

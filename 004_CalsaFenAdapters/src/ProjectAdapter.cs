@@ -680,7 +680,7 @@ namespace CalsaFen.Adapters
             try
             {
                 obj = this.GetPropertyValue(key);
-                result = StringHelper.p(obj);
+                result = StringHelper.ToText(obj);
             }
             catch (Exception exc)
             {
@@ -787,7 +787,7 @@ namespace CalsaFen.Adapters
                 AssemblyOrigin language = this.Language;
 
                 if (language == AssemblyOrigin.VisualBasic && projectKind != ProjectKind.WebSiteBased)
-                    result = StringHelper.p(this.GetPropertyValue("RootNamespace"));
+                    result = StringHelper.ToText(this.GetPropertyValue("RootNamespace"));
 
                 return result;
             }
@@ -910,7 +910,7 @@ namespace CalsaFen.Adapters
 
                 try
                 {
-                    result = StringHelper.p(this.GetPropertyValue("OutputFileName"));
+                    result = StringHelper.ToText(this.GetPropertyValue("OutputFileName"));
                 }
                 catch (Exception)
                 {
@@ -2120,7 +2120,7 @@ namespace CalsaFen.Adapters
                                             }
 
                                             // Keep left part until first comma
-                                            actualValue = StringHelper.n(actualValue, ",", SplitMode.Left,
+                                            actualValue = StringHelper.GetFirstOrLastPart(actualValue, ",", SplitMode.Left,
                                                               TrimMode.None);
                                             result.Add(actualValue);
                                         }
@@ -2152,7 +2152,7 @@ namespace CalsaFen.Adapters
             vsProject = this.WebSite;
             if (vsProject != null)
             {
-                projectFolder = PathHelper.i(this.GetProjectPath(PathFormat.FullPath));
+                projectFolder = PathHelper.EnsureTrailingBackslash(this.GetProjectPath(PathFormat.FullPath));
                 try
                 {
                     doc = FileUtilities.LoadXmlDocument(projectFolder + "web.config");

@@ -289,7 +289,7 @@ namespace CalsaFen.Adapters
             fileName = GetFilePath(PathFormat.b);
             if (!string.IsNullOrEmpty(fileName))
             {
-                extension = PathHelper.g(fileName);
+                extension = PathHelper.GetExtension(fileName);
             }
             return extension;
         }
@@ -327,7 +327,7 @@ namespace CalsaFen.Adapters
                 bool result = false;
                 string extension = (string) null;
                 string languageExtension = (string) null;
-                extension = PathHelper.g(this.Name);
+                extension = PathHelper.GetExtension(this.Name);
                 languageExtension = CodeSnippets.GetFileExtension(Language);
                 if (string.Compare(extension, languageExtension, StringComparison.OrdinalIgnoreCase) == 0)
                 {
@@ -374,7 +374,7 @@ namespace CalsaFen.Adapters
                 string text = "";
                 if (this.IsFolder)
                 {
-                    text = StringHelper.i(host.GetString("TextFolder"));
+                    text = StringHelper.NullToEmpty(host.GetString("TextFolder"));
                 }
                 else
                 {
@@ -694,7 +694,7 @@ namespace CalsaFen.Adapters
             string name = null;
             string extension = null;
             name = this.Name;
-            extension = PathHelper.g(name);
+            extension = PathHelper.GetExtension(name);
             if (!string.IsNullOrEmpty(extension))
             {
                 result = extension;
@@ -707,7 +707,7 @@ namespace CalsaFen.Adapters
             bool result = false;
             string extension = null;
             extension = GetExtension();
-            extension = StringHelper.c(extension);
+            extension = StringHelper.ToLowerInvariant(extension);
             switch (extension)
             {
                 case ".vb":
@@ -1151,7 +1151,7 @@ namespace CalsaFen.Adapters
             if (result == AssemblyOrigin.a)
             {
                 extension = this.GetExtension();
-                extension = StringHelper.c(extension);
+                extension = StringHelper.ToLowerInvariant(extension);
                 switch (extension)
                 {
                     case ".vb":
@@ -1468,8 +1468,8 @@ namespace CalsaFen.Adapters
             {
                 if (string.Compare(extension, languageExtension, StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    subType = StringHelper.p(this.ReadPropertyValue("SubType"));
-                    subType = StringHelper.c(subType);
+                    subType = StringHelper.ToText(this.ReadPropertyValue("SubType"));
+                    subType = StringHelper.ToLowerInvariant(subType);
                     if (string.IsNullOrEmpty(subType))
                     {
                         if (this.HasLanguageExtension)
@@ -1545,7 +1545,7 @@ namespace CalsaFen.Adapters
                 fileName = GetFilePath(PathFormat.b);
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    extension = PathHelper.g(fileName);
+                    extension = PathHelper.GetExtension(fileName);
                     if (!IsBinaryExtension(extension))
                     {
                         switch (itemLanguage)
@@ -1656,16 +1656,16 @@ namespace CalsaFen.Adapters
             switch (this.Kind)
             {
                 case ItemKind.Designer:
-                    text = StringHelper.i(host.GetString("TextFileDesigner"));
+                    text = StringHelper.NullToEmpty(host.GetString("TextFileDesigner"));
                     break;
                 case ItemKind.Code:
-                    text = StringHelper.i(host.GetString("TextFileCode"));
+                    text = StringHelper.NullToEmpty(host.GetString("TextFileCode"));
                     break;
                 case ItemKind.Text:
-                    text = StringHelper.i(host.GetString("TextFileText"));
+                    text = StringHelper.NullToEmpty(host.GetString("TextFileText"));
                     break;
                 default:
-                    text = StringHelper.i(host.GetString("TextFileOther"));
+                    text = StringHelper.NullToEmpty(host.GetString("TextFileOther"));
                     break;
             }
             return text;

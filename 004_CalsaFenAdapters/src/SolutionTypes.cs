@@ -460,7 +460,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// An icon of a native image list (ImageList_GetIcon); the caller destroys it.
         /// </summary>
-        internal static IntPtr an(IntPtr imageList, int index)
+        internal static IntPtr GetImageListIcon(IntPtr imageList, int index)
         {
             return NativeMethods.ImageList_GetIcon(imageList, index, ILD_TRANSPARENT);
         }
@@ -468,7 +468,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// Free an icon made by an() or @as() (DestroyIcon).
         /// </summary>
-        internal static void ar(IntPtr icon)
+        internal static void DestroyIcon(IntPtr icon)
         {
             if (icon != IntPtr.Zero)
             {
@@ -479,7 +479,7 @@ namespace CalsaFen.Adapters
         /// <summary>
         /// The small icon the shell shows for a file of that name (by its extension); the caller destroys it.
         /// </summary>
-        internal static IntPtr @as(string fileName)
+        internal static IntPtr GetSmallFileIcon(string fileName)
         {
             SHFILEINFO info = new SHFILEINFO();
             IntPtr result = NativeMethods.SHGetFileInfo(fileName ?? "", FILE_ATTRIBUTE_NORMAL, ref info, (uint)Marshal.SizeOf(typeof(SHFILEINFO)), SHFGI_Flags);

@@ -225,7 +225,7 @@ namespace CalsaFen.Adapters
 
                     if (imageIndex == 0)
                     {
-                        icon = ConnectionStringBuilder.an(imageList, iconIndex);
+                        icon = ConnectionStringBuilder.GetImageListIcon(imageList, iconIndex);
                         if (icon != System.IntPtr.Zero)
                         {
                             imageIndex = AddIcon(key, icon, addShortcutOverlay, IconOwnership.Owned);
@@ -289,7 +289,7 @@ namespace CalsaFen.Adapters
 
             if (!string.IsNullOrEmpty(canonicalName))
             {
-                String extension = CalsaFen.PathHelper.g(canonicalName);
+                String extension = CalsaFen.PathHelper.GetExtension(canonicalName);
                 String key = "IsDarkTheme_" + host.Theme.UsesVsColors.ToString(CultureInfo.InvariantCulture) + "_" +
                             "ShellIcon_" + extension + "_" +
                             "AddShortcutOverlay_" + addShortcutOverlay.ToString(CultureInfo.InvariantCulture);
@@ -297,7 +297,7 @@ namespace CalsaFen.Adapters
 
                 if (imageIndex == 0)
                 {
-                    icon = ConnectionStringBuilder.@as(canonicalName);
+                    icon = ConnectionStringBuilder.GetSmallFileIcon(canonicalName);
                     if (icon != System.IntPtr.Zero)
                     {
                         imageIndex = AddIcon(key, icon, addShortcutOverlay, IconOwnership.Owned);
@@ -426,7 +426,7 @@ namespace CalsaFen.Adapters
                         // Free icon
                         if (ownership == IconOwnership.Owned)
                         {
-                            ConnectionStringBuilder.ar(iconHandle);
+                            ConnectionStringBuilder.DestroyIcon(iconHandle);
                         }
                     }
                 }

@@ -11,7 +11,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             get
             {
                 bool scope = false;
-                string lineText = TextQueries.u(di);
+                string lineText = TextQueries.GetDeclarationKeywords(di);
                 if (!String.IsNullOrEmpty(lineText))
                 {
                     if (this.a(lineText))

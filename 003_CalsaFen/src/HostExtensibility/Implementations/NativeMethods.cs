@@ -8,15 +8,15 @@ using IDispatch = OperatingSystemDependencies.Interfaces.IDispatch;
 namespace CalsaFen.HostExtensibility.Implementations
 {
     /// <summary>
-    /// The redraw state <see cref="NativeMethods.w"/> gives a window (WM_SETREDRAW).
+    /// The redraw state <see cref="NativeMethods.SetRedraw"/> gives a window (WM_SETREDRAW).
     /// </summary>
     internal enum WindowMessages
     {
         /// <summary>Redraw off (WM_SETREDRAW, FALSE).</summary>
-        a = 0,
+        RedrawOff = 0,
 
         /// <summary>Redraw on (WM_SETREDRAW, TRUE), then the window is repainted.</summary>
-        b = 1,
+        RedrawOn = 1,
     }
 
     /// <summary>
@@ -166,13 +166,13 @@ namespace CalsaFen.HostExtensibility.Implementations
         private static extern bool InvalidateRect(IntPtr hWnd, IntPtr lpRect, [MarshalAs(UnmanagedType.Bool)] bool bErase);
 
         /// <summary>
-        /// Turns the redraw of a window off (<see cref="WindowMessages.a"/>) or back on
-        /// (<see cref="WindowMessages.b"/>, which also repaints it).
+        /// Turns the redraw of a window off (<see cref="WindowMessages.RedrawOff"/>) or back on
+        /// (<see cref="WindowMessages.RedrawOn"/>, which also repaints it).
         /// </summary>
-        internal static void w(IntPtr hWnd, WindowMessages redraw)
+        internal static void SetRedraw(IntPtr hWnd, WindowMessages redraw)
         {
             SendMessage(hWnd, WM_SETREDRAW, (IntPtr)(int)redraw, IntPtr.Zero);
-            if (redraw == WindowMessages.b)
+            if (redraw == WindowMessages.RedrawOn)
             {
                 InvalidateRect(hWnd, IntPtr.Zero, true);
             }

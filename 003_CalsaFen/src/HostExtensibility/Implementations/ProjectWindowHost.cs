@@ -62,7 +62,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             if (_SysTreeView32 != IntPtr.Zero)
             {
                 ReleaseHandle();
-                NativeMethods.w(_SysTreeView32, WindowMessages.b);
+                NativeMethods.SetRedraw(_SysTreeView32, WindowMessages.RedrawOn);
             }
         }
 
@@ -77,7 +77,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             if (_SysTreeView32 != IntPtr.Zero)
             {
-                NativeMethods.w(_SysTreeView32, WindowMessages.a);
+                NativeMethods.SetRedraw(_SysTreeView32, WindowMessages.RedrawOff);
                 AssignHandle(_SysTreeView32);
             }
         }

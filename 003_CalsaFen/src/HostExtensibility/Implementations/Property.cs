@@ -29,10 +29,10 @@ namespace CalsaFen.HostExtensibility.Implementations
             get
             {
                 ParameterKind kind = ParameterKind.None;
-                var byValKeyword = TextQueries.i(HostFeature.Vba);
-                var byRefKeyword = TextQueries.k(HostFeature.Vba);
-                var optionalKeyword = TextQueries.j(HostFeature.Vba);
-                var paramArrayKeyword = TextQueries.m(HostFeature.Vba);
+                var byValKeyword = TextQueries.GetByValKeyword(HostFeature.Vba);
+                var byRefKeyword = TextQueries.GetByRefKeyword(HostFeature.Vba);
+                var optionalKeyword = TextQueries.GetOptionalKeyword(HostFeature.Vba);
+                var paramArrayKeyword = TextQueries.GetParamArrayKeyword(HostFeature.Vba);
 
                 if ((this.a(optionalKeyword + " " + byValKeyword)))
                 {
@@ -125,7 +125,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     if (TextQueries.IsCommentLine(HostFeature.Vba, lineText, true)) continue;
 
-                    string memberText = TextQueries.t(HostFeature.Vba, lineText);
+                    string memberText = TextQueries.GetCodePart(HostFeature.Vba, lineText);
                     memberText = memberText.Trim();
 
                     string member, memberLowerCase;

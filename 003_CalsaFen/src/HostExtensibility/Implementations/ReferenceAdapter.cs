@@ -54,7 +54,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             string path = GetLibraryPath(NameKind.Absolute);
             if (!string.IsNullOrEmpty(path))
             {
-                library = TypeLibraryInfo.f(_operatingSystem, _hostContext,
+                library = TypeLibraryInfo.CreateIfFileExists(_operatingSystem, _hostContext,
                     Guid,
                     $"{MajorVersion}.{MinorVersion}",
                     path);
@@ -352,7 +352,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     {
                         string libraryFile;
                         int libraryIndex;
-                        TypeLibraryInfo.a(path, out libraryFile, out libraryIndex);
+                        TypeLibraryInfo.SplitLibraryPath(path, out libraryFile, out libraryIndex);
                         result = PathHelper.GetFileName(libraryFile);
                     }
                 }

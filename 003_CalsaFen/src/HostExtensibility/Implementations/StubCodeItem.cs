@@ -12,7 +12,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 bool multipleParameters = IsLockedByHost();
                 if (!multipleParameters)
                 {
-                    multipleParameters = TextQueries.x(this);
+                    multipleParameters = TextQueries.HasMultipleParameters(this);
                 }
                 return multipleParameters;
             }

@@ -104,7 +104,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the code part of a line: the text before a comment that is not inside a string literal.
         /// </summary>
-        public static string t(HostFeature language, string line)
+        public static string GetCodePart(HostFeature language, string line)
         {
             string result = line;
             if (!String.IsNullOrEmpty(line))
@@ -229,7 +229,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the keyword of a parameter passed by value.
         /// </summary>
-        public static string i(HostFeature language)
+        public static string GetByValKeyword(HostFeature language)
         {
             return IsVisualBasic(language) ? "ByVal" : null;
         }
@@ -237,7 +237,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the keyword of an optional parameter.
         /// </summary>
-        public static string j(HostFeature language)
+        public static string GetOptionalKeyword(HostFeature language)
         {
             return IsVisualBasic(language) ? "Optional" : null;
         }
@@ -245,7 +245,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the keyword of a parameter passed by reference.
         /// </summary>
-        public static string k(HostFeature language)
+        public static string GetByRefKeyword(HostFeature language)
         {
             return IsVisualBasic(language) ? "ByRef" : null;
         }
@@ -253,7 +253,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the keyword of a parameter array.
         /// </summary>
-        public static string m(HostFeature language)
+        public static string GetParamArrayKeyword(HostFeature language)
         {
             return IsVisualBasic(language) ? "ParamArray" : null;
         }
@@ -262,7 +262,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// Gets the keywords that open a declaration statement, up to the declared names ("Private Const",
         /// "Dim", "Public WithEvents"), or null when the text does not start with one (an Enum member, a field of a Type).
         /// </summary>
-        public static string u(string declaration)
+        public static string GetDeclarationKeywords(string declaration)
         {
             string result = null;
             if (!String.IsNullOrEmpty(declaration))
@@ -296,7 +296,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Indicates whether the declaration of a procedure has more than one parameter.
         /// </summary>
-        public static bool x(CodeElementInfo element)
+        public static bool HasMultipleParameters(CodeElementInfo element)
         {
             bool result = false;
             VbCodeModuleItem item = element as VbCodeModuleItem;

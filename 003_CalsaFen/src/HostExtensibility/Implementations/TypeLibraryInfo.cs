@@ -27,11 +27,11 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// The library of the given GUID and version ("major.minor") held in the file at path.
         /// </summary>
-        internal static TypeLibraryInfo f(IOperatingSystem operatingSystem, HostContext context, string guid, string version, string path)
+        internal static TypeLibraryInfo CreateIfFileExists(IOperatingSystem operatingSystem, HostContext context, string guid, string version, string path)
         {
             string libraryFile;
             int libraryIndex;
-            a(path, out libraryFile, out libraryIndex);
+            SplitLibraryPath(path, out libraryFile, out libraryIndex);
             return operatingSystem.FileSystem.ExistsFile(libraryFile) ? new TypeLibraryInfo(guid, version, path) : null;
         }
 
@@ -50,7 +50,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     string path = registry.GetValue(RegistryHive.ClassesRoot, guidKey + "\\" + version + "\\0\\win32", "", "");
                     if (!string.IsNullOrEmpty(path))
                     {
-                        ILibrary library = f(operatingSystem, null, guid, version, path);
+                        ILibrary library = CreateIfFileExists(operatingSystem, null, guid, version, path);
                         if (library != null)
                         {
                             libraries.Add(library);
@@ -65,7 +65,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// Splits a type library path into its file and the index of the library resource in it
         /// ("C:\App\app.exe\3" is resource 3 of app.exe; a plain file is resource 1).
         /// </summary>
-        internal static void a(string path, out string libraryFile, out int libraryIndex)
+        internal static void SplitLibraryPath(string path, out string libraryFile, out int libraryIndex)
         {
             libraryFile = path;
             libraryIndex = 1;

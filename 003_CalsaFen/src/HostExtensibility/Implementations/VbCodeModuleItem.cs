@@ -725,7 +725,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     comment = TextQueries.IsCommentLine(HostFeature.Vba, lineText, true);
                 }
 
-                string code = comment ? String.Empty : TextQueries.t(HostFeature.Vba, lineText);
+                string code = comment ? String.Empty : TextQueries.GetCodePart(HostFeature.Vba, lineText);
                 string trimmed = (comment ? lineText : code).TrimEnd();
                 bool continued = TextQueries.IsLineContinuation(null, HostFeature.Vba, trimmed, null);
                 if (continued && !comment)
@@ -988,7 +988,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         try
                         {
                             int headerLine = GetHeaderEndLine(codeModule);
-                            string code = TextQueries.t(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(headerLine, 1) ?? String.Empty);
+                            string code = TextQueries.GetCodePart(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(headerLine, 1) ?? String.Empty);
                             int headerColumn = code.TrimEnd().Length + 1;
                             if (headerLine < line || (headerLine == line && headerColumn < column))
                             {
@@ -1014,7 +1014,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             int count = ((_CodeModule)codeModule).CountOfLines;
             while (line < count && line < this.h_)
             {
-                string code = TextQueries.t(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty);
+                string code = TextQueries.GetCodePart(HostFeature.Vba, ((_CodeModule)codeModule).get_Lines(line, 1) ?? String.Empty);
                 if (!TextQueries.IsLineContinuation(null, HostFeature.Vba, code, null))
                 {
                     break;
