@@ -10,9 +10,6 @@ namespace CalsaFen.Adapters
     using CodeElementKind = CalsaFen.HostExtensibility.Abstractions.CodeElementKind;
     using ParameterKind = CalsaFen.HostExtensibility.Abstractions.ParameterKind;
     using LineReadOption = CalsaFen.HostExtensibility.Abstractions.ResultFormat;
-    using abq = CalsaFen.ObjectModel.SourceLanguage;
-    using aeq = CalsaFen.ObjectModel.InitializerMode;
-    using aep = CalsaFen.ObjectModel.AttributeMode;
 
     /// <summary>Adapts a code model element of the IDE.</summary>
     [DebuggerDisplay("FullName = {FullName}")]
@@ -168,7 +165,7 @@ namespace CalsaFen.Adapters
                 {
                     case CodeElementKind.ClassField:
                     case CodeElementKind.ModuleField:
-                        modifier = KnownMarkers.br(this.Language);
+                        modifier = KnownMarkers.GetWithEventsKeyword(this.Language);
                         if (!string.IsNullOrEmpty(modifier))
                         {
                             if (this.HasModifier(modifier))
@@ -547,7 +544,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Gets the matching child elements.</summary>
-        public List<CodeElement2> ResolveChildren(abq mode,
+        public List<CodeElement2> ResolveChildren(SourceLanguage mode,
                                                  Dictionary<string, ReferenceSet> fullQualificationCache,
                                                  RelationKind typeRelation)
         {
@@ -562,7 +559,7 @@ namespace CalsaFen.Adapters
                 model = currentDocument.DocumentModel;
                 if (model != null)
                 {
-                    if (mode == abq.Scoped)
+                    if (mode == SourceLanguage.Scoped)
                     {
                         scope = this.host.GetProjectSymbolScope(fullQualificationCache, model);
                     }
@@ -675,7 +672,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Finds the first matching child element.</summary>
-        public CodeElement2 FindFirstChild(abq mode, string text, SymbolScope scope, RelationKind typeRelation, EditSpan position)
+        public CodeElement2 FindFirstChild(SourceLanguage mode, string text, SymbolScope scope, RelationKind typeRelation, EditSpan position)
         {
             return CodeSnippets.FindFirstMatch(this.host, this, mode, text, scope, typeRelation, position);
         }
@@ -798,7 +795,7 @@ namespace CalsaFen.Adapters
             StringComparison comparison;
 
             modifiers = this.Modifiers;
-            if (KnownMarkers.n(this.Language))
+            if (KnownMarkers.IsCaseSensitive(this.Language))
             {
                 comparison = StringComparison.InvariantCulture;
             }
@@ -868,7 +865,7 @@ namespace CalsaFen.Adapters
                 ElementImage image = this.GetImageKind();
 
                 result = this.host.GetCodeElementImageIndex(this.Language, this.ElementKind, this.AccessLevel, image);
-                if (result == this.host.GetMarkerImageIndex(abc.None))
+                if (result == this.host.GetMarkerImageIndex(MarkerImage.None))
                 {
                     this.host.HandleException(new InvalidOperationException("Image Index not returned for code element " + this.QualifiedName), "");
                 }
@@ -1047,7 +1044,7 @@ namespace CalsaFen.Adapters
                     result = this.IsSharedMember;
                     break;
                 case "CodeElementKind":
-                    result = ElementKindHelper.w(this.ElementKind);
+                    result = ElementKindHelper.GetKindDisplayName(this.ElementKind);
                     break;
                 case "IsCodeType":
                     result = this.IsCodeTypeElement;
@@ -1117,7 +1114,7 @@ namespace CalsaFen.Adapters
                     break;
                 case "PropertyKind":
                     ElementImage image = this.GetImageKind();
-                    result = ElementKindHelper.y(image);
+                    result = ElementKindHelper.GetImageKindName(image);
                     break;
                 case "ReadWrite":
                     if (this.IsWriteOnlyProperty)
@@ -1166,7 +1163,7 @@ namespace CalsaFen.Adapters
                     break;
                 case "MethodKind":
                     ElementImage image = this.GetImageKind();
-                    result = ElementKindHelper.y(image);
+                    result = ElementKindHelper.GetImageKindName(image);
                     break;
             }
 
@@ -1427,7 +1424,7 @@ namespace CalsaFen.Adapters
 
                 if (this.ElementKind == CodeElementKind.Property)
                 {
-                    marker = KnownMarkers.bs(this.Language);
+                    marker = KnownMarkers.GetIndexerName(this.Language);
                     if (!string.IsNullOrEmpty(marker))
                     {
                         if (this.Name == marker)
@@ -1494,7 +1491,7 @@ namespace CalsaFen.Adapters
                 bool result = false;
                 string marker = null;
 
-                marker = KnownMarkers.ax(this.Language);
+                marker = KnownMarkers.GetDefaultKeyword(this.Language);
                 if (!string.IsNullOrEmpty(marker))
                 {
                     if (this.HasModifier(marker))
@@ -1548,7 +1545,7 @@ namespace CalsaFen.Adapters
 
             if (this.ElementKind == CodeElementKind.Namespace)
             {
-                if (KnownMarkers.j(this.Language))
+                if (KnownMarkers.AllowsImportsInNamespace(this.Language))
                 {
                     currentDocument = this.ContextRecord;
                     if (currentDocument != null)
@@ -1587,7 +1584,7 @@ namespace CalsaFen.Adapters
                             {
                                 if (string.IsNullOrEmpty(arguments))
                                 {
-                                    arguments = KnownMarkers.@as(targetLanguage);
+                                    arguments = KnownMarkers.GetGenericOpen(targetLanguage);
                                 }
                                 else
                                 {
@@ -1599,7 +1596,7 @@ namespace CalsaFen.Adapters
 
                             if (!string.IsNullOrEmpty(arguments))
                             {
-                                arguments += KnownMarkers.at(targetLanguage);
+                                arguments += KnownMarkers.GetGenericClose(targetLanguage);
                             }
 
                             result += arguments;
@@ -1830,7 +1827,7 @@ namespace CalsaFen.Adapters
                 AccessKind access;
                 if (!string.IsNullOrEmpty(interfacePrefix))
                 {
-                    genericStart = KnownMarkers.@as(AssemblyOrigin.CSharp);
+                    genericStart = KnownMarkers.GetGenericOpen(AssemblyOrigin.CSharp);
                     interfaceBaseName = StringHelper.GetFirstOrLastPart(interfacePrefix, genericStart, SplitMode.First, TrimMode.None);
                     foreach (SymbolRef interfaceRef in interfaces)
                     {
@@ -1851,7 +1848,7 @@ namespace CalsaFen.Adapters
                             }
                             else
                             {
-                                if (ElementKindHelper.f((IAdapterHostProvider)this.host, interfacePrefix, candidateName))
+                                if (ElementKindHelper.InterfacePrefixMatches((IAdapterHostProvider)this.host, interfacePrefix, candidateName))
                                 {
                                     result = true;
                                     break;
@@ -1945,10 +1942,10 @@ namespace CalsaFen.Adapters
             string keyword = null;
             string fullDeclaration = null;
 
-            keyword = KnownMarkers.be(this.Language);
+            keyword = KnownMarkers.GetImplementsClauseKeyword(this.Language);
             if (!string.IsNullOrEmpty(keyword))
             {
-                fullDeclaration = CodeSnippets.GetItemComment(this.host, this, aeq.Full, aep.Cleaned);
+                fullDeclaration = CodeSnippets.GetItemComment(this.host, this, InitializerMode.Full, AttributeMode.Cleaned);
                 if (!string.IsNullOrEmpty(fullDeclaration))
                 {
                     if (fullDeclaration.IndexOf(keyword + " ", StringComparison.OrdinalIgnoreCase) >= 0)
@@ -1992,7 +1989,7 @@ namespace CalsaFen.Adapters
                         case CodeElementKind.StructField:
                         case CodeElementKind.ModuleConstant:
                         case CodeElementKind.ModuleField:
-                            keyword = KnownMarkers.bk(this.Language);
+                            keyword = KnownMarkers.GetShadowsKeyword(this.Language);
                             if (!string.IsNullOrEmpty(keyword))
                             {
                                 if (this.HasModifier(keyword))
@@ -2028,7 +2025,7 @@ namespace CalsaFen.Adapters
                         case CodeElementKind.Event:
                         case CodeElementKind.Property:
                         case CodeElementKind.Method:
-                            keyword = KnownMarkers.bl(this.Language);
+                            keyword = KnownMarkers.GetOverrideKeyword(this.Language);
                             if (!string.IsNullOrEmpty(keyword))
                             {
                                 if (this.HasModifier(keyword))
@@ -2091,7 +2088,7 @@ namespace CalsaFen.Adapters
             bool isOverride = false;
             CodeElementAdapter parentAdapter = null;
 
-            virtualKeyword = KnownMarkers.bm(this.Language);
+            virtualKeyword = KnownMarkers.GetVirtualKeyword(this.Language);
             if (!string.IsNullOrEmpty(virtualKeyword))
             {
                 if (this.HasModifier(virtualKeyword))
@@ -2104,7 +2101,7 @@ namespace CalsaFen.Adapters
             {
                 if (overrideKind == OverrideKind.Default)
                 {
-                    abstractKeyword = KnownMarkers.bf(this.Language);
+                    abstractKeyword = KnownMarkers.GetAbstractKeyword(this.Language);
                     if (!string.IsNullOrEmpty(abstractKeyword))
                     {
                         if (this.HasModifier(abstractKeyword))
@@ -2115,7 +2112,7 @@ namespace CalsaFen.Adapters
 
                     if (!result)
                     {
-                        overrideKeyword = KnownMarkers.bl(this.Language);
+                        overrideKeyword = KnownMarkers.GetOverrideKeyword(this.Language);
                         if (!string.IsNullOrEmpty(overrideKeyword))
                         {
                             if (this.HasModifier(overrideKeyword))
@@ -2129,12 +2126,12 @@ namespace CalsaFen.Adapters
 
                             if (isOverride)
                             {
-                                notOverridableKeyword = KnownMarkers.bh(this.Language);
+                                notOverridableKeyword = KnownMarkers.GetNotOverridableKeyword(this.Language);
                                 if (!string.IsNullOrEmpty(notOverridableKeyword))
                                 {
                                     if (!this.HasModifier(notOverridableKeyword))
                                     {
-                                        sealedKeyword = KnownMarkers.bg(this.Language);
+                                        sealedKeyword = KnownMarkers.GetNotInheritableKeyword(this.Language);
                                         if (!string.IsNullOrEmpty(sealedKeyword))
                                         {
                                             parentAdapter = this.ParentElement as CodeElementAdapter;
@@ -2173,7 +2170,7 @@ namespace CalsaFen.Adapters
                 {
                     if (this.ElementKind == CodeElementKind.Class)
                     {
-                        keyword = KnownMarkers.bg(this.Language);
+                        keyword = KnownMarkers.GetNotInheritableKeyword(this.Language);
                         if (!string.IsNullOrEmpty(keyword))
                         {
                             if (this.HasModifier(keyword))
@@ -2203,7 +2200,7 @@ namespace CalsaFen.Adapters
                         case CodeElementKind.ClassField:
                         case CodeElementKind.StructField:
                         case CodeElementKind.ModuleField:
-                            keyword = KnownMarkers.bu(this.Language);
+                            keyword = KnownMarkers.GetSharedFieldKeyword(this.Language);
                             if (!string.IsNullOrEmpty(keyword))
                             {
                                 if (this.HasModifier(keyword))
@@ -2230,7 +2227,7 @@ namespace CalsaFen.Adapters
 
                 if (this.element != null)
                 {
-                    keyword = KnownMarkers.bo(this.Language);
+                    keyword = KnownMarkers.GetConstKeyword(this.Language);
                     if (!string.IsNullOrEmpty(keyword))
                     {
                         if (this.HasModifier(keyword))
@@ -2254,7 +2251,7 @@ namespace CalsaFen.Adapters
 
                 if (this.element != null)
                 {
-                    keyword = KnownMarkers.bq(this.Language);
+                    keyword = KnownMarkers.GetReadOnlyKeyword(this.Language);
                     if (!string.IsNullOrEmpty(keyword))
                     {
                         if (this.HasModifier(keyword))
@@ -2311,7 +2308,7 @@ namespace CalsaFen.Adapters
             bool result = false;
             string keyword = null;
 
-            keyword = KnownMarkers.bh(this.Language);
+            keyword = KnownMarkers.GetNotOverridableKeyword(this.Language);
             if (!string.IsNullOrEmpty(keyword))
             {
                 if (this.HasModifier(keyword))
@@ -2333,7 +2330,7 @@ namespace CalsaFen.Adapters
                 CodeElementKind elementKind;
                 string keyword = null;
 
-                keyword = KnownMarkers.bi(this.Language);
+                keyword = KnownMarkers.GetOverloadsKeyword(this.Language);
                 if (!string.IsNullOrEmpty(keyword))
                 {
                     if (this.HasModifier(keyword))
@@ -2392,7 +2389,7 @@ namespace CalsaFen.Adapters
             rank = 0;
             if (!string.IsNullOrEmpty(text))
             {
-                marker = KnownMarkers.aa(this.Language);
+                marker = KnownMarkers.GetArrayBoundsStart(this.Language);
                 if (!string.IsNullOrEmpty(marker))
                 {
                     index = text.IndexOf(marker, StringComparison.OrdinalIgnoreCase);
@@ -2475,7 +2472,7 @@ namespace CalsaFen.Adapters
                             if (rank > 0)
                             {
                                 currentLanguage = this.Language;
-                                rankMarker = KnownMarkers.s(currentLanguage);
+                                rankMarker = KnownMarkers.GetArrayRankOpen(currentLanguage);
                                 if (!string.IsNullOrEmpty(rankMarker))
                                 {
                                     markerIndex = result.IndexOf(rankMarker, StringComparison.OrdinalIgnoreCase);
@@ -2483,7 +2480,7 @@ namespace CalsaFen.Adapters
                                     {
                                         if (markerIndex < 0)
                                         {
-                                            arraySuffix = KnownMarkers.s(currentLanguage) + new string(',', rank - 1) + KnownMarkers.t(currentLanguage);
+                                            arraySuffix = KnownMarkers.GetArrayRankOpen(currentLanguage) + new string(',', rank - 1) + KnownMarkers.GetArrayRankClose(currentLanguage);
                                             result += arraySuffix;
                                         }
                                     }
@@ -2615,8 +2612,8 @@ namespace CalsaFen.Adapters
                     startPoint = this.GetSpan(RangeEnd.Start, SearchMode.Declaration);
                     endPoint = this.GetSpan(RangeEnd.End, SearchMode.Whole);
                     text = startPoint.GetTextTo(endPoint);
-                    importKeyword = KnownMarkers.bx(AssemblyOrigin.CSharp, CodeElementKind.Import);
-                    terminator = KnownMarkers.bc(AssemblyOrigin.CSharp);
+                    importKeyword = KnownMarkers.GetDeclarationKeyword(AssemblyOrigin.CSharp, CodeElementKind.Import);
+                    terminator = KnownMarkers.GetStatementEndMarker(AssemblyOrigin.CSharp);
                     result = StringHelper.GetTextBetween(text, importKeyword, terminator).Trim();
                     result = StringHelper.GetTextAfter(result, "=", SplitMode.Last, TrimMode.None).Trim();
                     break;
@@ -2645,7 +2642,7 @@ namespace CalsaFen.Adapters
                 if (startPoint != null && endPoint != null)
                 {
                     text = startPoint.GetTextTo(endPoint);
-                    keyword = KnownMarkers.bt(AssemblyOrigin.CSharp);
+                    keyword = KnownMarkers.GetNamespaceKeyword(AssemblyOrigin.CSharp);
                     result = StringHelper.GetTextAfter(text, keyword, SplitMode.First, TrimMode.None).Trim();
                 }
             }
@@ -2717,7 +2714,7 @@ namespace CalsaFen.Adapters
                     {
                         if (variable.IsConstant)
                         {
-                            keyword = KnownMarkers.aw(this.Language);
+                            keyword = KnownMarkers.GetConstVariableKeyword(this.Language);
                             if (this.HasModifier(keyword))
                             {
                                 result = true;
@@ -3208,8 +3205,8 @@ namespace CalsaFen.Adapters
             string implName = null;
             string location = null;
 
-            implements = CodeSnippets.GetItemComment(this.host, this, aeq.Full, aep.Cleaned);
-            keyword = KnownMarkers.be(this.Language);
+            implements = CodeSnippets.GetItemComment(this.host, this, InitializerMode.Full, AttributeMode.Cleaned);
+            keyword = KnownMarkers.GetImplementsClauseKeyword(this.Language);
             if (!string.IsNullOrEmpty(keyword))
             {
                 implementsLine = StringHelper.SuffixAfter(implements, keyword, SplitMode.First, TrimMode.None);
@@ -3283,7 +3280,7 @@ namespace CalsaFen.Adapters
                             innerMembers = innerType.GetChildren(ChildFilter.Accessors);
                             if (innerMembers != null)
                             {
-                                if (ElementKindHelper.x(innerMembers, fullName, new CodeElementKind[] { elementKind }) != null)
+                                if (ElementKindHelper.FindElementByNameAndKind(innerMembers, fullName, new CodeElementKind[] { elementKind }) != null)
                                 {
                                     line = fullName;
                                     found = true;
@@ -3327,8 +3324,8 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.Method:
                     if (this.element != null)
                     {
-                        implements = CodeSnippets.GetItemComment(this.host, this, aeq.Full, aep.Cleaned);
-                        keyword = KnownMarkers.ao(this.Language);
+                        implements = CodeSnippets.GetItemComment(this.host, this, InitializerMode.Full, AttributeMode.Cleaned);
+                        keyword = KnownMarkers.GetMethodImplementsKeyword(this.Language);
                         if (!string.IsNullOrEmpty(keyword))
                         {
                             implementsLine = StringHelper.SuffixAfter(implements, keyword, SplitMode.First, TrimMode.None);
@@ -3400,8 +3397,8 @@ namespace CalsaFen.Adapters
 
                 if (!string.IsNullOrEmpty(elementName))
                 {
-                    string genericStart = KnownMarkers.@as(this.Language);
-                    string genericEnd = KnownMarkers.at(this.Language);
+                    string genericStart = KnownMarkers.GetGenericOpen(this.Language);
+                    string genericEnd = KnownMarkers.GetGenericClose(this.Language);
 
                     if (!string.IsNullOrEmpty(genericStart) && !string.IsNullOrEmpty(genericEnd))
                     {
@@ -3553,11 +3550,11 @@ namespace CalsaFen.Adapters
 
                         if (this.ElementKind == CodeElementKind.Property)
                         {
-                            listStart = KnownMarkers.q(documentLanguage);
+                            listStart = KnownMarkers.GetPropertyParameterListOpen(documentLanguage);
                         }
                         else
                         {
-                            listStart = KnownMarkers.u(documentLanguage);
+                            listStart = KnownMarkers.GetMethodParameterListOpen(documentLanguage);
                         }
 
                         i = s.IndexOf(listStart, StringComparison.Ordinal);
@@ -3566,7 +3563,7 @@ namespace CalsaFen.Adapters
                             s = s.Substring(i + 1);
                         }
 
-                        rankMarker = KnownMarkers.s(documentLanguage);
+                        rankMarker = KnownMarkers.GetArrayRankOpen(documentLanguage);
 
                         while (true)
                         {
@@ -4371,8 +4368,8 @@ namespace CalsaFen.Adapters
             string inheritsKeyword = null;
             string implementsKeyword = null;
 
-            inheritsKeyword = KnownMarkers.bj(AssemblyOrigin.VisualBasic);
-            implementsKeyword = KnownMarkers.bd(AssemblyOrigin.VisualBasic);
+            inheritsKeyword = KnownMarkers.GetInheritsStatementKeyword(AssemblyOrigin.VisualBasic);
+            implementsKeyword = KnownMarkers.GetInterfaceImplementsKeyword(AssemblyOrigin.VisualBasic);
             EditSpan result = this.GetSpan(RangeEnd.Start, SearchMode.Name);
             result.Move(CursorMove.NextLine);
             tmpLine = result.ReadLines(1).TrimStart();
@@ -4397,13 +4394,13 @@ namespace CalsaFen.Adapters
             string matcher;
 
             EditSpan result = this.GetSpan(RangeEnd.Start, SearchMode.Name);
-            matcher = KnownMarkers.bx(AssemblyOrigin.VisualBasic, this.ElementKind);
+            matcher = KnownMarkers.GetDeclarationKeyword(AssemblyOrigin.VisualBasic, this.ElementKind);
             tmpLine = result.ReadLines(1).Trim();
             if (tmpLine.Contains(matcher))
             {
                 result.Move(CursorMove.NextLine);
                 tmpLine2 = result.ReadLines(1).Trim();
-                while (KnownMarkers.aq((IAdapterHostProvider)this.host, AssemblyOrigin.VisualBasic, tmpLine, tmpLine2))
+                while (KnownMarkers.IsContinuationLine((IAdapterHostProvider)this.host, AssemblyOrigin.VisualBasic, tmpLine, tmpLine2))
                 {
                     tmpLine = tmpLine2;
                     result.Move(CursorMove.NextLine);
@@ -4559,7 +4556,7 @@ namespace CalsaFen.Adapters
                         currentLanguage = this.Language;
                         if (currentLanguage == AssemblyOrigin.CSharp)
                         {
-                            terminator = KnownMarkers.ba(currentLanguage);
+                            terminator = KnownMarkers.GetBodyEnd(currentLanguage);
                             while (true)
                             {
                                 if (endPoint.GetTextMovedBy(CursorMove.PreviousChar) == terminator)
@@ -4706,7 +4703,7 @@ namespace CalsaFen.Adapters
 
             if (codeEvent != null)
             {
-                if (!string.IsNullOrEmpty(KnownMarkers.bz(targetLanguage)))
+                if (!string.IsNullOrEmpty(KnownMarkers.GetRaiseEventKeyword(targetLanguage)))
                 {
                     try
                     {
@@ -4880,7 +4877,7 @@ namespace CalsaFen.Adapters
                 EditSpan startPoint = this.GetSpan(RangeEnd.Start, SearchMode.Declaration);
                 EditSpan endPoint = this.GetSpan(RangeEnd.End, SearchMode.Whole);
                 text = startPoint.GetTextTo(endPoint);
-                string marker = KnownMarkers.ay(AssemblyOrigin.CSharp);
+                string marker = KnownMarkers.GetExpressionBodyMarker(AssemblyOrigin.CSharp);
                 if (!string.IsNullOrEmpty(marker) && text.Contains(marker))
                 {
                     result = true;
@@ -5426,7 +5423,7 @@ namespace CalsaFen.Adapters
                                 }
                                 else
                                 {
-                                    keyword = KnownMarkers.bp(this.Language, adv.Default);
+                                    keyword = KnownMarkers.GetSharedMemberKeyword(this.Language, KeywordSet.Default);
                                     if (this.HasModifier(keyword))
                                     {
                                         result = true;
@@ -6658,7 +6655,7 @@ namespace CalsaFen.Adapters
                     }
                     else
                     {
-                        result = CodeSnippets.GetItemComment(this.host, this, aeq.Declaration, aep.Cleaned);
+                        result = CodeSnippets.GetItemComment(this.host, this, InitializerMode.Declaration, AttributeMode.Cleaned);
                         this.declaration = result;
                     }
                 }
@@ -6686,7 +6683,7 @@ namespace CalsaFen.Adapters
                     }
                     else
                     {
-                        result = CodeSnippets.GetItemComment(this.host, this, aeq.Declaration, aep.Raw);
+                        result = CodeSnippets.GetItemComment(this.host, this, InitializerMode.Declaration, AttributeMode.Raw);
                         this.secondaryDeclaration = result;
                     }
                 }
@@ -7109,7 +7106,7 @@ namespace CalsaFen.Adapters
                         else if (this.Language == AssemblyOrigin.VisualBasic)
                         {
                             string elementDeclaration = this.DeclaredNamespace;
-                            string keyword = KnownMarkers.bv(AssemblyOrigin.VisualBasic);
+                            string keyword = KnownMarkers.GetReadOnlyPropertyKeyword(AssemblyOrigin.VisualBasic);
                             if (elementDeclaration.Contains(keyword))
                             {
                                 result = true;
@@ -7165,7 +7162,7 @@ namespace CalsaFen.Adapters
                         else if (this.Language == AssemblyOrigin.VisualBasic)
                         {
                             string elementDeclaration = this.DeclaredNamespace;
-                            string keyword = KnownMarkers.bw(AssemblyOrigin.VisualBasic);
+                            string keyword = KnownMarkers.GetWriteOnlyPropertyKeyword(AssemblyOrigin.VisualBasic);
                             if (elementDeclaration.Contains(keyword))
                             {
                                 result = true;
@@ -7217,8 +7214,8 @@ namespace CalsaFen.Adapters
                         if (this.Language == AssemblyOrigin.VisualBasic)
                         {
                             string elementDeclaration = this.DeclaredNamespace;
-                            string readOnlyKeyword = KnownMarkers.bv(AssemblyOrigin.VisualBasic);
-                            string writeOnlyKeyword = KnownMarkers.bw(AssemblyOrigin.VisualBasic);
+                            string readOnlyKeyword = KnownMarkers.GetReadOnlyPropertyKeyword(AssemblyOrigin.VisualBasic);
+                            string writeOnlyKeyword = KnownMarkers.GetWriteOnlyPropertyKeyword(AssemblyOrigin.VisualBasic);
                             if (elementDeclaration.Contains(readOnlyKeyword) || elementDeclaration.Contains(writeOnlyKeyword))
                             {
                                 result = false;
@@ -7278,8 +7275,8 @@ namespace CalsaFen.Adapters
             {
                 result = text;
                 currentLanguage = this.Language;
-                startMarker = KnownMarkers.ac(currentLanguage);
-                endMarker = KnownMarkers.ad(currentLanguage);
+                startMarker = KnownMarkers.GetGenericOpen(currentLanguage);
+                endMarker = KnownMarkers.GetGenericClose(currentLanguage);
                 if (!string.IsNullOrEmpty(startMarker))
                 {
                     if (result.Contains(startMarker))
@@ -7334,8 +7331,8 @@ namespace CalsaFen.Adapters
             {
                 fileUnit = result.Document;
                 tool = fileUnit.Language;
-                attributeStart = KnownMarkers.au(tool);
-                attributeEnd = KnownMarkers.av(tool);
+                attributeStart = KnownMarkers.GetAttributeStart(tool);
+                attributeEnd = KnownMarkers.GetAttributeEnd(tool);
                 limit = FindFirstCodeLine(fileUnit);
                 insideAttribute = false;
                 while (true)
@@ -7363,7 +7360,7 @@ namespace CalsaFen.Adapters
                                 insideAttribute = false;
                             }
                         }
-                        else if (KnownMarkers.k(tool, s, true))
+                        else if (KnownMarkers.IsCommentLine(tool, s, true))
                         {
                         }
                         else if (!string.IsNullOrEmpty(attributeEnd) && s.EndsWith(attributeEnd, StringComparison.Ordinal) && !string.IsNullOrEmpty(attributeStart) && !s.Contains(attributeStart))
@@ -7393,7 +7390,7 @@ namespace CalsaFen.Adapters
             startSearch = fileUnit.EditPointAt(1, 1);
             s = startSearch.ReadLines(1);
 
-            if (KnownMarkers.k(tool, s, true))
+            if (KnownMarkers.IsCommentLine(tool, s, true))
             {
                 result = SkipHeaderLines(tool, startSearch);
             }
@@ -7420,7 +7417,7 @@ namespace CalsaFen.Adapters
                 if (startSearch.Move(CursorMove.NextLine))
                 {
                     s = startSearch.ReadLines(1);
-                    if (KnownMarkers.k(tool, s, true))
+                    if (KnownMarkers.IsCommentLine(tool, s, true))
                     {
                     }
                     else

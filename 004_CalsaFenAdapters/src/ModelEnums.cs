@@ -143,7 +143,7 @@ namespace CalsaFen.ObjectModel
         Default = 0
     }
 
-    /// <summary>Whether matching declarations are resolved through a symbol scope (abq in CodeElementAdapter).</summary>
+    /// <summary>Whether matching declarations are resolved through a symbol scope.</summary>
     internal enum SourceLanguage
     {
         Scoped = 0,
@@ -151,7 +151,7 @@ namespace CalsaFen.ObjectModel
         VisualBasic = Scoped
     }
 
-    /// <summary>Whether the initializer is kept in a declaration text (aeq in CodeElementAdapter).</summary>
+    /// <summary>Whether the initializer is kept in a declaration text.</summary>
     internal enum InitializerMode
     {
         Full = 0,
@@ -160,7 +160,7 @@ namespace CalsaFen.ObjectModel
         Declaration = Remove
     }
 
-    /// <summary>Whether attributes are kept in a declaration text (aep in CodeElementAdapter).</summary>
+    /// <summary>Whether attributes are kept in a declaration text.</summary>
     internal enum AttributeMode
     {
         Raw = 0,
@@ -170,13 +170,13 @@ namespace CalsaFen.ObjectModel
     }
 
     /// <summary>The image asked of the host when no image index is found.</summary>
-    internal enum abc
+    internal enum MarkerImage
     {
         None = 0
     }
 
-    /// <summary>The keyword set asked of KnownMarkers.bp.</summary>
-    internal enum adv
+    /// <summary>The keyword set asked of KnownMarkers.GetSharedMemberKeyword.</summary>
+    internal enum KeywordSet
     {
         Default = 0
     }

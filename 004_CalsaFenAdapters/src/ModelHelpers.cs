@@ -87,21 +87,15 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Whether the names of the language are case sensitive.</summary>
-        public static bool n(AssemblyOrigin language)
+        public static bool IsCaseSensitive(AssemblyOrigin language)
         {
             return !IsVb(language);
         }
 
         /// <summary>Whether a namespace body can hold imports (C# using directives).</summary>
-        public static bool j(AssemblyOrigin language)
+        public static bool AllowsImportsInNamespace(AssemblyOrigin language)
         {
             return language == AssemblyOrigin.CSharp;
-        }
-
-        /// <summary>Whether a line is a comment line (TextQueries.IsCommentLine).</summary>
-        public static bool k(AssemblyOrigin language, string line, bool trim)
-        {
-            return TextQueries.IsCommentLine(ToFeature(language), line, trim);
         }
 
         /// <summary>Whether a line is a comment line (TextQueries.IsCommentLine).</summary>
@@ -111,7 +105,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Whether the previous line is continued on the line (TextQueries.IsLineContinuation).</summary>
-        public static bool aq(IAdapterHostProvider host, AssemblyOrigin language, string previousLine, string line)
+        public static bool IsContinuationLine(IAdapterHostProvider host, AssemblyOrigin language, string previousLine, string line)
         {
             return TextQueries.IsLineContinuation(null, ToFeature(language), previousLine, line);
         }
@@ -141,91 +135,67 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The token that opens a generic argument list.</summary>
-        public static string @as(AssemblyOrigin language)
+        public static string GetGenericOpen(AssemblyOrigin language)
         {
             return PickMarker(language, "(Of ", "<");
         }
 
         /// <summary>The token that closes a generic argument list.</summary>
-        public static string at(AssemblyOrigin language)
-        {
-            return PickMarker(language, ")", ">");
-        }
-
-        /// <summary>The token that opens a generic argument list.</summary>
-        public static string GetGenericOpen(AssemblyOrigin language)
-        {
-            return @as(language);
-        }
-
-        /// <summary>The token that closes a generic argument list.</summary>
         public static string GetGenericClose(AssemblyOrigin language)
         {
-            return at(language);
-        }
-
-        /// <summary>The generic start marker removed from a name.</summary>
-        public static string ac(AssemblyOrigin language)
-        {
-            return @as(language);
-        }
-
-        /// <summary>The generic end marker removed from a name.</summary>
-        public static string ad(AssemblyOrigin language)
-        {
-            return at(language);
+            return PickMarker(language, ")", ">");
         }
 
         /// <summary>The start of the generic part of a type name as the language writes it.</summary>
         public static string ReflectionNamePartStart(AssemblyOrigin language)
         {
-            return @as(language);
+            return GetGenericOpen(language);
         }
 
         /// <summary>The end of the generic part of a type name as the language writes it.</summary>
         public static string ReflectionNamePartEnd(AssemblyOrigin language)
         {
-            return at(language);
+            return GetGenericClose(language);
         }
 
         /// <summary>The marker that starts the array bounds in a declaration.</summary>
-        public static string aa(AssemblyOrigin language)
+        public static string GetArrayBoundsStart(AssemblyOrigin language)
         {
             return PickMarker(language, "(", "[");
         }
 
         /// <summary>The token that opens an array rank.</summary>
-        public static string s(AssemblyOrigin language)
+        public static string GetArrayRankOpen(AssemblyOrigin language)
         {
             return PickMarker(language, "(", "[");
         }
 
         /// <summary>The token that closes an array rank.</summary>
-        public static string t(AssemblyOrigin language)
+        public static string GetArrayRankClose(AssemblyOrigin language)
         {
             return PickMarker(language, ")", "]");
         }
 
         /// <summary>The token that opens the parameter list of a property.</summary>
-        public static string q(AssemblyOrigin language)
+        public static string GetPropertyParameterListOpen(AssemblyOrigin language)
         {
             return PickMarker(language, "(", "[");
         }
 
         /// <summary>The token that opens the parameter list of a method.</summary>
-        public static string u(AssemblyOrigin language)
+        public static string GetMethodParameterListOpen(AssemblyOrigin language)
         {
             return "(";
         }
 
         /// <summary>The token that opens an attribute.</summary>
-        public static string au(AssemblyOrigin language)
+        public static string GetAttributeStart(AssemblyOrigin language)
         {
             return PickMarker(language, "<", "[");
         }
 
         /// <summary>The token that closes an attribute.</summary>
-        public static string av(AssemblyOrigin language)
+        public static string GetAttributeEnd(AssemblyOrigin language)
         {
             return PickMarker(language, ">", "]");
         }
@@ -233,13 +203,13 @@ namespace CalsaFen.Adapters
         /// <summary>The token that opens an attribute.</summary>
         public static string GetAttributeOpen(AssemblyOrigin language)
         {
-            return au(language);
+            return GetAttributeStart(language);
         }
 
         /// <summary>The token that closes an attribute.</summary>
         public static string GetAttributeClose(AssemblyOrigin language)
         {
-            return av(language);
+            return GetAttributeEnd(language);
         }
 
         /// <summary>The token that opens a block (a brace); null where blocks end with keywords.</summary>
@@ -255,19 +225,19 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The marker of an expression body in a C-style declaration (a property with it has no accessors).</summary>
-        public static string ay(AssemblyOrigin language)
+        public static string GetExpressionBodyMarker(AssemblyOrigin language)
         {
             return IsCStyle(language) ? "=>" : null;
         }
 
         /// <summary>The last character of a C-style body.</summary>
-        public static string ba(AssemblyOrigin language)
+        public static string GetBodyEnd(AssemblyOrigin language)
         {
             return GetBlockEnd(language);
         }
 
         /// <summary>The token that ends a statement; null where the line ends it.</summary>
-        public static string bc(AssemblyOrigin language)
+        public static string GetStatementEndMarker(AssemblyOrigin language)
         {
             return IsCStyle(language) ? ";" : null;
         }
@@ -297,55 +267,55 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The name EnvDTE gives a C# indexer.</summary>
-        public static string bs(AssemblyOrigin language)
+        public static string GetIndexerName(AssemblyOrigin language)
         {
             return Pick(language, null, "this");
         }
 
         /// <summary>The modifier of a default member (VB Default).</summary>
-        public static string ax(AssemblyOrigin language)
+        public static string GetDefaultKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Default", null);
         }
 
         /// <summary>The modifier only fields carry (VB WithEvents).</summary>
-        public static string br(AssemblyOrigin language)
+        public static string GetWithEventsKeyword(AssemblyOrigin language)
         {
             return Pick(language, "WithEvents", null);
         }
 
         /// <summary>The modifier of a shared field (VB Shared, C# static).</summary>
-        public static string bu(AssemblyOrigin language)
+        public static string GetSharedFieldKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Shared", "static");
         }
 
         /// <summary>The modifier of a shared member (VB Shared, C# static).</summary>
-        public static string bp(AssemblyOrigin language, adv mode)
+        public static string GetSharedMemberKeyword(AssemblyOrigin language, KeywordSet mode)
         {
             return Pick(language, "Shared", "static");
         }
 
         /// <summary>The clause keyword listing implemented members (VB Implements).</summary>
-        public static string be(AssemblyOrigin language)
+        public static string GetImplementsClauseKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Implements", null);
         }
 
         /// <summary>The clause keyword of a method listing the implemented members (VB Implements).</summary>
-        public static string ao(AssemblyOrigin language)
+        public static string GetMethodImplementsKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Implements", null);
         }
 
         /// <summary>The keyword listing implemented interfaces (VB Implements).</summary>
-        public static string bd(AssemblyOrigin language)
+        public static string GetInterfaceImplementsKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Implements", null);
         }
 
         /// <summary>The keyword naming the base class (VB Inherits).</summary>
-        public static string bj(AssemblyOrigin language)
+        public static string GetInheritsStatementKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Inherits", null);
         }
@@ -357,91 +327,91 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The modifier hiding an inherited member (VB Shadows, C# new).</summary>
-        public static string bk(AssemblyOrigin language)
+        public static string GetShadowsKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Shadows", "new");
         }
 
         /// <summary>The modifier of an overriding member.</summary>
-        public static string bl(AssemblyOrigin language)
+        public static string GetOverrideKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Overrides", "override");
         }
 
         /// <summary>The modifier of a virtual member.</summary>
-        public static string bm(AssemblyOrigin language)
+        public static string GetVirtualKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Overridable", "virtual");
         }
 
         /// <summary>The modifier of an abstract member.</summary>
-        public static string bf(AssemblyOrigin language)
+        public static string GetAbstractKeyword(AssemblyOrigin language)
         {
             return Pick(language, "MustOverride", "abstract");
         }
 
         /// <summary>The modifier of a member that cannot be overridden.</summary>
-        public static string bh(AssemblyOrigin language)
+        public static string GetNotOverridableKeyword(AssemblyOrigin language)
         {
             return Pick(language, "NotOverridable", "sealed");
         }
 
         /// <summary>The modifier of a class that cannot be inherited.</summary>
-        public static string bg(AssemblyOrigin language)
+        public static string GetNotInheritableKeyword(AssemblyOrigin language)
         {
             return Pick(language, "NotInheritable", "sealed");
         }
 
         /// <summary>The modifier of an overloading member (VB Overloads).</summary>
-        public static string bi(AssemblyOrigin language)
+        public static string GetOverloadsKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Overloads", null);
         }
 
         /// <summary>The modifier of a constant.</summary>
-        public static string bo(AssemblyOrigin language)
+        public static string GetConstKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Const", "const");
         }
 
         /// <summary>The modifier of a constant variable.</summary>
-        public static string aw(AssemblyOrigin language)
+        public static string GetConstVariableKeyword(AssemblyOrigin language)
         {
-            return bo(language);
+            return GetConstKeyword(language);
         }
 
         /// <summary>The modifier of a read-only field.</summary>
-        public static string bq(AssemblyOrigin language)
+        public static string GetReadOnlyKeyword(AssemblyOrigin language)
         {
             return Pick(language, "ReadOnly", "readonly");
         }
 
         /// <summary>The modifier of a read-only property (VB ReadOnly).</summary>
-        public static string bv(AssemblyOrigin language)
+        public static string GetReadOnlyPropertyKeyword(AssemblyOrigin language)
         {
             return Pick(language, "ReadOnly", null);
         }
 
         /// <summary>The modifier of a write-only property (VB WriteOnly).</summary>
-        public static string bw(AssemblyOrigin language)
+        public static string GetWriteOnlyPropertyKeyword(AssemblyOrigin language)
         {
             return Pick(language, "WriteOnly", null);
         }
 
         /// <summary>The keyword that raises an event (VB RaiseEvent).</summary>
-        public static string bz(AssemblyOrigin language)
+        public static string GetRaiseEventKeyword(AssemblyOrigin language)
         {
             return Pick(language, "RaiseEvent", null);
         }
 
         /// <summary>The keyword that declares a namespace.</summary>
-        public static string bt(AssemblyOrigin language)
+        public static string GetNamespaceKeyword(AssemblyOrigin language)
         {
             return Pick(language, "Namespace", "namespace");
         }
 
         /// <summary>The keyword that opens the declaration of an element kind; empty when none is known.</summary>
-        public static string bx(AssemblyOrigin language, CodeElementKind kind)
+        public static string GetDeclarationKeyword(AssemblyOrigin language, CodeElementKind kind)
         {
             string result;
             switch (kind)
@@ -451,7 +421,7 @@ namespace CalsaFen.Adapters
                     result = Pick(language, "Imports", "using");
                     break;
                 case CodeElementKind.Namespace:
-                    result = bt(language);
+                    result = GetNamespaceKeyword(language);
                     break;
                 case CodeElementKind.Class:
                     result = GetClassKeyword(language);
@@ -648,7 +618,7 @@ namespace CalsaFen.Adapters
     internal static class ElementKindHelper
     {
         /// <summary>The display name of a code element kind.</summary>
-        public static string w(CodeElementKind kind)
+        public static string GetKindDisplayName(CodeElementKind kind)
         {
             string result;
             switch (kind)
@@ -685,7 +655,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The kind name of a method or property image (Function, Sub, Get, Set...).</summary>
-        public static string y(ElementImage image)
+        public static string GetImageKindName(ElementImage image)
         {
             string result;
             switch (image)
@@ -720,7 +690,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>Whether an interface prefix of an explicit implementation names the candidate interface.</summary>
-        public static bool f(IAdapterHostProvider host, string interfacePrefix, string candidateName)
+        public static bool InterfacePrefixMatches(IAdapterHostProvider host, string interfacePrefix, string candidateName)
         {
             bool result = false;
             if (!string.IsNullOrEmpty(interfacePrefix) && !string.IsNullOrEmpty(candidateName))
@@ -734,7 +704,7 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>The first element of the list with the name (full or short) and one of the kinds; null when none.</summary>
-        public static CodeElement2 x(List<CodeElement2> elements, string name, CodeElementKind[] kinds)
+        public static CodeElement2 FindElementByNameAndKind(List<CodeElement2> elements, string name, CodeElementKind[] kinds)
         {
             CodeElement2 result = null;
             if (elements != null && !string.IsNullOrEmpty(name))

@@ -1135,7 +1135,7 @@ namespace CalsaFen.Adapters
                 case CodeElementKind.ClassConstant:
                 case CodeElementKind.StructConstant:
                 case CodeElementKind.ModuleConstant:
-                    keyword = KnownMarkers.bo(language) ?? "";
+                    keyword = KnownMarkers.GetConstKeyword(language) ?? "";
                     break;
                 case CodeElementKind.Field:
                 case CodeElementKind.ClassField:
@@ -1149,7 +1149,7 @@ namespace CalsaFen.Adapters
                     keyword = isVb ? "Property" : "";
                     break;
                 default:
-                    keyword = KnownMarkers.bx(language, kind);
+                    keyword = KnownMarkers.GetDeclarationKeyword(language, kind);
                     break;
             }
             return keyword;
@@ -1157,7 +1157,7 @@ namespace CalsaFen.Adapters
 
         /// <summary>
         /// The index, in the add-in's code element images, of the image of an element of the kind; for methods and
-        /// accessors the element's own image. The index of <see cref="GetMarkerImageIndex"/>(abc.None) when the kind has no image.
+        /// accessors the element's own image. The index of <see cref="GetMarkerImageIndex"/>(MarkerImage.None) when the kind has no image.
         /// </summary>
         internal int GetCodeElementImageIndex(AssemblyOrigin language, CodeElementKind kind, AccessKind access, ElementImage image)
         {
@@ -1257,9 +1257,9 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// The index of a marker image in the add-in's code element images (abc.None: the element has no image).
+        /// The index of a marker image in the add-in's code element images (MarkerImage.None: the element has no image).
         /// </summary>
-        internal int GetMarkerImageIndex(abc kind)
+        internal int GetMarkerImageIndex(MarkerImage kind)
         {
             return (int)ElementImage.None;
         }
@@ -1314,7 +1314,7 @@ namespace CalsaFen.Adapters
         private static ElementBase FindBySimpleName(AssemblyAdapter assembly, string typeName, AssemblyOrigin language)
         {
             ElementBase result = null;
-            StringComparison comparison = KnownMarkers.n(language) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            StringComparison comparison = KnownMarkers.IsCaseSensitive(language) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
             foreach (ElementBase candidate in assembly.GetAllTypeReferences(TypeScope.Exported, ErrorReportMode.IgnoreErrors))
             {
                 ComponentTypeInfo typeInfo = candidate as ComponentTypeInfo;

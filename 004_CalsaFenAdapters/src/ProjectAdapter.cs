@@ -1675,7 +1675,7 @@ namespace CalsaFen.Adapters
             result = false;
 
             // Choose string comparison depending on current language
-            var comparisonOption = KnownMarkers.n(this.Language)
+            var comparisonOption = KnownMarkers.IsCaseSensitive(this.Language)
                                       ? StringComparison.Ordinal
                                       : StringComparison.OrdinalIgnoreCase;
 

@@ -136,7 +136,7 @@ namespace CalsaFen.Adapters
             List<AttributeInfo> attributes = (List<AttributeInfo>) null;
             StringComparison comparison;
             found = false;
-            if (KnownMarkers.n(Language))
+            if (KnownMarkers.IsCaseSensitive(Language))
             {
                 comparison = StringComparison.Ordinal;
             }
