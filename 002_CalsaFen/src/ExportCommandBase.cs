@@ -129,10 +129,7 @@ namespace CalsaFen
 		Test,
 		Silent,
 		Disabled,
-		VSWindowShellNotDocked,
-
-		/// <summary>The name ProjectItemAdapter gives to None.</summary>
-		a = None
+		VSWindowShellNotDocked
 	}
 
 	/// <summary>

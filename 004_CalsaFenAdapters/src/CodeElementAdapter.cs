@@ -993,30 +993,30 @@ namespace CalsaFen.Adapters
                     result = this.GetCode();
                     break;
                 case "LineCount":
-                    result = this.CountLines(CountKind.a);
+                    result = this.CountLines(CountKind.All);
                     break;
                 case "CodeLineCount":
-                    result = this.CountLines(CountKind.b);
+                    result = this.CountLines(CountKind.LineOfCode);
                     break;
                 case "CommentLineCount":
-                    result = this.CountLines(CountKind.c);
+                    result = this.CountLines(CountKind.Comment);
                     break;
                 case "BlankLineCount":
-                    result = this.CountLines(CountKind.d);
+                    result = this.CountLines(CountKind.Blank);
                     break;
                 case "CodeLinePercentage":
-                    partCount = this.CountLines(CountKind.b);
-                    totalCount = this.CountLines(CountKind.a);
+                    partCount = this.CountLines(CountKind.LineOfCode);
+                    totalCount = this.CountLines(CountKind.All);
                     result = FileUtilities.PercentOf(partCount, totalCount);
                     break;
                 case "CommentLinePercentage":
-                    partCount = this.CountLines(CountKind.c);
-                    totalCount = this.CountLines(CountKind.a);
+                    partCount = this.CountLines(CountKind.Comment);
+                    totalCount = this.CountLines(CountKind.All);
                     result = FileUtilities.PercentOf(partCount, totalCount);
                     break;
                 case "BlankLinePercentage":
-                    partCount = this.CountLines(CountKind.d);
-                    totalCount = this.CountLines(CountKind.a);
+                    partCount = this.CountLines(CountKind.Blank);
+                    totalCount = this.CountLines(CountKind.All);
                     result = FileUtilities.PercentOf(partCount, totalCount);
                     break;
                 case "Declaration":
@@ -1243,7 +1243,7 @@ namespace CalsaFen.Adapters
             {
                 case CodeElementKind.Region:
                 case CodeElementKind.Comment:
-                    if (countKind == CountKind.a || countKind == CountKind.b)
+                    if (countKind == CountKind.All || countKind == CountKind.LineOfCode)
                     {
                         code = this.GetCode();
                         result = StringHelper.CountOccurrences(code, "\r\n") + 1;

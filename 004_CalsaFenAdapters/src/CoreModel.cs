@@ -343,7 +343,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         private List<IHierarchyNode> TopLevelItems
         {
-            get { return this.GetTopLevelItems(ItemSource.a) ?? new List<IHierarchyNode>(); }
+            get { return this.GetTopLevelItems(ItemSource.AllItems) ?? new List<IHierarchyNode>(); }
         }
 
         List<ElementContainer> IProjectComponent.ChildItems
@@ -357,7 +357,7 @@ namespace CalsaFen.Adapters
             items.Clear();
             if (this.ScopeMatches(filterProjectItem))
             {
-                this.CollectChildItems(nodes, AssemblyOrigin.All, ItemFlags.a, CheckMode.None, filter);
+                this.CollectChildItems(nodes, AssemblyOrigin.All, ItemFlags.AllItems, CheckMode.None, filter);
                 items.AddRange(nodes.Cast<ElementContainer>());
             }
         }

@@ -186,10 +186,7 @@ namespace CalsaFen.ObjectModel
         ReadOnly = 0,
 
         /// <summary>A message tells the user that the file is read-only.</summary>
-        Warn,
-
-        /// <summary>The name ProjectItemAdapter gives to ReadOnly.</summary>
-        a = ReadOnly
+        Warn
     }
 
     /// <summary>

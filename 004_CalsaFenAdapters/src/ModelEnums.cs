@@ -5,40 +5,33 @@ namespace CalsaFen.ObjectModel
     {
         Unknown = 0,
         None = Unknown,
-        a = Unknown,
         VisualBasic,
-        b = VisualBasic,
         CSharp,
-        d = CSharp,
         CPlusPlus,
-        e = CPlusPlus,
         CPlusPlusCLI,
         Idl,
         VisualBasicForApplications,
         TypeScript,
-        r = TypeScript,
         Python,
-        s = Python,
         FSharp,
-        t = FSharp,
         // .sql files
-        i,
+        Sql,
         // .htm and .html files
-        j,
+        Html,
         // .css files
-        k,
+        Css,
         // .xml files
-        l,
+        Xml,
         // .xaml files
-        m,
+        Xaml,
         // .xoml files
-        n,
+        Xoml,
         // .js files
-        o,
+        JavaScript,
         // .asp and .vbs files
-        p,
+        VBScript,
         // .txt files
-        q,
+        PlainText,
         WebSite,
         Project,
         Odbc,
@@ -67,13 +60,9 @@ namespace CalsaFen.ObjectModel
     internal enum CountKind
     {
         All = 0,
-        a = All,
         LineOfCode,
-        b = LineOfCode,
         Comment,
-        c = Comment,
-        Blank,
-        d = Blank
+        Blank
     }
 
     /// <summary>The part of a code element whose start or end point is read.</summary>
@@ -185,15 +174,13 @@ namespace CalsaFen.ObjectModel
     internal enum ItemFlags
     {
         // any item
-        a = 1,
+        AllItems = 1,
         // designer view
-        c = 2,
-        Designer = c,
+        Designer = 2,
         // code view
-        d = 4,
-        CodeFiles = d,
+        CodeFiles = 4,
         // text view
-        e = 8,
+        TextFiles = 8,
         Folders = 16
     }
 
@@ -202,7 +189,7 @@ namespace CalsaFen.ObjectModel
     {
         None = 0,
         // leaves out generated files
-        b
+        ExcludeGenerated
     }
 
     /// <summary>Which children of a project item are returned.</summary>
@@ -210,15 +197,15 @@ namespace CalsaFen.ObjectModel
     {
         All = 0,
         // with the related files of a web site item
-        b
+        IncludeRelatedFiles
     }
 
     /// <summary>Which top-level items of a project are read.</summary>
     internal enum ItemSource
     {
-        a = 0,
+        AllItems = 0,
         // stops at sub-projects
-        b
+        ExcludeSubProjects
     }
 
     /// <summary>How a project item is matched by name.</summary>
@@ -229,9 +216,7 @@ namespace CalsaFen.ObjectModel
         ByFullPath,
         // called with a full file path
         Existing = ByFullPath,
-        ByFileName,
-        // called with a file name
-        a = ByFileName
+        ByFileName
     }
 
     /// <summary>Whether web sites are counted among the ancestors of a project.</summary>
@@ -244,7 +229,7 @@ namespace CalsaFen.ObjectModel
     internal enum PermissionKind
     {
         // always granted
-        a = 0
+        AlwaysGranted = 0
     }
 
     /// <summary>The output type of a project.</summary>

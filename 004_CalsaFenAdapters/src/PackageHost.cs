@@ -1057,7 +1057,7 @@ namespace CalsaFen.Adapters
         /// </summary>
         internal PermissionKind DefaultPermission
         {
-            get { return PermissionKind.a; }
+            get { return PermissionKind.AlwaysGranted; }
         }
 
         /// <summary>

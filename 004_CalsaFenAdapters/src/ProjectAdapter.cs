@@ -355,7 +355,7 @@ namespace CalsaFen.Adapters
 
             if (!string.IsNullOrEmpty(itemName))
             {
-                projectItems = this.GetTopLevelItems(ItemSource.a);
+                projectItems = this.GetTopLevelItems(ItemSource.AllItems);
                 if (projectItems != null)
                 {
                     result = this.FindItemRecursive(projectItems, itemName, byName);
@@ -406,7 +406,7 @@ namespace CalsaFen.Adapters
 
             if (this.ShouldIncludeItems(projectItemKind))
             {
-                var _items = this.GetTopLevelItems(ItemSource.b);
+                var _items = this.GetTopLevelItems(ItemSource.ExcludeSubProjects);
                 if (_items != null)
                 {
                     if (_items.Count > 0)
@@ -1330,7 +1330,7 @@ namespace CalsaFen.Adapters
 
                             // If getting all items including subitems items inside project, we have to check if the item
                             // is a project (then we stop)
-                            if (projectItemsType == ItemSource.b)
+                            if (projectItemsType == ItemSource.ExcludeSubProjects)
                             {
                                 project = ProjectItemAdapter.GetSubProject(item);
                                 if (project != null)

@@ -59,11 +59,11 @@ namespace CalsaFen.Adapters
                     value = Name;
                     break;
                 case "FileName":
-                    path = GetFilePath(PathFormat.a);
+                    path = GetFilePath(PathFormat.FullPath);
                     value = PathHelper.GetFileName(path);
                     break;
                 case "FolderName":
-                    path = GetFilePath(PathFormat.a);
+                    path = GetFilePath(PathFormat.FullPath);
                     value = PathHelper.GetDirectoryName(path);
                     break;
                 case "Code":
@@ -74,30 +74,30 @@ namespace CalsaFen.Adapters
                     }
                     break;
                 case "LineCount":
-                    value = CountLines(CountKind.a);
+                    value = CountLines(CountKind.All);
                     break;
                 case "CodeLineCount":
-                    value = CountLines(CountKind.b);
+                    value = CountLines(CountKind.LineOfCode);
                     break;
                 case "CommentLineCount":
-                    value = CountLines(CountKind.c);
+                    value = CountLines(CountKind.Comment);
                     break;
                 case "BlankLineCount":
-                    value = CountLines(CountKind.d);
+                    value = CountLines(CountKind.Blank);
                     break;
                 case "CodeLinePercentage":
-                    count = CountLines(CountKind.b);
-                    total = CountLines(CountKind.a);
+                    count = CountLines(CountKind.LineOfCode);
+                    total = CountLines(CountKind.All);
                     value = FileUtilities.PercentOf(count, total);
                     break;
                 case "CommentLinePercentage":
-                    count = CountLines(CountKind.c);
-                    total = CountLines(CountKind.a);
+                    count = CountLines(CountKind.Comment);
+                    total = CountLines(CountKind.All);
                     value = FileUtilities.PercentOf(count, total);
                     break;
                 case "BlankLinePercentage":
-                    count = CountLines(CountKind.d);
-                    total = CountLines(CountKind.a);
+                    count = CountLines(CountKind.Blank);
+                    total = CountLines(CountKind.All);
                     value = FileUtilities.PercentOf(count, total);
                     break;
                 default:
@@ -162,17 +162,17 @@ namespace CalsaFen.Adapters
         public bool CheckAccess(AccessMode accessMode)
         {
             bool result = false;
-            string filePath = GetFilePath(PathFormat.a);
+            string filePath = GetFilePath(PathFormat.FullPath);
             if (!string.IsNullOrEmpty(filePath))
             {
-                result = FileValidation.ValidateWritableFile(host, filePath, LookupOptions2.a, accessMode);
+                result = FileValidation.ValidateWritableFile(host, filePath, LookupOptions2.Silent, accessMode);
             }
             return result;
         }
 
         public void SetReadOnly(bool readOnly)
         {
-            string filePath = GetFilePath(PathFormat.a);
+            string filePath = GetFilePath(PathFormat.FullPath);
             host.OperatingSystem.FileSystem.SetFileReadOnly(filePath, readOnly);
         }
 
@@ -182,14 +182,14 @@ namespace CalsaFen.Adapters
             path = GetFileName();
             if (!string.IsNullOrEmpty(path))
             {
-                if (pathFormat == PathFormat.b)
+                if (pathFormat == PathFormat.FileName)
                 {
                     path = PathHelper.GetFileName(path);
                 }
             }
             if (string.IsNullOrEmpty(path))
             {
-                if (pathFormat == PathFormat.b)
+                if (pathFormat == PathFormat.FileName)
                 {
                     path = Name;
                 }
@@ -215,13 +215,13 @@ namespace CalsaFen.Adapters
         public bool HasPermission(PermissionKind permissionKind, LookupOptions2 options)
         {
             bool result = false;
-            if (permissionKind == PermissionKind.a)
+            if (permissionKind == PermissionKind.AlwaysGranted)
             {
                 result = true;
             }
             else
             {
-                result = FileValidation.ValidateFileExists(host, GetFilePath(PathFormat.a), options);
+                result = FileValidation.ValidateFileExists(host, GetFilePath(PathFormat.FullPath), options);
             }
             return result;
         }
@@ -247,32 +247,32 @@ namespace CalsaFen.Adapters
             result = false;
             if (this.HasPermission(host.DefaultPermission, options))
             {
-                if (checkMode != CheckMode.b || !this.IsGenerated())
+                if (checkMode != CheckMode.ExcludeGenerated || !this.IsGenerated())
                 {
                     if (!result)
                     {
-                        if ((flags & ItemFlags.c) > 0)
+                        if ((flags & ItemFlags.Designer) > 0)
                         {
                             result = this.IsDesignerKind;
                         }
                     }
                     if (!result)
                     {
-                        if ((flags & ItemFlags.d) > 0)
+                        if ((flags & ItemFlags.CodeFiles) > 0)
                         {
                             result = this.IsCodeOrDesigner;
                         }
                     }
                     if (!result)
                     {
-                        if ((flags & ItemFlags.e) > 0)
+                        if ((flags & ItemFlags.TextFiles) > 0)
                         {
                             result = this.IsEditable;
                         }
                     }
                     if (!result)
                     {
-                        if ((flags & ItemFlags.a) > 0)
+                        if ((flags & ItemFlags.AllItems) > 0)
                         {
                             result = true;
                         }
@@ -286,7 +286,7 @@ namespace CalsaFen.Adapters
         {
             string extension = "";
             string fileName = (string) null;
-            fileName = GetFilePath(PathFormat.b);
+            fileName = GetFilePath(PathFormat.FileName);
             if (!string.IsNullOrEmpty(fileName))
             {
                 extension = PathHelper.GetExtension(fileName);
@@ -342,7 +342,7 @@ namespace CalsaFen.Adapters
             bool result = false;
             List<IHierarchyNode> children = (List<IHierarchyNode>) null;
             result = false;
-            children = GetChildren(ChildKind.b);
+            children = GetChildren(ChildKind.IncludeRelatedFiles);
             if (children != (List<IHierarchyNode>) null)
             {
                 foreach (ProjectItemAdapter child in children)
@@ -533,7 +533,7 @@ namespace CalsaFen.Adapters
             if (itemProject != (AssemblyFolder) null)
             {
                 projectDescription = ((ProjectAdapter) itemProject).DisplayName;
-                fileName = GetFilePath(PathFormat.a);
+                fileName = GetFilePath(PathFormat.FullPath);
                 if (string.IsNullOrEmpty(fileName))
                 {
                     fileName = Name;
@@ -821,9 +821,9 @@ namespace CalsaFen.Adapters
                 try
                 {
                     viewKind = GetViewKind(flags);
-                    if (flags == ItemFlags.c)
+                    if (flags == ItemFlags.Designer)
                     {
-                        wasWritable = this.CheckAccess(AccessMode.a);
+                        wasWritable = this.CheckAccess(AccessMode.ReadOnly);
                     }
                     try
                     {
@@ -852,14 +852,14 @@ namespace CalsaFen.Adapters
                         {
                         }
                     }
-                    if (flags == ItemFlags.c)
+                    if (flags == ItemFlags.Designer)
                     {
                         if (wasWritable)
                         {
-                            isWritable = this.CheckAccess(AccessMode.a);
+                            isWritable = this.CheckAccess(AccessMode.ReadOnly);
                             if (!isWritable)
                             {
-                                message = host.GetFormattedString("MsgReadOnlyStateChanged", new string[] { this.GetFilePath(PathFormat.a) });
+                                message = host.GetFormattedString("MsgReadOnlyStateChanged", new string[] { this.GetFilePath(PathFormat.FullPath) });
                                 host.ShowMessage(message, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
@@ -871,7 +871,7 @@ namespace CalsaFen.Adapters
                     {
                         throw;
                     }
-                    else if (host.ErrorMode != ErrorMode2.a)
+                    else if (host.ErrorMode != ErrorMode2.None)
                     {
                         throw;
                     }
@@ -905,7 +905,7 @@ namespace CalsaFen.Adapters
                 }
                 else
                 {
-                    if (childKind == ChildKind.b)
+                    if (childKind == ChildKind.IncludeRelatedFiles)
                     {
                         try
                         {
@@ -958,7 +958,7 @@ namespace CalsaFen.Adapters
         public IHierarchyNode AddFromTemplate(string templatePath, string fileName)
         {
             this.projectItem.ProjectItems.AddFromTemplate(templatePath, fileName);
-            IHierarchyNode item = this.DocumentModel.FindProjectItem(fileName, AddMode.a, LookupOptions2.b);
+            IHierarchyNode item = this.DocumentModel.FindProjectItem(fileName, AddMode.ByFileName, LookupOptions2.ShowMessage);
             return item;
         }
 
@@ -995,7 +995,7 @@ namespace CalsaFen.Adapters
             extension = CodeSnippets.GetFileExtension(this.Language);
             if (!string.IsNullOrEmpty(extension))
             {
-                fileName = GetFilePath(PathFormat.b);
+                fileName = GetFilePath(PathFormat.FileName);
                 if (!string.IsNullOrEmpty(fileName))
                 {
                     if (fileName.EndsWith(extension, StringComparison.OrdinalIgnoreCase))
@@ -1009,7 +1009,7 @@ namespace CalsaFen.Adapters
                             parent = ParentItem;
                             if (parent != (IHierarchyNode) null)
                             {
-                                parentFileName = parent.GetFilePath(PathFormat.b);
+                                parentFileName = parent.GetFilePath(PathFormat.FileName);
                                 if (!string.IsNullOrEmpty(parentFileName))
                                 {
                                     if (parentFileName.EndsWith(".rpt", StringComparison.OrdinalIgnoreCase))
@@ -1142,70 +1142,70 @@ namespace CalsaFen.Adapters
             string codeLanguage = (string) null;
             string extension = (string) null;
             AssemblyFolder itemProject = (AssemblyFolder) null;
-            result = AssemblyOrigin.a;
+            result = AssemblyOrigin.Unknown;
             codeLanguage = this.CodeLanguage;
             if (!string.IsNullOrEmpty(codeLanguage))
             {
                 result = CodeSnippets.GetKindFromGuid(codeLanguage);
             }
-            if (result == AssemblyOrigin.a)
+            if (result == AssemblyOrigin.Unknown)
             {
                 extension = this.GetExtension();
                 extension = StringHelper.ToLowerInvariant(extension);
                 switch (extension)
                 {
                     case ".vb":
-                        result = AssemblyOrigin.b;
+                        result = AssemblyOrigin.VisualBasic;
                         break;
                     case ".cs":
-                        result = AssemblyOrigin.d;
+                        result = AssemblyOrigin.CSharp;
                         break;
                     case ".cpp":
-                        result = AssemblyOrigin.e;
+                        result = AssemblyOrigin.CPlusPlus;
                         break;
                     case ".sql":
-                        result = AssemblyOrigin.i;
+                        result = AssemblyOrigin.Sql;
                         break;
                     case ".htm":
                     case ".html":
-                        result = AssemblyOrigin.j;
+                        result = AssemblyOrigin.Html;
                         break;
                     case ".css":
-                        result = AssemblyOrigin.k;
+                        result = AssemblyOrigin.Css;
                         break;
                     case ".xml":
-                        result = AssemblyOrigin.l;
+                        result = AssemblyOrigin.Xml;
                         break;
                     case ".xaml":
-                        result = AssemblyOrigin.m;
+                        result = AssemblyOrigin.Xaml;
                         break;
                     case ".xoml":
-                        result = AssemblyOrigin.n;
+                        result = AssemblyOrigin.Xoml;
                         break;
                     case ".js":
-                        result = AssemblyOrigin.o;
+                        result = AssemblyOrigin.JavaScript;
                         break;
                     case ".asp":
-                        result = AssemblyOrigin.p;
+                        result = AssemblyOrigin.VBScript;
                         break;
                     case ".vbs":
-                        result = AssemblyOrigin.p;
+                        result = AssemblyOrigin.VBScript;
                         break;
                     case ".txt":
-                        result = AssemblyOrigin.q;
+                        result = AssemblyOrigin.PlainText;
                         break;
                     case ".ts":
-                        result = AssemblyOrigin.r;
+                        result = AssemblyOrigin.TypeScript;
                         break;
                     case ".py":
-                        result = AssemblyOrigin.s;
+                        result = AssemblyOrigin.Python;
                         break;
                     case ".fs":
-                        result = AssemblyOrigin.t;
+                        result = AssemblyOrigin.FSharp;
                         break;
                 }
             }
-            if (result == AssemblyOrigin.a)
+            if (result == AssemblyOrigin.Unknown)
             {
                 itemProject = this.DocumentModel;
                 if (itemProject != (AssemblyFolder) null)
@@ -1542,7 +1542,7 @@ namespace CalsaFen.Adapters
             if (itemProject != (AssemblyFolder) null)
             {
                 itemLanguage = this.Language;
-                fileName = GetFilePath(PathFormat.b);
+                fileName = GetFilePath(PathFormat.FileName);
                 if (!string.IsNullOrEmpty(fileName))
                 {
                     extension = PathHelper.GetExtension(fileName);
@@ -1550,11 +1550,11 @@ namespace CalsaFen.Adapters
                     {
                         switch (itemLanguage)
                         {
-                            case AssemblyOrigin.p:
+                            case AssemblyOrigin.VBScript:
                                 result = ItemKind.Code;
                                 break;
-                            case AssemblyOrigin.b:
-                            case AssemblyOrigin.d:
+                            case AssemblyOrigin.VisualBasic:
+                            case AssemblyOrigin.CSharp:
                                 result = GetCodeKind(fileName, extension, itemLanguage);
                                 if (result == ItemKind.Unknown)
                                 {
@@ -1750,15 +1750,15 @@ namespace CalsaFen.Adapters
         private static string GetViewKind(ItemFlags flags)
         {
             string viewKind = "";
-            if ((flags & ItemFlags.d) > 0)
+            if ((flags & ItemFlags.CodeFiles) > 0)
             {
                 viewKind = Constants.vsViewKindCode;
             }
-            else if ((flags & ItemFlags.e) > 0)
+            else if ((flags & ItemFlags.TextFiles) > 0)
             {
                 viewKind = Constants.vsViewKindTextView;
             }
-            else if ((flags & ItemFlags.c) > 0)
+            else if ((flags & ItemFlags.Designer) > 0)
             {
                 viewKind = Constants.vsViewKindDesigner;
             }

@@ -181,13 +181,7 @@ namespace CalsaFen.Adapters
         FullPath = 0,
 
         /// <summary>The file name only.</summary>
-        FileName,
-
-        /// <summary>The name ProjectItemAdapter gives to FullPath.</summary>
-        a = FullPath,
-
-        /// <summary>The name ProjectItemAdapter gives to FileName.</summary>
-        b = FileName
+        FileName
     }
 
     /// <summary>
@@ -214,13 +208,7 @@ namespace CalsaFen.Adapters
         None = Silent,
 
         /// <summary>The name FileValidation gives to ShowMessage.</summary>
-        DisplayErrorMessage = ShowMessage,
-
-        /// <summary>The name ProjectItemAdapter gives to Silent.</summary>
-        a = Silent,
-
-        /// <summary>The name ProjectItemAdapter gives to ShowMessage.</summary>
-        b = ShowMessage
+        DisplayErrorMessage = ShowMessage
     }
 
     /// <summary>

@@ -11,10 +11,10 @@ namespace CalsaFen.HostExtensibility.Implementations
             get
             {
                 bool scope = false;
-                string lineText = TextQueries.GetDeclarationKeywords(di);
+                string lineText = TextQueries.GetDeclarationKeywords(declaration);
                 if (!String.IsNullOrEmpty(lineText))
                 {
-                    if (this.a(lineText))
+                    if (this.DeclarationStartsWith(lineText))
                     {
                         scope = true;
                     }

@@ -19,7 +19,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             System.Collections.Generic.List<CodeElementInfo> children = null;
 
-            ComHandle<CodeModule> module = au();
+            ComHandle<CodeModule> module = GetCodeModule();
             if (module != null)
             {
                 CodeModule codeModule = module.Target;
@@ -28,9 +28,9 @@ namespace CalsaFen.HostExtensibility.Implementations
                     children = new System.Collections.Generic.List<CodeElementInfo>();
                     if ((kind & EntryKind.ExcludeDescendants) == 0)
                     {
-                        w(children, codeModule);
+                        AddNestedMembers(children, codeModule);
                     }
-                    aj(children, codeModule);
+                    AddParameters(children, codeModule);
                 }
                 finally
                 {

@@ -20,7 +20,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             List<CodeElementInfo> children = null;
 
-            ComHandle<CodeModule> module = au();
+            ComHandle<CodeModule> module = GetCodeModule();
             if (module != null)
             {
                 CodeModule codeModule = module.Target;
@@ -29,9 +29,9 @@ namespace CalsaFen.HostExtensibility.Implementations
                     children = new List<CodeElementInfo>();
                     if ((kind & EntryKind.ExcludeDescendants) == 0)
                     {
-                        w(children, codeModule);
+                        AddNestedMembers(children, codeModule);
                     }
-                    aj(children, codeModule);
+                    AddParameters(children, codeModule);
                 }
                 finally
                 {

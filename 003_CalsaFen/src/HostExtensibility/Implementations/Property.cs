@@ -8,7 +8,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 {
     internal class QualifiedNameItem : VbCodeModuleItem, ICodeParameter, CodeElementInfo
     {
-        public string LocalName => this.af;
+        public string LocalName => this.localName;
 
         internal QualifiedNameItem(IOperatingSystem operatingSystem, HostContext application, ElementContainer container, string name,
             string displayString, CodeElementInfo parent, int nameStartLine, int nameStartColumn, int nameEndLine, int nameEndColumn,
@@ -18,11 +18,11 @@ namespace CalsaFen.HostExtensibility.Implementations
                 nameEndLine, nameEndColumn, startLine, startColumn, endLine, endColumn, MemberFlags.None, description, scope,
                 indentation, false, null, CodeElementKind.Parameter, FunctionKind.None)
         {
-            this.af = localName;
-            this.ag = parentName;
+            this.localName = localName;
+            this.parentName = parentName;
         }
 
-        public string ParentName => this.ag;
+        public string ParentName => this.parentName;
 
         public ParameterKind ParameterKind
         {
@@ -34,27 +34,27 @@ namespace CalsaFen.HostExtensibility.Implementations
                 var optionalKeyword = TextQueries.GetOptionalKeyword(HostFeature.Vba);
                 var paramArrayKeyword = TextQueries.GetParamArrayKeyword(HostFeature.Vba);
 
-                if ((this.a(optionalKeyword + " " + byValKeyword)))
+                if ((this.DeclarationStartsWith(optionalKeyword + " " + byValKeyword)))
                 {
                     kind = ParameterKind.Optional | ParameterKind.In;
                 }
-                else if ((this.a(optionalKeyword + " " + byRefKeyword)))
+                else if ((this.DeclarationStartsWith(optionalKeyword + " " + byRefKeyword)))
                 {
                     kind = ParameterKind.Optional | ParameterKind.Ref;
                 }
-                else if ((this.a(optionalKeyword)))
+                else if ((this.DeclarationStartsWith(optionalKeyword)))
                 {
                     kind = ParameterKind.Optional;
                 }
-                else if ((this.a(byValKeyword)))
+                else if ((this.DeclarationStartsWith(byValKeyword)))
                 {
                     kind = ParameterKind.In;
                 }
-                else if ((this.a(byRefKeyword)))
+                else if ((this.DeclarationStartsWith(byRefKeyword)))
                 {
                     kind = ParameterKind.Ref;
                 }
-                else if ((this.a(paramArrayKeyword)))
+                else if ((this.DeclarationStartsWith(paramArrayKeyword)))
                 {
                     kind = ParameterKind.ParamArray;
                 }
@@ -98,7 +98,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         public override IEnumerable<CodeElementInfo> GetDescendants(EntryKind kind)
         {
             List<CodeElementInfo> members = new List<CodeElementInfo>();
-            ComHandle<CodeModule> module = au();
+            ComHandle<CodeModule> module = GetCodeModule();
             if (module != null)
             {
                 CodeModule codeModule = module.Target;
@@ -130,13 +130,13 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                     string member, memberLowerCase;
                     MemberFlags scope;
-                    VbCodeModuleItem.j(memberText, out member, out memberLowerCase, out scope);
+                    VbCodeModuleItem.ParseDeclaration(memberText, out member, out memberLowerCase, out scope);
                     if (!String.IsNullOrEmpty(member))
                     {
                         int memberStartColumn = 1 + lineText.IndexOf(memberText, StringComparison.Ordinal);
                         int memberEndColumn = memberStartColumn + memberText.Length;
 
-                        CodeElementInfo type = new CodeLineItem(d_, e_, dk, member, memberText, globalEnum,
+                        CodeElementInfo type = new CodeLineItem(d_, e_, container, member, memberText, globalEnum,
                             line, memberStartColumn, line, memberEndColumn, line, memberStartColumn, line,
                             memberEndColumn, MemberFlags.None, memberLowerCase, scope, 0, false);
                         members.Add(type);

@@ -302,7 +302,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             VbCodeModuleItem item = element as VbCodeModuleItem;
             if (item != null)
             {
-                List<string> parameters = SplitParameters(GetParameterList(item.di));
+                List<string> parameters = SplitParameters(GetParameterList(item.declaration));
                 result = parameters.Count > 1;
             }
             return result;

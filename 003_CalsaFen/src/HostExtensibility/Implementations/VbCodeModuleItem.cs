@@ -24,13 +24,13 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>The host context.</summary>
         internal readonly HostContext e_;
         /// <summary>The component whose code module holds the element.</summary>
-        internal readonly ElementContainer dk;
+        internal readonly ElementContainer container;
         /// <summary>The declaration statement, without comments and line continuations.</summary>
-        internal readonly string di;
+        internal readonly string declaration;
         /// <summary>The name as the declaration writes it (a parameter's local name).</summary>
-        internal string af;
+        internal string localName;
         /// <summary>The name of the element that declares this one; null to take it from the parent.</summary>
-        internal string ag;
+        internal string parentName;
         /// <summary>The first line of the element.</summary>
         internal readonly int j_;
         /// <summary>The last line of the element.</summary>
@@ -100,9 +100,9 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             this.d_ = operatingSystem;
             this.e_ = application;
-            this.dk = container;
+            this.container = container;
             this.name = name;
-            this.di = displayString;
+            this.declaration = displayString;
             this.parent = parent;
             this.j_ = startLine;
             this.startColumn = startColumn;
@@ -142,7 +142,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// The declaration statement.
         /// </summary>
-        public string Signature => this.di;
+        public string Signature => this.declaration;
 
         public CodeElementKind Kind => this.kind;
 
@@ -151,9 +151,9 @@ namespace CalsaFen.HostExtensibility.Implementations
             get
             {
                 HostFeature feature = HostFeature.Vba;
-                if (this.dk != null && this.dk.Kind != HostFeature.None)
+                if (this.container != null && this.container.Kind != HostFeature.None)
                 {
-                    feature = this.dk.Kind;
+                    feature = this.container.Kind;
                 }
                 return feature;
             }
@@ -172,7 +172,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 if (access == MemberFlags.None && !IsLocal(this.kind))
                 {
                     string declaredName, lowerName;
-                    j(this.di, out declaredName, out lowerName, out access);
+                    ParseDeclaration(this.declaration, out declaredName, out lowerName, out access);
                 }
 
                 if (access == MemberFlags.None)
@@ -201,16 +201,16 @@ namespace CalsaFen.HostExtensibility.Implementations
         {
             get
             {
-                string parentName = this.ag;
+                string parentName = this.parentName;
                 if (parentName == null)
                 {
                     if (this.parent != null)
                     {
                         parentName = this.parent.Name;
                     }
-                    else if (this.dk != null)
+                    else if (this.container != null)
                     {
-                        parentName = this.dk.Name;
+                        parentName = this.container.Name;
                     }
                 }
                 return parentName;
@@ -226,9 +226,9 @@ namespace CalsaFen.HostExtensibility.Implementations
                 {
                     qualifier = this.parent.FullName;
                 }
-                else if (this.dk != null)
+                else if (this.container != null)
                 {
-                    qualifier = this.dk.Name;
+                    qualifier = this.container.Name;
                 }
                 return String.IsNullOrEmpty(qualifier) ? this.name : qualifier + "." + this.name;
             }
@@ -243,7 +243,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             get
             {
                 List<string> lines = new List<string>();
-                ComHandle<CodeModule> module = HasOwnLine() ? au() : null;
+                ComHandle<CodeModule> module = HasOwnLine() ? GetCodeModule() : null;
                 if (module != null)
                 {
                     CodeModule codeModule = module.Target;
@@ -284,7 +284,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             CodeCursor point = null;
             int line, column;
             GetPosition(kind, flags, out line, out column);
-            ModuleEditor editor = this.dk != null ? this.dk.CodeModule as ModuleEditor : null;
+            ModuleEditor editor = this.container != null ? this.container.CodeModule as ModuleEditor : null;
             if (line > 0 && editor != null)
             {
                 point = new TextCursor(this.e_, editor, line, column);
@@ -364,14 +364,14 @@ namespace CalsaFen.HostExtensibility.Implementations
                 List<CodeElementInfo> members = this.nestedMembers;
                 if (members == null)
                 {
-                    ComHandle<CodeModule> module = au();
+                    ComHandle<CodeModule> module = GetCodeModule();
                     if (module != null)
                     {
                         CodeModule codeModule = module.Target;
                         try
                         {
                             members = new List<CodeElementInfo>();
-                            w(members, codeModule);
+                            AddNestedMembers(members, codeModule);
                         }
                         finally
                         {
@@ -392,17 +392,17 @@ namespace CalsaFen.HostExtensibility.Implementations
             List<CodeElementInfo> children = null;
             if (HasParameters(this.kind))
             {
-                ComHandle<CodeModule> module = au();
+                ComHandle<CodeModule> module = GetCodeModule();
                 if (module != null)
                 {
                     CodeModule codeModule = module.Target;
                     try
                     {
                         children = new List<CodeElementInfo>();
-                        aj(children, codeModule);
+                        AddParameters(children, codeModule);
                         if ((kind & EntryKind.ExcludeDescendants) == 0)
                         {
-                            w(children, codeModule);
+                            AddNestedMembers(children, codeModule);
                         }
                     }
                     finally
@@ -424,7 +424,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                     case CodeElementKind.Method:
                     case CodeElementKind.Property:
                     case CodeElementKind.DeclareStatement:
-                        result = ParseFunctionKind(this.di);
+                        result = ParseFunctionKind(this.declaration);
                         break;
                 }
             }
@@ -439,7 +439,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             {
                 bool indexer = false;
                 FunctionKind methodKind = GetMethodKind();
-                int count = TextQueries.SplitParameters(TextQueries.GetParameterList(this.di)).Count;
+                int count = TextQueries.SplitParameters(TextQueries.GetParameterList(this.declaration)).Count;
                 if (methodKind == FunctionKind.PropertyGet)
                 {
                     indexer = count > 0;
@@ -519,12 +519,12 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Indicates whether the declaration text starts with the specified keywords.
         /// </summary>
-        internal bool a(string keywords)
+        internal bool DeclarationStartsWith(string keywords)
         {
             bool result = false;
-            if (!String.IsNullOrEmpty(keywords) && !String.IsNullOrEmpty(this.di))
+            if (!String.IsNullOrEmpty(keywords) && !String.IsNullOrEmpty(this.declaration))
             {
-                string text = NormalizeSpaces(this.di);
+                string text = NormalizeSpaces(this.declaration);
                 string prefix = NormalizeSpaces(keywords);
                 if (text.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 {
@@ -537,10 +537,10 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Gets the code module that holds this element; the caller releases it.
         /// </summary>
-        internal ComHandle<CodeModule> au()
+        internal ComHandle<CodeModule> GetCodeModule()
         {
             ComHandle<CodeModule> module = null;
-            VbComponentItem component = this.dk as VbComponentItem;
+            VbComponentItem component = this.container as VbComponentItem;
             if (component != null && this.e_ != null)
             {
                 VBComponent vbComponent = component.ComObject as VBComponent;
@@ -555,7 +555,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Adds the elements declared in the body: the fields of a Type, the local variables and constants of a procedure.
         /// </summary>
-        internal void w(List<CodeElementInfo> children, CodeModule codeModule)
+        internal void AddNestedMembers(List<CodeElementInfo> children, CodeModule codeModule)
         {
             if (this.kind != CodeElementKind.Type && this.kind != CodeElementKind.Method && this.kind != CodeElementKind.Property)
             {
@@ -600,7 +600,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// <summary>
         /// Adds the parameters of the declaration of a procedure, Declare statement or Event.
         /// </summary>
-        internal void aj(List<CodeElementInfo> children, CodeModule codeModule)
+        internal void AddParameters(List<CodeElementInfo> children, CodeModule codeModule)
         {
             if (!HasParameters(this.kind))
             {
@@ -625,7 +625,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                 string parameterName, parameterLowerName;
                 MemberFlags parameterAccess;
-                j(StripParameterKeywords(parameterText), out parameterName, out parameterLowerName, out parameterAccess);
+                ParseDeclaration(StripParameterKeywords(parameterText), out parameterName, out parameterLowerName, out parameterAccess);
                 if (String.IsNullOrEmpty(parameterName))
                 {
                     continue;
@@ -634,7 +634,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 int line, column;
                 header.Locate(parameterText, out line, out column);
                 int nameColumn = column + Math.Max(0, IndexOfWord(parameterText, parameterName));
-                children.Add(new QualifiedNameItem(this.d_, this.e_, this.dk, parameterName, parameterText, this,
+                children.Add(new QualifiedNameItem(this.d_, this.e_, this.container, parameterName, parameterText, this,
                     line, nameColumn, line, nameColumn + parameterName.Length, line, column, line, column + parameterText.Length,
                     parameterName, this.name, parameterLowerName, MemberFlags.None, 0));
             }
@@ -644,7 +644,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         /// Reads the name, its lower-case form and the access keyword from a declaration text
         /// ("Private Sub Name(...)", "Public Name As Long", "Name = 1").
         /// </summary>
-        internal static void j(string text, out string name, out string lower, out MemberFlags scope)
+        internal static void ParseDeclaration(string text, out string name, out string lower, out MemberFlags scope)
         {
             name = null;
             lower = null;
@@ -906,7 +906,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 string text = declarator.Trim();
                 string memberName, memberLowerName;
                 MemberFlags memberAccess;
-                j(text, out memberName, out memberLowerName, out memberAccess);
+                ParseDeclaration(text, out memberName, out memberLowerName, out memberAccess);
                 if (String.IsNullOrEmpty(memberName))
                 {
                     continue;
@@ -919,19 +919,19 @@ namespace CalsaFen.HostExtensibility.Implementations
                 int indentation = statement.Indentation;
                 if (isField)
                 {
-                    children.Add(new ValueHostItem(this.d_, this.e_, this.dk, memberName, this, text, line, nameColumn, line,
+                    children.Add(new ValueHostItem(this.d_, this.e_, this.container, memberName, this, text, line, nameColumn, line,
                         nameColumn + memberName.Length, line, column, line, endColumn, memberLowerName, MemberFlags.Public, indentation, true));
                 }
                 else if (constant)
                 {
                     int equals = text.IndexOf('=');
                     string value = equals >= 0 ? text.Substring(equals + 1).Trim() : String.Empty;
-                    children.Add(new NamedHostItem(this.d_, this.e_, this.dk, memberName, statement.Code.Trim(), this, line, nameColumn,
+                    children.Add(new NamedHostItem(this.d_, this.e_, this.container, memberName, statement.Code.Trim(), this, line, nameColumn,
                         line, nameColumn + memberName.Length, statement.StartLine, indentation + 1, line, endColumn, MemberFlags.None, value));
                 }
                 else
                 {
-                    children.Add(new CodeLineItem(this.d_, this.e_, this.dk, memberName, statement.Code.Trim(), this, line, nameColumn,
+                    children.Add(new CodeLineItem(this.d_, this.e_, this.container, memberName, statement.Code.Trim(), this, line, nameColumn,
                         line, nameColumn + memberName.Length, statement.StartLine, indentation + 1, line, endColumn, lifetime,
                         memberLowerName, MemberFlags.None, indentation, false));
                 }
@@ -961,7 +961,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 if ((flags & PointFlags.Inclusive) != 0)
                 {
                     column = 1;
-                    ComHandle<CodeModule> module = HasOwnLine() ? au() : null;
+                    ComHandle<CodeModule> module = HasOwnLine() ? GetCodeModule() : null;
                     if (module != null)
                     {
                         try
@@ -981,7 +981,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                 column = this.endColumn;
                 if ((flags & PointFlags.Header) != 0)
                 {
-                    ComHandle<CodeModule> module = au();
+                    ComHandle<CodeModule> module = GetCodeModule();
                     if (module != null)
                     {
                         CodeModule codeModule = module.Target;
@@ -1084,7 +1084,7 @@ namespace CalsaFen.HostExtensibility.Implementations
         private bool HasPropertyProcedure(params FunctionKind[] accessors)
         {
             bool found = false;
-            ComHandle<CodeModule> module = au();
+            ComHandle<CodeModule> module = GetCodeModule();
             if (module != null)
             {
                 CodeModule codeModule = module.Target;
@@ -1097,7 +1097,7 @@ namespace CalsaFen.HostExtensibility.Implementations
                         {
                             string declaredName, lowerName;
                             MemberFlags access;
-                            j(statement.Code, out declaredName, out lowerName, out access);
+                            ParseDeclaration(statement.Code, out declaredName, out lowerName, out access);
                             if (String.Equals(declaredName, this.name, StringComparison.OrdinalIgnoreCase))
                             {
                                 found = true;

@@ -404,7 +404,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 
                 string name, lowerName;
                 MemberFlags privacy;
-                VbCodeModuleItem.j(code, out name, out lowerName, out privacy);
+                VbCodeModuleItem.ParseDeclaration(code, out name, out lowerName, out privacy);
 
                 string rest = code;
                 string keyword = VbCodeModuleItem.FirstWord(rest);
@@ -553,14 +553,14 @@ namespace CalsaFen.HostExtensibility.Implementations
             string code = statement.Code.Trim();
             string declaredName, declaredLowerName;
             MemberFlags privacy;
-            VbCodeModuleItem.j(code, out declaredName, out declaredLowerName, out privacy);
+            VbCodeModuleItem.ParseDeclaration(code, out declaredName, out declaredLowerName, out privacy);
 
             foreach (string declarator in TextQueries.SplitParameters(list))
             {
                 string text = declarator.Trim();
                 string name, lowerName;
                 MemberFlags ignored;
-                VbCodeModuleItem.j(text, out name, out lowerName, out ignored);
+                VbCodeModuleItem.ParseDeclaration(text, out name, out lowerName, out ignored);
                 if (String.IsNullOrEmpty(name))
                 {
                     continue;
