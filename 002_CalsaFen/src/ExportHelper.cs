@@ -289,7 +289,7 @@ namespace CalsaFen
 		/// <summary>
 		/// The text without the matching characters around it: "Name" for "[Name]" or "\"Name\"".
 		/// </summary>
-		internal static string e(string text, char startCharacter, char endCharacter)
+		internal static string RemoveMatchingCharactersAround(string text, char startCharacter, char endCharacter)
 		{
 			return StringLibrary.RemoveMatchingCharactersAroundString(text, startCharacter, endCharacter);
 		}

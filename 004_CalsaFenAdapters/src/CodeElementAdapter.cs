@@ -2575,7 +2575,7 @@ namespace CalsaFen.Adapters
                     elementName = StringHelper.SuffixAfter(elementName, ".", SplitMode.Last, TrimMode.None);
                     if (elementName.StartsWith("[", StringComparison.OrdinalIgnoreCase) && elementName.EndsWith("]", StringComparison.OrdinalIgnoreCase))
                     {
-                        elementName = StringHelper.e(elementName, '[', ']');
+                        elementName = StringHelper.RemoveMatchingCharactersAround(elementName, '[', ']');
                     }
 
                     arguments = StringHelper.SuffixAfter(fullName, elementName, SplitMode.First, TrimMode.None);

@@ -2116,7 +2116,7 @@ namespace CalsaFen.Adapters
                                             if (actualValue.StartsWith("\"", StringComparison.Ordinal) &&
                                                 actualValue.EndsWith("\"", StringComparison.Ordinal))
                                             {
-                                                actualValue = StringHelper.e(actualValue, '"', '"');
+                                                actualValue = StringHelper.RemoveMatchingCharactersAround(actualValue, '"', '"');
                                             }
 
                                             // Keep left part until first comma
