@@ -1,6 +1,6 @@
 // Stand-in for the VBA editor: the designer of a UserForm (an MSForms UserForm of FM20.DLL), held in memory:
 // the form, its Controls collection and its controls, their names and their selection in the designer.
-// The MSForms interfaces are declared in the add-in's assembly (001 and stubs/Interop/Forms), which the
+// The MSForms interfaces are declared in the add-in's assembly (CalsaFen/Microsoft.Vbe.Interop.Forms and stubs/Interop/Forms), which the
 // stand-in does not reference. As a COM object answers QueryInterface, each object here is a transparent
 // proxy that answers the casts to the MSForms interfaces it stands for (by name) and serves the members
 // that the add-in calls; any other member fails as the editor fails for an unsupported call.

@@ -1,5 +1,5 @@
 // Stand-in for the MSForms interop interfaces (Microsoft Forms 2.0, FM20.DLL) that
-// 001_MicrosoftVbeInteropForms implements and does not hold. No registry serves them;
+// CalsaFen/Microsoft.Vbe.Interop.Forms implements and does not hold. No registry serves them;
 // only the types that the add-in's code names are declared, with the members it calls.
 namespace Microsoft.Vbe.Interop.Forms
 {

@@ -17,7 +17,7 @@ using ElementImage = CalsaFen.ObjectModel.ElementImage;
 
 namespace CalsaFen.Adapters
 {
-    /// <summary>The keywords and markers of the languages of Visual Studio (VB rules shared with 003's TextQueries).</summary>
+    /// <summary>The keywords and markers of the languages of Visual Studio (VB rules shared with the VBA editor's TextQueries).</summary>
     internal static class KnownMarkers
     {
         /// <summary>Whether the language is a Visual Basic dialect (VB .NET or VBA).</summary>
@@ -34,7 +34,7 @@ namespace CalsaFen.Adapters
                 || language == AssemblyOrigin.FSharp;
         }
 
-        /// <summary>The 003 language value whose TextQueries rules apply to the language.</summary>
+        /// <summary>The VBA editor's language value whose TextQueries rules apply to the language.</summary>
         private static HostFeature ToFeature(AssemblyOrigin language)
         {
             HostFeature feature;

@@ -192,7 +192,7 @@ namespace CalsaFen.ObjectModel
     /// <summary>
     /// How StringHelper's text functions cut a text at a delimiter: which occurrence (First, Last) or, for
     /// ReadSubStringBefore/After and GetTextBefore/After, what is returned when the delimiter is missing
-    /// (the logic is 005's StringLibrary: GetString{Before,After}{First,Last}OccurrenceOfString with
+    /// (the logic is the OS layer's StringLibrary: GetString{Before,After}{First,Last}OccurrenceOfString with
     /// ReturnExpressionIfDelimiterNotFound).
     /// </summary>
     internal enum SplitMode

@@ -28,7 +28,7 @@ namespace CalsaFen.Adapters
 {
     /// <summary>
     /// The add-in's view of Visual Studio: its DTE, solution, windows, commands and command bars, the COM objects it hands
-    /// out, the strings and messages of the add-in, and the state the add-in keeps for it (004's HostContext).
+    /// out, the strings and messages of the add-in, and the state the add-in keeps for it (HostContext in Visual Studio's code).
     /// </summary>
     internal partial class PackageHost : HostContextBase, HostExtension, IAdapterHostProvider
     {
