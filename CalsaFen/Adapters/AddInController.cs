@@ -282,9 +282,9 @@ namespace CalsaFen.Adapters
             get { return this.options; }
         }
 
-        CalsaFen.ObjectModel.ElementTextBase AddinHost.Commands
+        CalsaFen.ObjectModel.ElementTextBase AddinHost.KindTexts
         {
-            get { return this.host.Utils9; }
+            get { return this.host.KindTexts; }
         }
 
         public IOptionsStore OptionsStore

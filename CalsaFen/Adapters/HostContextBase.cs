@@ -119,7 +119,7 @@ namespace CalsaFen.Adapters
             return this.strings.FormatWithArgs(name, arguments);
         }
 
-        public CalsaFen.ObjectModel.ElementTextBase Utils9
+        public CalsaFen.ObjectModel.ElementTextBase KindTexts
         {
             get
             {

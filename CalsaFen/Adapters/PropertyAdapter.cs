@@ -160,7 +160,7 @@ namespace CalsaFen.Adapters
                     break;
 
                 case "CodeElementKind":
-                    result = _addIn.Utils9.GetKindName(codeElement.Kind);
+                    result = _addIn.KindTexts.GetKindName(codeElement.Kind);
                     break;               
 
                 case "IsCodeType":
@@ -493,7 +493,7 @@ namespace CalsaFen.Adapters
 
                 case "MethodKind":
                     var procKind = ((CodeElementInfo)procedure).GetMethodKind();
-                    result = _addIn.Utils9.ResolveName(procKind, ((CodeElementInfo)procedure).Feature);
+                    result = _addIn.KindTexts.ResolveName(procKind, ((CodeElementInfo)procedure).Feature);
                     break;
             }
 
@@ -513,7 +513,7 @@ namespace CalsaFen.Adapters
 
                 case "PropertyKind":
                     var projKind = ((CodeElementInfo)property).GetMethodKind();
-                    result = _addIn.Utils9.ResolveName(projKind, ((CodeElementInfo)property).Feature);
+                    result = _addIn.KindTexts.ResolveName(projKind, ((CodeElementInfo)property).Feature);
                     break;
 
                 case "ReadWrite":

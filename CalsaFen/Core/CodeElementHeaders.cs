@@ -105,7 +105,7 @@ namespace CalsaFen.Core
                     value = element == null ? "" : element.Signature;
                     break;
                 case TemplateKind.CodeElementKindDescription:
-                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.Commands, services.Templates, CodeElementFlags.Module, language) : services.Commands.GetKindName(GetDescribedKind(element, component), language, element.GetMethodKind());
+                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.KindTexts, services.Templates, CodeElementFlags.Module, language) : services.KindTexts.GetKindName(GetDescribedKind(element, component), language, element.GetMethodKind());
                     break;
                 case TemplateKind.CodeElementAccessKeyword:
                     value = element == null ? "" : LanguageKeywords.GetAccessKeyword(element.Access, language);

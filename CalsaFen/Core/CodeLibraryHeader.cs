@@ -669,7 +669,7 @@ namespace CalsaFen.Core
             string title = Services.Templates.Format("TextCodeElementHeaderSelection");
             CodeElementFlags kind = GetKindOf(target);
             IElement element;
-            string kindDescription = GetKindDescription(Services.Commands, Services.Templates, kind, target.Options);
+            string kindDescription = GetKindDescription(Services.KindTexts, Services.Templates, kind, target.Options);
             if (!string.IsNullOrEmpty(kindDescription))
             {
                 title = string.Concat(title, ": ", kindDescription);
@@ -700,7 +700,7 @@ namespace CalsaFen.Core
             string itemName = "";
 
             kind = GetKindOf(target);
-            kindDescription = GetKindDescription(Services.Commands, Services.Templates, kind, target.Options);
+            kindDescription = GetKindDescription(Services.KindTexts, Services.Templates, kind, target.Options);
             element = target.Element;
             if (element != null)
             {

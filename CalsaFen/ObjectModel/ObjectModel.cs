@@ -178,7 +178,7 @@ namespace CalsaFen.ObjectModel
         DialogResult ShowQuestion(string text, MessageBoxButtons buttons, MessageBoxIcon icon);
         IStringResourceProvider Templates { get; }
         PropertyProviderBase Options { get; }
-        ElementTextBase Commands { get; }
+        ElementTextBase KindTexts { get; }
         IOptionsStore OptionsStore { get; }
         IOptionsPathProvider Folders { get; }
         CodeLocatorBase Icons { get; }

@@ -1325,7 +1325,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         CommandSettings Settings { get; }
         bool InsertAtLineStart { get; }
         string ProjectFileName { get; }
-        CalsaFen.ObjectModel.ElementTextBase Utils9 { get; }
+        CalsaFen.ObjectModel.ElementTextBase KindTexts { get; }
         void FileOperationNotification();
         void EndFileOperation();
     }
