@@ -155,7 +155,7 @@ namespace CalsaFen.Adapters
                     button.ApplyProperties(command.Value, SaveMode.image_and_caption, false, image, Color.Magenta);
                 }
                 button.SetClickHandler(() => this.RunClicked(editor, name));
-                this.commandBarRemovals.Add(button.Delete2);
+                this.commandBarRemovals.Add(button.Delete);
             }
             controls.Release();
             this.commandBarRemovals.Add(() =>

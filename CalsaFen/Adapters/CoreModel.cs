@@ -572,7 +572,7 @@ namespace CalsaFen.Adapters
             return name == "Name" ? this.Name : name == "Path" ? (object)this.GetLibraryPath(NameKind.FullPath) : null;
         }
 
-        public void Remove3()
+        public void Remove()
         {
             this.Native?.Remove();
         }

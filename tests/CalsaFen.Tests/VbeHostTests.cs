@@ -142,7 +142,7 @@ namespace CalsaFen.Tests
             project.AddReferenceProject(this.host.FolderHost.FindProject("Library.vbp", LoadMode.FileName));
             Assert.Equal(new[] { "Library" }, project.ReferenceNames);
 
-            project.FindReferenceByName("Library").Remove3();
+            project.FindReferenceByName("Library").Remove();
             Assert.Empty(this.Project.ReferenceNames);
             Assert.Null(project.FindReferenceByName("Library"));
         }

@@ -54,9 +54,9 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string Label { get; set; }
         object Value { get; set; }
         bool IsVisible { get; set; }
-        bool IsEnabled2 { get; set; }
+        bool IsEnabled { get; set; }
         void SetIcon(Bitmap bitmap);
-        void Reset2();
+        void Reset();
     }
 
     public interface IHostParent

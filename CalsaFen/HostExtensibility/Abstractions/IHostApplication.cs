@@ -1192,8 +1192,8 @@ namespace CalsaFen.HostExtensibility.Abstractions
     {
         int Index { get; }
         string Caption { get; set; }
-        void Execute2();
-        void Delete2();
+        void Execute();
+        void Delete();
         bool Enabled { get; set; }
         string ShortName { get; }
         void ApplyProperties(string caption, SaveMode style, bool addSeparator, Bitmap image, Color color);
@@ -1240,13 +1240,13 @@ namespace CalsaFen.HostExtensibility.Abstractions
         ICodeMember RootComponent { get; }
         ICodeMember SelectComponent(string name);
         void SelectComponents(List<string> names);
-        void Copy2();
+        void Copy();
         Dictionary<string, string> GetPrefixedNames(string prefix, ICodeMember component);
         void RenameComponent(ICodeMember component, string oldName, string newName);
         HostCommandResult GetHostCommand(string commandName);
         CultureInfo Culture { get; }
-        void Cut2();
-        void Paste2();
+        void Cut();
+        void Paste();
         void Shutdown();
     }
 
@@ -1426,7 +1426,7 @@ namespace CalsaFen.HostExtensibility.Abstractions
         string Guid { get; }
         bool IsBroken { get; }
         object GetProperty(string name);
-        void Remove3();
+        void Remove();
     }
 
     public interface IHostItem2 : HostSession, IDisposable

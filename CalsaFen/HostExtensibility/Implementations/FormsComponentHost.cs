@@ -179,7 +179,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			return target;
 		}
 
-		public void Copy2()
+		public void Copy()
 		{
 			ICodeMember container = GetSelectionParent();
 			if (container == null)
@@ -204,7 +204,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 		}
 
-		public void Cut2()
+		public void Cut()
 		{
 			ICodeMember container = GetSelectionParent();
 			if (container == null)
@@ -229,7 +229,7 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 		}
 
-		public void Paste2()
+		public void Paste()
 		{
 			ICodeMember container = GetPasteTarget();
 			if (container == null)

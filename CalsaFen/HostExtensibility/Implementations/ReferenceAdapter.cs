@@ -506,7 +506,7 @@ namespace CalsaFen.HostExtensibility.Implementations
             }
         }
 
-        public void Remove3()
+        public void Remove()
         {
             _reference.Collection.Remove(_reference);
         }

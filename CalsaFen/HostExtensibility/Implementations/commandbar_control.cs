@@ -366,12 +366,12 @@ namespace CalsaFen.HostExtensibility.Implementations
 			}
 		}
 
-		public void Execute2()
+		public void Execute()
 		{
 			_commandbarbutton.Execute();
 		}
 
-		public void Delete2()
+		public void Delete()
 		{
 			if (_commandbarbutton != null)
 			{
