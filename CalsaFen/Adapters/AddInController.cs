@@ -272,12 +272,12 @@ namespace CalsaFen.Adapters
             return this.host.ShowMessage(text, buttons, icon);
         }
 
-        public IStringResourceProvider Templates
+        public IStringResourceProvider Strings
         {
             get { return this.templates; }
         }
 
-        public PropertyProviderBase Options
+        public PropertyProviderBase Properties
         {
             get { return this.options; }
         }
@@ -297,17 +297,17 @@ namespace CalsaFen.Adapters
             get { return this.folders; }
         }
 
-        public CodeLocatorBase Icons
+        public CodeLocatorBase CodeLocator
         {
             get { return this.icons; }
         }
 
-        public ICommandTargetResolver Fonts
+        public ICommandTargetResolver CommandTargets
         {
             get { return this.fonts; }
         }
 
-        public TextTemplateCatalog Index
+        public TextTemplateCatalog TextTemplates
         {
             get { return this.index; }
         }

@@ -29,7 +29,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                 {
                     if (reportMode == ReportMode.ShowMessages)
                     {
-                        var message = addinHost.Templates.FormatWithArgs("MsgProjectNotFound", projectName);
+                        var message = addinHost.Strings.FormatWithArgs("MsgProjectNotFound", projectName);
                         addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                     }
                 }
@@ -54,7 +54,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                                     break;
                             }
 
-                            var message = addinHost.Templates.FormatWithArgs("MsgProjectItemNotFound", codePathOrItemNameOrPath);
+                            var message = addinHost.Strings.FormatWithArgs("MsgProjectItemNotFound", codePathOrItemNameOrPath);
                             addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                         }
                     }
@@ -168,17 +168,17 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
                         switch (kinds[0])
                         {
                             case CodeElementKind.Method:
-                                message = addinHost.Templates.Format("MsgLineDoesNotBelongToMethod");
+                                message = addinHost.Strings.Format("MsgLineDoesNotBelongToMethod");
                                 addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                                 break;
                             case CodeElementKind.Class:
                             case CodeElementKind.Enum:
                             case CodeElementKind.Structure:
-                                message = addinHost.Templates.Format("MsgLineDoesNotBelongToClassOrModuleOrStruct");
+                                message = addinHost.Strings.Format("MsgLineDoesNotBelongToClassOrModuleOrStruct");
                                 addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                                 break;
                             default:
-                                message = addinHost.Templates.Format("MsgLineDoesNotBelongToCodeElement");
+                                message = addinHost.Strings.Format("MsgLineDoesNotBelongToCodeElement");
                                 addinHost.ShowMessage(message, System.Windows.Forms.MessageBoxIcon.Warning);
                                 break;
                         }
@@ -268,7 +268,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
     public CodeElementInfo FindElementInFile(HostFeature feature, MessageLevel messageLevel, EntryKind entryKind, params CodeElementKind[] kinds)
     {
         CodeElementInfo result = null;
-        var codePane = addinHost.Fonts.GetWindow(LookupKind.Active, feature, messageLevel);
+        var codePane = addinHost.CommandTargets.GetWindow(LookupKind.Active, feature, messageLevel);
         if (codePane != null)
         {
             var project = codePane.Selection;
@@ -284,7 +284,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
     public CodeElementInfo FindMethodInFile(HostFeature feature, MessageLevel messageLevel, LookupMode lookupMode)
     {
         CodeElementInfo result = null;
-        var codePane = addinHost.Fonts.GetWindow(LookupKind.Active, feature, messageLevel);
+        var codePane = addinHost.CommandTargets.GetWindow(LookupKind.Active, feature, messageLevel);
         if (codePane != null)
         {
             var project = codePane.Selection;
@@ -348,7 +348,7 @@ internal class CodeElementLocator(HostExtension hostExtension, AddinHost addinHo
         if (codeElement == null)
             if (messageLevel == MessageLevel.ShowWarning)
             {
-                var s = addinHost.Templates.Format("MsgLineDoesNotBelongToMethod");
+                var s = addinHost.Strings.Format("MsgLineDoesNotBelongToMethod");
                 addinHost.ShowMessage(s, System.Windows.Forms.MessageBoxIcon.Warning);
                 cursor.ApplyChange(ChangeType.None);
             }

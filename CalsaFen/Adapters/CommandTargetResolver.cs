@@ -39,7 +39,7 @@ namespace CalsaFen.Adapters
             {
                 if (level == MessageLevel.Verbose)
                 {
-                    var msg = host.Templates.Format("MsgNoActiveDocumentWindow");
+                    var msg = host.Strings.Format("MsgNoActiveDocumentWindow");
                     host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                 }
             }
@@ -96,7 +96,7 @@ namespace CalsaFen.Adapters
                 {
                     if (level == MessageLevel.Verbose)
                     {
-                        msg = host.Templates.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) designer).Name);
+                        msg = host.Strings.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) designer).Name);
                     }
                 }
             }
@@ -119,16 +119,16 @@ namespace CalsaFen.Adapters
             switch (kind)
             {
                 case LookupKind.Designer:
-                    msg = host.Templates.FormatWithArgs("MsgNoActiveDesignerWindow", ((INamedItem) window).Name);
+                    msg = host.Strings.FormatWithArgs("MsgNoActiveDesignerWindow", ((INamedItem) window).Name);
                     break;
                 case LookupKind.Text:
-                    msg = host.Templates.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) window).Name);
+                    msg = host.Strings.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) window).Name);
                     break;
                 case LookupKind.Code:
-                    msg = host.Templates.FormatWithArgs("MsgNoActiveCodeWindow", ((INamedItem) window).Name);
+                    msg = host.Strings.FormatWithArgs("MsgNoActiveCodeWindow", ((INamedItem) window).Name);
                     break;
                 default:
-                    msg = host.Templates.Format("MsgNoActiveDocumentWindow");
+                    msg = host.Strings.Format("MsgNoActiveDocumentWindow");
                     break;
             }
 
@@ -157,7 +157,7 @@ namespace CalsaFen.Adapters
                     {
                         if (level == MessageLevel.Verbose)
                         {
-                            var msg = host.Templates.FormatWithArgs("MsgNoActiveDesignerWindow", window.Caption);
+                            var msg = host.Strings.FormatWithArgs("MsgNoActiveDesignerWindow", window.Caption);
                             host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                         }
                     }
@@ -173,7 +173,7 @@ namespace CalsaFen.Adapters
                     {
                         if (level == MessageLevel.Verbose)
                         {
-                            var msg = host.Templates.FormatWithArgs("MsgNoActiveCodeWindow", window.Caption);
+                            var msg = host.Strings.FormatWithArgs("MsgNoActiveCodeWindow", window.Caption);
                             host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                         }
                     }
@@ -233,7 +233,7 @@ namespace CalsaFen.Adapters
                     {
                         if (level == MessageLevel.Verbose)
                         {
-                            var msg = host.Templates.FormatWithArgs("MsgNoActiveTextView", ((INamedItem) window).Name);
+                            var msg = host.Strings.FormatWithArgs("MsgNoActiveTextView", ((INamedItem) window).Name);
                             host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                         }
                     }
@@ -254,12 +254,12 @@ namespace CalsaFen.Adapters
                     }
                     if (!string.IsNullOrEmpty(editorProgId))
                     {
-                        var msg = host.Templates.FormatWithArgs("MsgEditorNotSupported", editorProgId);
+                        var msg = host.Strings.FormatWithArgs("MsgEditorNotSupported", editorProgId);
                         host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                     }
                     else
                     {
-                        var msg = host.Templates.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) window).Name);
+                        var msg = host.Strings.FormatWithArgs("MsgNoActiveTextWindow", ((INamedItem) window).Name);
                         host.ShowMessage(msg, MessageBoxIcon.Exclamation);
                     }
                 }

@@ -17,7 +17,7 @@ namespace CalsaFen.Adapters
             _IOperatingSystem = operatingSystem;
             _hostExtension = hostExtension;
             _addinHost = addinHost;
-            _stringResources = addinHost.Templates;
+            _stringResources = addinHost.Strings;
         }
 
         public void HandleEvent(ProjectEventArgs eventArgs)

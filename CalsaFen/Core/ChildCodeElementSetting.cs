@@ -77,7 +77,7 @@ namespace CalsaFen.Core
             _application = application;
             _services = services;
             _projectType = projectType;
-            _formatter = services.Templates;
+            _formatter = services.Strings;
             _conditions = new PropertyConditionSet(application, services);
         }
 

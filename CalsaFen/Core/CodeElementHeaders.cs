@@ -57,7 +57,7 @@ namespace CalsaFen.Core
         {
             string text = this.Text ?? "";
 
-            foreach (TextTemplate template in services.Index.Templates.Values)
+            foreach (TextTemplate template in services.TextTemplates.Templates.Values)
             {
                 string tag = TagOpenMarker + template.Tag + TagCloseMarker;
                 if (text.Contains(tag))
@@ -75,7 +75,7 @@ namespace CalsaFen.Core
                     break;
                 }
                 string property = text.Substring(start + ProductInfo.PropertyOpenMarker.Length, end - start - ProductInfo.PropertyOpenMarker.Length);
-                object value = services.Options.GetCodeElementProperty(target.Element, property);
+                object value = services.Properties.GetCodeElementProperty(target.Element, property);
                 string valueText = Convert.ToString(value, CultureInfo.CurrentCulture) ?? "";
                 text = text.Substring(0, start) + valueText + text.Substring(end + ProductInfo.PropertyCloseMarker.Length);
                 start = text.IndexOf(ProductInfo.PropertyOpenMarker, start + valueText.Length, StringComparison.Ordinal);
@@ -105,7 +105,7 @@ namespace CalsaFen.Core
                     value = element == null ? "" : element.Signature;
                     break;
                 case TemplateKind.CodeElementKindDescription:
-                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.KindTexts, services.Templates, CodeElementFlags.Module, language) : services.KindTexts.GetKindName(GetDescribedKind(element, component), language, element.GetMethodKind());
+                    value = element == null ? InsertCodeElementHeaderCommand.GetKindDescription(services.KindTexts, services.Strings, CodeElementFlags.Module, language) : services.KindTexts.GetKindName(GetDescribedKind(element, component), language, element.GetMethodKind());
                     break;
                 case TemplateKind.CodeElementAccessKeyword:
                     value = element == null ? "" : LanguageKeywords.GetAccessKeyword(element.Access, language);

@@ -158,7 +158,7 @@ namespace CalsaFen.Core
         public AddSelectionToTeamCodeLibraryForm(ProviderContext context, TemplateOptions options)
             : base(context, options, OptionsScope.Team)
         {
-            this.Text = ProductInfo.TitlePrefix + context.Services.Templates.Format("TextAddSelectionToCodeLibrary") + " (" + context.Services.Templates.Format("TextTeam") + ")";
+            this.Text = ProductInfo.TitlePrefix + context.Services.Strings.Format("TextAddSelectionToCodeLibrary") + " (" + context.Services.Strings.Format("TextTeam") + ")";
         }
     }
 
@@ -170,7 +170,7 @@ namespace CalsaFen.Core
         public AddSelectionToPersonalCodeLibraryForm(ProviderContext context, TemplateOptions options)
             : base(context, options, OptionsScope.Personal)
         {
-            this.Text = ProductInfo.TitlePrefix + context.Services.Templates.Format("TextAddSelectionToCodeLibrary") + " (" + context.Services.Templates.Format("TextPersonal") + ")";
+            this.Text = ProductInfo.TitlePrefix + context.Services.Strings.Format("TextAddSelectionToCodeLibrary") + " (" + context.Services.Strings.Format("TextPersonal") + ")";
         }
     }
 }

@@ -48,7 +48,7 @@ namespace CalsaFen.Core
         /// </summary>
         protected override string GetTitle()
         {
-            return Services.Templates.Format("TextCommandInsertCodeElementHeader");
+            return Services.Strings.Format("TextCommandInsertCodeElementHeader");
         }
         #endregion
 
@@ -182,7 +182,7 @@ namespace CalsaFen.Core
                 {
                     position = "(" + target.Range.Line.ToString(CultureInfo.InvariantCulture) + ", " + target.Range.CharOffset.ToString(CultureInfo.InvariantCulture) + ")";
                 }
-                string message = Services.Templates.FormatWithArgs("MsgCursorPositionDoesNotBelongToCodeElementDeclaration", new string[] { position });
+                string message = Services.Strings.FormatWithArgs("MsgCursorPositionDoesNotBelongToCodeElementDeclaration", new string[] { position });
                 Services.ShowMessage(message, MessageBoxIcon.Exclamation);
             }
             return valid;
@@ -666,10 +666,10 @@ namespace CalsaFen.Core
         {
             HeaderPickerDialog dialog = null;
             CodeElementHeader selectedHeader = null;
-            string title = Services.Templates.Format("TextCodeElementHeaderSelection");
+            string title = Services.Strings.Format("TextCodeElementHeaderSelection");
             CodeElementFlags kind = GetKindOf(target);
             IElement element;
-            string kindDescription = GetKindDescription(Services.KindTexts, Services.Templates, kind, target.Options);
+            string kindDescription = GetKindDescription(Services.KindTexts, Services.Strings, kind, target.Options);
             if (!string.IsNullOrEmpty(kindDescription))
             {
                 title = string.Concat(title, ": ", kindDescription);
@@ -700,36 +700,36 @@ namespace CalsaFen.Core
             string itemName = "";
 
             kind = GetKindOf(target);
-            kindDescription = GetKindDescription(Services.KindTexts, Services.Templates, kind, target.Options);
+            kindDescription = GetKindDescription(Services.KindTexts, Services.Strings, kind, target.Options);
             element = target.Element;
             if (element != null)
             {
                 itemName = element.Name;
             }
             inactiveHeaders = GetItemsForMenu(locator, target, TextMode.Plain);
-            result = Services.Templates.FormatWithArgs("MsgTryingToAddHeader", new string[] { itemName, kindDescription });
+            result = Services.Strings.FormatWithArgs("MsgTryingToAddHeader", new string[] { itemName, kindDescription });
             result += "\r\n" + "\r\n";
             if (inactiveHeaders.Count > 0)
             {
                 CodeElementHeader firstHeader = inactiveHeaders[0];
-                result += Services.Templates.FormatWithArgs("MsgNoHeadersActive", new string[] { firstHeader.Name });
+                result += Services.Strings.FormatWithArgs("MsgNoHeadersActive", new string[] { firstHeader.Name });
                 result += "\r\n" + "\r\n";
-                result += Services.Templates.Format("MsgMarkHeaderAsActive");
+                result += Services.Strings.Format("MsgMarkHeaderAsActive");
             }
             else
             {
                 allHeaders = locator.GetHeaders(CodeElementFlags.All, TextMode.Plain);
                 if (allHeaders.Count == 0)
                 {
-                    result += Services.Templates.Format("MsgNoHeadersCreated");
+                    result += Services.Strings.Format("MsgNoHeadersCreated");
                 }
                 else
                 {
-                    result += Services.Templates.FormatWithArgs("MsgNoHeadersApplicable", new string[] { kindDescription });
+                    result += Services.Strings.FormatWithArgs("MsgNoHeadersApplicable", new string[] { kindDescription });
                 }
                 result += "\r\n" + "\r\n";
-                string itemNew = ResourceTextHelper.StripMnemonic(Services.Templates.Format("TextNew"));
-                result += Services.Templates.FormatWithArgs("MsgCreateHeader", new string[] { itemNew });
+                string itemNew = ResourceTextHelper.StripMnemonic(Services.Strings.Format("TextNew"));
+                result += Services.Strings.FormatWithArgs("MsgCreateHeader", new string[] { itemNew });
             }
             return result;
         }
@@ -768,8 +768,8 @@ namespace CalsaFen.Core
         /// </summary>
         protected override string GetTitle()
         {
-            string result = Services.Templates.Format("TextAddSelectionToCodeLibrary") +
-                            " (" + Services.Templates.Format("TextTeam") + ")";
+            string result = Services.Strings.Format("TextAddSelectionToCodeLibrary") +
+                            " (" + Services.Strings.Format("TextTeam") + ")";
             return result;
         }
     }
@@ -796,8 +796,8 @@ namespace CalsaFen.Core
         /// </summary>
         protected override string GetTitle()
         {
-            string result = Services.Templates.Format("TextAddSelectionToCodeLibrary") +
-                            " (" + Services.Templates.Format("TextPersonal") + ")";
+            string result = Services.Strings.Format("TextAddSelectionToCodeLibrary") +
+                            " (" + Services.Strings.Format("TextPersonal") + ")";
             return result;
         }
     }
@@ -827,7 +827,7 @@ namespace CalsaFen.Core
         /// </summary>
         protected override void Execute(AlignmentMode alignment, object[] customParameters)
         {
-            IHostWindow window = Services.Fonts.GetWindow(HostExtensibility.Abstractions.ScopeKind.ActiveDocument, OptionFlags.All, MessageDisplay.Show);
+            IHostWindow window = Services.CommandTargets.GetWindow(HostExtensibility.Abstractions.ScopeKind.ActiveDocument, OptionFlags.All, MessageDisplay.Show);
             if (window != null)
             {
                 string selectedText = window.GetSelectedText(VisibilityState.Default);

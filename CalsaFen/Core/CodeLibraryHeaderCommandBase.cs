@@ -45,7 +45,7 @@ namespace CalsaFen.Core
 
         protected override void Execute(AlignmentMode alignment, object[] parameters)
         {
-            DocumentModel window = Services.Fonts.GetWindow(HostExtensibility.Abstractions.ScopeKind.Code, HostFeature.All, MessageLevel.Verbose);
+            DocumentModel window = Services.CommandTargets.GetWindow(HostExtensibility.Abstractions.ScopeKind.Code, HostFeature.All, MessageLevel.Verbose);
             if (window != null)
             {
                 CodeElementTarget target = this.ResolveTarget(window, window.Selection);
@@ -106,7 +106,7 @@ namespace CalsaFen.Core
             this.Options = window.ComponentKind;
             if (cursorPosition != null)
             {
-                this.Element = services.Icons.FindElementAtCursor(cursorPosition, entryKind);
+                this.Element = services.CodeLocator.FindElementAtCursor(cursorPosition, entryKind);
             }
         }
 

@@ -35,7 +35,7 @@ namespace CalsaFen.Core
 		protected override void Execute(AlignmentMode xa, object[] parameters)
 		{
             Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-            IAddInContext dh = services.Fonts.GetDocumentCore(ScopeKind.Active, OptionFlags.Default, DocumentExpectedReturn.MustBe);
+            IAddInContext dh = services.CommandTargets.GetDocumentCore(ScopeKind.Active, OptionFlags.Default, DocumentExpectedReturn.MustBe);
             CloseOptions reg = this.operatingSystemDependencies.GetExtension<CloseOptions>();
             List<IAddInContext> kz = GetDocuments(m_actionResource, dh, reg);
 			CloseChoice r = DetermineProceedings(kz);
@@ -83,7 +83,7 @@ namespace CalsaFen.Core
                 {
                     if (docCore.IsDirty)
                     {
-                        string question = services.Templates.Format("MsgActionWhenClosingDocuments");
+                        string question = services.Strings.Format("MsgActionWhenClosingDocuments");
                         response = services.ShowQuestion(question, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                         if (response == DialogResult.Cancel)
                         {

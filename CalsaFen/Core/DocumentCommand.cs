@@ -100,7 +100,7 @@ namespace CalsaFen.Core
 
         protected virtual string GetTitle()
         {
-            return this.services.Templates.Format("TextCommand" + this.Name);
+            return this.services.Strings.Format("TextCommand" + this.Name);
         }
 
         /// <summary>

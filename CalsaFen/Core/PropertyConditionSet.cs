@@ -45,7 +45,7 @@ namespace CalsaFen.Core
                 string description = "";
                 if (ConditionType != ConditionType.None && !string.IsNullOrEmpty(PropertyName))
                 {
-                    description = PropertyDisplayName + " " + ResourceTextHelper.Clean(_services.Templates.Format("TextCondition" + ConditionType)) + " \"" + Condition.Operand.DisplayValue + "\"";
+                    description = PropertyDisplayName + " " + ResourceTextHelper.Clean(_services.Strings.Format("TextCondition" + ConditionType)) + " \"" + Condition.Operand.DisplayValue + "\"";
                 }
                 return description;
             }

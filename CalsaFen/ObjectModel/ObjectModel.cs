@@ -176,14 +176,14 @@ namespace CalsaFen.ObjectModel
         string HostName { get; }
         void ShowMessage(string text, MessageBoxIcon icon);
         DialogResult ShowQuestion(string text, MessageBoxButtons buttons, MessageBoxIcon icon);
-        IStringResourceProvider Templates { get; }
-        PropertyProviderBase Options { get; }
+        IStringResourceProvider Strings { get; }
+        PropertyProviderBase Properties { get; }
         ElementTextBase KindTexts { get; }
         IOptionsStore OptionsStore { get; }
         IOptionsPathProvider Folders { get; }
-        CodeLocatorBase Icons { get; }
-        ICommandTargetResolver Fonts { get; }
-        TextTemplateCatalog Index { get; }
+        CodeLocatorBase CodeLocator { get; }
+        ICommandTargetResolver CommandTargets { get; }
+        TextTemplateCatalog TextTemplates { get; }
         bool IsInstalledForAllUsers { get; }
         int GetCountFor(ElementImage kind);
         bool Contains(string name, string value);

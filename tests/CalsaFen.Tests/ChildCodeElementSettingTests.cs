@@ -15,7 +15,7 @@ namespace CalsaFen.Tests
             IStringResourceProvider strings = InterfaceDouble<IStringResourceProvider>.Create(
                 ("Format", args => "[" + args[0] + "]"),
                 ("FormatWithArgs", args => "[" + args[0] + ":" + string.Join(",", (string[])args[1]) + "]"));
-            return InterfaceDouble<AddinHost>.Create(("Templates", args => strings), ("GetCountFor", args => (int)(ElementImage)args[0]));
+            return InterfaceDouble<AddinHost>.Create(("Strings", args => strings), ("GetCountFor", args => (int)(ElementImage)args[0]));
         }
 
         private static string Save(INode setting)

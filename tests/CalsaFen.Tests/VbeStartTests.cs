@@ -135,7 +135,7 @@ namespace CalsaFen.Tests
             Assert.Contains("\r\n' Event Renamed\r\n", VbeHostTests.CodeOf(this.vbe, "Customer"));
             Assert.Contains(rule + "Public Event Renamed(ByVal newName As String)", VbeHostTests.CodeOf(this.vbe, "Customer"));
             CodeElementInfo total = host.FolderHost.FindProject("VbeProject.vbp", LoadMode.FileName).FindProjectItem("Orders", ComponentLoadMode.ByName).CodeElements.Single(e => e.Name == "Total");
-            Assert.Equal(0, ((CalsaFen.ObjectModel.AddinHost)controller).Options.GetCodeElementProperty(total, "CommentLineCount"));
+            Assert.Equal(0, ((CalsaFen.ObjectModel.AddinHost)controller).Properties.GetCodeElementProperty(total, "CommentLineCount"));
             controller.Dispose();
             host.Dispose();
         }
