@@ -311,8 +311,8 @@ namespace CalsaFen.Adapters
                     IHierarchyNode parentCodeModule = codeFile.ParentItem;
                     if (parentCodeModule != null)
                     {
-                        ProjectItemAdapter qv = (ProjectItemAdapter)parentCodeModule;
-                        pd = qv.Document;
+                        ProjectItemAdapter parentItem = (ProjectItemAdapter)parentCodeModule;
+                        pd = parentItem.Document;
                         if (pd != null)
                         {
                             codeFiles.Add(pd);
@@ -336,11 +336,11 @@ namespace CalsaFen.Adapters
                 codeFileList = m_codeFile.GetChildren(ChildKind.All);
                 if (codeFileList != null)
                 {
-                    ProjectItemAdapter pb;
+                    ProjectItemAdapter childItem;
                     foreach (IHierarchyNode cm in codeFileList)
                     {
-                        pb = (ProjectItemAdapter)cm;
-                        codeFile = pb.Document;
+                        childItem = (ProjectItemAdapter)cm;
+                        codeFile = childItem.Document;
                         if (codeFile != null)
                         {
                             codeFiles.Add(codeFile);

@@ -18,10 +18,10 @@ namespace CalsaFen.Core
 	{
 		private readonly StageKind m_actionResource;
 
-		internal DocumentCloser(IOperatingSystem operatingSystem, IApplicationHost hostSustainer, IAddInServices actCfg, ProviderContext commandBarProvider, StageKind which, string name, int bitmap, CalsaFen.ObjectModel.CommandFlags actionTarget)
-            : base(operatingSystem, hostSustainer, actCfg, commandBarProvider, name, bitmap, CalsaFen.ObjectModel.CommandFlags.None, actionTarget, ExportFlags.Headers | ExportFlags.Footers, SaveMode.Default)
+		internal DocumentCloser(IOperatingSystem operatingSystem, IApplicationHost application, IAddInServices addInServices, ProviderContext providerContext, StageKind which, string name, int bitmap, CalsaFen.ObjectModel.CommandFlags actionTarget)
+            : base(operatingSystem, application, addInServices, providerContext, name, bitmap, CalsaFen.ObjectModel.CommandFlags.None, actionTarget, ExportFlags.Headers | ExportFlags.Footers, SaveMode.Default)
 		{
-            if (hostSustainer.SupportedFlags.Contains(OptionFlags.Word))
+            if (application.SupportedFlags.Contains(OptionFlags.Word))
             {
                 this.targetSupport = CalsaFen.ObjectModel.CommandFlags.Itself | CalsaFen.ObjectModel.CommandFlags.Global | CalsaFen.ObjectModel.CommandFlags.Application;
             }
@@ -32,16 +32,16 @@ namespace CalsaFen.Core
             m_actionResource = which;
 		}
 
-		protected override void Execute(AlignmentMode xa, object[] parameters)
+		protected override void Execute(AlignmentMode alignment, object[] parameters)
 		{
             Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-            IAddInContext dh = services.CommandTargets.GetDocumentCore(ScopeKind.Active, OptionFlags.Default, DocumentExpectedReturn.MustBe);
-            CloseOptions reg = this.operatingSystemDependencies.GetExtension<CloseOptions>();
-            List<IAddInContext> kz = GetDocuments(m_actionResource, dh, reg);
-			CloseChoice r = DetermineProceedings(kz);
-			if (r != CloseChoice.Cancel)
+            IAddInContext activeDocument = services.CommandTargets.GetDocumentCore(ScopeKind.Active, OptionFlags.Default, DocumentExpectedReturn.MustBe);
+            CloseOptions closeOptions = this.operatingSystemDependencies.GetExtension<CloseOptions>();
+            List<IAddInContext> documents = GetDocuments(m_actionResource, activeDocument, closeOptions);
+			CloseChoice choice = DetermineProceedings(documents);
+			if (choice != CloseChoice.Cancel)
 			{
-                Close(kz, r);
+                Close(documents, choice);
 			}
             Cursor.Current = System.Windows.Forms.Cursors.Default;
 		}
