@@ -215,10 +215,10 @@ namespace CalsaFen.ObjectModel
         /// <summary>The name ProjectAdapter gives to First ("keep left part until first comma").</summary>
         Left = First,
 
-        /// <summary>The name TypeDefinition8 gives to WholeIfMissing.</summary>
+        /// <summary>The name ComponentTypeInfo gives to WholeIfMissing.</summary>
         Collect = WholeIfMissing,
 
-        /// <summary>The name TypeDefinition8 gives to EmptyIfMissing.</summary>
+        /// <summary>The name ComponentTypeInfo gives to EmptyIfMissing.</summary>
         NotCollect = EmptyIfMissing
     }
 
