@@ -323,7 +323,10 @@ namespace CalsaFen
 			return result.ToString();
 		}
 
-		private static int FindEndDelimiter(string text, int index, string startDelimiter, string endDelimiter)
+		/// <summary>
+		/// The position of the end delimiter that closes a part opened before index (nested pairs skipped); -1 when none.
+		/// </summary>
+		internal static int FindEndDelimiter(string text, int index, string startDelimiter, string endDelimiter)
 		{
 			int depth = 0;
 			while (index < text.Length)

@@ -566,7 +566,7 @@ namespace CalsaFen.Adapters
                     int argumentsStart = typePart.IndexOf('(');
                     if (argumentsStart > 0 && typePart.Substring(argumentsStart).StartsWith("(Of ", StringComparison.OrdinalIgnoreCase))
                     {
-                        int genericEnd = FindClosingParenthesis(typePart, argumentsStart);
+                        int genericEnd = StringHelper.FindEndDelimiter(typePart, argumentsStart + 1, "(", ")");
                         argumentsStart = genericEnd < 0 ? -1 : typePart.IndexOf('(', genericEnd + 1);
                     }
 
@@ -580,25 +580,6 @@ namespace CalsaFen.Adapters
             }
 
             return result;
-        }
-
-        /// <summary>The index of the parenthesis closing the one at start; -1 when none.</summary>
-        private static int FindClosingParenthesis(string text, int start)
-        {
-            int depth = 0;
-            for (int i = start; i < text.Length; i++)
-            {
-                if (text[i] == '(')
-                {
-                    depth++;
-                }
-                else if (text[i] == ')' && --depth == 0)
-                {
-                    return i;
-                }
-            }
-
-            return -1;
         }
 
         /// <summary>Appends a dot to a dotted name that does not end with one.</summary>
