@@ -112,7 +112,20 @@ namespace CalsaFen.Core
 
         INode INode.Clone()
         {
-            return new ChildCodeElementSetting(_application, _services, _projectType);
+            ChildCodeElementSetting clone = new ChildCodeElementSetting(_application, _services, _projectType);
+            clone.Kind = Kind;
+            clone.Conditions.PropertyName = Conditions.PropertyName;
+            clone.Conditions.PropertyDisplayName = Conditions.PropertyDisplayName;
+            clone.Conditions.ValueKind = Conditions.ValueKind;
+            clone.Conditions.ConditionType = Conditions.ConditionType;
+            clone.Conditions.Condition.Operand.Value = Conditions.Condition.Operand.Value;
+            clone.Conditions.Condition.Operand.DisplayValue = Conditions.Condition.Operand.DisplayValue;
+            clone.Access = Access;
+            clone.Contexts = Contexts;
+            clone.Name = Name;
+            clone.Sorting = Sorting;
+            clone.Position = Position;
+            return clone;
         }
 
         #region XMLSerialization

@@ -58,6 +58,7 @@ namespace CalsaFen.Tests
             Assert.True(((INode)loaded).Equals2(rule));
             Assert.Equal(rule, loaded);
             Assert.Equal(xml, Save(loaded));
+            Assert.Equal(xml, Save(((INode)rule).Clone()));
         }
 
         [Fact]
