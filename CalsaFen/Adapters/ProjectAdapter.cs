@@ -716,7 +716,7 @@ namespace CalsaFen.Adapters
             return false;
         }
 
-        public int ItemCount
+        public int IconIndex
         {
             get
             {
@@ -725,7 +725,7 @@ namespace CalsaFen.Adapters
             }
         }
 
-        public int CountItemsOfKind(ChildKind2 kind)
+        public int GetIconIndex(ChildKind2 kind)
         {
             int result = this.GetIcon(kind);
             return result;

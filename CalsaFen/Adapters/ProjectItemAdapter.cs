@@ -673,19 +673,19 @@ namespace CalsaFen.Adapters
             }
         }
 
-        public int ChildCount
+        public int IconIndex
         {
             get
             {
-                int count = this.GetDefaultIcon();
-                return count;
+                int imageIndex = this.GetDefaultIcon();
+                return imageIndex;
             }
         }
 
-        public int GetChildCount(ChildKind2 childKind)
+        public int GetIconIndex(ChildKind2 childKind)
         {
-            int count = this.GetIcon(childKind);
-            return count;
+            int imageIndex = this.GetIcon(childKind);
+            return imageIndex;
         }
 
         private string GetExtension()

@@ -467,12 +467,12 @@ namespace CalsaFen.Adapters
         }
 
         /// <summary>
-        /// Gets the number of projects of the specified kind.
+        /// Gets the image index of the solution's icon of the specified kind.
         /// </summary>
-        public int CountProjectsOf(ChildKind2 kind)
+        public int GetIconIndex(ChildKind2 kind)
         {
-            int count = this.GetIcon(kind);
-            return count;
+            int imageIndex = this.GetIcon(kind);
+            return imageIndex;
         }
 
         /// <summary>
