@@ -118,7 +118,7 @@ namespace CalsaFen.Adapters
             {
                 Microsoft.VisualStudio.CommandBars.CommandBars bars = (Microsoft.VisualStudio.CommandBars.CommandBars)((EnvDTE.DTE)package.Application).CommandBars;
                 CommandBarAdapter menuBar = new CommandBarAdapter(package, package.BarInstance.GetCommandBar(bars, "MenuBar"));
-                CommandBarItemBase popup = menuBar.AddComboBox(ProductInfo.ShortProductName, ProductInfo.ShortProductName, PlacementKind.SameGroup, null, -1);
+                CommandBarItemBase popup = menuBar.AddPopup(ProductInfo.ShortProductName, ProductInfo.ShortProductName, PlacementKind.SameGroup, null, -1);
                 menu = menuBar.FindSubBar(ProductInfo.ShortProductName);
                 toolbar = new CommandBarAdapter(package, package.BarInstance.AddCommandBar(bars, ProductInfo.ShortProductName, Microsoft.VisualStudio.CommandBars.MsoBarPosition.msoBarTop));
                 this.commandBarRemovals.Add(popup.Delete);

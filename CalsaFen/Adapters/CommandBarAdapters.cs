@@ -906,7 +906,7 @@ namespace CalsaFen.Adapters
             return result;
         }
 
-        public CommandBarItemBase AddComboBox( string name, string localizedName, PlacementKind placement, List<string> hiddenNames, int index )
+        public CommandBarItemBase AddPopup( string name, string localizedName, PlacementKind placement, List<string> hiddenNames, int index )
         {
             CommandBarPopupAdapter result = null;
             Microsoft.VisualStudio.CommandBars.CommandBarControls controls;

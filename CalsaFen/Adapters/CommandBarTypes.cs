@@ -166,7 +166,7 @@ namespace CalsaFen.Adapters
 
         IExecutableButton AddButtonWithIcon( string text, bool newGroup, Bitmap image );
 
-        CommandBarItemBase AddComboBox( string name, string localizedName, PlacementKind placement, List<string> hiddenNames, int index );
+        CommandBarItemBase AddPopup( string name, string localizedName, PlacementKind placement, List<string> hiddenNames, int index );
 
         ICommandBarItem FindButton( string name );
 
