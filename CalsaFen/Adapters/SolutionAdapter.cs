@@ -609,7 +609,7 @@ namespace CalsaFen.Adapters
             AssemblyFolder project;
             string templatePath = GetProjectTemplatePath(kind, language);
 
-            this.solution.AddFromTemplate(templatePath, destination, name, false);
+            this.solution.AddFromTemplate(templatePath, folder, name, false);
 
             project = FindProject(destination, ProjectSearchKey.FullPath, LookupOptions2.Silent);
             if (project == null)
